@@ -1,0 +1,67 @@
+using BepInEx;
+using BepInEx.Configuration;
+using Configgy;
+using HarmonyLib;
+using System;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.Animations.Rigging;
+using UnityEngine.Audio;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Random = UnityEngine.Random;
+using Object = UnityEngine.Object;
+using BepInEx.Bootstrap;
+using UnityEngine.AddressableAssets;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.ResourceManagement;
+using SpawnerArmExtras;
+using Steamworks;
+using Steamworks.Data;
+using Steamworks.Ugc;
+using System.Resources;
+using static UnityEngine.ParticleSystem;
+using UnityEngine.PlayerLoop;
+using UnityEngine.Events;
+
+namespace BillionNemesis
+{
+    public static class MyPluginInfo
+    {
+        /// <summary>
+        /// The GUID is the key BepInEx uses to identify this plugin, so changing it makes the mod
+        /// look like a different plugin to dependents.
+        /// </summary>
+        public const string PLUGIN_GUID = "BillionNemesis";
+        public const string PLUGIN_NAME = "Billion Nemesis";
+        public const string PLUGIN_VERSION = "4.3.0";
+    }
+
+    /// <summary>
+    /// Values are ordinal from zero, so reordering or inserting members changes any stored or
+    /// serialized numbers.
+    /// </summary>
+    public enum BlockType
+    {
+        Metal, 
+        SandboxCube,
+        ArenaWall,
+        Lava,
+        Invisible,
+        InvisibleJumpless,
+        BlackNonPSX
+    }
+
+    public enum HazardType
+    {
+        /// <summary>
+        /// None is first so the default value of a HazardType means no hazard.
+        /// </summary>
+        None,
+        LaserWall,
+        VirtueBeams,
+        PhaserBlueBeams,
+        FlangerOrangeBeams,
+        Lava
+    }
+}

@@ -1,0 +1,810 @@
+using System;
+using System.Collections.Generic;
+using BepInEx;
+using Configgy;
+using BillionNemesis.Func;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Util = BillionNemesis.Func.Util;
+
+
+namespace BillionNemesis.LevelPatches
+{
+    public static class PatchLevel2_2
+    {
+        /// <summary>
+        /// Kill thresholds for the four ranks, lowest to highest. Each array holds exactly four
+        /// values, and the kill and style values rise along the array.
+        /// </summary>
+        public static int[] killRanks = new int[] {19, 29, 36, 58};
+
+        /// <summary>
+        /// Style-point thresholds for the same four ranks, lowest to highest.
+        /// </summary>
+        public static int[] styleRanks = new int[] {12500, 20000, 25000, 27500};
+        
+        /// <summary>
+        /// Time thresholds for the same four ranks. These fall along the array because a faster
+        /// clear earns the better rank: 590 down to 380.
+        /// </summary>
+        public static int[] timeRanks = new int[] {590, 510, 440, 380};
+        
+        /// <summary>
+        /// The order of these calls matters. Each *AddDoor(s) step creates and names the doors that
+        /// the step after it looks up with FindDoor, so "DoorLust (N1)" must exist before
+        /// RoundStaircase and "(N2)"/"(N3)" before Walkway.
+        /// </summary>
+        public static void Patch()
+        {
+            // Town also turns off disableDuringCombat on the first reusable checkpoint and hands
+            // its reactivator to the wave trackers.
+            Town();
+            RoundStaircaseAddDoor();
+            RoundStaircase();
+            WalkwayAddDoors();
+            Walkway();
+            WalkwayTerminal();
+            SecondTown();
+
+            // This runs last so that it also picks up the checkpoint made in Walkway and the doors
+            // added to existing checkpoints.
+            BillionNemesis.Func.CheckpointFuncs.UpdateAllRoomsInCheckpoints();
+        }
+
+        /// <summary>
+        /// Rebuilds the first district. One main wave is shared by three linked triggers, and there
+        /// are three electricity-box encounters. Each box guards an idol case whose opener is held
+        /// back until all three boxes are cleared.
+        /// </summary>
+        public static void Town()
+        {
+            var op = GeneralFuncs.FindInactive("1 - First District/1 Stuff");
+            
+            // Add the next wave section/wave to it
+            var nextWave = op.Find("Wave 1");
+            // Kept so that the replacement enemies report to the wave's original tracker.
+            var nextWaveActivate = nextWave.GetComponent<ActivateNextWave>();
+            // Add arenas to it
+            var arenaActivate = ArenaFuncs.GetArena(op, "Trigger 1");
+            var arenaActivate2 = ArenaFuncs.GetArena(op, "Trigger 1 (1)");
+            var arenaActivate3 = ArenaFuncs.GetArena(op, "Trigger 1 (2)");
+
+            ActivateArena[] arenas = new ActivateArena[] {arenaActivate, arenaActivate2, arenaActivate3};
+            ArenaFuncs.AddArenaLink(op, arenas);
+
+            // Created inactive, so the hint shows only when an arena trigger activates it.
+            var enragerMessage = GeneralFuncs.MakeEmpty(op, "Enrager Message");
+            enragerMessage.SetActive(false);
+            ObjectActivatorFuncs.AddHudMessage(enragerMessage,
+                "<color=#ff5900>ENRAGER</color>: like an Idol that enrages the target");
+            
+            // Each trigger waits 1.5 s and then shows the Enrager hint. Because all three are
+            // linked, the hint can come from whichever one fires.
+            foreach (var aa in arenas)
+            {
+                ArenaFuncs.SetArenaDelay(aa, 1.5f);
+                ObjectActivatorFuncs.AddObjectActivator(aa.gameObject, ObjectActivatorFuncs.MakeUltrakillEvent(
+                    new []{enragerMessage}));
+            }
+            
+            // The reactivator is only found here. It is switched on later as a toActivate entry of
+            // each box's second tracker.
+            var reactivatorPoint = GeneralFuncs.FindInactive("CheckpointReusable/Reactivator").gameObject;
+            ((CheckPoint) reactivatorPoint.transform.parent.GetComponent(typeof(CheckPoint)))
+                .disableDuringCombat = false;
+
+            // The wave is cleared before any AddEnemy call, so only the enemies added below belong
+            // to it.
+            WaveFuncs.ClearWave(nextWave, new ActivateNextWave[] {nextWaveActivate}, arenas);
+
+            // Each Enrager is paired with the Gutterman that SetIdolTarget points at it. Every
+            // pair is added to both the tracker and all three arenas.
+            var enemyGut1 = EnemyFuncs.AddEnemy(nextWave, LevelAssets.Enemies["Enrager"],
+                new Vector3(0, -10.5f, 338), GeneralFuncs.Quat_180,
+                new ActivateNextWave[] {nextWaveActivate}, arenas);
+            var enemyGut2 = EnemyFuncs.AddEnemy(nextWave, LevelAssets.Enemies["Gutterman"],
+                new Vector3(20, -7.5f, 352.5f), GeneralFuncs.Quat_180,
+                new ActivateNextWave[] {nextWaveActivate}, arenas);
+            EnemyFuncs.SetIdolTarget(enemyGut2, enemyGut1);
+            
+            var enemyMann1 = EnemyFuncs.AddEnemy(nextWave, LevelAssets.Enemies["Enrager"],
+                new Vector3(-41, 0.5f, 345), GeneralFuncs.Quat_90,
+                new ActivateNextWave[] {nextWaveActivate}, arenas);
+            var enemyMann2 = EnemyFuncs.AddEnemy(nextWave, LevelAssets.Enemies["Gutterman"],
+                new Vector3(-57, -12.5f, 355), GeneralFuncs.Quat_90,
+                new ActivateNextWave[] {nextWaveActivate}, arenas);
+            EnemyFuncs.SetIdolTarget(enemyMann2, enemyMann1);
+
+            // Case openers are collected here and only enabled once all three box encounters are
+            // finished, through the "Wave Finish" tracker near the end.
+            var hsEnemies = new List<GameObject>();
+            var hideoussTrackers = op.Find("Wave 3");
+            var hideoussActivator = GeneralFuncs.FindInactive("1 - First District/1 Stuff/ElectricityBox/Door Opener/Cube (1)")
+                .GetComponent<ActivateArena>();
+            var hideoussNextWave = hideoussTrackers.GetComponent<ActivateNextWave>();
+            // The second tracker is the one that switches the reactivator back on. The original
+            // tracker gets its toActivate emptied, so it triggers nothing of its own.
+            var hideoussNextWave2 = WaveFuncs.AddActivation(hideoussTrackers, deactivate: false, static_: true);
+            var allHideouss = new ActivateNextWave[] {hideoussNextWave, hideoussNextWave2};
+            Util.ArrayAdd(ref hideoussNextWave2.toActivate, reactivatorPoint);
+            // Emptied so that finishing this wave no longer starts whatever the level first linked
+            // to it.
+            hideoussNextWave.toActivate = Array.Empty<GameObject>();
+            WaveFuncs.ClearWave(hideoussTrackers, new ActivateNextWave[] {hideoussNextWave}, new ActivateArena[]{hideoussActivator});
+            // Zeroed after ClearWave and before the AddEnemy calls below, so the count starts from
+            // nothing for the new enemies.
+            hideoussNextWave.enemyCount = 0;
+            
+            // The case and its guarded enemy report only to the first tracker. The free enemies
+            // further down report to both trackers through allHideouss.
+            var hideoussCase1 = EnemyFuncs.AddEnemy(hideoussTrackers,
+                enemy: LevelAssets.Enemies["IdolCase"],
+                location: new Vector3(5, -10, 304.5f), rotation: GeneralFuncs.Quat_0,
+                triggerWaves: new ActivateNextWave[] {hideoussNextWave}, arenas: new ActivateArena[]{hideoussActivator}, static_: false);
+            var heidoussHS1 = EnemyFuncs.AddEnemy(hideoussTrackers, LevelAssets.Enemies["Cerberus"],
+                new Vector3(30.5f, -7.5f, 315), GeneralFuncs.Quat_270,
+                new ActivateNextWave[] {hideoussNextWave}, new ActivateArena[]{hideoussActivator}, static_: false);
+            EnemyFuncs.SetIdolTarget(heidoussHS1, hideoussCase1);
+            // Only the opener is kept here; it is switched on by hsNextWave.
+            hsEnemies.Add(EnemyFuncs.GetCaseOpener(hideoussCase1));
+            
+            EnemyFuncs.AddEnemy(hideoussTrackers,
+                enemy: LevelAssets.Enemies["Watchtower"],
+                location: new Vector3(17.5f, -10, 332),
+                rotation: GeneralFuncs.Quat_270,
+                triggerWaves: allHideouss, 
+                arenas: new ActivateArena[]{hideoussActivator}, static_: false);
+            
+            EnemyFuncs.AddEnemy(hideoussTrackers, LevelAssets.Enemies["Swordsmachine"], new Vector3(30, -6, 327.5f),
+                GeneralFuncs.Quat_90,
+                allHideouss, new ActivateArena[]{hideoussActivator}, static_: false);
+            
+            // second one lol
+            
+            var hideoussTrackers2 = op.Find("Wave 2");
+            var hideoussActivator2 = GeneralFuncs.FindInactive("1 - First District/1 Stuff/ElectricityBox (1)/Door Opener/Cube")
+                .GetComponent<ActivateArena>();
+            var hideoussNextWaveb = hideoussTrackers2.GetComponent<ActivateNextWave>();
+            var hideoussNextWave2b = WaveFuncs.AddActivation(hideoussTrackers2, deactivate: false, static_: true);
+            var allHideouss2 = new ActivateNextWave[] {hideoussNextWaveb, hideoussNextWave2b};
+            Util.ArrayAdd(ref hideoussNextWave2b.toActivate, reactivatorPoint);
+            var brokenCrate = hideoussTrackers2.Find("StatueFake").gameObject;
+            brokenCrate.SetActive(false);
+            hideoussNextWaveb.toActivate = Array.Empty<GameObject>();
+            WaveFuncs.ClearWave(hideoussTrackers2, new ActivateNextWave[] {hideoussNextWaveb}, new ActivateArena[]{hideoussActivator2});
+            hideoussNextWaveb.enemyCount = 0;
+            
+            var hideoussCase1b = EnemyFuncs.AddEnemy(hideoussTrackers2,
+                enemy: LevelAssets.Enemies["IdolCase"],
+                location: new Vector3(-5, -10, 304.5f), rotation: GeneralFuncs.Quat_0,
+                triggerWaves: new ActivateNextWave[] {hideoussNextWaveb}, arenas: new ActivateArena[]{hideoussActivator2}, static_: false);
+            // These two Mannequins leave out static_, unlike the idol cases, so they take
+            // AddEnemy's default for it.
+            var normalMann1 = EnemyFuncs.AddEnemy(hideoussTrackers2,
+                enemy: LevelAssets.Enemies["Mannequin"],
+                location: new Vector3(-15, -10, 325), rotation: GeneralFuncs.Quat_90, triggerWaves: new ActivateNextWave[] {hideoussNextWaveb}, arenas: new ActivateArena[]{hideoussActivator2});
+            EnemyFuncs.SetIdolTarget(normalMann1 ,hideoussCase1b);
+            hsEnemies.Add(EnemyFuncs.GetCaseOpener(hideoussCase1b));
+            
+            var hideoussCase2b = EnemyFuncs.AddEnemy(hideoussTrackers2,
+                enemy: LevelAssets.Enemies["IdolCase"],
+                location: new Vector3(0, -10, 304.5f), rotation: GeneralFuncs.Quat_0,
+                triggerWaves: new ActivateNextWave[] {hideoussNextWaveb}, arenas: new ActivateArena[]{hideoussActivator2}, static_: false);
+            var normalMann2 = EnemyFuncs.AddEnemy(hideoussTrackers2,
+                enemy: LevelAssets.Enemies["Mannequin"],
+                location: new Vector3(-13, 5, 345), rotation: GeneralFuncs.Quat_90, triggerWaves: new ActivateNextWave[] {hideoussNextWaveb}, arenas: new ActivateArena[]{hideoussActivator2});
+            EnemyFuncs.SetIdolTarget(normalMann2 ,hideoussCase2b);
+            hsEnemies.Add(EnemyFuncs.GetCaseOpener(hideoussCase2b));
+            
+            // An Enrager guarded by a Hideous Mass via SetIdolTarget. Both report to both trackers
+            // of this box.
+            var bigMan = EnemyFuncs.AddEnemy(hideoussTrackers2,
+                enemy: LevelAssets.Enemies["Enrager"],
+                location: new Vector3(36, 8, 357.5f), rotation: GeneralFuncs.Quat_270, triggerWaves: allHideouss2, arenas: new ActivateArena[]{hideoussActivator2});
+            var bigMan2 = EnemyFuncs.AddEnemy(hideoussTrackers2,
+                enemy: LevelAssets.Enemies["HideousMass"],
+                location: new Vector3(20, -7.5f, 352), rotation: GeneralFuncs.Quat_180, triggerWaves: allHideouss2, arenas: new ActivateArena[]{hideoussActivator2});
+            EnemyFuncs.SetIdolTarget(bigMan2, bigMan);
+            
+            EnemyFuncs.AddEnemy(hideoussTrackers2,
+                enemy: LevelAssets.Enemies["Stalker"],
+                location: new Vector3(0, -15, 355), rotation: GeneralFuncs.Quat_180,
+                triggerWaves: allHideouss2, arenas: new ActivateArena[]{hideoussActivator2});
+            EnemyFuncs.AddEnemy(hideoussTrackers2,
+                enemy: LevelAssets.Enemies["Stalker"],
+                location: new Vector3(15, -10, 315), rotation: GeneralFuncs.Quat_0,
+                triggerWaves: allHideouss2, arenas: new ActivateArena[]{hideoussActivator2});
+
+            // Each Mannequin gets a teleport back to (0, -15, 355). The axis limits are y -18, x 4
+            // and -61 (the latter as a top bound), and z 370 and 350 (the latter as a top bound).
+            // None of these limits is a trigger.
+            foreach (var manEnemy in new[] {normalMann1, normalMann2})
+            {
+                var tele = EnemyFuncs.AddTeleportOnCondition(manEnemy).AddCondition(new Vector3(0, -15, 355), true, true);
+                tele.AddAxis(manEnemy.transform, 'y', -18, trigger: false);
+                tele.AddAxis(manEnemy.transform, 'x', 4, trigger: false);
+                tele.AddAxis(manEnemy.transform, 'x', -61, topBound: true, trigger: false);
+                tele.AddAxis(manEnemy.transform, 'z', 370, trigger: false);
+                tele.AddAxis(manEnemy.transform, 'z', 350, topBound: true, trigger: false);
+            }
+            
+            // third one Lol
+            var hideoussTrackers3 = op.Find("Wave 4");
+            var hideoussActivator3 = GeneralFuncs.FindInactive("1 - First District/1 Stuff/ElectricityBox (2)/Door Opener/Cube (2)")
+                .GetComponent<ActivateArena>();
+            var hideoussNextWave3 = WaveFuncs.AddActivation(hideoussTrackers3, deactivate: false, static_: true);
+            var hideoussNextWave2c = WaveFuncs.AddActivation(hideoussTrackers3, deactivate: false, static_: true);
+            var allHideouss3 = new ActivateNextWave[] {hideoussNextWave3, hideoussNextWave2c};
+            Util.ArrayAdd(ref hideoussNextWave2c.toActivate, reactivatorPoint);
+            // ClearWave gets only the first new tracker. The second one is filled through
+            // allHideouss3 by the enemies that list it.
+            WaveFuncs.ClearWave(hideoussTrackers3, new ActivateNextWave[] {hideoussNextWave3}, new ActivateArena[]{hideoussActivator3});
+            
+            var hideoussCase1c = EnemyFuncs.AddEnemy(hideoussTrackers3,
+                enemy: LevelAssets.Enemies["IdolCase"],
+                location: new Vector3(-10, -10, 304.5f), rotation: GeneralFuncs.Quat_0,
+                triggerWaves: new ActivateNextWave[] {hideoussNextWave3}, arenas: new ActivateArena[]{hideoussActivator3}, static_: false);
+
+            var fuchsiaMan = EnemyFuncs.AddEnemy(hideoussTrackers3,
+                enemy: LevelAssets.Enemies["FuchsiaUp"],
+                location: new Vector3(-15, 10, 315), rotation: GeneralFuncs.Quat_45, triggerWaves: new ActivateNextWave[] {hideoussNextWave3}, arenas: new ActivateArena[]{hideoussActivator3});
+            EnemyFuncs.SetIdolTarget(fuchsiaMan, hideoussCase1c);
+            hsEnemies.Add(EnemyFuncs.GetCaseOpener(hideoussCase1c));
+            
+            var burst = EnemyFuncs.AddEnemy(hideoussTrackers3,
+                enemy: LevelAssets.Enemies["Insurrectionist"],
+                location: new Vector3(0, -9.8f, 320), rotation: GeneralFuncs.Quat_180, triggerWaves: allHideouss3, arenas: new ActivateArena[]{hideoussActivator3});
+
+            // Finish tracker. It activates every collected case opener once each box's second
+            // tracker has reported through its death marker.
+            var hsDeathTracker = GeneralFuncs.MakeEmpty(op, "Wave Finish");
+            var hsNextWave = WaveFuncs.AddActivation(hsDeathTracker.transform, Array.Empty<Door>(), null, true, deactivate: false, toActivate: hsEnemies.ToArray());
+            
+            // One marker per box. hsNextWave therefore depends on the second tracker of all three
+            // boxes, not on any single one.
+            WaveFuncs.AddDeathMarker(hsDeathTracker.transform, hideoussNextWave2, new ActivateNextWave[] {hsNextWave});
+            WaveFuncs.AddDeathMarker(hsDeathTracker.transform, hideoussNextWave2b, new ActivateNextWave[] {hsNextWave});
+            WaveFuncs.AddDeathMarker(hsDeathTracker.transform, hideoussNextWave2c, new ActivateNextWave[] {hsNextWave});
+            
+            // This HUD message starts inactive and is turned on only by totalWave.
+            var totalgo1 = GeneralFuncs.MakeEmpty(op, "TotalMessage");
+            totalgo1.SetActive(false);
+            ObjectActivatorFuncs.AddHudMessage(totalgo1, "All targets in the area have been eliminated.");
+            
+            var totalGo = GeneralFuncs.MakeEmpty(op, "Total");
+            
+            // totalWave waits on the main wave and on the first tracker of each of the three
+            // boxes: four markers in all.
+            var totalWave = WaveFuncs.AddActivation(totalGo.transform, deactivate: false, toActivate: new []{totalgo1}, static_ : true);
+            WaveFuncs.AddDeathMarker(totalGo.transform, nextWaveActivate, new ActivateNextWave[] {totalWave});
+            WaveFuncs.AddDeathMarker(totalGo.transform, hideoussNextWave, new ActivateNextWave[] {totalWave});
+            WaveFuncs.AddDeathMarker(totalGo.transform, hideoussNextWaveb, new ActivateNextWave[] {totalWave});
+            WaveFuncs.AddDeathMarker(totalGo.transform, hideoussNextWave3, new ActivateNextWave[] {totalWave});
+
+        }
+        /// <summary>
+        /// Clones the existing lust door to make a new entrance to the staircase room, at (-62, 11,
+        /// 365) facing 90°. The name it gets is what RoundStaircase searches for.
+        /// </summary>
+        public static void RoundStaircaseAddDoor()
+        {
+            var lustDoorTemp = GeneralFuncs.FindDoor("DoorLust");
+            var lustDoor1 = UnityEngine.Object.Instantiate(lustDoorTemp.gameObject,
+                new Vector3(-62, 11, 365),
+                GeneralFuncs.Quat_90);
+            lustDoor1.name = "DoorLust (N1)"; 
+            // The clone has no frame; only its door panels are used.
+            lustDoor1.transform.Find("Frame").gameObject.SetActive(false);
+
+            var lustDoor1door = lustDoor1.GetComponent<Door>();
+            // connect to firstDistDoor
+            Util.ArrayAdd(ref lustDoor1door.activatedRooms,
+                GeneralFuncs.FindInactive("1 - First District").gameObject);
+            
+            // Puts the door panels on the Environment layer.
+            foreach (var subdoor in Util.GetChildren(lustDoor1.transform.Find("Doors")))
+            {
+                subdoor.gameObject.layer = LayerMask.NameToLayer("Environment");
+            }
+            
+            // The first reusable checkpoint unlocks this door again when a run restarts from it.
+            var firstCheckpoint = CheckpointFuncs.FindCheckpoint("CheckpointReusable");
+            Util.ArrayAdd(ref firstCheckpoint.doorsToUnlock, lustDoor1door);
+        }
+
+        /// <summary>
+        /// Replaces the staircase fight with two phases. Phase 1 starts from "Trigger 3" and locks
+        /// both lust doors. Phase 2 has no trigger of its own and is fed gradually from phase 1's
+        /// tracker.
+        /// </summary>
+        public static void RoundStaircase()
+        {
+            
+            
+            // push it all to the next room - all enemies are here
+            var op = GeneralFuncs.FindInactive("2 - Generator Room/2 Stuff");
+            
+            // Phase 1 tracker. It has no doors and no target, so it only counts deaths to feed
+            // phase 2.
+            var epmptyGo = GeneralFuncs.MakeEmpty(op, "Nemesis Wave 1");
+            var enemyBaseParent = epmptyGo.transform;
+            var enemyTrackerWave = WaveFuncs.AddActivation(enemyBaseParent, deactivate: false);
+            var arenaActivate = ArenaFuncs.GetArena(op, "Trigger 3");
+            
+            // Lock elevator when they get in
+            var lustDoor1 = GeneralFuncs.FindDoor("DoorLust (N1)");
+            var lustDoor2 = GeneralFuncs.FindDoor("DoorLust");
+
+            // Both the new door and the original lust door are locked by the arena and reopened by
+            // the phase 2 tracker.
+            var goodDoors = new [] {lustDoor1, lustDoor2};
+            
+            // Delete these
+            ((GameObject) op.Find("Trigger 2").gameObject).SetActive(false);
+            ((GameObject) op.Find("Wave 2").gameObject).SetActive(false);
+            
+            // Replace random enemies on this trigger with new ones
+            arenaActivate.enemies = Array.Empty<GameObject>();
+            // onlyWave is cleared and the enemy list is emptied, so that this trigger spawns only
+            // the enemies linked below.
+            arenaActivate.onlyWave = false;
+            Util.ArrayAdd(ref arenaActivate.doors, goodDoors);
+            // Waits 1.5 s and shows the Shockwave Shuffler hint for 4 s.
+            ArenaFuncs.SetArenaDelay(arenaActivate, 1.5f);
+            ObjectActivatorFuncs.AddHudMessage((GameObject) arenaActivate.gameObject, 
+                "<color=#aaaadd>SHOCKWAVE SHUFFLER</color>: creates magenta shockwaves every few seconds", true, 4f, false, false);
+            
+            // The two Shufflers are added with static_: true, while the Virtue takes the default.
+            EnemyFuncs.AddEnemy(enemyBaseParent, LevelAssets.Enemies["ShockwaveShuffler"],
+                new Vector3(-107f,11.5f, 365f), GeneralFuncs.Quat_90, 
+                new ActivateNextWave[]{enemyTrackerWave}, new ActivateArena[]{arenaActivate}, static_: true);
+            EnemyFuncs.AddEnemy(enemyBaseParent, LevelAssets.Enemies["ShockwaveShuffler"],
+                new Vector3(-156,31, 368), GeneralFuncs.Quat_90, 
+                new ActivateNextWave[]{enemyTrackerWave}, new ActivateArena[]{arenaActivate}, static_: true);
+            EnemyFuncs.AddEnemy(enemyBaseParent, LevelAssets.Enemies["Virtue"],
+                new Vector3(-156,40, 368), GeneralFuncs.Quat_90, 
+                new ActivateNextWave[]{enemyTrackerWave}, new ActivateArena[]{arenaActivate});
+            
+            var empty1Go = GeneralFuncs.MakeEmpty(op, "Nemesis Wave 2");
+            // The phase 2 tracker unlocks goodDoors and targets lustDoor2. With activationRequired
+            // 0 it starts with no kills counted in advance.
+            var lastEnemyTracker = WaveFuncs.AddActivation(empty1Go.transform, goodDoors, lustDoor2, true,
+                activationRequired: 0, deactivate: false);
+
+            // Every enemy in phase 2 is spawned from enemyTrackerWave with triggerGradual, so
+            // phase 2 follows the deaths in phase 1 instead of waiting for a trigger.
+            var fireManStay = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
+                LevelAssets.Enemies["Enrager"],
+                location: new Vector3(-173.5f, 69.5f, 365f),
+                GeneralFuncs.Quat_90, new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
+                triggerGradual: true);
+            var fireManMoveIdol = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
+                LevelAssets.Enemies["Power"],
+                location: new Vector3(-96f, 60f, 365f), 
+                GeneralFuncs.Quat_270, new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
+                triggerGradual: true);
+            // The Power guards the Enrager, and whenever it teleports it lands 5 units above the
+            // player.
+            EnemyFuncs.SetIdolTarget(fireManMoveIdol, fireManStay);
+            EnemyFuncs.AddTeleportToPlayer(fireManMoveIdol, new Vector3(0,5,0));
+            
+            var machineMan = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
+                LevelAssets.Enemies["Swordsmachine"],
+                location: new Vector3(-164f, 70f, 365f),
+                GeneralFuncs.Quat_90, new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
+                triggerGradual: true);
+            // Radiance is applied with only the third flag set.
+            EnemyFuncs.ApplyRadiance(machineMan, false, false, true, false);
+
+            var soldierCenter = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
+                LevelAssets.Enemies["Soldier"],
+                location: new Vector3(-118.5f, 10f, 363),
+                rotation: GeneralFuncs.Quat_0,
+                trigger:new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
+                triggerGradual: true);
+            var soldierCenter2 = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
+                LevelAssets.Enemies["Soldier"],
+                location: new Vector3(-113.5f, 10f, 363),
+                rotation: GeneralFuncs.Quat_0,
+                trigger:new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
+                triggerGradual: true);
+            
+            EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform, LevelAssets.Enemies["ShockwaveShuffler"],
+                new Vector3(-189,74.5f, 365f), GeneralFuncs.Quat_90, new ActivateNextWave[]{lastEnemyTracker}, 
+                new []{enemyTrackerWave}, triggerGradual: true);
+            EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform, LevelAssets.Enemies["ShockwaveShuffler"],
+                new Vector3(-65,16.5f, 365f), GeneralFuncs.Quat_270, new ActivateNextWave[]{lastEnemyTracker}, 
+                new []{enemyTrackerWave}, triggerGradual: true);
+        }
+
+        /// <summary>
+        /// Adds two frameless lust-door clones at either end of the walkway, at z 399 facing 0° and
+        /// at z 441 facing 180°. Walkway finds them by the names given here.
+        /// </summary>
+        public static void WalkwayAddDoors()
+        {
+            var lustDoorTemp = GeneralFuncs.FindDoor("DoorLust");
+            var lustDoor13 = UnityEngine.Object.Instantiate(lustDoorTemp.gameObject,
+                new Vector3(-227, 80.5f, 399),
+                GeneralFuncs.Quat_0);
+            lustDoor13.name = "DoorLust (N2)";
+            lustDoor13.transform.Find("Frame").gameObject.SetActive(false);
+            
+            var lustDoor14 = UnityEngine.Object.Instantiate(lustDoorTemp.gameObject,
+                new Vector3(-227, 80.5f, 441),
+                GeneralFuncs.Quat_180);
+            lustDoor14.name = "DoorLust (N3)"; 
+            lustDoor14.transform.Find("Frame").gameObject.SetActive(false);
+        }
+        
+        /// <summary>
+        /// Replaces the walkway waves with a two-phase fight started by two linked triggers, and
+        /// adds a checkpoint and a tighter out-of-bounds setup.
+        /// </summary>
+        public static void Walkway()
+        {
+            var firstDistrict = GeneralFuncs.FindInactive("3 - Laser Walkway/3 Stuff");
+            
+            // delete the two regular ones
+            var nextWave = firstDistrict.Find("Wave 1");
+            var arenaActivate = ArenaFuncs.GetArena(firstDistrict, "Trigger 1");
+            // The original wave and trigger are switched off instead of cleared, so none of their
+            // enemies can spawn.
+            nextWave.gameObject.SetActive(false);
+            arenaActivate.gameObject.SetActive(false);
+            
+            var nextWave2 = firstDistrict.Find("Wave 2");
+            nextWave2.gameObject.SetActive(false);
+            
+            // push it to next room's enemies
+            var epmptyGo = GeneralFuncs.MakeEmpty(firstDistrict, "Nemesis Wave 1");
+            var enemyBaseParent = epmptyGo.transform;
+            var enemyTrackerWave = WaveFuncs.AddActivation(enemyBaseParent, deactivate: false);
+                
+            // add more 2 more arenas to trigger nemesis wave
+            var lustDoor13 = GeneralFuncs.FindDoor("DoorLust (N2)");
+            var lustDoor14 = GeneralFuncs.FindDoor("DoorLust (N3)");
+            var goodDoors = new[] {lustDoor13, lustDoor14};
+            
+            var arenaActivate2 = ArenaFuncs.GetArena(firstDistrict, "Trigger 2");
+            var arenaActivate3 = ArenaFuncs.GetArena(firstDistrict, "Trigger 2 (1)");
+            ActivateArena[] arenas = new ActivateArena[] {arenaActivate2, arenaActivate3};
+            // The two triggers are linked, so whichever one the player enters starts the same
+            // fight and locks both new doors.
+            ArenaFuncs.AddArenaLink(firstDistrict, arenas);
+            
+            // add the new wave
+            var rest3 = firstDistrict.Find("Wave 3");
+            var arenaActivate4 = ArenaFuncs.GetArena(firstDistrict, "Trigger 3");
+            // The original Wave 3 and Trigger 3 are switched off here as well.
+            rest3.gameObject.SetActive(false);
+            arenaActivate4.gameObject.SetActive(false);
+            
+            // Created inactive, so the Fuchsia hint appears only once an arena activates it.
+            var fuchsMessage = GeneralFuncs.MakeEmpty(firstDistrict, "Fuchsia Message");
+            fuchsMessage.SetActive(false);
+            ObjectActivatorFuncs.AddHudMessage(fuchsMessage,
+                "<color=#ff00af>Fuchsias</color> without a crown or wings simply damage you");
+
+            foreach (var arena in arenas)
+            {
+                // Replace random enemies on this trigger with new ones
+                arena.enemies = Array.Empty<GameObject>();
+                arena.onlyWave = false;
+                Util.ArrayAdd(ref arena.doors, goodDoors);
+                ArenaFuncs.SetArenaDelay(arena, 1.5f);
+                ObjectActivatorFuncs.AddObjectActivator(arena.gameObject, ObjectActivatorFuncs.MakeUltrakillEvent(new [] {fuchsMessage}));
+
+            }
+
+            // Idol 3
+            var fuchIdol3 = EnemyFuncs.AddEnemy(enemyBaseParent, LevelAssets.Enemies["Idol"],
+                new Vector3(-225.5f, 79.5f, 450), GeneralFuncs.Quat_180,
+                Array.Empty<ActivateNextWave>(), arenas);
+            var fuchsiaMan3 = EnemyFuncs.AddEnemy(enemyBaseParent, LevelAssets.Enemies["Fuchsia"],
+                new Vector3(-260, 86.0f, 405), GeneralFuncs.Quat_90, Array.Empty<ActivateNextWave>(), arenas);
+            EnemyFuncs.SetIdolTarget(fuchsiaMan3, fuchIdol3);
+            
+            // Idol 4
+            var fuchIdol4 = EnemyFuncs.AddEnemy(enemyBaseParent, LevelAssets.Enemies["Idol"],
+                new Vector3(-228.5f, 79.5f, 450), GeneralFuncs.Quat_180,
+                Array.Empty<ActivateNextWave>(), arenas);
+            var fuchsiaMan4 = EnemyFuncs.AddEnemy(enemyBaseParent, LevelAssets.Enemies["Fuchsia"],
+                new Vector3(-260, 86.0f, 435), GeneralFuncs.Quat_90, Array.Empty<ActivateNextWave>(), arenas);
+            EnemyFuncs.SetIdolTarget(fuchsiaMan4, fuchIdol4);
+            // Math.PI / 2 is a quarter turn (90°), given in radians.
+            EnemyFuncs.SetFuchsiaValues(fuchsiaMan4, angle: (float)Math.PI/2);
+
+            // Ferrymen
+            var ferry1 = EnemyFuncs.AddEnemy(enemyBaseParent, LevelAssets.Enemies["Ferryman"],
+                new Vector3(-226.5f, 80, 404.5f), GeneralFuncs.Quat_0, new ActivateNextWave[]{enemyTrackerWave}, arenas);
+            var ferry2 = EnemyFuncs.AddEnemy(enemyBaseParent, LevelAssets.Enemies["Ferryman"],
+                new Vector3(-226.5f, 80, 435.5f), GeneralFuncs.Quat_180, new ActivateNextWave[]{enemyTrackerWave}, arenas);
+            
+            // A ferryman is sent back to its own spawn point when its y value crosses 70, which
+            // sits 10 below the walkway height of 80.
+            EnemyFuncs.AddTeleportOnCondition(ferry1).AddCondition(new Vector3(-226.5f, 80, 404.5f))
+                .AddAxis(ferry1.transform, 'y', 70);
+            EnemyFuncs.AddTeleportOnCondition(ferry2).AddCondition(new Vector3(-226.5f, 80, 435.5f)) 
+                .AddAxis(ferry2.transform, 'y', 70);
+            
+            // push this wave to wave 5, add the remainder of enemies to first 3 tracker
+            var epmptyGo2 = GeneralFuncs.MakeEmpty(firstDistrict, "Nemesis Wave 2");
+            // The phase 2 tracker unlocks both new doors and targets the far door, N3.
+            var retaliation = WaveFuncs.AddActivation(epmptyGo2.transform, goodDoors, lustDoor14, true, deactivate: false);
+            
+            var power2 = EnemyFuncs.AddEnemyNoTrigger(epmptyGo2.transform, LevelAssets.Enemies["Power"],
+                new Vector3(-226.5f, 85, 435.5f), GeneralFuncs.Quat_180, new [] {retaliation}, new [] {enemyTrackerWave}, triggerGradual: true);
+            // Same y-70 return rule as the ferrymen, back to the Power's own spawn point.
+            EnemyFuncs.AddTeleportOnCondition(power2).AddCondition(new Vector3(-226.5f, 85, 435.5f))
+                .AddAxis(power2.transform, 'y', 70);
+            
+            
+            // Add checkpoint
+            var checkpoint = CheckpointFuncs.MakeCheckpoint("Walkway", new Vector3(-227,80, 390), GeneralFuncs.Quat_0, firstDistrict.root.gameObject, goodDoors, new GameObject[]{},
+                new List<GameObject> {firstDistrict.gameObject});
+            
+            // Moves the out-of-bounds setter to the middle of the walkway, at z 420, between the
+            // two new doors.
+            GeneralFuncs.FindInactive("3 - Laser Walkway/3 Nonstuff/OOB Setter").position = new Vector3(-227, 80, 420);
+            
+            var oob = GeneralFuncs.FindInactive("OutOfBounds").GetComponent<DeathZone>();
+            // The out-of-bounds zone now deals 25 damage.
+            oob.damage = 25;
+            
+            // Delete servers
+            GeneralFuncs.FindInactive("4 - Railcannon Room/4 Stuff/Enemies").gameObject.SetActive(false);
+            
+            // Add lust door to checkpoint behind
+            var prevCheckpoint = CheckpointFuncs.FindCheckpoint("Checkpoint (1)");
+            Util.ArrayAdd(ref prevCheckpoint.doorsToUnlock, GeneralFuncs.FindDoor("DoorLust (2)"));
+        }
+        /// <summary>
+        /// Places the story terminal above the far end of the walkway. The 180° roll about z turns
+        /// it to face the walkway.
+        /// </summary>
+        public static void WalkwayTerminal()
+        {
+            var firstDistrict = GeneralFuncs.FindInactive("3 - Laser Walkway/3 Nonstuff");
+            
+            var testament1 = 
+                @"<align=""center""><color=#ff00af>NEMESIS COMMENTARY 11:</color>
+<align=""justified"">The encounters within a level can require different approaches. Sometimes you should slow down and carefully consider your actions, and sometimes you should actively move around and dodge a lot
+
+The choice depends on the enemies and the environment around you";
+
+            var target =  ObjectFuncs.PlaceTerminalTestament(firstDistrict, testament1, 
+                new Vector3(-227, 91, 466), Quaternion.Euler(0, 0, 180), 
+                fontSize: 0.025f);
+            
+            ObjectManipulationFuncs.SwitchToOutdoors(target, false, false, false, false);
+        }
+        
+        /// <summary>
+        /// Rebuilds the second district. The entry wave is replaced, and three electricity-box
+        /// encounters follow the same case-opener and checkpoint pattern used in Town.
+        /// </summary>
+        public static void SecondTown()
+        {
+            var firstDistrict = GeneralFuncs.FindInactive("5 - Second District/5 Stuff");
+            var newRoot1 = firstDistrict.Find("Entry/Wave 1B");
+            var newArena = ArenaFuncs.GetArena(firstDistrict, "Entry/Trigger");
+            var newNextWave = newRoot1.GetComponent<ActivateNextWave>();
+            
+            var lustDoor14 = GeneralFuncs.FindDoor("DoorLust (2)");
+            
+            // Replace random enemies on this trigger with new ones
+            newArena.onlyWave = false;
+            // Both the arena and the wave tracker get "DoorLust (2)", so it locks when the fight
+            // starts and is handled again when the wave ends.
+            Util.ArrayAdd(ref newArena.doors, lustDoor14);
+            Util.ArrayAdd(ref newNextWave.doors, lustDoor14);
+            
+            // The second reusable checkpoint must stay usable during combat. Each box's second
+            // tracker switches its reactivator back on.
+            var checkpoint2 = GeneralFuncs.FindInactive("CheckpointReusable (1)/Reactivator").gameObject;
+            ((CheckPoint)checkpoint2.transform.parent.GetComponent(typeof(CheckPoint))).disableDuringCombat = false;
+            
+            // delete the normal check activator
+            GeneralFuncs.FindInactive("5 - Second District/5 Stuff/House Floor 1/Trigger (1)").gameObject.SetActive(false);
+            
+            // activation stuff
+            WaveFuncs.ClearWave(newRoot1, new []{newNextWave}, new []{newArena});
+            
+            EnemyFuncs.AddEnemy(newRoot1, LevelAssets.Enemies["Mortar"],
+                new Vector3(-136.5f, 90, 508.5f), GeneralFuncs.Quat_90, 
+                new[]{newNextWave}, new ActivateArena[]{newArena});
+            EnemyFuncs.AddEnemy(newRoot1, LevelAssets.Enemies["MaliciousFace"],
+                new Vector3(-114f, 85, 496), GeneralFuncs.Quat_270, 
+                new[]{newNextWave}, new[]{newArena});
+            EnemyFuncs.AddEnemy(newRoot1, LevelAssets.Enemies["RocketLauncher"],
+                new Vector3(-89f, 95, 496), GeneralFuncs.Quat_180, 
+                new[]{newNextWave}, new[]{newArena});
+            var msarun = EnemyFuncs.AddEnemy(newRoot1, LevelAssets.Enemies["MaliciousFace"],
+                new Vector3(-109.0f, 85, 481), GeneralFuncs.Quat_270, 
+                new[]{newNextWave}, new[]{newArena});
+            // Only the second and third radiance flags are set, on this one face.
+            EnemyFuncs.ApplyRadiance(msarun, false, true, true, false);
+            EnemyFuncs.AddEnemy(newRoot1, LevelAssets.Enemies["RocketLauncher"],
+                new Vector3(-89.0f, 95.0f, 481), GeneralFuncs.Quat_180, 
+                new[]{newNextWave}, new[]{newArena});
+            EnemyFuncs.AddEnemy(newRoot1, LevelAssets.Enemies["MaliciousFace"],
+                new Vector3(-119f, 85.0f, 471), GeneralFuncs.Quat_270, 
+                new[]{newNextWave}, new[]{newArena});
+            
+            EnemyFuncs.AddEnemy(newRoot1, LevelAssets.Enemies["Tower"],
+                new Vector3(-109f, 111.0f, 466), GeneralFuncs.Quat_0, 
+                new[]{newNextWave}, new[]{newArena});
+
+
+            // Openers from all three boxes in this district are collected here and enabled by
+            // "Wave Finish".
+            var hsEnemies = new List<GameObject>();
+            
+            // on door open1 - Trigger (2)
+            var hideoussTrackers = firstDistrict.Find("Entry/Wave 2B");
+            var hideoussActivator = GeneralFuncs.FindInactive("5 - Second District/5 Stuff/House Electricity Box/ElectricityBox (2)/Door Opener/Cube")
+                .GetComponent<ActivateArena>();
+            var hideoussNextWave = hideoussTrackers.GetComponent<ActivateNextWave>();
+            var hideoussNextWave2 = WaveFuncs.AddActivation(hideoussTrackers, deactivate: false, static_: true);
+            var allHideouss = new ActivateNextWave[] {hideoussNextWave, hideoussNextWave2};
+            Util.ArrayAdd(ref hideoussNextWave2.toActivate, checkpoint2);
+            
+            var brokenCrate = hideoussTrackers.Find("StatueFake").gameObject;
+            brokenCrate.SetActive(false);
+            
+            hideoussNextWave.toActivate = Array.Empty<GameObject>();
+            WaveFuncs.ClearWave(hideoussTrackers, new ActivateNextWave[] {hideoussNextWave}, new ActivateArena[]{hideoussActivator});
+            hideoussNextWave.enemyCount = 0;
+            
+            var hideoussCase1 = EnemyFuncs.AddEnemy(hideoussTrackers,
+                enemy: LevelAssets.Enemies["IdolCase"],
+                location: new Vector3(-139, 85, 473.5f), rotation: GeneralFuncs.Quat_90,
+                triggerWaves: new ActivateNextWave[] {hideoussNextWave}, arenas: new ActivateArena[]{hideoussActivator}, static_: false);
+            
+            
+            // try to hijack hideouss guy
+            var hideouss = EnemyFuncs.AddEnemy(hideoussTrackers, enemy: LevelAssets.Enemies["ShockwaveShuffler"],
+                location: new Vector3(-99.5f,102.5f, 506), rotation: GeneralFuncs.Quat_90, 
+                triggerWaves: new ActivateNextWave[]{hideoussNextWave}, arenas: new ActivateArena[]{hideoussActivator}, static_: false);
+            // Uses the one-argument form of SwitchToOutdoors.
+            ObjectManipulationFuncs.SwitchToOutdoors(hideouss.transform);
+            
+            EnemyFuncs.SetIdolTarget(hideouss, hideoussCase1);
+            hsEnemies.Add(EnemyFuncs.GetCaseOpener(hideoussCase1));
+
+            // doom guy
+            EnemyFuncs.AddEnemy(hideoussTrackers, LevelAssets.Enemies["MirrorReaper"],
+                new Vector3(-133f, 95, 556), GeneralFuncs.Quat_90, allHideouss, 
+                new ActivateArena[]{hideoussActivator}, false, static_: false);
+            
+            
+            
+            // electricy thingy 2
+            
+            var secondHideoussTracker = firstDistrict.Find("Other Electricity Box");
+            var secondHideoussActivator = GeneralFuncs.FindInactive("5 - Second District/5 Stuff/Other Electricity Box/ElectricityBox (3)/Door Opener/Cube")
+                .GetComponent<ActivateArena>();
+            var secondHNextWave = secondHideoussTracker.GetComponent<ActivateNextWave>();
+            var secondHNextWave2 = WaveFuncs.AddActivation(secondHideoussTracker, deactivate: false, static_: true);
+            var allHideouss2 = new ActivateNextWave[] {secondHNextWave, secondHNextWave2};
+            Util.ArrayAdd(ref secondHNextWave2.toActivate, checkpoint2);
+            secondHNextWave.toActivate = Array.Empty<GameObject>();
+
+            secondHideoussActivator.enemies = Array.Empty<GameObject>();
+            
+            secondHNextWave.enemyCount = 0;
+            
+            var secondHCase = EnemyFuncs.AddEnemy(secondHideoussTracker,
+                enemy: LevelAssets.Enemies["IdolCase"],
+                location: new Vector3(-139, 85, 478.5f), rotation: GeneralFuncs.Quat_90,
+                triggerWaves: new ActivateNextWave[] {secondHNextWave}, arenas: new ActivateArena[]{secondHideoussActivator}, static_: false);
+            
+            
+            var secondHMain = EnemyFuncs.AddEnemy(secondHideoussTracker, enemy: LevelAssets.Enemies["Providence"],
+                location: new Vector3(-99, 125.5f, 536), rotation: GeneralFuncs.Quat_270, 
+                triggerWaves: new ActivateNextWave[]{secondHNextWave}, arenas: new ActivateArena[]{secondHideoussActivator});
+
+            EnemyFuncs.SetIdolTarget(secondHMain, secondHCase);
+            hsEnemies.Add(EnemyFuncs.GetCaseOpener(secondHCase));
+            
+            EnemyFuncs.AddEnemy(secondHideoussTracker, enemy: LevelAssets.Enemies["Sentry"],
+                location: new Vector3(-99, 95, 526), rotation: GeneralFuncs.Quat_270, 
+                triggerWaves: allHideouss2, arenas: new ActivateArena[]{secondHideoussActivator});
+            // Stoppers let the Sentry keep firing and using its blade while it is stopped. The
+            // same settings are used on the Schisms below.
+            EnemyFuncs.AddStopper(
+                EnemyFuncs.AddEnemy(secondHideoussTracker, enemy: LevelAssets.Enemies["Sentry"],
+                location: new Vector3(-79.0f, 131, 475), rotation: GeneralFuncs.Quat_270, 
+                triggerWaves: allHideouss2, arenas: new ActivateArena[]{secondHideoussActivator}),
+                fireWhileStopped: true, bladeWhileStopped: true);
+            
+            EnemyFuncs.AddEnemy(secondHideoussTracker, enemy: LevelAssets.Enemies["EyeMalicious"],
+                location: new Vector3(-106.5f, 130, 571), rotation: GeneralFuncs.Quat_180, 
+                triggerWaves: allHideouss2, arenas: new ActivateArena[]{secondHideoussActivator});
+            EnemyFuncs.AddEnemy(secondHideoussTracker, enemy: LevelAssets.Enemies["EyeMalicious"],
+                location: new Vector3(-74.0f, 130, 521), rotation: GeneralFuncs.Quat_270, 
+                triggerWaves: allHideouss2, arenas: new ActivateArena[]{secondHideoussActivator});
+            
+            // cleanup
+            
+            firstDistrict.Find("House Roof").gameObject.SetActive(false);
+            
+            // Terminal 2
+            var elecEmpty = GeneralFuncs.MakeEmpty(firstDistrict, "Nemesis Wave Corner");
+            var elecBase = elecEmpty.transform;
+            var hideoussActivator1 = GeneralFuncs.FindInactive("5 - Second District/5 Stuff/Exit Roof Electricity Box/ElectricityBox/Door Opener/Cube (1)")
+                .GetComponent<ActivateArena>();
+            var baseNextWave = WaveFuncs.AddActivation(elecBase, deactivate: false, static_: true);
+            var baseNextWaveB = WaveFuncs.AddActivation(elecBase, deactivate: false, static_: true);
+            var allHideouss3 = new ActivateNextWave[] {baseNextWave, baseNextWaveB};
+            Util.ArrayAdd(ref baseNextWaveB.toActivate, checkpoint2);
+            
+            hideoussActivator1.enemies = Array.Empty<GameObject>();
+            
+            var bottomCase1 = EnemyFuncs.AddEnemy(elecBase,
+                enemy: LevelAssets.Enemies["IdolCase"],
+                location: new Vector3(-139f, 85, 483.5f), rotation: GeneralFuncs.Quat_90,
+                triggerWaves: new ActivateNextWave[] {baseNextWave}, arenas: new ActivateArena[]{hideoussActivator1}, static_: false);
+            
+            
+            // try to hijack hideouss guy
+            var mindflayerMan = EnemyFuncs.AddEnemy(elecBase, enemy: LevelAssets.Enemies["Mindflayer"],
+                location: new Vector3(-149f,126, 536), rotation: GeneralFuncs.Quat_90, 
+                triggerWaves: new ActivateNextWave[]{baseNextWave}, arenas: new ActivateArena[]{hideoussActivator1}, static_: false);
+            
+            EnemyFuncs.SetIdolTarget(mindflayerMan, bottomCase1);
+            hsEnemies.Add(EnemyFuncs.GetCaseOpener(bottomCase1));
+
+            // stopyface
+            EnemyFuncs.AddStopper(
+                EnemyFuncs.AddEnemy(elecBase, enemy: LevelAssets.Enemies["Schism"],
+                    location: new Vector3(-89f, 115, 546), rotation: GeneralFuncs.Quat_180, 
+                    triggerWaves: allHideouss3, arenas: new ActivateArena[]{hideoussActivator1})
+                    ,fireWhileStopped: true, bladeWhileStopped: true);
+            
+            EnemyFuncs.AddStopper(
+                EnemyFuncs.AddEnemy(elecBase, enemy: LevelAssets.Enemies["Schism"],
+                    location: new Vector3(-89f, 95, 476), rotation: GeneralFuncs.Quat_0, 
+                    triggerWaves: allHideouss3, arenas: new ActivateArena[]{hideoussActivator1})
+                    ,fireWhileStopped: true, bladeWhileStopped: true);
+            
+            
+            // doom guy
+            var lastEnrager = EnemyFuncs.AddEnemy(elecBase, LevelAssets.Enemies["Enrager"],
+                new Vector3(-124, 139.5f, 546), rotation: GeneralFuncs.Quat_90, triggerWaves: allHideouss3, 
+                arenas: new ActivateArena[]{hideoussActivator1});
+            var lastCerb = EnemyFuncs.AddEnemy(elecBase, LevelAssets.Enemies["Cerberus"],
+                new Vector3(-109, 90, 516), rotation: GeneralFuncs.Quat_90, triggerWaves: allHideouss3, 
+                arenas: new ActivateArena[]{hideoussActivator1});
+            // The third argument is false here, unlike every other SetIdolTarget call in this
+            // file.
+            EnemyFuncs.SetIdolTarget(lastCerb, lastEnrager, false);
+
+
+
+            // end second district
+            var hsDeathTracker = GeneralFuncs.MakeEmpty(firstDistrict, "Wave Finish");
+            var hsNextWave = WaveFuncs.AddActivation(hsDeathTracker.transform, Array.Empty<Door>(), null, true, deactivate: false, toActivate: hsEnemies.ToArray());
+            
+            WaveFuncs.AddDeathMarker(hsDeathTracker.transform, hideoussNextWave2, new ActivateNextWave[] {hsNextWave});
+            WaveFuncs.AddDeathMarker(hsDeathTracker.transform, secondHNextWave2, new ActivateNextWave[] {hsNextWave});
+            WaveFuncs.AddDeathMarker(hsDeathTracker.transform, baseNextWaveB, new ActivateNextWave[] {hsNextWave});
+            
+            var totalgo = GeneralFuncs.MakeEmpty(firstDistrict, "TotalMessage");
+            totalgo.SetActive(false);
+            ObjectActivatorFuncs.AddHudMessage(totalgo, "All targets in the area have been eliminated.");
+            
+            var totalGo = GeneralFuncs.MakeEmpty(firstDistrict, "Total");
+            
+            // The area-cleared message waits on the entry wave and on the first tracker of each
+            // box: four markers in all.
+            var totalWave = WaveFuncs.AddActivation(totalGo.transform, deactivate: false, toActivate: new []{totalgo}, static_ : true);
+            WaveFuncs.AddDeathMarker(totalGo.transform, newNextWave, new ActivateNextWave[] {totalWave});
+            WaveFuncs.AddDeathMarker(totalGo.transform, hideoussNextWave, new ActivateNextWave[] {totalWave});
+            WaveFuncs.AddDeathMarker(totalGo.transform, secondHNextWave, new ActivateNextWave[] {totalWave});
+            WaveFuncs.AddDeathMarker(totalGo.transform, baseNextWave, new ActivateNextWave[] {totalWave});
+        }
+    }
+}
