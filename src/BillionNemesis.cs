@@ -1,27 +1,19 @@
 using BepInEx;
-using BepInEx.Configuration;
 using Configgy;
 using HarmonyLib;
 using System;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.Animations.Rigging;
-using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 using Object = UnityEngine.Object;
-using BepInEx.Bootstrap;
 using UnityEngine.AddressableAssets;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.ResourceManagement;
 using SpawnerArmExtras;
-using Steamworks;
-using Steamworks.Data;
-using Steamworks.Ugc;
 using System.Resources;
 using static UnityEngine.ParticleSystem;
-using UnityEngine.PlayerLoop;
 using UnityEngine.Events;
 
 namespace BillionNemesis

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BepInEx;
-using BepInEx.Configuration;
 using BillionNemesis.Func;
 using Configgy;
 using HarmonyLib;

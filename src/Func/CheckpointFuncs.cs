@@ -1,7 +1,4 @@
 using System.Linq;
-using CheckPoint = CheckPoint;
-using CheckPointToUpdate = CheckPointToUpdate;
-using Door = Door;
 using FindObjectsInactive = UnityEngine.FindObjectsInactive;
 using FindObjectsSortMode = UnityEngine.FindObjectsSortMode;
 using GameObject = UnityEngine.GameObject;

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.AI;
 using Unity.AI.Navigation;
 using SpawnerArmExtras;
-using static BillionNemesis.ObjectHelper;
 
 namespace BillionNemesis.Func;
 

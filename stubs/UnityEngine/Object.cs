@@ -1,0 +1,227 @@
+// Stand-in for the Unity engine (UnityEngine.Object): names, instance ids, destruction with the
+// engine's null semantics, Instantiate that copies an object tree and its components, and the
+// search over the loaded objects.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+    public enum FindObjectsInactive { Exclude, Include }
+    public enum FindObjectsSortMode { None, InstanceID }
+
+    public class Object
+    {
+        private static int nextInstanceId;
+        private readonly int instanceId = ++nextInstanceId;
+        private string objectName = "";
+
+        internal bool destroyed;
+
+        public HideFlags hideFlags;
+
+        public virtual string name
+        {
+            get => objectName;
+            set => objectName = value;
+        }
+
+        public int GetInstanceID() => instanceId;
+
+        public override string ToString() => $"{name} ({GetType().Name})";
+        public override bool Equals(object other) => other is Object o ? this == o : other is null && destroyed;
+        public override int GetHashCode() => instanceId;
+
+        /// <summary>A destroyed object equals null, as in the engine.</summary>
+        public static bool operator ==(Object a, Object b)
+        {
+            bool aNull = a is null || a.destroyed;
+            bool bNull = b is null || b.destroyed;
+            if (aNull || bNull) return aNull && bNull;
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b) => !(a == b);
+
+        public static implicit operator bool(Object o) => o is not null && !o.destroyed;
+
+        /// <summary>Destruction happens at the end of the frame, as in the engine.</summary>
+        public static void Destroy(Object obj, float t = 0f)
+        {
+            if (obj is null || obj.destroyed) return;
+            if (obj is Transform) return;
+            if (t > 0f) Runtime.ScheduleDestroy(obj, Time.time + t);
+            else Runtime.ScheduleDestroy(obj, -1f);
+        }
+
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) => Runtime.DestroyNow(obj);
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go == null) return;
+            go.transform.root.gameObject.MoveToScene(SceneManagement.SceneManager.DontDestroyOnLoadScene);
+        }
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null, null, false);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, null, null, false);
+        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object =>
+            (T)Cloner.Clone(original, parent, null, null, instantiateInWorldSpace);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+            (T)Cloner.Clone(original, null, position, rotation, true);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
+            (T)Cloner.Clone(original, parent, position, rotation, true);
+        public static Object Instantiate(Object original) => Cloner.Clone(original, null, null, null, false);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, position, rotation, true);
+
+        public static T[] FindObjectsByType<T>(FindObjectsInactive findObjectsInactive, FindObjectsSortMode sortMode) where T : Object =>
+            FindLoaded(typeof(T), findObjectsInactive == FindObjectsInactive.Include).Cast<T>().ToArray();
+
+        public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object =>
+            FindObjectsByType<T>(FindObjectsInactive.Exclude, sortMode);
+
+        public static T FindFirstObjectByType<T>() where T : Object => FindObjectsByType<T>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).FirstOrDefault();
+        public static T FindAnyObjectByType<T>() where T : Object => FindFirstObjectByType<T>();
+        public static T FindObjectOfType<T>() where T : Object => FindFirstObjectByType<T>();
+        public static T FindObjectOfType<T>(bool includeInactive) where T : Object =>
+            FindObjectsByType<T>(includeInactive ? FindObjectsInactive.Include : FindObjectsInactive.Exclude, FindObjectsSortMode.None).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsByType<T>(FindObjectsSortMode.None);
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object =>
+            FindObjectsByType<T>(includeInactive ? FindObjectsInactive.Include : FindObjectsInactive.Exclude, FindObjectsSortMode.None);
+
+        /// <summary>Objects in the loaded scenes (assets are not in a scene and are not found).</summary>
+        internal static IEnumerable<Object> FindLoaded(Type type, bool includeInactive)
+        {
+            foreach (var go in Runtime.SceneObjects())
+            {
+                if (!includeInactive && !go.activeInHierarchy) continue;
+                if (type.IsAssignableFrom(typeof(GameObject))) yield return go;
+                foreach (var c in go.components)
+                    if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
+            }
+        }
+    }
+
+    /// <summary>Copies an object tree: every component's fields are copied, and references that point
+    /// into the copied tree are pointed at the copies.</summary>
+    internal static class Cloner
+    {
+        public static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation, bool worldSpace)
+        {
+            if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original is ScriptableObject || original is not GameObject && original is not Component)
+            {
+                var copy = (Object)MemberwiseCopy(original);
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+
+            GameObject sourceRoot = original as GameObject ?? ((Component)original).gameObject;
+            var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+            GameObject clone = CopyTree(sourceRoot, map);
+            clone.name = sourceRoot.name + "(Clone)";
+
+            foreach (var pair in map)
+                if (pair.Value is Component c && c is not Transform) RemapFields(c, map);
+
+            Transform t = clone.transform;
+            Runtime.Attach(clone, parent);
+            if (position.HasValue)
+            {
+                t.position = position.Value;
+                t.rotation = rotation.Value;
+            }
+            else if (parent != null && !worldSpace)
+            {
+                t.localPosition = sourceRoot.transform.localPosition;
+                t.localRotation = sourceRoot.transform.localRotation;
+            }
+            else
+            {
+                t.position = sourceRoot.transform.position;
+                t.rotation = sourceRoot.transform.rotation;
+            }
+            t.localScale = sourceRoot.transform.localScale;
+
+            Runtime.Activate(clone);
+            return map[original];
+        }
+
+        private static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
+        {
+            var copy = GameObject.CreateDetached(source.name);
+            copy.layer = source.layer;
+            copy.tag = source.tag;
+            copy.activeSelfField = source.activeSelf;
+            map[source] = copy;
+            map[source.transform] = copy.transform;
+            copy.transform.localPosition = source.transform.localPosition;
+            copy.transform.localRotation = source.transform.localRotation;
+            copy.transform.localScale = source.transform.localScale;
+            foreach (var c in source.components)
+            {
+                if (c is Transform || c.destroyed) continue;
+                var cc = (Component)MemberwiseCopy(c);
+                cc.ResetLifecycle(copy);
+                copy.components.Add(cc);
+                map[c] = cc;
+            }
+            foreach (Transform child in source.transform.children.ToArray())
+            {
+                GameObject childCopy = CopyTree(child.gameObject, map);
+                childCopy.transform.parentField = copy.transform;
+                copy.transform.children.Add(childCopy.transform);
+            }
+            return copy;
+        }
+
+        private static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+        internal static object MemberwiseCopy(object o) => memberwiseClone.Invoke(o, null);
+
+        private static void RemapFields(object target, Dictionary<Object, Object> map)
+        {
+            for (Type type = target.GetType(); type != null && type != typeof(Component) && type != typeof(object); type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (field.IsInitOnly || field.FieldType.IsPrimitive || field.FieldType == typeof(string)) continue;
+                    field.SetValue(target, CopyValue(field.GetValue(target), map, 0));
+                }
+        }
+
+        /// <summary>References into the tree are remapped; arrays, lists and serializable classes are
+        /// copied so that the clone does not share them with the original.</summary>
+        private static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
+        {
+            if (value is null || depth > 8) return value;
+            if (value is Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
+            Type type = value.GetType();
+            if (type.IsPrimitive || type.IsEnum || value is string || value is Delegate) return value;
+            if (value is Array array)
+            {
+                var copy = (Array)array.Clone();
+                for (int i = 0; i < copy.Length; i++) copy.SetValue(CopyValue(copy.GetValue(i), map, depth + 1), i);
+                return copy;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var list = (IList)Activator.CreateInstance(type);
+                foreach (var item in (IList)value) list.Add(CopyValue(item, map, depth + 1));
+                return list;
+            }
+            if (type.IsValueType || !type.IsDefined(typeof(SerializableAttribute), false)) return value;
+            object clone = MemberwiseCopy(value);
+            foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!field.IsInitOnly) field.SetValue(clone, CopyValue(field.GetValue(clone), map, depth + 1));
+            return clone;
+        }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
+    }
+}

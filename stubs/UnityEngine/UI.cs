@@ -1,0 +1,27 @@
+// Stand-in for the Unity UI package (UnityEngine.UI): graphics with a colour and a sprite.
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+        public bool preserveAspect;
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+    }
+
+    public class GridLayoutGroup : MonoBehaviour
+    {
+        public Vector2 cellSize;
+        public Vector2 spacing;
+    }
+}
