@@ -1,5 +1,6 @@
-// The host's part, played by a short program: the loader makes the plug-in, then the game loads
-// its main menu, and the enable toggle is turned off from the settings menu.
+// The host's part, played by a short program: the loader makes the plug-in, the game loads its
+// main menu, the enable toggle is turned off and on again in the settings menu, and the game loads
+// a changed level and runs some frames.
 using System;
 using BillionNemesis;
 using TMPro;
@@ -27,3 +28,9 @@ Console.WriteLine($"Menu title: {titleText.text.Replace("\n", " / ")}");
 
 ModConfiggy.IsEnabled.SetValue(false);
 Console.WriteLine($"Menu title with the mod turned off: {titleText.text.Replace("\n", " / ")}");
+ModConfiggy.IsEnabled.SetValue(true);
+
+// A changed level whose patch looks nothing up by path; the room colours come 0.1 s after it.
+SceneHelper.LoadScene("Level 6-2");
+Time.StepSeconds(0.25f);
+Console.WriteLine($"Level 6-2 patched: {Plugin.IsPatched}");

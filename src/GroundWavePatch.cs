@@ -9,6 +9,7 @@ namespace BillionNemesis
 [HarmonyPatch]
 public static class GroundWavePatch
 {
+    [HarmonyPrefix]
     [HarmonyPatch(typeof(GroundWave), nameof(GroundWave.FixedUpdate))]
     public static bool FixedUpdatePrefix(GroundWave __instance, bool __runOriginal)
     {

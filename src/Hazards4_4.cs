@@ -402,7 +402,7 @@ namespace BillionNemesis
         public void CreateLava()
         {
             var localPos = new Vector3(-60f, 45f, -60f);
-            lava = PlaceCube(transform, Vector3.one, BlockType.Lava, transform.position + localPos, Quaternion.identity);
+            lava = transform.PlaceCube(Vector3.one, BlockType.Lava, transform.position + localPos, Quaternion.identity);
             lava.localScale = new(120f, 40f, 120f);
 
             var hurtZone = lava.GetComponentInChildren<HurtZone>(true);

@@ -15,7 +15,7 @@ namespace BillionNemesis
         public GameObject on;
         public GameObject off;
 
-        public ObjectOnOff(Transform roomTransform, string activatorName, GameObject[] toActivate)
+        public ObjectOnOff(Transform roomTransform, string activatorName, params GameObject[] toActivate)
         {
             this.toActivate = toActivate;
             on = CreateOnObject(roomTransform, activatorName, toActivate);
@@ -29,7 +29,7 @@ namespace BillionNemesis
 
             // The activator also lists its own object, so it switches itself off after firing and
             // can be enabled again later.
-            AddObjectActivator(go, MakeUltrakillEvent(toActivate, [go]), 0f, false, true, true);
+            go.AddObjectActivator(MakeUltrakillEvent(toActivate, [go]), 0f, false, true, true);
             return go;
         }
 
@@ -39,7 +39,7 @@ namespace BillionNemesis
             go.SetActive(false);
 
             // The collection expression copies toActivate into a new array with go appended.
-            AddObjectActivator(go, MakeUltrakillEvent(null, [.. toActivate, go]), 0f, false, true, true);
+            go.AddObjectActivator(MakeUltrakillEvent(null, [.. toActivate, go]), 0f, false, true, true);
             return go;
         }
     }

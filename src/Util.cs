@@ -163,6 +163,16 @@ public static class Util
         return children;
     }
 
+    /// <summary>
+    /// The nearest parent whose name contains namePart, or null; the transform itself is not checked.
+    /// </summary>
+    public static Transform FindParentWithNameContaining(string namePart, Transform transform)
+    {
+        for (Transform parent = transform.parent; parent != null; parent = parent.parent)
+            if (parent.name.Contains(namePart)) return parent;
+        return null;
+    }
+
     public static Texture2D LoadEmbeddedTexture(string resourceName, string textureName)
     {
         Assembly assembly = Assembly.GetExecutingAssembly();

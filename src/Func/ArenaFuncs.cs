@@ -77,11 +77,11 @@ namespace BillionNemesis.Func
         /// Trigger-only arena with no enemy list; a null arenaStatus means it activates without
         /// waiting on a status value.
         /// </summary>
-        public static ActivateArena AddArena(GameObject trigger, Door[] doors, bool onlyWave = false,
+        public static ActivateArena AddArena(this GameObject trigger, Door[] doors = null, bool onlyWave = false,
             ArenaStatus arenaStatus = null, int targetStatusValue = 0)
         {
             var arena = trigger.AddComponent<ActivateArena>();
-            arena.doors = doors;
+            arena.doors = doors ?? new Door[0];
             arena.onlyWave = onlyWave;
             arena.forEnemy = false;
             arena.enemies = new GameObject[0];
@@ -108,7 +108,7 @@ namespace BillionNemesis.Func
             return arena;
         }
 
-        public static ArenaDelay SetArenaDelay(ActivateArena arena, float delay)
+        public static ArenaDelay SetArenaDelay(this ActivateArena arena, float delay)
         {
             var arenaDelay = arena.gameObject.GetOrAddComponent<ArenaDelay>();
             arenaDelay.target = arena;
@@ -132,7 +132,7 @@ namespace BillionNemesis.Func
         /// <summary>
         /// Throws if no child with that name exists or it has no ActivateArena.
         /// </summary>
-        public static ActivateArena GetArena(this Transform room, string triggerName) =>
+        public static ActivateArena GetArena(this Transform room, string triggerName = "Trigger") =>
             room.Find(triggerName).GetComponent<ActivateArena>();
     }
 }

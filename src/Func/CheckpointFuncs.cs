@@ -13,13 +13,13 @@ namespace BillionNemesis.Func
     {
         // Makes a checkpoint manually. If "onRestart" is null, the checkpoint gets a new one.
         // "forceOff" makes the checkpoint start off.
-        public static CheckPoint MakeCheckpoint(string name, Vector3 position, Quaternion rotation, GameObject toActivate, Door[] doorsToUnlock, GameObject[] rooms = null, System.Collections.Generic.List<GameObject> roomsToInherit = null, bool reusable = false, bool inheritAllRooms = false, bool forceOff = false, bool invisible = false, UnityEvent onRestart = null)
+        public static CheckPoint MakeCheckpoint(string name, Vector3 position, Quaternion rotation, GameObject toActivate, Door[] doorsToUnlock = null, GameObject[] rooms = null, System.Collections.Generic.List<GameObject> roomsToInherit = null, bool reusable = false, bool inheritAllRooms = false, bool forceOff = false, bool invisible = false, UnityEvent onRestart = null)
         {
             var original = reusable ? LevelAssets.Objects["CheckpointReusable"] : LevelAssets.Objects["Checkpoint"];
             var checkpoint = Object.Instantiate(original, position, rotation).GetComponent<CheckPoint>();
             checkpoint.name = "CheckpointNemesis " + name;
             checkpoint.toActivate = toActivate;
-            checkpoint.doorsToUnlock = doorsToUnlock;
+            checkpoint.doorsToUnlock = doorsToUnlock ?? new Door[0];
             // Null arrays and lists become empty ones so later calls can add to them without null
             // checks.
             checkpoint.rooms = rooms ?? new GameObject[0];

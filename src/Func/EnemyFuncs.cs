@@ -358,7 +358,7 @@ namespace BillionNemesis.Func
         /// This spawns an enemy inactive, so it is revealed by the wave and arena triggers it is
         /// registered with.
         /// </summary>
-        public static NemesisEnemy AddEnemy(Transform waveTransform, GameObject enemyObject, Vector3 position,
+        public static NemesisEnemy AddEnemy(this Transform waveTransform, GameObject enemyObject, Vector3 position,
             Quaternion rotation, ActivateNextWave[] anwsToAddEnemyCount = null,
             ActivateArena[] arenaSources = null, bool spawnEffect = true, bool bossBar = false)
         {
@@ -393,7 +393,7 @@ namespace BillionNemesis.Func
         /// This works like AddEnemy but registers no arenas. The enemy is instead appended to the
         /// nextEnemies of the given next-wave triggers, so it appears when those fire.
         /// </summary>
-        public static NemesisEnemy AddEnemyNoTrigger(Transform waveTransform, GameObject enemyObject, Vector3 position,
+        public static NemesisEnemy AddEnemyNoTrigger(this Transform waveTransform, GameObject enemyObject, Vector3 position,
             Quaternion rotation, ActivateNextWave[] anwsToAddEnemyCount = null,
             ActivateNextWave[] anwSources = null,  ActivateNextWaveHP[] anwhSources = null,
             bool spawnEffect = true, bool bossBar = false)
@@ -498,7 +498,7 @@ namespace BillionNemesis.Func
 
         
         // Change moded enemies behavior
-        public static NemesisEnemy SetIdolTarget(NemesisEnemy targetEnemy, NemesisEnemy idol, bool dontChangeTarget = true)
+        public static NemesisEnemy SetIdolTarget(this NemesisEnemy targetEnemy, NemesisEnemy idol, bool dontChangeTarget = true)
         {
             var idolComponent = idol.eid.GetComponent<Idol>();
             idolComponent.overrideTarget = targetEnemy.eid;
@@ -508,7 +508,7 @@ namespace BillionNemesis.Func
             return targetEnemy;
         }
         
-        public static NemesisEnemy SetIdolTarget(NemesisEnemy targetEnemy, NemesisEnemy[] idols, bool dontChangeTarget = true)
+        public static NemesisEnemy SetIdolTarget(this NemesisEnemy targetEnemy, NemesisEnemy[] idols, bool dontChangeTarget = true)
         {
             foreach (var idol in idols)
                 SetIdolTarget(targetEnemy, idol, dontChangeTarget);
@@ -587,7 +587,7 @@ namespace BillionNemesis.Func
         /// The value setters below all follow one pattern: the component is added once, and only
         /// arguments that are not null overwrite its fields.
         /// </summary>
-        public static NemesisEnemy SetFuchsiaValues(NemesisEnemy fuchsia,
+        public static NemesisEnemy SetFuchsiaValues(this NemesisEnemy fuchsia,
             float? cycleOffsetTime = null, float? lasersRotation = null, bool? pushForceFollowsRotation = null,
             int? laserEnvironmentMask = null)
         {
@@ -604,7 +604,7 @@ namespace BillionNemesis.Func
             return fuchsia;
         }
 
-        public static NemesisEnemy SetShockwaveShufflerValues(NemesisEnemy shockwaveShuffler,
+        public static NemesisEnemy SetShockwaveShufflerValues(this NemesisEnemy shockwaveShuffler,
             float? cooldown = null, float? cooldownOffset = null,
             float? shockwaveSpeed = null, float? shockwaveMaxSize = null, float? shockwaveHeightMultiplier = null)
         {
@@ -656,7 +656,7 @@ namespace BillionNemesis.Func
             return scorch;
         }
 
-        public static NemesisEnemy SetQuaternionValues(NemesisEnemy quaternion,
+        public static NemesisEnemy SetQuaternionValues(this NemesisEnemy quaternion,
             float? laserPillarDistance = null, bool? laserPillarUseArea = null,
             Vector3? laserPillarAreaCenter = null, float? laserPillarAreaRadius = null,
             GameObject[] laserPillarRequireAnyActive = null)
@@ -690,7 +690,7 @@ namespace BillionNemesis.Func
         
         
         // Change unmoded enemies behavior
-        public static NemesisEnemy ApplyRadiance(NemesisEnemy nemesisEnemy, bool isNerf = false,
+        public static NemesisEnemy ApplyRadiance(this NemesisEnemy nemesisEnemy, bool isNerf = false,
             bool buffSpeed = false, bool buffHealth = false, bool buffDamage = false,
             float? speedMult = null, float? healthMult = null, float? damageMult = null,
             float nerfHaloScaleMultipier = 1f)
@@ -827,7 +827,7 @@ namespace BillionNemesis.Func
             return mover;
         }
         
-        public static StopEnemyMovement AddStopper(NemesisEnemy nemesisEnemy,
+        public static StopEnemyMovement AddStopper(this NemesisEnemy nemesisEnemy,
             bool stopDashing = true, bool stopWalking = true, bool stopTeleporting = true)
         {
             var stopper = nemesisEnemy.eid.gameObject.GetOrAddComponent<StopEnemyMovement>();
@@ -837,7 +837,7 @@ namespace BillionNemesis.Func
             return stopper;
         }
         
-        public static TeleportOnCondition AddTeleportOnCondition(NemesisEnemy nemesisEnemy,
+        public static TeleportOnCondition AddTeleportOnCondition(this NemesisEnemy nemesisEnemy,
             bool processPassively = true, bool processIfEnemyDead = false, bool onDeadcaught = true, bool returnOnFirstSuccess = true)
         {
             // AddComponent is used here rather than GetOrAdd, so repeated calls stack separate
@@ -877,7 +877,7 @@ namespace BillionNemesis.Func
             return nemesisEnemy;
         }
         
-        public static DontCatch AddDontCatch(NemesisEnemy nemesisEnemy)
+        public static DontCatch AddDontCatch(this NemesisEnemy nemesisEnemy)
         {
             var dontCatch = nemesisEnemy.eid.GetOrAddComponent<DontCatch>();
 
@@ -934,7 +934,7 @@ namespace BillionNemesis.Func
         /// <summary>
         /// This returns the case's direct child named "Opener".
         /// </summary>
-        public static GameObject GetCaseOpener(NemesisEnemy caseEnemy)
+        public static GameObject GetCaseOpener(this NemesisEnemy caseEnemy)
         {
             var opener = caseEnemy.transform.Find("Opener");
             return opener.gameObject;

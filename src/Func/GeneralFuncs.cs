@@ -164,7 +164,7 @@ public static class GeneralFuncs
     }
 
     public static MusicChanger AddMusicChanger(
-        GameObject trigger,
+        this GameObject trigger,
         AudioClip battle = null,
         AudioClip clean = null,
         AudioClip boss = null,

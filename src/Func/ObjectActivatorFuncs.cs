@@ -13,7 +13,7 @@ public static class ObjectActivatorFuncs
     /// Attaches an ObjectActivator and then resets its extra options to their defaults through
     /// ConfigureObjectActivator.
     /// </summary>
-    public static ObjectActivator AddObjectActivator(GameObject trigger, UltrakillEvent ukEvent, float delay = 0, bool oneTime = true, bool nonCollider = false, bool reactivateOnEnable = false, ObjectActivationCheck obac = null)
+    public static ObjectActivator AddObjectActivator(this GameObject trigger, UltrakillEvent ukEvent, float delay = 0, bool oneTime = true, bool nonCollider = false, bool reactivateOnEnable = false, ObjectActivationCheck obac = null)
     {
         ObjectActivator objectActivator = trigger.AddComponent<ObjectActivator>();
         objectActivator.events = ukEvent;
@@ -59,7 +59,7 @@ public static class ObjectActivatorFuncs
     }
 
     /// <param name="notOneTime">For if colliderless is set true</param>
-    public static HudMessage AddHudMessage(GameObject trigger, string message, bool timed = true, float timerTime = 5, bool silent = false, bool colliderless = false, string message2 = "", bool notOneTime = false, bool deactivating = false)
+    public static HudMessage AddHudMessage(this GameObject trigger, string message, bool timed = true, float timerTime = 5, bool silent = false, bool colliderless = false, string message2 = "", bool notOneTime = false, bool deactivating = false)
     {
         HudMessage hudMessage = trigger.AddComponent<HudMessage>();
         hudMessage.message = message;

@@ -73,7 +73,7 @@ public static class ObjectFuncs
         return transform;
     }
 
-    public static Transform PlaceCube(Transform parentTransform, Vector3 scale, BlockType blockType, Vector3 position, Quaternion rotation, float textureScale = 1, Color? materialColor = null, float? materialAlpha = null, bool noRender = false)
+    public static Transform PlaceCube(this Transform parentTransform, Vector3 scale, BlockType blockType, Vector3 position, Quaternion rotation, float textureScale = 1, Color? materialColor = null, float? materialAlpha = null, bool noRender = false)
     {
         // Several block types reuse the Metal or Invisible prefab and differ only afterwards; an
         // unknown type gives a key that does not exist, so the lookup throws.

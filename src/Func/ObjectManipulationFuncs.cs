@@ -25,7 +25,7 @@ namespace BillionNemesis.Func
             }
         }
 
-        public static void SetVertexLighting(Transform transform, bool useLighting)
+        public static void SetVertexLighting(this Transform transform, bool useLighting)
         {
             Renderer[] renderers = transform.GetComponentsInChildren<Renderer>(true);
             foreach (var renderer in renderers)

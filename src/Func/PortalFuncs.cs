@@ -54,7 +54,7 @@ namespace BillionNemesis.Func
             return portal;
         }
 
-        public static Portal SetPortalVisibility(Portal portal, bool isPlayerVisible = true, bool canSeeItself = true,
+        public static Portal SetPortalVisibility(this Portal portal, bool isPlayerVisible = true, bool canSeeItself = true,
             bool appearsInRecursions = true, int maxRecursions = 3, bool supportInfiniteRecursion = false, bool mirror = false)
         {
             portal.canSeePortalLayer = isPlayerVisible;
@@ -77,6 +77,58 @@ namespace BillionNemesis.Func
             if (exit)
                 SetPortalExit(portal, unblock, unblock);
             return portal;
+        }
+
+        /// <summary>
+        /// Frames the chosen sides of a portal with four arena-wall blocks each (up, down, left,
+        /// right) around its plane shape, set back by blockOffset from the portal's plane. Without
+        /// block the pieces let everything through. outsideRed tints them red, and setPointForFog
+        /// gives each piece an "Outdoors" child on the Outdoors layer so it is fogged as outside.
+        /// </summary>
+        public static PortalFrame MakePortalFrame(Portal portal, bool block = true, Transform parent = null, bool entry = true, bool exit = true,
+            float blockThickness = 1f, float blockOffset = 0f, bool topActive = true, bool outsideRed = false, bool setPointForFog = false)
+        {
+            var frame = new PortalFrame();
+            var shape = (PlaneShape)portal.shape;
+
+            GameObject Piece(Transform side, string name, Vector3 localCenter, Vector3 size)
+            {
+                // Blocks grow from their corner, so the corner is placed half a size from the centre.
+                Vector3 centre = side.TransformPoint(localCenter - blockOffset * Vector3.forward);
+                Transform piece = ObjectFuncs.PlaceCube(parent ?? side, size, BlockType.ArenaWall, centre - side.rotation * (0.5f * size), side.rotation,
+                    1f, outsideRed ? Color.red : null);
+                piece.name = "Frame " + name;
+                if (!block)
+                    foreach (var collider in piece.GetComponentsInChildren<Collider>(true)) collider.enabled = false;
+                if (setPointForFog)
+                    GeneralFuncs.MakeEmpty(piece, "Outdoors").layer = LayerMask.NameToLayer("Outdoors");
+                return piece.gameObject;
+            }
+
+            GameObject[] Side(Transform side)
+            {
+                float w = shape.width, h = shape.height, t = blockThickness;
+                GameObject up = Piece(side, "Up", new Vector3(0f, 0.5f * (h + t), 0f), new Vector3(w + 2f * t, t, t));
+                up.SetActive(topActive);
+                return [
+                    up,
+                    Piece(side, "Down", new Vector3(0f, -0.5f * (h + t), 0f), new Vector3(w + 2f * t, t, t)),
+                    Piece(side, "Left", new Vector3(-0.5f * (w + t), 0f, 0f), new Vector3(t, h, t)),
+                    Piece(side, "Right", new Vector3(0.5f * (w + t), 0f, 0f), new Vector3(t, h, t)),
+                ];
+            }
+
+            if (entry)
+            {
+                var pieces = Side(portal.entry);
+                frame.SetEntry(pieces[0], pieces[1], pieces[2], pieces[3]);
+            }
+            if (exit)
+            {
+                var pieces = Side(portal.exit);
+                frame.SetExit(pieces[0], pieces[1], pieces[2], pieces[3]);
+            }
+            return frame;
         }
 
         public static PortalSweep AddPortalSweep(Portal portal, float delay = 1f, float speed = 30f, float startHeightOffset = 30f, float endHeightOffset = -30f)

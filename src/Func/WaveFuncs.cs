@@ -6,12 +6,12 @@ namespace BillionNemesis.Func
 {
     public static class WaveFuncs
     {
-        public static ActivateNextWave AddActivation(Transform waveTransform, Door[] doors, Door doorForward, bool lastWave = true,
+        public static ActivateNextWave AddActivation(this Transform waveTransform, Door[] doors = null, Door doorForward = null, bool lastWave = true,
             int enemyCount = 0, GameObject[] toActivate = null, bool noActivationDelay = false, bool forEnemies = false)
         {
             var anw = waveTransform.gameObject.AddComponent<ActivateNextWave>();
             anw.nextEnemies = new GameObject[0];
-            anw.doors = doors;
+            anw.doors = doors ?? new Door[0];
             anw.doorForward = doorForward;
             anw.lastWave = lastWave;
             anw.toActivate = toActivate ?? new GameObject[0];
@@ -32,13 +32,13 @@ namespace BillionNemesis.Func
         /// eid is read directly.
         /// </summary>
         public static ActivateNextWaveHP AddActivationHP(Transform waveTransform, float health, NemesisEnemy targetEnemy,
-            Door[] doors, Door doorForward, bool lastWave = false, GameObject[] toActivate = null, bool forEnemies = false)
+            Door[] doors = null, Door doorForward = null, bool lastWave = false, GameObject[] toActivate = null, bool forEnemies = false)
         {
             var anw = waveTransform.gameObject.AddComponent<ActivateNextWaveHP>();
             anw.nextEnemies = new GameObject[0];
             anw.health = health;
             anw.target = targetEnemy.eid;
-            anw.doors = doors;
+            anw.doors = doors ?? new Door[0];
             anw.doorForward = doorForward;
             anw.lastWave = lastWave;
             anw.toActivate = toActivate ?? new GameObject[0];
@@ -89,7 +89,7 @@ namespace BillionNemesis.Func
             return deathObj.AddComponent<DeathMarker>();
         }
 
-        public static void ClearWave(Transform waveTransform, ActivateNextWave[] anwsToSubtract = null, ActivateArena[] arenaSourcesToClear = null)
+        public static void ClearWave(this Transform waveTransform, ActivateNextWave[] anwsToSubtract = null, ActivateArena[] arenaSourcesToClear = null)
         {
             // With no sources given, every ActivateArena under the wave is searched, so a cleared
             // enemy is also dropped from those arenas' enemy lists.

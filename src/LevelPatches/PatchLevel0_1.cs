@@ -1,5 +1,4 @@
 using BillionNemesis.Func;
-using Steamworks.Ugc;
 using System;
 using System.Collections;
 using System.Collections.Generic;

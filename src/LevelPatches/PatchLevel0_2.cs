@@ -470,7 +470,7 @@ public static class PatchLevel0_2
         ObjectActivatorFuncs.AddDoorConstantLocker(doorSetInteractable, door8B, true);
         // Touching the checkpoint enables the locker, which keeps door8B interactable once the
         // player has reached this point.
-        ObjectActivatorFuncs.AddObjectActivator(fourWayCheckpoint.transform.Find("Hitbox").gameObject, ObjectActivatorFuncs.MakeUltrakillEvent(objectsToSetActive: [ doorSetInteractable ]));
+        ObjectActivatorFuncs.AddObjectActivator(fourWayCheckpoint.transform.Find("Hitbox").gameObject, ObjectActivatorFuncs.MakeUltrakillEvent(toActivateObjects: [ doorSetInteractable ]));
 
         Breakable breakable1 = GeneralFuncs.FindInactive("9B - Swordsmachine Arena Hallway/9B Nonstuff/Vent").GetComponent<Breakable>();
         Breakable breakable2 = GeneralFuncs.FindInactive("9B - Swordsmachine Arena Hallway/9B Nonstuff/Vent (1)").GetComponent<Breakable>();
@@ -501,9 +501,9 @@ public static class PatchLevel0_2
         GameObject scrollingTextActivator = GeneralFuncs.MakeEmpty(terminal.transform, "SimpleScrollingTextActivator");
 
         ObjectFuncs.AddScrollingTextActivator(scrollingTextActivator, terminal);
-        // The text activator is listed to reset on restart so the terminal can scroll again after
-        // a checkpoint.
-        ObjectFuncs.PlaceAltar(ItemType.SkullRed, room, false, new Vector3(-45, 10, 374), Quaternion.Euler(0, 90, 270), objectsToResetOnRestart: [ scrollingTextActivator ]);
+        // The text activator is listed to activate on success, so the terminal starts scrolling
+        // once the red skull is placed.
+        ObjectFuncs.PlaceAltar(ItemType.SkullRed, room, false, new Vector3(-45, 10, 374), Quaternion.Euler(0, 90, 270), activateOnSuccess: [ scrollingTextActivator ]);
     }
 
     public static void WickedRoom()
@@ -528,7 +528,7 @@ public static class PatchLevel0_2
         teslaActivator.events.toActivateObjects = teslaActivator.events.toActivateObjects.Concat([ powerZone ]).ToArray();
 
         CheckPoint idolPhaseCheckpoint = CheckpointFuncs.MakeCheckpoint("Dimmed", new Vector3(-48.5f, -11, 193), GeneralFuncs.Quat_270, GeneralFuncs.FindInactive("4B - Hallway").gameObject,
-         [ door9B ], [], [], isIdolPhase: true);
+         [ door9B ], [], [], forceOff: true);
         // Keeps the dimming effect from touching this checkpoint's own lights.
         ObjectManipulationFuncs.DontManipulateLights(idolPhaseCheckpoint.transform);
         GameObject virtueZone = ArenaFuncs.MakeTrigger(room, "Virtues", new Vector3(-60, 20, 256), new Vector3(-30, -10, 216));
@@ -538,7 +538,7 @@ public static class PatchLevel0_2
         virtueZone.transform.localScale *= 2;
         // The zone re-enables itself after 0.5 s whenever it is switched on, so the arena stays
         // triggerable.
-        ObjectActivatorFuncs.AddObjectActivator(virtueZone, ObjectActivatorFuncs.MakeUltrakillEvent(objectsToSetActive: [ virtueZone ]), 0.5f);
+        ObjectActivatorFuncs.AddObjectActivator(virtueZone, ObjectActivatorFuncs.MakeUltrakillEvent(toActivateObjects: [ virtueZone ]), 0.5f);
         WaveFuncs.AddActivation(virtueZone.transform, [ door8B ], door8B, true, 0, null, true, true);
         ObjectActivatorFuncs.AddHudMessage(virtueZone, "Oh no I better start running!");
 
@@ -557,7 +557,7 @@ public static class PatchLevel0_2
         // The three activators fire at 2, 3.5 and 5 s after the power dies: first the shutdown
         // sound, then the lights going out with the checkpoint switched on, then the virtue chase.
         ObjectActivator soundActivator = ObjectActivatorFuncs.AddObjectActivator(soundPlayerActivator,
-         ObjectActivatorFuncs.MakeUltrakillEvent(objectsToActivate: [ soundPlayer ]), 2, true, true);
+         ObjectActivatorFuncs.MakeUltrakillEvent(toActivateObjects: [ soundPlayer ]), 2, true, true);
 
         GameObject lightManipulatorActivator = GeneralFuncs.MakeEmpty(room, "LightManActivator");
         lightManipulatorActivator.SetActive(false);
@@ -570,13 +570,13 @@ public static class PatchLevel0_2
         GameObject checkpointTurnOn = ObjectActivatorFuncs.AddCheckpointTurnOn(idolPhaseCheckpoint);
 
         ObjectActivator soundAndVirtueActivator = ObjectActivatorFuncs.AddObjectActivator(lightManipulatorActivator,
-         ObjectActivatorFuncs.MakeUltrakillEvent(objectsToActivate: [ lightManipulator, checkpointTurnOn ]), 3.5f, true, true);
+         ObjectActivatorFuncs.MakeUltrakillEvent(toActivateObjects: [ lightManipulator, checkpointTurnOn ]), 3.5f, true, true);
         
         GameObject mindflayerActivator = GeneralFuncs.MakeEmpty(room, "VirtueActivator");
         mindflayerActivator.SetActive(false);
 
         ObjectActivator idolPhaseActivator = ObjectActivatorFuncs.AddObjectActivator(mindflayerActivator,
-         ObjectActivatorFuncs.MakeUltrakillEvent(objectsToActivate: [ virtueZone ]), 5, true, true);
+         ObjectActivatorFuncs.MakeUltrakillEvent(toActivateObjects: [ virtueZone ]), 5, true, true);
 
         Transform wave1 = GeneralFuncs.MakeEmpty(room, "Wave 1").transform;
         ActivateArena arena1 = ArenaFuncs.AddArena(powerZone, doorsToLock, false);

@@ -4,10 +4,8 @@ using UnityEngine;
 using BepInEx;
 using HarmonyLib;
 using BillionNemesis.Func;
-using BillionNemesis.LevelFuncs;
 using SpawnerArmExtras;
 using TMPro;
-using SpawnerArmExtras.Randomisation;
 
 namespace BillionNemesis.LevelPatches
 {
@@ -184,7 +182,7 @@ namespace BillionNemesis.LevelPatches
             EnemyFuncs.SetIdolTarget(guttertank1, idol, true);
             /* Add more guttertank, & stopper second one */
             NemesisEnemy guttertank2 = EnemyFuncs.AddEnemy(wave1Transform, LevelAssets.Enemies["Guttertank"], new Vector3(12.5f, 10, 394.5f), GeneralFuncs.Quat_225, new ActivateNextWave[] { }, new ActivateArena[] { mainArena });
-            IdolForceMover guttertank2Stopper = EnemyFuncs.AddStopper(guttertank2, true, true, true);
+            StopEnemyMovement guttertank2Stopper = EnemyFuncs.AddStopper(guttertank2, true, true, true);
             /* Tell wave 1 doesn't need to be killed out to clear */
             wave1Activator.enemyCount = 1;
             /* Add activator for soldier room */

@@ -8,8 +8,6 @@ using TMPro;
 using Configgy;
 using static BillionNemesis.Func.ArenaFuncs;
 using static BillionNemesis.Func.WaveFuncs;
-using static SpawnerArm.Func.RoomSpawn;
-using UnityEngine.Rendering;
 
 namespace BillionNemesis.LevelPatches
 {
@@ -94,18 +92,18 @@ namespace BillionNemesis.LevelPatches
             // releases the Wave 2 enemies.
             var await = WaveFuncs.AddActivation(w1, [], null, false, 3, null, false, true);
 
-            var storeIdol = AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(0f, 1.5f, 388.5f), Quat_180, [nw1A], [arena]);
-            var drone1 = AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(27f, 0, 353.5f), Quat_270, [nw1A], [arena]);
-            var drone2 = AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(0f, 10.5f, 338f), Quat_0, [nw1A], [arena]);
-            var drone3 = AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(-22.5f, 4, 351.5f), Quat_90, [nw1A], [arena]);
-            var p1 = AddEnemy(w1, LevelAssets.Enemies["Providence"], new Vector3(-12.5f, 12, 378.5f), Quat_180, [nw1A], [arena]);
-            var p2 = AddEnemy(w1, LevelAssets.Enemies["Providence"], new Vector3(12.5f, 12, 378.5f), Quat_180, [nw1A], [arena]);
+            var storeIdol = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(0f, 1.5f, 388.5f), Quat_180, [nw1A], [arena]);
+            var drone1 = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(27f, 0, 353.5f), Quat_270, [nw1A], [arena]);
+            var drone2 = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(0f, 10.5f, 338f), Quat_0, [nw1A], [arena]);
+            var drone3 = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(-22.5f, 4, 351.5f), Quat_90, [nw1A], [arena]);
+            var p1 = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Providence"], new Vector3(-12.5f, 12, 378.5f), Quat_180, [nw1A], [arena]);
+            var p2 = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Providence"], new Vector3(12.5f, 12, 378.5f), Quat_180, [nw1A], [arena]);
             // Each Providence is linked to two of the Wave 1 idols.
-            SetIdolTarget(p1, [storeIdol, drone2]);
-            SetIdolTarget(p2, [drone1, drone3]);
+            EnemyFuncs.SetIdolTarget(p1, [storeIdol, drone2]);
+            EnemyFuncs.SetIdolTarget(p2, [drone1, drone3]);
 
-            AddEnemyNoTrigger(w2, LevelAssets.Enemies["Tower"], new Vector3(22.5f, -5f, 353.5f), Quat_270, [nw2], [await]);
-            AddEnemyNoTrigger(w2, LevelAssets.Enemies["Streetcleaner"], new Vector3(0, -10, 338.5f), Quat_0, [nw2], [await]);
+            EnemyFuncs.AddEnemyNoTrigger(w2, LevelAssets.Enemies["Tower"], new Vector3(22.5f, -5f, 353.5f), Quat_270, [nw2], [await]);
+            EnemyFuncs.AddEnemyNoTrigger(w2, LevelAssets.Enemies["Streetcleaner"], new Vector3(0, -10, 338.5f), Quat_0, [nw2], [await]);
             // Only one of the two Wave 2 enemies has to die for the wave to advance.
             nw2.enemyCount--;
             // Wave 2 is no longer the last wave; its doors are saved here and cleared so that Wave
@@ -118,21 +116,21 @@ namespace BillionNemesis.LevelPatches
 
             var w3 = MakeEmpty(contents, "Wave 3").transform;
             // Wave 3 opens the doors that originally belonged to Wave 2.
-            var w3next = AddActivation(w3, doors2, doorf2, true);
-            var await2 = AddActivation(w2, [], null, false, 4, null, false, true);
+            var w3next = WaveFuncs.AddActivation(w3, doors2, doorf2, true);
+            var await2 = WaveFuncs.AddActivation(w2, [], null, false, 4, null, false, true);
             // A death marker is added to both await2 and nw1A, so either one can advance Wave 3's
             // counter.
             AddDeathMarker(w3, await2, ([w3next]));
             AddDeathMarker(w3, nw1A, ([w3next]));
 
-            var idol1 = AddEnemyNoTrigger(w3, LevelAssets.Enemies["Idol"], new Vector3(22.5f, -2f, 378f), Quat_180, [w3next], [nw2]);
-            var idol2 = AddEnemyNoTrigger(w3, LevelAssets.Enemies["Idol"], new Vector3(-27.5f, 24.5f, 347f), Quat_90, [w3next], [nw2]);
-            var idol3 = AddEnemyNoTrigger(w3, LevelAssets.Enemies["Idol"], new Vector3(25f, 30.5f, 335.75f), Quaternion.Euler(0, 0, 180), [w3next], [nw2]);
-            var malicious = AddEnemyNoTrigger(w3, LevelAssets.Enemies["EyeMalicious"], new Vector3(0f, 22, 360f), Quat_0, [w3next], [nw2]);
-            var drone4 = AddEnemyNoTrigger(w3, LevelAssets.Enemies["Drone"], new Vector3(0f, 23.5f, 339f), Quat_0, [w3next], [nw2]);
-            var drone5 = AddEnemyNoTrigger(w3, LevelAssets.Enemies["Drone"], new Vector3(-12f, 10, 373.5f), Quat_180, [w3next], [nw2]);
+            var idol1 = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["Idol"], new Vector3(22.5f, -2f, 378f), Quat_180, [w3next], [nw2]);
+            var idol2 = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["Idol"], new Vector3(-27.5f, 24.5f, 347f), Quat_90, [w3next], [nw2]);
+            var idol3 = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["Idol"], new Vector3(25f, 30.5f, 335.75f), Quaternion.Euler(0, 0, 180), [w3next], [nw2]);
+            var malicious = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["EyeMalicious"], new Vector3(0f, 22, 360f), Quat_0, [w3next], [nw2]);
+            var drone4 = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["Drone"], new Vector3(0f, 23.5f, 339f), Quat_0, [w3next], [nw2]);
+            var drone5 = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["Drone"], new Vector3(-12f, 10, 373.5f), Quat_180, [w3next], [nw2]);
             // The Malicious Face is linked to the three Wave 3 idols.
-            SetIdolTarget(malicious, [idol1, idol2, idol3]);
+            EnemyFuncs.SetIdolTarget(malicious, [idol1, idol2, idol3]);
 
         }
         public static void FirstRoomGoBack()
@@ -162,16 +160,16 @@ namespace BillionNemesis.LevelPatches
             // readyToActivate.
             nwObac.obac = obacRoot;
 
-            var mirror = AddEnemy(wave1, LevelAssets.Enemies["MirrorReaper"], new Vector3(0f, -10f, 337f), Quat_0, [open], [arena]);
+            var mirror = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["MirrorReaper"], new Vector3(0f, -10f, 337f), Quat_0, [open], [arena]);
             // The HP activations release extra enemies when the Mirror Reaper falls to these
             // health values, first at 55 and then at 35.
             var p1 = AddActivationHP(wave1, 55f, mirror);
 
-            var v1 = AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Virtue"], new Vector3(0, 16, 338.5f), Quat_0, [open], null, [p1]);
-            var v2 = AddEnemyNoTrigger(wave1, LevelAssets.Enemies["RocketLauncher"], new Vector3(27.4f, 0f, 353.5f), Quat_180, [open], null, [p1]);
+            var v1 = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Virtue"], new Vector3(0, 16, 338.5f), Quat_0, [open], null, [p1]);
+            var v2 = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["RocketLauncher"], new Vector3(27.4f, 0f, 353.5f), Quat_180, [open], null, [p1]);
             var open2 = AddActivationHP(wave1, 35f, mirror);
-            var v31 = AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Virtue"], new Vector3(-27f, 9.5f, 384f), Quat_90, [open], null, [open2]);
-            var v32 = AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Virtue"], new Vector3(27f, 9.5f, 384f), Quat_270, [open], null, [open2]);
+            var v31 = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Virtue"], new Vector3(-27f, 9.5f, 384f), Quat_90, [open], null, [open2]);
+            var v32 = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Virtue"], new Vector3(27f, 9.5f, 384f), Quat_270, [open], null, [open2]);
 
             var altar2 = ObjectFuncs.PlaceAltar(ItemType.HealthThreeQuarter, contents.Find("2 Nonstuff"), true, position: new Vector3(0, 2, 387), rotation: Quat_90);
             // The altar stays hidden until the return fight is won, and it appears together with
@@ -212,31 +210,31 @@ namespace BillionNemesis.LevelPatches
             // The original Wave 1 trigger is turned off, so this corridor fight only starts from
             // the Wave 2 trigger.
             c.Find("Wave 1 Trigger").gameObject.SetActive(false);
-            WaveFuncs.ClearWave(w, arenas: [arena]);
+            WaveFuncs.ClearWave(w, arenaSourcesToClear: [arena]);
 
             var idolwave = MakeEmpty(c, "Wave Idol").transform;
 
-            var w3 = AddActivation(idolwave, [], null, false, 0, null, true, true);
-            var w3b = AddActivation(idolwave, [], null, false, 0, null, false, true);
+            var w3 = WaveFuncs.AddActivation(idolwave, [], null, false, 0, null, true, true);
+            var w3b = WaveFuncs.AddActivation(idolwave, [], null, false, 0, null, false, true);
             // The idol wave's second counter is tied to Wave 2's completion, which opens the
             // forward doors.
             AddDeathMarker(w, w3b, [open]);
 
 
-            var storeIdol = AddEnemy(idolwave, LevelAssets.Enemies["Idol"], new Vector3(0f, 1.5f, 394.5f), Quat_0, [w3, w3b], [arena]);
-            var storeProv = AddEnemy(idolwave, LevelAssets.Enemies["Virtue"], new Vector3(15, 27, 503), Quat_270, [open], [arena]);
-            AddStopper(storeProv, true, true, true);
+            var storeIdol = EnemyFuncs.AddEnemy(idolwave, LevelAssets.Enemies["Idol"], new Vector3(0f, 1.5f, 394.5f), Quat_0, [w3, w3b], [arena]);
+            var storeProv = EnemyFuncs.AddEnemy(idolwave, LevelAssets.Enemies["Virtue"], new Vector3(15, 27, 503), Quat_270, [open], [arena]);
+            EnemyFuncs.AddStopper(storeProv, true, true, true);
             // The Virtue is protected by the idol placed far back at z 394.5.
-            SetIdolTarget(storeProv, storeIdol);
+            EnemyFuncs.SetIdolTarget(storeProv, storeIdol);
             ObjectActivatorFuncs.AddEnemyBlockBreakables(storeIdol);
             ObjectActivatorFuncs.AddEnemyBlockBreakables(storeProv);
 
-            ObjectActivatorFuncs.AddEnemyBlockBreakables(AddEnemy(w, LevelAssets.Enemies["Stray"], new Vector3(7.5f, 12f, 510.5f), Quat_180, [open], [arena]));
-            ObjectActivatorFuncs.AddEnemyBlockBreakables(AddEnemy(w, LevelAssets.Enemies["Stray"], new Vector3(-7f, 12f, 510.5f), Quat_180, [open], [arena]));
-            ObjectActivatorFuncs.AddEnemyBlockBreakables(AddEnemy(w, LevelAssets.Enemies["Stray"], new Vector3(0, 12f, 528), Quat_180, [open], [arena]));
+            ObjectActivatorFuncs.AddEnemyBlockBreakables(EnemyFuncs.AddEnemy(w, LevelAssets.Enemies["Stray"], new Vector3(7.5f, 12f, 510.5f), Quat_180, [open], [arena]));
+            ObjectActivatorFuncs.AddEnemyBlockBreakables(EnemyFuncs.AddEnemy(w, LevelAssets.Enemies["Stray"], new Vector3(-7f, 12f, 510.5f), Quat_180, [open], [arena]));
+            ObjectActivatorFuncs.AddEnemyBlockBreakables(EnemyFuncs.AddEnemy(w, LevelAssets.Enemies["Stray"], new Vector3(0, 12f, 528), Quat_180, [open], [arena]));
 
-            ObjectActivatorFuncs.AddEnemyBlockBreakables(AddEnemyNoTrigger(idolwave, LevelAssets.Enemies["Mannequin"], new Vector3(0f, 12.15f, 433f), Quat_180, [w3b], [w3]));
-            ObjectActivatorFuncs.AddEnemyBlockBreakables(AddEnemyNoTrigger(idolwave, LevelAssets.Enemies["Mannequin"], new Vector3(0f, 7.5f, 422.5f), Quat_180, [w3b], [w3]));
+            ObjectActivatorFuncs.AddEnemyBlockBreakables(EnemyFuncs.AddEnemyNoTrigger(idolwave, LevelAssets.Enemies["Mannequin"], new Vector3(0f, 12.15f, 433f), Quat_180, [w3b], [w3]));
+            ObjectActivatorFuncs.AddEnemyBlockBreakables(EnemyFuncs.AddEnemyNoTrigger(idolwave, LevelAssets.Enemies["Mannequin"], new Vector3(0f, 7.5f, 422.5f), Quat_180, [w3b], [w3]));
 
 
             var electricityBox = UnityEngine.Object.Instantiate(LevelAssets.Objects["ElectricityBox"], new Vector3(-20, 26, 510.5f), Quat_180).transform;
@@ -262,8 +260,8 @@ namespace BillionNemesis.LevelPatches
 
 
             // Both altars sit behind the door to the controller corridor.
-            ObjectFuncs.PlaceAltar(ItemType.HealthThreeQuarter, c.root.Find("5 Nonstuff"), position: new Vector3(-3f, 12, 531f), rotation: Quat_90, doors: [controlleCorridor]);
-            ObjectFuncs.PlaceAltar(ItemType.HealthHalf, c.root.Find("5 Nonstuff"), position: new Vector3(3f, 12, 531f), rotation: Quat_90, doors: [controlleCorridor]);
+            ObjectFuncs.PlaceAltar(ItemType.HealthThreeQuarter, c.root.Find("5 Nonstuff"), false, position: new Vector3(-3f, 12, 531f), rotation: Quat_90, doors: [controlleCorridor]);
+            ObjectFuncs.PlaceAltar(ItemType.HealthHalf, c.root.Find("5 Nonstuff"), false, position: new Vector3(3f, 12, 531f), rotation: Quat_90, doors: [controlleCorridor]);
 
         }
         public static void SideRoom()
@@ -281,15 +279,15 @@ namespace BillionNemesis.LevelPatches
             WaveFuncs.ClearWave(w, [nw], [arena]);
 
             // The Deathcatcher is added to no counter, so it does not hold up completion.
-            AddEnemy(w, LevelAssets.Enemies["Deathcatcher"], new Vector3(12.5f, 22f, 502.5f), Quat_90, [], [arena]);
-            AddEnemy(w, LevelAssets.Enemies["Mindflayer"], new Vector3(42.5f, 26f, 503f), Quat_270, [nw, open], [arena]);
-            AddEnemy(w, LevelAssets.Enemies["Sentry"], new Vector3(48f, 22.1f, 510.5f), Quat_270, [nw, open], [arena]);
-            AddEnemy(w, LevelAssets.Enemies["Sentry"], new Vector3(48f, 22.1f, 495.5f), Quat_270, [nw, open], [arena]);
-            var s1 = AddEnemy(w, LevelAssets.Enemies["Sentry"], new Vector3(24, 22.1f, 503f), Quat_90, [nw, open], [arena]);
+            EnemyFuncs.AddEnemy(w, LevelAssets.Enemies["Deathcatcher"], new Vector3(12.5f, 22f, 502.5f), Quat_90, [], [arena]);
+            EnemyFuncs.AddEnemy(w, LevelAssets.Enemies["Mindflayer"], new Vector3(42.5f, 26f, 503f), Quat_270, [nw, open], [arena]);
+            EnemyFuncs.AddEnemy(w, LevelAssets.Enemies["Sentry"], new Vector3(48f, 22.1f, 510.5f), Quat_270, [nw, open], [arena]);
+            EnemyFuncs.AddEnemy(w, LevelAssets.Enemies["Sentry"], new Vector3(48f, 22.1f, 495.5f), Quat_270, [nw, open], [arena]);
+            var s1 = EnemyFuncs.AddEnemy(w, LevelAssets.Enemies["Sentry"], new Vector3(24, 22.1f, 503f), Quat_90, [nw, open], [arena]);
             // The power effect spawns from the open counter, once the four enemies above have all
             // fed into it.
-            AddEnemyNoTrigger(w, LevelAssets.Enemies["PowerEffect"], new Vector3(36, 30, 503f), Quat_270, [nw], [open]);
-            AddDontCatch(s1);
+            EnemyFuncs.AddEnemyNoTrigger(w, LevelAssets.Enemies["PowerEffect"], new Vector3(36, 30, 503f), Quat_270, [nw], [open]);
+            EnemyFuncs.AddDontCatch(s1);
             // The count is 5, matching the Mindflayer, the three Sentries and the Power Effect.
             nw.enemyCount = 5;
 
@@ -320,7 +318,7 @@ But even if I can't always succed in making encounters that do interesting thing
 <align=""justified"">I'm not sure what to do for the future layer boss levels since the mod is specifically not about bosses, so if you have ideas you can dm me on discord @examplemodder lmao";
 
             // The terminal's returned transform is scaled down to 0.75 after it is placed.
-            ObjectFuncs.PlaceTerminalTestament(w, text, position: new Vector3(0, 7.0f, 547.5f), rotation: Quaternion.Euler(0f, 0, 180), fontSize: 0.025f).localScale = 0.75f * Vector3.one;
+            ObjectFuncs.PlaceTerminalTestament(w, text, position: new Vector3(0, 7.0f, 547.5f), rotation: Quaternion.Euler(0f, 0, 180), secondsBetweenLetters: 0.025f).localScale = 0.75f * Vector3.one;
         }
         public static void FinalRoom()
         {
@@ -334,27 +332,27 @@ But even if I can't always succed in making encounters that do interesting thing
             var nw2 = wave2.GetComponent<ActivateNextWave>();
 
             // The await counters need 2 kills each before they release their delayed spawns.
-            var await1 = AddActivation(wave1, [], null, false, 2, null, false, true);
-            var await2 = AddActivation(wave2, [], null, false, 2, null, false, true);
+            var await1 = WaveFuncs.AddActivation(wave1, [], null, false, 2, null, false, true);
+            var await2 = WaveFuncs.AddActivation(wave2, [], null, false, 2, null, false, true);
 
             WaveFuncs.ClearWave(wave1, [nw1], [arena]);
-            AddEnemy(wave1, LevelAssets.Enemies["Providence"], new Vector3(17f, 40.5f, 562f), Quat_0, [nw1], [arena]);
-            AddEnemy(wave1, LevelAssets.Enemies["Providence"], new Vector3(-17f, 40.5f, 562f), Quat_0, [nw1], [arena]);
-            AddEnemy(wave1, LevelAssets.Enemies["Gutterman"], new Vector3(0, 7, 605), Quat_180, [nw1], [arena]);
-            AddEnemy(wave1, LevelAssets.Enemies["Streetcleaner"], new Vector3(-17.5f, 17f, 588f), Quat_90, [nw1], [arena]);
-            AddEnemy(wave1, LevelAssets.Enemies["Streetcleaner"], new Vector3(17.5f, 17f, 588f), Quat_270, [nw1], [arena]);
+            EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Providence"], new Vector3(17f, 40.5f, 562f), Quat_0, [nw1], [arena]);
+            EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Providence"], new Vector3(-17f, 40.5f, 562f), Quat_0, [nw1], [arena]);
+            EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Gutterman"], new Vector3(0, 7, 605), Quat_180, [nw1], [arena]);
+            EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Streetcleaner"], new Vector3(-17.5f, 17f, 588f), Quat_90, [nw1], [arena]);
+            EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Streetcleaner"], new Vector3(17.5f, 17f, 588f), Quat_270, [nw1], [arena]);
 
             // The Mindflayer spawns partway through Wave 1, once two enemies there have died.
-            AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Mindflayer"], new Vector3(0, 20, 570f), Quat_0, [nw1], [await1]);
+            EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Mindflayer"], new Vector3(0, 20, 570f), Quat_0, [nw1], [await1]);
 
             WaveFuncs.ClearWaveNoTrigger(wave2, [nw2], [nw1]);
-            AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Swordsmachine"], new Vector3(-17.5f, 22f, 558f), Quat_0, [nw2], [nw1]);
-            AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Swordsmachine"], new Vector3(17.5f, 22f, 558f), Quat_0, [nw2], [nw1]);
-            AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Cerberus"], new Vector3(0, 12.1f, 588f), Quat_180, [nw2], [nw1]);
-            AddStopper(AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Sentry"], new Vector3(21.5f, 32, 573), Quat_270, [nw2], [nw1]), true, true, true);
-            AddStopper(AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Sentry"], new Vector3(-21.5f, 32, 573), Quat_90, [nw2], [nw1]), true, true, true);
+            EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Swordsmachine"], new Vector3(-17.5f, 22f, 558f), Quat_0, [nw2], [nw1]);
+            EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Swordsmachine"], new Vector3(17.5f, 22f, 558f), Quat_0, [nw2], [nw1]);
+            EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Cerberus"], new Vector3(0, 12.1f, 588f), Quat_180, [nw2], [nw1]);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Sentry"], new Vector3(21.5f, 32, 573), Quat_270, [nw2], [nw1]), true, true, true);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Sentry"], new Vector3(-21.5f, 32, 573), Quat_90, [nw2], [nw1]), true, true, true);
             // The wave 2 Virtue only appears after two wave 2 enemies have died.
-            AddStopper(AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Virtue"], new Vector3(0, 30, 605), Quat_180, [nw2], [await2]), true, true, true);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Virtue"], new Vector3(0, 30, 605), Quat_180, [nw2], [await2]), true, true, true);
 
         }
 

@@ -7,12 +7,8 @@ using TMPro;
 
 using static BillionNemesis.Func.ObjectFuncs;
 using static BillionNemesis.Func.ObjectActivatorFuncs;
-using static BillionNemesis.Func.EnemyActiveConditionalFuncs;
 using static BillionNemesis.Func.WaveFuncs;
 using static BillionNemesis.Func.EnemyFuncs;
-using static BillionNemesis.Func.ProjectileGrenadeFuncs;
-using static BillionNemesis.Func.ObjectConditionalFuncs;
-using static BillionNemesis.Func.ConditionCheckerFuncs;
 using static BillionNemesis.Func.GeneralFuncs;
 
 namespace BillionNemesis.LevelPatches
@@ -40,56 +36,56 @@ namespace BillionNemesis.LevelPatches
             ActivateNextWave[] bossEnemiesActivators = avEnemies.GetComponents<ActivateNextWave>();
 
 
-            // This activation has no doors, no extra objects and is not indefinite. It only gates
-            // the enemies below, which all name it as their activator.
-            ActivateNextWave spawner = AddActivation(
+            // This activation has no doors, no forward door and is not the last wave. It only
+            // gates the enemies below, which all name it as their activator.
+            ActivateNextWave spawner = Func.WaveFuncs.AddActivation(
                 parent,
                 doors: new Door[] { },
-                extraObjects: null,
-                indefinite: false
+                doorForward: null,
+                lastWave: false
             );
 
             // AV activation marker for Nemesis enemies
             AddDeathMarker(
-                enemies: avEnemies,
-                targetActivation: spawner,
+                targetWave: avEnemies,
+                anwActivator: spawner,
                 bossEnemiesActivators
             );
 
 
             // Cast all basic shots
-            NemesisEnemy enemy1 = AddEnemyNoTrigger(parent,
+            NemesisEnemy enemy1 = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
                 LevelAssets.Enemies["Idol"],
                 new Vector3(194.5f, -16.5f, 384.5f),
                 Quat_270,
-                activators: new[] { spawner }
+                anwSources: new[] { spawner }
             );
-            NemesisEnemy enemy2 = AddEnemyNoTrigger(parent,
+            NemesisEnemy enemy2 = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
                 LevelAssets.Enemies["Mindflayer"],
                 new Vector3(194.5f, 1.0f, 382.0f),
                 Quat_270,
-                activators: new[] {spawner}
+                anwSources: new[] {spawner}
             );
 
-            NemesisEnemy enemy3 = AddEnemyNoTrigger(parent,
+            NemesisEnemy enemy3 = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
                 LevelAssets.Enemies["Idol"],
                 new Vector3(194.5f, -16.5f, 379.5f),
                 Quat_270,
-                activators: new[] {spawner}
+                anwSources: new[] {spawner}
             );
-            NemesisEnemy enemy4 = AddEnemyNoTrigger(parent,
+            NemesisEnemy enemy4 = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
                 LevelAssets.Enemies["Providence"],
                 new Vector3(194.5f, 30.0f, 382.0f),
                 Quat_270,
-                activators: new[] {spawner}
+                anwSources: new[] {spawner}
             );
 
-            // The Providence gets stoppers for homing, simple and swing shots, and is then tipped
-            // 90 degrees on X, so it faces down at the idol beneath it.
-            AddStopper(enemy4, haveHoming: true, haveSimple: true, haveSwing: true);
+            // The Providence gets stoppers for dashing, walking and teleporting, and is then
+            // tipped 90 degrees on X, so it faces down at the idol beneath it.
+            Func.EnemyFuncs.AddStopper(enemy4, stopDashing: true, stopWalking: true, stopTeleporting: true);
             enemy4.transform.rotation = Quaternion.Euler(90, 270, 0);
-            SetIdolTarget(enemy2, enemy1);
-            SetIdolTarget(enemy4, enemy3);
+            Func.EnemyFuncs.SetIdolTarget(enemy2, enemy1);
+            Func.EnemyFuncs.SetIdolTarget(enemy4, enemy3);
             // Re-pins the Providence to its spawn point every frame at speed 9999, so it stays
             // hovering at y 30 directly above its idol instead of drifting.
             AddMover(enemy4.gameObject, enemy4.transform, 9999f)
@@ -109,20 +105,20 @@ namespace BillionNemesis.LevelPatches
             AddMover(enemy4Idol, enemy3.transform, 20f)
                 .MoveXYZ(false, true, false).TargetXYZ(0f, -6.5f, 0f);
 
-            NemesisEnemy enemy5 = AddEnemyNoTrigger(parent,
+            NemesisEnemy enemy5 = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
                 LevelAssets.Enemies["Idol"],
                 new Vector3(194.5f, -16.5f, 382f),
                 Quat_270,
-                activators: new[] {spawner}
+                anwSources: new[] {spawner}
             );
-            NemesisEnemy enemy6 = AddEnemyNoTrigger(parent,
+            NemesisEnemy enemy6 = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
                 LevelAssets.Enemies["EyeMalicious"],
                 new Vector3(194.5f, 11.0f, 382.0f),
                 Quat_270,
-                activators: new[] { spawner }
+                anwSources: new[] { spawner }
             );
 
-            SetIdolTarget(enemy6, enemy5);
+            Func.EnemyFuncs.SetIdolTarget(enemy6, enemy5);
             GameObject enemy6Idol = MakeEmpty(parent, "IdolMoverEyeMalicious");
             enemy6Idol.SetActive(false);
             AddMover(enemy6Idol, enemy5.transform, 20f)
@@ -131,7 +127,7 @@ namespace BillionNemesis.LevelPatches
             // The second activation on the boss enemies has a threshold of 2 and enables only the
             // EyeMalicious idol mover. The Mindflayer and Providence movers are enabled by the
             // second statue instead.
-            AddActivation(
+            Func.WaveFuncs.AddActivation(
                 avEnemies,
                 new Door[] { },
                 null,
@@ -145,7 +141,7 @@ namespace BillionNemesis.LevelPatches
 
             // The first statue spawns the Mindflayer and Providence, each paired with the idol
             // that shields it. Each enemy is listed before its own idol.
-            AddObjectActivator(spawner1, MakeUltrakillEvent(
+            Func.ObjectActivatorFuncs.AddObjectActivator(spawner1, MakeUltrakillEvent(
                     new GameObject[] {
                         enemy2.gameObject,
                         enemy1.gameObject,
@@ -153,14 +149,14 @@ namespace BillionNemesis.LevelPatches
                         enemy3.gameObject,
                     }
                 ),
-                activationDelay: 0f
+                delay: 0f
             );
 
             GameObject spawner2 = MakeEmpty(presentParent, "EnemySpawner");
 
             // The second statue enables both idol movers together with the EyeMalicious and its
             // idol, so every shielding idol rises with the second wave.
-            AddObjectActivator(spawner2, MakeUltrakillEvent(
+            Func.ObjectActivatorFuncs.AddObjectActivator(spawner2, MakeUltrakillEvent(
                     new GameObject[] {
                         enemy2Idol,
                         enemy4Idol,
@@ -168,7 +164,7 @@ namespace BillionNemesis.LevelPatches
                         enemy5.gameObject
                     }
                 ),
-                activationDelay: 0f
+                delay: 0f
             );
         }
 

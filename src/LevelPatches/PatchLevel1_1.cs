@@ -1,4 +1,3 @@
-using BepInEx.Configuration;
 using BillionNemesis.Func;
 using TMPro;
 using UnityEngine;
@@ -81,7 +80,7 @@ namespace BillionNemesis.LevelPatches {
             GameObject hudMessageTarget = GeneralFuncs.MakeEmpty(room.root, "HudMessage");
             hudMessageTarget.SetActive(false);
             string paragraphMessage = "I really hope there are no <color=orange>radiant enemies</color> with increased <color=green>health</color> <b>AND/OR</b> <color=#0ff>speed</color>& That would be a danger!";
-            ObjectActivatorFuncs.AddHudMessage(hudMessageTarget, paragraphMessage, colorMessage: false, messageTime: 8f);
+            ObjectActivatorFuncs.AddHudMessage(hudMessageTarget, paragraphMessage, timed: false, timerTime: 8f);
             // The ObjectActivationCheck gates the activator. Once readyToActivate is cleared, the
             // message cannot be shown again.
             ObjectActivationCheck hudMessageObac = room.root.gameObject.AddComponent<ObjectActivationCheck>();
@@ -145,8 +144,8 @@ namespace BillionNemesis.LevelPatches {
             NemesisEnemy idol2 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Mortar"], new Vector3(46f, 29f, 532f), Quaternion.Euler(0f, 270f, 90f), new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
             NemesisEnemy terminal = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Ferryman"], new Vector3(46f, 1.6f, 510.5f), GeneralFuncs.Quat_180, new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
             EnemyFuncs.ApplyRadiance(terminal, false, false, true);
-            EnemyFuncs.ApplyRadiance(idol1, revengeEnabled: true, revengeCooldown: 2f);
-            EnemyFuncs.ApplyRadiance(idol2, revengeEnabled: true, revengeCooldown: 2f);
+            EnemyFuncs.ApplyRadiance(idol1, buffSpeed: true, speedMult: 2f);
+            EnemyFuncs.ApplyRadiance(idol2, buffSpeed: true, speedMult: 2f);
             // The Ferryman teleports on a condition relative to (0, 0, 5), with its z axis pinned
             // to 457.
             EnemyFuncs.AddTeleportOnCondition(terminal, true, false, true, true).AddCondition(new Vector3(0f, 0f, 5f), false).AddAxis(terminal.transform, 'z', 457f);
@@ -351,7 +350,7 @@ namespace BillionNemesis.LevelPatches {
                "<align=\"center\"><color=#ff00af>NEMESIS COMMENTARY 6:</color>\r\n" +
                 "<align=\"justified\">Yes the Very Cancerous Rodent is distinct enough from other enemies gameplay-wise to actually appear in encounters. I'm open to using basically any enemy as long as that fact is true";
             Transform terminalObject = ObjectFuncs.PlaceTerminalTestament(room, terminalContent, new Vector3(81f, 10.5f, 139f), Quaternion.Euler(0f, 0f, 180f),
-                horizontalAlign: TextAlignmentOptions.Center);
+                alignment: TextAlignmentOptions.Center);
             // The terminal is moved to the "Outdoors" layer. If that layer name does not exist,
             // NameToLayer returns -1, and assigning -1 as a layer is invalid.
             terminalObject.gameObject.layer = LayerMask.NameToLayer("Outdoors");

@@ -198,25 +198,25 @@ namespace BillionNemesis.LevelPatches
 
             // Enemies
             var idol = EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["Idol"], new Vector3(0f, -24f, 339.5f), GeneralFuncs.Quat_180, new[] {wave1}, new[] {arena},
-                contained: true
+                spawnEffect: true
             );
             var idol2 = EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["BlackHoleLauncher"], new Vector3(0f, 21f, 340f), GeneralFuncs.Quat_90, new[] {wave1}, new[] {arena},
-                contained: true, idolCompatible: true
+                spawnEffect: true, bossBar: true
             );
 
             // A stopper on an enemy holds the wave open until that enemy dies.
             EnemyFuncs.AddStopper(
                 EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["Guttertank"], new Vector3(-26f, 15f, 352.25f), GeneralFuncs.Quat_90, new[] {wave1, wave2}, new[] {arena},
-                    contained: true
+                    spawnEffect: true
                 )
             );
             EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["Mindflayer"], new Vector3(30.5f, 8.5f, 342.5f), GeneralFuncs.Quat_270, new[] {wave1, wave2}, new[] {arena},
-                contained: true
+                spawnEffect: true
             );
-            EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["Soldier"], new Vector3(30f, -15f, 371.5f), GeneralFuncs.Quat_180, new[] {wave1, wave2}, new[] {arena}, contained: true);
-            EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["Soldier"], new Vector3(10f, -15f, 371.5f), GeneralFuncs.Quat_180, new[] {wave1, wave2}, new[] {arena}, contained: true);
-            EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["Soldier"], new Vector3(-10f, -15f, 371.5f), GeneralFuncs.Quat_180, new[] {wave1, wave2}, new[] {arena}, contained: true);
-            EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["Soldier"], new Vector3(-30f, -15f, 371.5f), GeneralFuncs.Quat_180, new[] {wave1, wave2}, new[] {arena}, contained: true);
+            EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["Soldier"], new Vector3(30f, -15f, 371.5f), GeneralFuncs.Quat_180, new[] {wave1, wave2}, new[] {arena}, spawnEffect: true);
+            EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["Soldier"], new Vector3(10f, -15f, 371.5f), GeneralFuncs.Quat_180, new[] {wave1, wave2}, new[] {arena}, spawnEffect: true);
+            EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["Soldier"], new Vector3(-10f, -15f, 371.5f), GeneralFuncs.Quat_180, new[] {wave1, wave2}, new[] {arena}, spawnEffect: true);
+            EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["Soldier"], new Vector3(-30f, -15f, 371.5f), GeneralFuncs.Quat_180, new[] {wave1, wave2}, new[] {arena}, spawnEffect: true);
             
             // Give BHL a target
             EnemyFuncs.SetIdolTarget(idol2, idol);
@@ -285,8 +285,8 @@ namespace BillionNemesis.LevelPatches
 
             // Wave 1: Gutterman + Virtue
             WaveFuncs.ClearWave(wave1, new[] {wave1_activator}, new [] {arena});
-            EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Gutterman"], new Vector3(0f, 20f, 401f), GeneralFuncs.Quat_180, new[] {wave1_activator}, new [] {arena}, contained: true);
-            EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Virtue"], new Vector3(0f, 40f, 401f), GeneralFuncs.Quat_180, new[] {wave1_activator}, new [] {arena}, contained: true);
+            EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Gutterman"], new Vector3(0f, 20f, 401f), GeneralFuncs.Quat_180, new[] {wave1_activator}, new [] {arena}, spawnEffect: true);
+            EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Virtue"], new Vector3(0f, 40f, 401f), GeneralFuncs.Quat_180, new[] {wave1_activator}, new [] {arena}, spawnEffect: true);
 
             // Index 1 with the last flag set marks this as the follow-up step of wave 1, which
             // wave 2 waits on.
@@ -355,13 +355,13 @@ namespace BillionNemesis.LevelPatches
             WaveFuncs.ClearWave(stuff, new ActivateNextWave[] {}, arenas);
 
             // Enemies
-            EnemyFuncs.AddEnemy(stuff, LevelAssets.Enemies["Providence"], new Vector3(0f, 30f, 455.5f), GeneralFuncs.Quat_225, new[] {wave1}, arenas, contained: true);
-            EnemyFuncs.AddEnemy(stuff, LevelAssets.Enemies["Providence"], new Vector3(-15f, 34f, 430f), GeneralFuncs.Quat_0, new[] {wave1}, arenas, contained: true);
-            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(stuff, LevelAssets.Enemies["Sentry"], new Vector3(-7f, 19f, 437f), GeneralFuncs.Quat_0, new[] {wave1}, arenas, contained: true));
-            EnemyFuncs.AddEnemy(stuff, LevelAssets.Enemies["Mannequin"], new Vector3(0f, 20f, 429f), GeneralFuncs.Quat_0, new[] {wave1}, arenas, contained: true);
+            EnemyFuncs.AddEnemy(stuff, LevelAssets.Enemies["Providence"], new Vector3(0f, 30f, 455.5f), GeneralFuncs.Quat_225, new[] {wave1}, arenas, spawnEffect: true);
+            EnemyFuncs.AddEnemy(stuff, LevelAssets.Enemies["Providence"], new Vector3(-15f, 34f, 430f), GeneralFuncs.Quat_0, new[] {wave1}, arenas, spawnEffect: true);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(stuff, LevelAssets.Enemies["Sentry"], new Vector3(-7f, 19f, 437f), GeneralFuncs.Quat_0, new[] {wave1}, arenas, spawnEffect: true));
+            EnemyFuncs.AddEnemy(stuff, LevelAssets.Enemies["Mannequin"], new Vector3(0f, 20f, 429f), GeneralFuncs.Quat_0, new[] {wave1}, arenas, spawnEffect: true);
             
-            EnemyFuncs.AddEnemy(stuff, LevelAssets.Enemies["Mannequin"], new Vector3(-21f, 17.5f, 432f), GeneralFuncs.Quat_90, new[] {wave1}, arenas, contained: true);
-            EnemyFuncs.AddEnemy(stuff, LevelAssets.Enemies["VeryCancerousRodent"], new Vector3(-18f, 30f, 454.5f), GeneralFuncs.Quat_135, new[] {wave1}, arenas, contained: true);
+            EnemyFuncs.AddEnemy(stuff, LevelAssets.Enemies["Mannequin"], new Vector3(-21f, 17.5f, 432f), GeneralFuncs.Quat_90, new[] {wave1}, arenas, spawnEffect: true);
+            EnemyFuncs.AddEnemy(stuff, LevelAssets.Enemies["VeryCancerousRodent"], new Vector3(-18f, 30f, 454.5f), GeneralFuncs.Quat_135, new[] {wave1}, arenas, spawnEffect: true);
             
             // Waves
             var close_doors_object = GeneralFuncs.MakeEmpty(old_enemies, "DoorUnlocker");
@@ -414,18 +414,18 @@ namespace BillionNemesis.LevelPatches
             
             // Enemies
             EnemyFuncs.SetIdolTarget(
-                EnemyFuncs.AddEnemy(nwave1, LevelAssets.Enemies["Virtue"], new Vector3(-26f, -16.5f, 406.5f), GeneralFuncs.Quat_0, new[] {wave1}, new[] {arena}, contained: true),
-                EnemyFuncs.AddEnemy(nwave1, LevelAssets.Enemies["Idol"], new Vector3(-61f, -22f, 429.5f), GeneralFuncs.Quat_180, new[] {wave1}, new[] {arena}, contained: true)
+                EnemyFuncs.AddEnemy(nwave1, LevelAssets.Enemies["Virtue"], new Vector3(-26f, -16.5f, 406.5f), GeneralFuncs.Quat_0, new[] {wave1}, new[] {arena}, spawnEffect: true),
+                EnemyFuncs.AddEnemy(nwave1, LevelAssets.Enemies["Idol"], new Vector3(-61f, -22f, 429.5f), GeneralFuncs.Quat_180, new[] {wave1}, new[] {arena}, spawnEffect: true)
             );
             
             EnemyFuncs.AddStopper(
-                EnemyFuncs.AddEnemy(nwave1, LevelAssets.Enemies["Sentry"], new Vector3(-61f, -21.5f, 426.5f), GeneralFuncs.Quat_180, new[] {wave1}, new[] {arena}, contained: true)
+                EnemyFuncs.AddEnemy(nwave1, LevelAssets.Enemies["Sentry"], new Vector3(-61f, -21.5f, 426.5f), GeneralFuncs.Quat_180, new[] {wave1}, new[] {arena}, spawnEffect: true)
             );
             EnemyFuncs.AddStopper(
-                EnemyFuncs.AddEnemy(nwave1, LevelAssets.Enemies["Sentry"], new Vector3(-16.5f, -21.5f, 416.5f), GeneralFuncs.Quat_270, new[] {wave1}, new[] {arena}, contained: true)
+                EnemyFuncs.AddEnemy(nwave1, LevelAssets.Enemies["Sentry"], new Vector3(-16.5f, -21.5f, 416.5f), GeneralFuncs.Quat_270, new[] {wave1}, new[] {arena}, spawnEffect: true)
             );
             
-            EnemyFuncs.AddEnemy(nwave1, LevelAssets.Enemies["Ferryman"], new Vector3(-43f, -21.5f, 417f), GeneralFuncs.Quat_90, new[] {wave1}, new[] {arena}, contained: true);
+            EnemyFuncs.AddEnemy(nwave1, LevelAssets.Enemies["Ferryman"], new Vector3(-43f, -21.5f, 417f), GeneralFuncs.Quat_90, new[] {wave1}, new[] {arena}, spawnEffect: true);
             
 
             var nwave2 = GeneralFuncs.MakeEmpty(stuff, "Nemesis Wave 2").transform;
@@ -433,7 +433,7 @@ namespace BillionNemesis.LevelPatches
             
             var mirror = EnemyFuncs.AddEnemyNoTrigger(nwave2, LevelAssets.Enemies["MirrorReaper"], new Vector3(-70.5f, -21.5f, 396.5f), GeneralFuncs.Quat_90, new[] {wave2}, new[] {wave1});
             // Radiance is applied only to the Mirror Reaper, the enemy whose death opens wave 3.
-            EnemyFuncs.ApplyRadiance(mirror, defc: true);
+            EnemyFuncs.ApplyRadiance(mirror, buffHealth: true);
             
             // Close arena quickly
             var gravity_switcher = GeneralFuncs.MakeEmpty(stuff, "GravitySwitcher Sideways");
@@ -595,7 +595,7 @@ namespace BillionNemesis.LevelPatches
             windowLFrame.exitDown.SetActive(false);
             
             // Needs to be blocked until final enemies are killed
-            PortalFuncs.BlockPortal(windowL, entryUp: false);
+            PortalFuncs.BlockPortal(windowL, entry: false);
             PortalFuncs.SetPortalVisibility(windowL, true, true, true, 1, false, false);
             
             var windowR = PortalFuncs.MakePortal("WindowRight",
@@ -618,12 +618,12 @@ namespace BillionNemesis.LevelPatches
             }
             
             // Needs to be blocked until final enemies are killed
-            PortalFuncs.BlockPortal(windowR, entryUp: false);
+            PortalFuncs.BlockPortal(windowR, entry: false);
             PortalFuncs.SetPortalVisibility(windowR, true, true, true, 1, false, false);
             
             // Re-block portals on restart
-            endCheckpoint.onRestart.AddListener(() => PortalFuncs.BlockPortal(windowL, entryUp: false));
-            endCheckpoint.onRestart.AddListener(() => PortalFuncs.BlockPortal(windowR, entryUp: false));
+            endCheckpoint.onRestart.AddListener(() => PortalFuncs.BlockPortal(windowL, entry: false));
+            endCheckpoint.onRestart.AddListener(() => PortalFuncs.BlockPortal(windowR, entry: false));
 
             
             // Fix random pillar being removed

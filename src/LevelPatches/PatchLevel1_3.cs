@@ -43,7 +43,7 @@ namespace BillionNemesis.LevelPatches
             RedPathFirstRoom();
             RedPathLavaRoom();
             RedPathSkullRoom();
-            RedPathLavaRoomGoBack();
+            RedPathLavaRoomBreakStuff();
             RedPathFirstRoomGoBack();
             RedPathSurpriseCerberus();
             BluePathSetup();
@@ -68,9 +68,9 @@ namespace BillionNemesis.LevelPatches
             Door largeDoor2 = GeneralFuncs.FindDoor("LargeDoor (2)");
             GameObject hudmessageAct = GeneralFuncs.MakeEmpty(transform, "New Hud Message");
             hudmessageAct.SetActive(value: false);
-            // The message waits 4 seconds and is shown when the cube's activator turns this object
-            // on after 0.65 seconds.
-            ObjectActivatorFuncs.AddHudMessage(hudmessageAct, "actually you need both skulls + a torch", preDelay: true, 4f, wasEnemyCount: false, hudMessage: true);
+            // The message is timed to 4 seconds and is shown when the cube's activator turns this
+            // object on after 0.65 seconds.
+            ObjectActivatorFuncs.AddHudMessage(hudmessageAct, "actually you need both skulls + a torch", timed: true, 4f, silent: false, colliderless: true);
             ObjectActivatorFuncs.AddObjectActivator(cube, ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { hudmessageAct }), 0.65f, true, false, false, null);
 
             ItemPlaceZone redAltar = GeneralFuncs.FindInactive("1 - Water Hall/1 Nonstuff/Altar (Red)/Cube").GetComponent<ItemPlaceZone>();
@@ -80,9 +80,9 @@ namespace BillionNemesis.LevelPatches
             ObjectFuncs.AddDoorHelper(new Door[1] { largeDoor2 }, redAltar);
             ObjectFuncs.AddDoorHelper(new Door[1] { largeDoor2 }, blueAltar);
 
-            // Torch altar placed off the ground at y -10.5, rotated 90 degrees, hooked to the same
+            // Torch altar placed without a torch at y -10.5, rotated 90 degrees, hooked to the same
             // door.
-            ObjectFuncs.PlaceAltar(ItemType.Torch, transform, ground: false, new Vector3(0f, -10.5f, 355.5f), GeneralFuncs.Quat_90, new Door[1] { largeDoor2 });
+            ObjectFuncs.PlaceAltar(ItemType.Torch, transform, hasItem: false, new Vector3(0f, -10.5f, 355.5f), GeneralFuncs.Quat_90, new Door[1] { largeDoor2 });
         }
 
         public static void BalconySecretTerminal()
@@ -91,7 +91,7 @@ namespace BillionNemesis.LevelPatches
             // Text is rendered with TextMeshPro rich tags; the 180 degree Z roll matches the
             // terminal's placement upside down relative to default.
             ObjectFuncs.PlaceTerminalTestament(level1, "<align=\"center\"><color=#ff00af>NEMESIS COMMENTARY 8:</color>\r\nSome specific enemies don't get puppeted by Deathcatchers on purpose as part of an encounter's design. You can see this in the room at the end of 0-1 with the Flesh Prison Eyes, or in the 0-4 red skull room where one of the Sentries doesn't respawn to balance the fight\r\n\r\nAnd on top of that, some enemy types become able to respawn when they normally can't, like the Malicious Spawn in the red skull arena in 1-3"
-                , new Vector3(-0.5f, 14.5f, 369f), Quaternion.Euler(0f, 0f, 180f), text_big: false, 0.02f, 1, TextAlignmentOptions.Center);
+                , new Vector3(-0.5f, 14.5f, 369f), Quaternion.Euler(0f, 0f, 180f), hasMusic: false, 0.02f, 1, TextAlignmentOptions.Center);
         }
 
         public static void RedPathFirstRoom()
@@ -118,10 +118,10 @@ namespace BillionNemesis.LevelPatches
             // Entering the fight deactivates the Water Hall behind the player.
             ObjectActivatorFuncs.AddObjectActivator(trigger, ObjectActivatorFuncs.MakeUltrakillEvent(null, new GameObject[1] { GeneralFuncs.FindInactive("1 - Water Hall").gameObject }), 0f, false, false, false, null);
 
-            // Only the Watchtower gets level0, and only the first two enemies count as active
-            // input.
-            EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Watchtower"], new Vector3(-38f, -10.5f, 372f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { wave1_Sec }, new ActivateArena[1] { arena1 }, IsActiveInput: true, level0: true);
-            EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Cerberus"], new Vector3(-36f, -10.5f, 345f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { wave1_Sec }, new ActivateArena[1] { arena1 }, IsActiveInput: true);
+            // Only the Watchtower gets a boss bar, and only the first two enemies pass the spawn
+            // effect explicitly.
+            EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Watchtower"], new Vector3(-38f, -10.5f, 372f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { wave1_Sec }, new ActivateArena[1] { arena1 }, spawnEffect: true, bossBar: true);
+            EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Cerberus"], new Vector3(-36f, -10.5f, 345f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { wave1_Sec }, new ActivateArena[1] { arena1 }, spawnEffect: true);
             EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Virtue"], new Vector3(-66f, -5.5f, 342f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { wave1_Sec }, new ActivateArena[1] { arena1 });
 
             // Wave 2
@@ -140,11 +140,11 @@ namespace BillionNemesis.LevelPatches
 
             // Add Hint
             string text = "<color=#ff0>WATCHTOWER</color>: fires fast predictive projectiles. <color=#ff0>Parry</color> the <color=#ff0>big yellow orb</color> for big <color=#ff0>damage</color>";
-            ObjectActivatorFuncs.AddHudMessage(trigger, text, preDelay: true, 5f, wasEnemyCount: false, hudMessage: false);
+            ObjectActivatorFuncs.AddHudMessage(trigger, text, timed: true, 5f, silent: false, colliderless: false);
             GameObject arenaEndMessage = GeneralFuncs.MakeEmpty(nemesisEnemies, "Arena End Message");
             arenaEndMessage.SetActive(value: false);
             string text2 = "Parrying a Watchtower projectile makes the rest of them <color=#ba10dd>unparriable</color>";
-            ObjectActivatorFuncs.AddHudMessage(arenaEndMessage, text2, preDelay: true, 4f, wasEnemyCount: false, hudMessage: true);
+            ObjectActivatorFuncs.AddHudMessage(arenaEndMessage, text2, timed: true, 4f, silent: false, colliderless: true);
             // Clearing wave 2 turns on the end message.
             Util.ArrayAdd(ref wave2_Sec.toActivate, arenaEndMessage);
             // The message object disables itself once it has fired, so the hint shows a single
@@ -198,10 +198,10 @@ namespace BillionNemesis.LevelPatches
 
             EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["MirrorReaper"], new Vector3(-78f, 20.5f, 370f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { wave2_Sec }, new ActivateNextWave[1] { wave1_End });
 
-            EnemyFuncs.AddStopper(prov, airStop: true, groundStop: true, wallStop: true);
+            EnemyFuncs.AddStopper(prov, stopDashing: true, stopWalking: true, stopTeleporting: true);
             // A mover with speed 9999 snaps the Providence back to its spawn point whenever it
             // drifts.
-            EnemyFuncs.AddMover(prov.gameObject, prov.transform, 9999f).MoveXYZ(x: true, y: true, z: true).TargetXYZ(-96f, 12f, 370f);
+            EnemyFuncs.AddMover(prov.gameObject, prov.transform, 9999f).MoveXYZ(moveX: true, moveY: true, moveZ: true).TargetXYZ(-96f, 12f, 370f);
 
             // The lava room floor tiles are hidden, so the room is fought without a floor.
             foreach (Transform item in Util.GetChildren(transform.root.Find("R2 Nonstuff").Find("Floor")))
@@ -233,14 +233,14 @@ namespace BillionNemesis.LevelPatches
 
             GameObject hudMessage = GeneralFuncs.MakeEmpty(nemesisEnemies.root, "HudMessage");
             hudMessage.SetActive(value: false);
-            // Shown 3 seconds after entering.
-            ObjectActivatorFuncs.AddHudMessage(hudMessage, "you know malface instakills right", preDelay: true, 3f, wasEnemyCount: false, hudMessage: true);
+            // Shown for 3 seconds after entering.
+            ObjectActivatorFuncs.AddHudMessage(hudMessage, "you know malface instakills right", timed: true, 3f, silent: false, colliderless: true);
             ObjectActivatorFuncs.AddObjectActivator(trigger, ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { hudMessage }, new GameObject[] { GeneralFuncs.FindInactive("R2 - Second Arena").gameObject }), 0f, false, false, false, null);
 
             NemesisEnemy orangeIdol = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Idol"], new Vector3(-198f, -1f, 394.5f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { wave1_Door }, new ActivateArena[1] { arena1 });
             NemesisEnemy blackHole = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["BlackHoleLauncher"], new Vector3(-198f, 14.5f, 415f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { wave1_Door }, new ActivateArena[1] { arena1 });
-            // Only the shotgun grab radiance option is on for this launcher.
-            EnemyFuncs.ApplyRadiance(blackHole, explosionBuff: false, rocketRiding: false, riderKick: false, shotgunGrab: true);
+            // Only the damage buff radiance option is on for this launcher.
+            EnemyFuncs.ApplyRadiance(blackHole, isNerf: false, buffSpeed: false, buffHealth: false, buffDamage: true);
             EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Virtue"], new Vector3(-212f, 5.5f, 385f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { wave1_Door, wave1_Door2 }, new ActivateArena[1] { arena1 });
             EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Virtue"], new Vector3(-171f, 25f, 345f), GeneralFuncs.Quat_270, new ActivateNextWave[2] { wave1_Door, wave1_Door2 }, new ActivateArena[1] { arena1 });
             EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["MaliciousFace"], new Vector3(-198f, 9.5f, 345f), GeneralFuncs.Quat_0, new ActivateNextWave[2] { wave1_Door, wave1_Door2 }, new ActivateArena[1] { arena1 });
@@ -255,17 +255,17 @@ namespace BillionNemesis.LevelPatches
             GameObject orangeIdolMover = GeneralFuncs.MakeEmpty(wave1, "IdolMover");
             orangeIdolMover.SetActive(value: false);
             // Raises the idol to y 9 once the wave1_Door2 enemies die.
-            EnemyFuncs.AddMover(orangeIdolMover.gameObject, orangeIdol.transform, 20f).MoveXYZ(x: false, y: true, z: false).TargetXYZ(0f, 9f, 0f);
+            EnemyFuncs.AddMover(orangeIdolMover.gameObject, orangeIdol.transform, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, 9f, 0f);
             Util.ArrayAdd(ref wave1_Door2.toActivate, orangeIdolMover);
 
             // Wave 2
             Transform wave2 = GeneralFuncs.MakeEmpty(nemesisEnemies, "Wave 2").transform;
             ActivateNextWave wave2_Sec = WaveFuncs.AddActivation(wave2, allDoors);
-            // Tier 2 after the arena so the checkpoint fires before the gravity switcher at the
-            // end.
-            ActivateNextWave wave2_Back = WaveFuncs.AddActivation(wave2, new Door[0] { }, null, lastWave: false, 2, null, checkpointBefore: true); // 2 tiers after arena, so it comes before the end gravity switcher
+            // Tier 2 after the arena with no activation delay, so it fires before the gravity
+            // switcher at the end.
+            ActivateNextWave wave2_Back = WaveFuncs.AddActivation(wave2, new Door[0] { }, null, lastWave: false, 2, null, noActivationDelay: true); // 2 tiers after arena, so it comes before the end gravity switcher
             // Fires just before the idol comes back up and opens the two Deathcatcher cases.
-            ActivateNextWave wave2_PreDeath = WaveFuncs.AddActivation(wave2, new Door[0] { }, null, lastWave: false, 0, null, checkpointBefore: true); // just before orange idol comes back up
+            ActivateNextWave wave2_PreDeath = WaveFuncs.AddActivation(wave2, new Door[0] { }, null, lastWave: false, 0, null, noActivationDelay: true); // just before orange idol comes back up
 
             NemesisEnemy dcase1 = EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["DeathcatcherCase"], new Vector3(-199.5f, 24.5f, 436f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { wave2_Sec }, new ActivateNextWave[1] { wave1_Door });
             NemesisEnemy dcase2 = EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["DeathcatcherCase"], new Vector3(-191.5f, 24.5f, 436f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { wave2_Sec }, new ActivateNextWave[1] { wave1_Door });
@@ -291,7 +291,7 @@ namespace BillionNemesis.LevelPatches
             altarToMove.position = new Vector3(-198f, 16.25f, 421.25f);
             GameObject altarMover = GeneralFuncs.MakeEmpty(wave2, "AltarMover");
             altarMover.SetActive(value: false);
-            EnemyFuncs.AddMover(altarMover, altarToMove, 20f).MoveXYZ(x: false, y: true, z: false).TargetXYZ(0f, 26.25f, 0f);
+            EnemyFuncs.AddMover(altarMover, altarToMove, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, 26.25f, 0f);
             Util.ArrayAdd(ref wave2_Sec.toActivate, altarMover);
 
             // Checkpoint/encounter
@@ -451,27 +451,27 @@ namespace BillionNemesis.LevelPatches
             ArenaStatus arenaStatus = GeneralFuncs.FindInactive("RedPath GoBack ArenaStatus").GetComponent<ArenaStatus>();
             // Arena only starts when the shared status reads 1, so this fight exists only on the
             // way back.
-            ActivateArena arena1 = ArenaFuncs.AddArena(trigger, allDoors, isBoss: false, arenaStatus, 1);
+            ActivateArena arena1 = ArenaFuncs.AddArena(trigger, allDoors, onlyWave: false, arenaStatus, 1);
 
             // The single wave is also the last wave and locks both doors.
             ActivateNextWave wave1_Start = WaveFuncs.AddActivation(wave1, allDoors, null, lastWave: true);
-            ActivateNextWave wave1_End = WaveFuncs.AddActivation(wave1, new Door[0] { }, null, lastWave: false, 0, null, checkpointBefore: true);
+            ActivateNextWave wave1_End = WaveFuncs.AddActivation(wave1, new Door[0] { }, null, lastWave: false, 0, null, noActivationDelay: true);
 
             NemesisEnemy orangeIdol = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Idol"], new Vector3(-46f, -11f, 345f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { wave1_Start }, new ActivateArena[1] { arena1 });
             NemesisEnemy virtue = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Virtue"], new Vector3(-45.5f, 6f, 362.5f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { wave1_Start }, new ActivateArena[1] { arena1 });
 
-            // The four Sentries also count toward wave1_End, whose checkpoint comes before the
-            // idol drops to y -1.
-            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Sentry"], new Vector3(-35f, -10.5f, 369f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { wave1_Start, wave1_End }, new ActivateArena[1] { arena1 }), airStop: true, wallStop: true, groundStop: true);
-            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Sentry"], new Vector3(-58f, 4.25f, 397f), GeneralFuncs.Quat_180, new ActivateNextWave[2] { wave1_Start, wave1_End }, new ActivateArena[1] { arena1 }), airStop: true, wallStop: true, groundStop: true);
-            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Sentry"], new Vector3(-68f, 9.5f, 345f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { wave1_Start, wave1_End }, new ActivateArena[1] { arena1 }), airStop: true, wallStop: true, groundStop: true);
-            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Sentry"], new Vector3(-66f, -15.2f, 362.5f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { wave1_Start, wave1_End }, new ActivateArena[1] { arena1 }), airStop: true, wallStop: true, groundStop: true);
+            // The four Sentries also count toward wave1_End, which has no activation delay and
+            // drops the idol to y -1.
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Sentry"], new Vector3(-35f, -10.5f, 369f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { wave1_Start, wave1_End }, new ActivateArena[1] { arena1 }), stopDashing: true, stopWalking: true, stopTeleporting: true);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Sentry"], new Vector3(-58f, 4.25f, 397f), GeneralFuncs.Quat_180, new ActivateNextWave[2] { wave1_Start, wave1_End }, new ActivateArena[1] { arena1 }), stopDashing: true, stopWalking: true, stopTeleporting: true);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Sentry"], new Vector3(-68f, 9.5f, 345f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { wave1_Start, wave1_End }, new ActivateArena[1] { arena1 }), stopDashing: true, stopWalking: true, stopTeleporting: true);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Sentry"], new Vector3(-66f, -15.2f, 362.5f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { wave1_Start, wave1_End }, new ActivateArena[1] { arena1 }), stopDashing: true, stopWalking: true, stopTeleporting: true);
 
             EnemyFuncs.SetIdolTarget(virtue, orangeIdol);
 
             GameObject orangeIdolMover = GeneralFuncs.MakeEmpty(wave1, "IdolMover");
             orangeIdolMover.SetActive(value: false);
-            EnemyFuncs.AddMover(orangeIdolMover.gameObject, orangeIdol.transform, 20f).MoveXYZ(x: false, y: true, z: false).TargetXYZ(0f, -1f, 0f);
+            EnemyFuncs.AddMover(orangeIdolMover.gameObject, orangeIdol.transform, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, -1f, 0f);
             Util.ArrayAdd(ref wave1_End.toActivate, orangeIdolMover);
 
             // Gravity
@@ -505,7 +505,7 @@ namespace BillionNemesis.LevelPatches
             Transform wave1 = GeneralFuncs.MakeEmpty(nemesisEnemies, "Wave 1").transform;
             ArenaStatus arenaStatus = GeneralFuncs.FindInactive("RedPath GoBack ArenaStatus").GetComponent<ArenaStatus>();
             // Status 1 again: this ambush only happens on the return route.
-            ActivateArena arena1 = ArenaFuncs.AddArena(trigger, allDoors, isBoss: false, arenaStatus, 1);
+            ActivateArena arena1 = ArenaFuncs.AddArena(trigger, allDoors, onlyWave: false, arenaStatus, 1);
             ActivateNextWave wave1_Start = WaveFuncs.AddActivation(wave1, allDoors);
 
             Transform waterHallNonstuffs = GeneralFuncs.FindInactive("1 - Water Hall/1 Nonstuff/Decorations");
@@ -611,7 +611,7 @@ namespace BillionNemesis.LevelPatches
             altar.localRotation = GeneralFuncs.Quat_90;
 
             // Section detail that matters
-            ObjectFuncs.PlaceBook(altar, "Washed?", new Vector3(41f, 7.58f, 317f), GeneralFuncs.Quat_0, dirController: false);
+            ObjectFuncs.PlaceBook(altar, "Washed?", new Vector3(41f, 7.58f, 317f), GeneralFuncs.Quat_0, instantScan: false);
         }
 
         public static void BluePathLavaStaircase()
@@ -630,8 +630,8 @@ namespace BillionNemesis.LevelPatches
             Transform wave1 = GeneralFuncs.MakeEmpty(nemesisEnemies, "Wave 1").transform;
             ActivateArena arena1 = ArenaFuncs.AddArena(trigger, allDoors);
             ActivateNextWave wave1_End = WaveFuncs.AddActivation(wave1, allDoors, door8);
-            // Tier 2 counter with a checkpoint before it; it releases the Mortars and Guttertank.
-            ActivateNextWave wave1_Sec = WaveFuncs.AddActivation(wave1, new Door[0] { }, null, lastWave: false, 2, null, checkpointBefore: true);
+            // Tier 2 counter with no activation delay; it releases the Mortars and Guttertank.
+            ActivateNextWave wave1_Sec = WaveFuncs.AddActivation(wave1, new Door[0] { }, null, lastWave: false, 2, null, noActivationDelay: true);
 
             HurtZone lavaHurt = GeneralFuncs.FindInactive("B1-C Lava Staircase/B1-C Nonstuff/Floor").GetComponentInChildren<HurtZone>();
             // Lava here hurts only the player, so enemies standing in it survive.
@@ -640,16 +640,16 @@ namespace BillionNemesis.LevelPatches
             NemesisEnemy prov = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Providence"], new Vector3(81f, 0f, 268.5f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { wave1_End }, new ActivateArena[1] { arena1 });
             EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Cerberus"], new Vector3(41f, -15.5f, 253.5f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { wave1_End }, new ActivateArena[1] { arena1 });
             EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Cerberus"], new Vector3(61f, -25.5f, 233.5f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { wave1_End }, new ActivateArena[1] { arena1 });
-            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Schism"], new Vector3(81f, -35.5f, 253.5f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { wave1_End }, new ActivateArena[1] { arena1 }), airStop: true, wallStop: true, groundStop: true);
-            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Schism"], new Vector3(51f, -45.5f, 273.5f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { wave1_End }, new ActivateArena[1] { arena1 }), airStop: true, wallStop: true, groundStop: true);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Schism"], new Vector3(81f, -35.5f, 253.5f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { wave1_End }, new ActivateArena[1] { arena1 }), stopDashing: true, stopWalking: true, stopTeleporting: true);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Schism"], new Vector3(51f, -45.5f, 273.5f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { wave1_End }, new ActivateArena[1] { arena1 }), stopDashing: true, stopWalking: true, stopTeleporting: true);
 
             EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Mortar"], new Vector3(60.5f, -53f, 246.5f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { wave1_End }, new ActivateNextWave[1] { wave1_Sec });
             EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Mortar"], new Vector3(60.5f, -53f, 260.5f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { wave1_End }, new ActivateNextWave[1] { wave1_Sec });
-            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Guttertank"], new Vector3(78f, -30.5f, 237f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { wave1_End }, new ActivateNextWave[1] { wave1_Sec }), airStop: true, wallStop: true, groundStop: true);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Guttertank"], new Vector3(78f, -30.5f, 237f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { wave1_End }, new ActivateNextWave[1] { wave1_Sec }), stopDashing: true, stopWalking: true, stopTeleporting: true);
 
-            EnemyFuncs.AddStopper(prov, airStop: true, groundStop: true, wallStop: true);
+            EnemyFuncs.AddStopper(prov, stopDashing: true, stopWalking: true, stopTeleporting: true);
             // Snaps the Providence back to its spawn, as in the red lava room.
-            EnemyFuncs.AddMover(prov.gameObject, prov.transform, 9999f).MoveXYZ(x: true, y: true, z: true).TargetXYZ(81f, 0f, 268.5f);
+            EnemyFuncs.AddMover(prov.gameObject, prov.transform, 9999f).MoveXYZ(moveX: true, moveY: true, moveZ: true).TargetXYZ(81f, 0f, 268.5f);
         }
 
         public static void BluePathLavaWaterfall()
@@ -701,7 +701,7 @@ namespace BillionNemesis.LevelPatches
             ActivateArena arena1 = ArenaFuncs.AddArena(trigger, allDoors);
             // Only door9 opens forward after the wave; door5 stays as the arena lock.
             ActivateNextWave wave1_Start = WaveFuncs.AddActivation(wave1, new Door[1] { door9 }, door9);
-            ActivateNextWave wave1_Sec = WaveFuncs.AddActivation(wave1, new Door[0] { }, null, lastWave: false, 2, null, checkpointBefore: true);
+            ActivateNextWave wave1_Sec = WaveFuncs.AddActivation(wave1, new Door[0] { }, null, lastWave: false, 2, null, noActivationDelay: true);
 
             EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["BlackHoleLauncher"], new Vector3(77.5f, -50f, 350f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { wave1_Start }, new ActivateArena[1] { arena1 });
 
@@ -722,9 +722,9 @@ namespace BillionNemesis.LevelPatches
             NemesisEnemy[] swordsMachines = new NemesisEnemy[4] { sm1, sm2, stCl2, stCl1 };
             foreach (NemesisEnemy swordsMachine in swordsMachines)
             {
-                // Any of these four that ends up at x at or below 87 is moved to x 89.5, keeping
-                // them out of the secret area.
-                EnemyFuncs.AddTeleportOnCondition(swordsMachine).AddCondition(new Vector3(87f, -50.5f, 330.5f), xOrBelow: true, zOrBelow: false).AddAxis(swordsMachine.transform, 'x', 89.5f, y_added: true, fromBelow: true);
+                // Any of these four that ends up at x 89.5 or more is moved to the absolute
+                // position x 87, keeping them out of the secret area.
+                EnemyFuncs.AddTeleportOnCondition(swordsMachine).AddCondition(new Vector3(87f, -50.5f, 330.5f), isMoveVectorAbsolute: true, ignoreAbsoluteMoveVectorZeroAxes: false).AddAxis(swordsMachine.transform, 'x', 89.5f, greater: true, orEqual: true);
             }
 
             // Fix move location
@@ -734,7 +734,7 @@ namespace BillionNemesis.LevelPatches
 
             GameObject altarMover = GeneralFuncs.MakeEmpty(wave1, "AltarMover");
             altarMover.SetActive(value: false);
-            EnemyFuncs.AddMover(altarMover, altarWrongLocation, 20f).MoveXYZ(x: false, y: true, z: false).TargetXYZ(0f, -50.5f, 0f);
+            EnemyFuncs.AddMover(altarMover, altarWrongLocation, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, -50.5f, 0f);
             Util.ArrayAdd(ref wave1_Start.toActivate, altarMover);
 
             // This fixes an autosave / security bypass bug
@@ -779,7 +779,7 @@ namespace BillionNemesis.LevelPatches
             wave1_End.doorForward = null;
 
             // Add a trigger after arena, so the first encounter is actually 2 waves and not 3 waves
-            ActivateNextWave wave2_Sec = WaveFuncs.AddActivation(enemies, new Door[0], null, lastWave: false, 0, null, checkpointBefore: true);
+            ActivateNextWave wave2_Sec = WaveFuncs.AddActivation(enemies, new Door[0], null, lastWave: false, 0, null, noActivationDelay: true);
             // Clears the stock enemies from this wave; the count is then reset to 0 before new
             // enemies are added.
             WaveFuncs.ClearWave(enemies, new ActivateNextWave[1] { wave1_End }, new ActivateArena[1] { arenaActivator });
@@ -792,17 +792,17 @@ namespace BillionNemesis.LevelPatches
             EnemyFuncs.AddEnemy(enemies, LevelAssets.Enemies["MaliciousFace"], new Vector3(134.5f, -10.5f, 381.5f), GeneralFuncs.Quat_270, new ActivateNextWave[2] { wave1_End, wave2_Sec }, new ActivateArena[1] { arenaActivator });
             EnemyFuncs.AddEnemy(enemies, LevelAssets.Enemies["MaliciousFace"], new Vector3(77f, -25.5f, 381.5f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { wave1_End, wave2_Sec }, new ActivateArena[1] { arenaActivator });
 
-            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(enemies, LevelAssets.Enemies["Schism"], new Vector3(74f, -25.5f, 394f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { wave1_End, wave2_Sec }, new ActivateArena[1] { arenaActivator }), airStop: true, wallStop: true, groundStop: true);
-            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(enemies, LevelAssets.Enemies["Schism"], new Vector3(74f, -25.5f, 369f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { wave1_End, wave2_Sec }, new ActivateArena[1] { arenaActivator }), airStop: true, wallStop: true, groundStop: true);
-            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(enemies, LevelAssets.Enemies["Schism"], new Vector3(135f, -9f, 389f), GeneralFuncs.Quat_270, new ActivateNextWave[2] { wave1_End, wave2_Sec }, new ActivateArena[1] { arenaActivator }), airStop: true, wallStop: true, groundStop: true);
-            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(enemies, LevelAssets.Enemies["Schism"], new Vector3(135f, -9f, 374f), GeneralFuncs.Quat_270, new ActivateNextWave[2] { wave1_End, wave2_Sec }, new ActivateArena[1] { arenaActivator }), airStop: true, wallStop: true, groundStop: true);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(enemies, LevelAssets.Enemies["Schism"], new Vector3(74f, -25.5f, 394f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { wave1_End, wave2_Sec }, new ActivateArena[1] { arenaActivator }), stopDashing: true, stopWalking: true, stopTeleporting: true);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(enemies, LevelAssets.Enemies["Schism"], new Vector3(74f, -25.5f, 369f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { wave1_End, wave2_Sec }, new ActivateArena[1] { arenaActivator }), stopDashing: true, stopWalking: true, stopTeleporting: true);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(enemies, LevelAssets.Enemies["Schism"], new Vector3(135f, -9f, 389f), GeneralFuncs.Quat_270, new ActivateNextWave[2] { wave1_End, wave2_Sec }, new ActivateArena[1] { arenaActivator }), stopDashing: true, stopWalking: true, stopTeleporting: true);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(enemies, LevelAssets.Enemies["Schism"], new Vector3(135f, -9f, 374f), GeneralFuncs.Quat_270, new ActivateNextWave[2] { wave1_End, wave2_Sec }, new ActivateArena[1] { arenaActivator }), stopDashing: true, stopWalking: true, stopTeleporting: true);
 
             EnemyFuncs.SetIdolTarget(blueEye, orangeIdol);
 
             // Wave 2
             Transform wave2 = GeneralFuncs.MakeEmpty(enemies.parent, "Wave 2").transform;
             ActivateNextWave wave2_Start = WaveFuncs.AddActivation(wave2, allDoors, door10);
-            ActivateNextWave wave2_Back = WaveFuncs.AddActivation(wave2, new Door[0] { }, null, lastWave: false, 0, null, checkpointBefore: true);
+            ActivateNextWave wave2_Back = WaveFuncs.AddActivation(wave2, new Door[0] { }, null, lastWave: false, 0, null, noActivationDelay: true);
             // Wave 2 starts when wave1_End completes.
             WaveFuncs.AddDeathMarker(wave2, wave1_End, new ActivateNextWave[1] { wave2_Start });
 
@@ -816,11 +816,11 @@ namespace BillionNemesis.LevelPatches
 
             GameObject orangeIdolMover = GeneralFuncs.MakeEmpty(enemies, "IdolMover");
             orangeIdolMover.SetActive(value: false);
-            EnemyFuncs.AddMover(orangeIdolMover, orangeIdol.transform, 20f).MoveXYZ(x: false, y: true, z: false).TargetXYZ(0f, -11f, 0f);
+            EnemyFuncs.AddMover(orangeIdolMover, orangeIdol.transform, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, -11f, 0f);
 
             GameObject orangeIdolMover2 = GeneralFuncs.MakeEmpty(wave2, "IdolMover");
             orangeIdolMover2.SetActive(value: false);
-            EnemyFuncs.AddMover(orangeIdolMover2, orangeIdol2.transform, 20f).MoveXYZ(x: false, y: true, z: false).TargetXYZ(0f, -11f, 0f);
+            EnemyFuncs.AddMover(orangeIdolMover2, orangeIdol2.transform, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, -11f, 0f);
 
             // Both idols drop to y -11 once the last two wave 2 enemies are gone.
             Util.ArrayAdd(ref wave2_Back.toActivate, new GameObject[2] { orangeIdolMover, orangeIdolMover2 });
@@ -845,10 +845,10 @@ namespace BillionNemesis.LevelPatches
             ActivateArena arena1 = ArenaFuncs.AddArena(trigger, allDoors);
             ActivateNextWave wave1_End = WaveFuncs.AddActivation(wave1, allDoors, door6);
 
-            // The two trailing arguments match the Watchtower's IsActiveInput and level0 in the
+            // The two trailing arguments match the Watchtower's spawnEffect and bossBar in the
             // first room.
             NemesisEnemy mindflayer = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Mindflayer"], new Vector3(112.5f, -4.4f, 350f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { wave1_End }, new ActivateArena[1] { arena1 }, true, true);
-            EnemyFuncs.ApplyRadiance(mindflayer, explosionBuff: false, rocketRiding: true, riderKick: true, shotgunGrab: false, maxHealth: null, explDmgIncrease: 2.5f);
+            EnemyFuncs.ApplyRadiance(mindflayer, isNerf: false, buffSpeed: true, buffHealth: true, buffDamage: false, healthMult: null, damageMult: 2.5f);
             EnemyFuncs.ApplySand(mindflayer);
             EnemyFuncs.SetEnemyName(mindflayer, "MINDFLAYER \"FENTO\"");
             mindflayer.eid.immuneToFriendlyFire = true;
@@ -874,7 +874,7 @@ namespace BillionNemesis.LevelPatches
             ActivateNextWave wave1_End = enemies.GetComponent<ActivateNextWave>();
             // Tier 2 counter over the idol and virtue; the idol rises to y 3 when the wave ends
             // and the altar rises after this counter.
-            ActivateNextWave wave1_PostBurst = WaveFuncs.AddActivation(enemies, new Door[0], null, lastWave: false, 2, null, checkpointBefore: true);
+            ActivateNextWave wave1_PostBurst = WaveFuncs.AddActivation(enemies, new Door[0], null, lastWave: false, 2, null, noActivationDelay: true);
 
             NemesisEnemy orangeIdol = EnemyFuncs.AddEnemy(enemies, LevelAssets.Enemies["Idol"], new Vector3(-61f, -7f, 245f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { wave1_PostBurst }, new ActivateArena[1] { arenaActivator });
             NemesisEnemy virtue = EnemyFuncs.AddEnemy(enemies, LevelAssets.Enemies["Virtue"], new Vector3(-61f, 9f, 241.5f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { wave1_PostBurst }, new ActivateArena[1] { arenaActivator });
@@ -883,15 +883,15 @@ namespace BillionNemesis.LevelPatches
 
             GameObject orangeIdolMover = GeneralFuncs.MakeEmpty(enemies, "IdolMover");
             orangeIdolMover.SetActive(value: false);
-            EnemyFuncs.AddMover(orangeIdolMover, orangeIdol.transform, 20f).MoveXYZ(x: false, y: true, z: false).TargetXYZ(0f, 3f, 0f);
+            EnemyFuncs.AddMover(orangeIdolMover, orangeIdol.transform, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, 3f, 0f);
             Util.ArrayAdd(ref wave1_End.toActivate, orangeIdolMover);
 
             // Altar Reveal
-            Transform altar = ObjectFuncs.PlaceAltar(ItemType.Torch, transform.root.Find("S Nonstuff"), ground: true, new Vector3(-61f, -8.5f, 274f), GeneralFuncs.Quat_180);
+            Transform altar = ObjectFuncs.PlaceAltar(ItemType.Torch, transform.root.Find("S Nonstuff"), hasItem: true, new Vector3(-61f, -8.5f, 274f), GeneralFuncs.Quat_180);
 
             GameObject gameObject = GeneralFuncs.MakeEmpty(transform.root.Find("S Nonstuff"), "AltarMover");
             gameObject.SetActive(value: false);
-            EnemyFuncs.AddMover(gameObject, altar, 20f).MoveXYZ(x: false, y: true, z: false).TargetXYZ(0f, 2.5f, 0f);
+            EnemyFuncs.AddMover(gameObject, altar, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, 2.5f, 0f);
             Util.ArrayAdd(ref wave1_PostBurst.toActivate, gameObject);
         }
 
@@ -901,8 +901,8 @@ namespace BillionNemesis.LevelPatches
             Transform wave1 = transform;
             ActivateArena arena = ArenaFuncs.GetArena(wave1, "Trigger");
             ActivateNextWave arena_End = wave1.GetComponent<ActivateNextWave>();
-            // Tier 1 counter with a checkpoint; when it fires both idols drop to y -11.
-            ActivateNextWave arena_Door = WaveFuncs.AddActivation(wave1, new Door[0], null, lastWave: false, 1, null, checkpointBefore: true);
+            // Tier 1 counter with no activation delay; when it fires both idols drop to y -11.
+            ActivateNextWave arena_Door = WaveFuncs.AddActivation(wave1, new Door[0], null, lastWave: false, 1, null, noActivationDelay: true);
 
             NemesisEnemy orangeIdol1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Idol"], new Vector3(-16f, -21f, 431.5f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { arena_End }, Array.Empty<ActivateArena>());
             NemesisEnemy ferrymen = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Ferryman"], new Vector3(-20f, -10.5f, 431.5f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { arena_End }, Array.Empty<ActivateArena>());
@@ -916,10 +916,10 @@ namespace BillionNemesis.LevelPatches
 
             GameObject gameObject = GeneralFuncs.MakeEmpty(wave1, "IdolMover");
             gameObject.SetActive(value: false);
-            EnemyFuncs.AddMover(gameObject, orangeIdol1.transform, 20f).MoveXYZ(x: false, y: true, z: false).TargetXYZ(0f, -11f, 0f);
+            EnemyFuncs.AddMover(gameObject, orangeIdol1.transform, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, -11f, 0f);
             GameObject gameObject2 = GeneralFuncs.MakeEmpty(wave1, "IdolMover");
             gameObject2.SetActive(value: false);
-            EnemyFuncs.AddMover(gameObject2, orangeIdol2.transform, 20f).MoveXYZ(x: false, y: true, z: false).TargetXYZ(0f, -11f, 0f);
+            EnemyFuncs.AddMover(gameObject2, orangeIdol2.transform, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, -11f, 0f);
             Util.ArrayAdd(ref arena_Door.toActivate, new GameObject[2] { gameObject, gameObject2 });
 
             // Remove self destruct

@@ -2,7 +2,6 @@ using BillionNemesis.Func;
 using System;
 using System.Linq;
 using UnityEngine;
-using BillionNemesis.CustomLevel;
 using ULTRAKILL.Portal;
 
 namespace BillionNemesis.LevelPatches
@@ -119,7 +118,7 @@ namespace BillionNemesis.LevelPatches
 			string message = "<align=\"center\"><color=#ff00af>NEMESIS COMMENTARY 10:</color>" +
 			"\r\n<align=\"justified\">The trick of adding encounters in places where there usually aren't any (like in 0-2 or 1-3) seems to be a pretty good way to make a level more interesting and surprise players, so you can expect to see it more in future layers"
 			+ "\r\n\r\nI try to add something like this whenever levels have a good opportunity for that, but not too often so that it doesn't get old quickly and to avoid the feeling of everything being longer than it should be";
-			ObjectFuncs.PlaceTerminalTestament(canvas, message, new Vector3(11f, 4f, 370f), Quaternion.Euler(0, 180, 180), movable: false, scale: 0.02f);
+			ObjectFuncs.PlaceTerminalTestament(canvas, message, new Vector3(11f, 4f, 370f), Quaternion.Euler(0, 180, 180), hasMusic: false, secondsBetweenLetters: 0.02f);
 		}
 
 		public static void SplitOutdoorsGoreZones()
@@ -191,32 +190,32 @@ namespace BillionNemesis.LevelPatches
 			ActivateArena activateArena = ArenaFuncs.AddArena(trigger4);
 
 			ActivateNextWave bridgeactivator = WaveFuncs.AddActivation(wave1);
-			// waveIndex 3 on wave 1 feeds the second wave's reinforcements (wave2waveactivator)
+			// enemyCount 3 on wave 1 feeds the second wave's reinforcements (wave2waveactivator)
 			// while wave 1 is still alive.
-			ActivateNextWave wave2waveactivator = WaveFuncs.AddActivation(wave1, activateOn: true, waveIndex: 3);
+			ActivateNextWave wave2waveactivator = WaveFuncs.AddActivation(wave1, forEnemies: true, enemyCount: 3);
 
 			EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Guttertank"], new Vector3(22.5f, 50f, 606f), GeneralFuncs.Quat_0, new ActivateNextWave[] { bridgeactivator }, new ActivateArena[] { activateArena }), true, true, true);
 			EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["MaliciousFace"], new Vector3(-5f, 55.5f, 616.5f), GeneralFuncs.Quat_90, new ActivateNextWave[] { bridgeactivator }, new ActivateArena[] { activateArena });
 			NemesisEnemy insurrectionist1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Insurrectionist"], new Vector3(22.5f, 120f, 584f), GeneralFuncs.Quat_0, new ActivateNextWave[] { bridgeactivator }, new ActivateArena[] { activateArena });
 			NemesisEnemy insurrectionist2 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Insurrectionist"], new Vector3(22.5f, 120f, 674f), GeneralFuncs.Quat_180, new ActivateNextWave[] { bridgeactivator }, new ActivateArena[] { activateArena });
 
-			EnemyFuncs.SetInsurrectionistJump(insurrectionist1, jump: false);
-			EnemyFuncs.SetInsurrectionistJump(insurrectionist2, jump: false);
+			EnemyFuncs.SetInsurrectionistJump(insurrectionist1, jumpOnSpawn: false);
+			EnemyFuncs.SetInsurrectionistJump(insurrectionist2, jumpOnSpawn: false);
 
 			foreach (NemesisEnemy insurrectionist in new NemesisEnemy[] { insurrectionist1, insurrectionist2 })
 			{
 				// Each Insurrectionist gets a teleport condition anchored at x 22.5, y 50. z is 0
-				// and the delay is 3, restricted to upward moves on the y axis with a value of 40.
+				// and continuousTimeRequired is 3, with a greater-or-equal check on y against 40.
 				// Jumping is disabled above so they stay on their rooftop spots at y 120.
 				EnemyFuncs.AddTeleportOnCondition(insurrectionist, true, false, true, true)
-				.AddCondition(new Vector3(22.5f, 50f, 0f), doIf: true, and: true, delay: 3)
-				.AddAxis(insurrectionist.transform, 'y', 40f, doIf: true, onlyGoDown: true, onlyGoUp: true, goThroughWalls: false, onlyUpwards: true, doNotPhase: true);
+				.AddCondition(new Vector3(22.5f, 50f, 0f), isMoveVectorAbsolute: true, ignoreAbsoluteMoveVectorZeroAxes: true, continuousTimeRequired: 3)
+				.AddAxis(insurrectionist.transform, 'y', 40f, greater: true, orEqual: true, onlyIfStuck: true, onlyIfTerminalVelocity: false, useLastTargetPositionIfNull: true, canChangeTargetToPuppet: true);
 			}
 
 			Transform wave2 = GeneralFuncs.MakeEmpty(grandParent4, "Wave 2").transform;
-			ActivateNextWave wave2Activator = WaveFuncs.AddActivation(wave2, onlyOnActivate: true);
-			// Wave 2 starts only when bridgeactivator reports wave 1 dead. onlyOnActivate keeps it
-			// idle until then.
+			ActivateNextWave wave2Activator = WaveFuncs.AddActivation(wave2, lastWave: true);
+			// Wave 2 starts only when bridgeactivator reports wave 1 dead. lastWave: true makes it
+			// the activator that ends the fight once wave 2 is cleared.
 			WaveFuncs.AddDeathMarker(wave2, bridgeactivator, new ActivateNextWave[] { wave2Activator });
 
 			EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Ferryman"], new Vector3(22.5f, 70f, 681f), GeneralFuncs.Quat_180, new ActivateNextWave[] { wave2Activator }, new ActivateNextWave[] { wave2waveactivator });
@@ -256,16 +255,16 @@ namespace BillionNemesis.LevelPatches
 			cityUnlighter2.enableEvent.AddListener(CityUnlight);
 			// Entering trigger1 turns tower 2 on and puts the city back in normal mode. It uses
 			// the same box as trigger2 but sits under the outdoor arena root.
-			GameObject unStair = ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { GeneralFuncs.FindInactive("5 - Tower 2").gameObject, cityUnlighter });
+			UltrakillEvent unStair = ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { GeneralFuncs.FindInactive("5 - Tower 2").gameObject, cityUnlighter });
 
 			ObjectActivatorFuncs.AddObjectActivator(trigger1, unStair);
 
 			Transform wave1 = GeneralFuncs.MakeEmpty(outsideGrandparent5, "Wave 1").transform;
 
 			GameObject trigger2 = ArenaFuncs.MakeTrigger(outsideGrandparent5, "Tower Outside", new Vector3(33, 45, 764), new Vector3(13, 60, 784));
-			// activateLater: true keeps this arena from starting when trigger2 is entered. The two
-			// Fuchsias below are wired only to it.
-			ActivateArena letThrough2 = ArenaFuncs.AddArena(trigger2, activateLater: true);
+			// onlyWave: true keeps this arena from starting the arena music when trigger2 is
+			// entered. The two Fuchsias below are wired only to it.
+			ActivateArena letThrough2 = ArenaFuncs.AddArena(trigger2, onlyWave: true);
 			ObjectActivatorFuncs.AddHudMessage(trigger2, "jump at them", true, 4f);
 
 			NemesisEnemy enemy1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["FuchsiaUp"], new Vector3(45f, 55, 775f), Quaternion.Euler(5, 90, 0), Array.Empty<ActivateNextWave>(), new ActivateArena[] { letThrough2 }, true, true);
@@ -294,8 +293,8 @@ namespace BillionNemesis.LevelPatches
 			row11.SetActive(false);
 			GameObject lastDoorOpener = GeneralFuncs.FindInactive("6 - Last Hallway/6 Stuff/FinalRoom/FinalDoor/FinalDoorOpener").gameObject;
 			// Placing the blue skull here opens the final door, since lastDoorOpener is passed as
-			// this altar's activator.
-			Transform outsideClimbAltar = ObjectFuncs.PlaceAltar(ItemType.SkullBlue, row11.transform.parent, false, position: new Vector3(23f, 81f, 940f), rotation: GeneralFuncs.Quat_90, activators: new GameObject[] { lastDoorOpener });
+			// this altar's activateOnSuccess.
+			Transform outsideClimbAltar = ObjectFuncs.PlaceAltar(ItemType.SkullBlue, row11.transform.parent, false, position: new Vector3(23f, 81f, 940f), rotation: GeneralFuncs.Quat_90, activateOnSuccess: new GameObject[] { lastDoorOpener });
 			ObjectManipulationFuncs.SwitchToOutdoors(outsideClimbAltar, false, false, false, false);
 
 			GameObject jumpPad = UnityEngine.Object.Instantiate(LevelAssets.Objects["JumpPadSteam"], new Vector3(23f, 81, 870.5f), GeneralFuncs.Quat_0);
@@ -310,8 +309,8 @@ namespace BillionNemesis.LevelPatches
 			CheckPoint tower2Checkpoint = CheckpointFuncs.MakeCheckpoint("TowerInside",
 				position: new Vector3(23f, 81 + 93.5f, 837f),
 				rotation: GeneralFuncs.Quat_180,
-				arena: GeneralFuncs.FindInactive("5 - Tower 2").gameObject,
-				doors: new Door[] { tower2Door },
+				toActivate: GeneralFuncs.FindInactive("5 - Tower 2").gameObject,
+				doorsToUnlock: new Door[] { tower2Door },
 				rooms: new GameObject[] { GeneralFuncs.FindInactive("5 - Tower 2/5 Stuff").gameObject });
 			// Restarting inside tower 2 must leave city mode. Otherwise the out-of-bounds zone
 			// would stay off after a death in the city followed by a respawn here.
@@ -344,10 +343,10 @@ namespace BillionNemesis.LevelPatches
 			Transform wave1 = GeneralFuncs.MakeEmpty(outsideGrandparent, "Nemesis Wave 1").transform;
 			ActivateArena activateArena = ArenaFuncs.AddArena(enemiesTrigger, lockedDoors);
 			ActivateNextWave startedPit = WaveFuncs.AddActivation(wave1);
-			// activateOn: true makes this a second activator on wave 1. Only the Swordsmachine and
-			// the RocketLauncher count toward it, so it starts "Nemesis Wave 2" without waiting
-			// for the Insurrectionist or the idol case.
-			ActivateNextWave wave2Activator = WaveFuncs.AddActivation(wave1, activateOn: true);
+			// forEnemies: true makes this a second activator on wave 1 that does not end the arena
+			// music. Only the Swordsmachine and the RocketLauncher count toward it, so it starts
+			// "Nemesis Wave 2" without waiting for the Insurrectionist or the idol case.
+			ActivateNextWave wave2Activator = WaveFuncs.AddActivation(wave1, forEnemies: true);
 
 			NemesisEnemy idolCase = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["IdolCase"], new Vector3(25.5f, 35, 817), GeneralFuncs.Quat_180, new ActivateNextWave[] { startedPit }, new ActivateArena[] { activateArena });
 			NemesisEnemy insurrectionist = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Insurrectionist"], new Vector3(23f, 64, 831), GeneralFuncs.Quat_180, new ActivateNextWave[] { startedPit }, new ActivateArena[] { activateArena });
@@ -359,11 +358,11 @@ namespace BillionNemesis.LevelPatches
 			EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["RocketLauncher"], new Vector3(32.5f, 64f, 821.5f), GeneralFuncs.Quat_90, new ActivateNextWave[] { startedPit, wave2Activator }, new ActivateArena[] { activateArena });
 
 			TeleportOnCondition teleport = EnemyFuncs.AddTeleportOnCondition(insurrectionist, true, false, true, true);
-			// There are two conditions on the same point. One acts at once with doIf false on the
-			// y axis. The other acts after 4 units of delay with doIf true and both vertical
-			// directions allowed.
-			teleport.AddCondition(new Vector3(23f, 36.5f, 807.5f), doIf: true, and: false, delay: 0).AddAxis(insurrectionist.transform, 'y', 0, doIf: false, onlyGoDown: true, onlyGoUp: false, goThroughWalls: false, onlyUpwards: true, doNotPhase: true);
-			teleport.AddCondition(new Vector3(23f, 36.5f, 807.5f), doIf: true, and: false, delay: 4).AddAxis(insurrectionist.transform, 'y', 0, doIf: true, onlyGoDown: true, onlyGoUp: true, goThroughWalls: false, onlyUpwards: true, doNotPhase: true);
+			// There are two conditions on the same point. One acts at once (continuousTimeRequired
+			// 0) with greater false on the y axis. The other acts after 4 units of
+			// continuousTimeRequired with greater true and onlyIfStuck true.
+			teleport.AddCondition(new Vector3(23f, 36.5f, 807.5f), isMoveVectorAbsolute: true, ignoreAbsoluteMoveVectorZeroAxes: false, continuousTimeRequired: 0).AddAxis(insurrectionist.transform, 'y', 0, greater: false, orEqual: true, onlyIfStuck: false, onlyIfTerminalVelocity: false, useLastTargetPositionIfNull: true, canChangeTargetToPuppet: true);
+			teleport.AddCondition(new Vector3(23f, 36.5f, 807.5f), isMoveVectorAbsolute: true, ignoreAbsoluteMoveVectorZeroAxes: false, continuousTimeRequired: 4).AddAxis(insurrectionist.transform, 'y', 0, greater: true, orEqual: true, onlyIfStuck: true, onlyIfTerminalVelocity: false, useLastTargetPositionIfNull: true, canChangeTargetToPuppet: true);
 
 			Transform wave3 = GeneralFuncs.MakeEmpty(outsideGrandparent, "Nemesis Wave 2").transform;
 			ActivateNextWave altarActivator = WaveFuncs.AddActivation(wave3);
@@ -373,7 +372,7 @@ namespace BillionNemesis.LevelPatches
 			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["Providence"], new Vector3(23, 114, 825), GeneralFuncs.Quat_180, new ActivateNextWave[] { altarActivator }, new ActivateNextWave[] { wave2Activator });
 
 			Transform wave4 = GeneralFuncs.MakeEmpty(outsideGrandparent, "Nemesis Wave 3").transform;
-			ActivateNextWave wave4Activator = WaveFuncs.AddActivation(wave4, activateOn: true);
+			ActivateNextWave wave4Activator = WaveFuncs.AddActivation(wave4, forEnemies: true);
 			ActivateNextWave skipDoorActivator = WaveFuncs.AddActivation(wave4, new Door[] { skipDoor }, skipDoor, true);
 			// The death marker links this wave to startedPit, so skipDoorActivator also depends on
 			// wave 1 being cleared.
@@ -425,10 +424,10 @@ namespace BillionNemesis.LevelPatches
 			// normal mode, and between 137.5 and 147.5 it is lit. Each one disables the other's
 			// activator so either can fire again on a later pass.
 			GameObject cityUnlighterTrigger = ArenaFuncs.MakeTrigger(outsideGrandparent, "CityUnlighter Trigger", new Vector3(-2, 162.5f, 785), new Vector3(48, 172.5f, 834.5f));
-			GameObject unStair = ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { cityUnlighter }, disable: new GameObject[] { cityLighter });
+			UltrakillEvent unStair = ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { cityUnlighter }, toDisActivateObjects: new GameObject[] { cityLighter });
 			ObjectActivatorFuncs.AddObjectActivator(cityUnlighterTrigger, unStair);
 			GameObject cityLighterTrigger = ArenaFuncs.MakeTrigger(outsideGrandparent, "CityLighter Trigger", new Vector3(-2, 137.5f, 785), new Vector3(48, 147.5f, 834.5f));
-			GameObject cityStairs2 = ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { cityLighter }, disable: new GameObject[] { cityUnlighter });
+			UltrakillEvent cityStairs2 = ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { cityLighter }, toDisActivateObjects: new GameObject[] { cityUnlighter });
 			ObjectActivatorFuncs.AddObjectActivator(cityLighterTrigger, cityStairs2);
 		}
 
@@ -446,14 +445,14 @@ namespace BillionNemesis.LevelPatches
 			city2.AddComponent<MeshCollider>();
 			oobZone = GeneralFuncs.FindInactive("OOB Stuff/OutOfBounds").gameObject;
 
-			// Side A sits inside tower 2, next to the return portal's exit (z 784.5 against
-			// 794.5). Side B is placed about a metre above the city checkpoint at (-600, -861,
-			// 2797), so arriving through the portal and respawning there line up.
-			Portal citysidePortal = PortalFuncs.MakePortal("City", portalA: PortalFuncs.MakePortalSide(null, new Vector3(23f, 48.5f, 784.5f), GeneralFuncs.Quat_180), portalB: PortalFuncs.MakePortalSide(null, new Vector3(-600f, -860f, 2800f), Quaternion.Euler(270, 180, 0)), new Vector2(10, 10));
+			// sideIn sits inside tower 2, next to the return portal's exit (z 784.5 against 794.5).
+			// sideOut is placed about a metre above the city checkpoint at (-600, -861, 2797), so
+			// arriving through the portal and respawning there line up.
+			Portal citysidePortal = PortalFuncs.MakePortal("City", sideIn: PortalFuncs.MakePortalSide(null, new Vector3(23f, 48.5f, 784.5f), GeneralFuncs.Quat_180), sideOut: PortalFuncs.MakePortalSide(null, new Vector3(-600f, -860f, 2800f), Quaternion.Euler(270, 180, 0)), new Vector2(10, 10));
 			// The portal starts blocked. It is opened only by the "Portal Unblocker" that wave 3
 			// of TowerInside activates.
 			PortalFuncs.BlockPortal(citysidePortal);
-			PortalFuncs.SetPortalExit(citysidePortal, false, false, entryRotate: true, exitAddVelo: true, exitForceVelo: true);
+			PortalFuncs.SetPortalExit(citysidePortal, false, false, player: true, playerProjectile: true, enemy: true);
 			PortalFuncs.SetPortalVisibility(citysidePortal);
 		}
 
@@ -486,7 +485,7 @@ namespace BillionNemesis.LevelPatches
 			// enemy. Enemies placed here are then moved by AddTeleportToPlayer to an offset above
 			// the player.
 			Vector3 position = new(-600f, -861f, 2797f);
-			CheckPoint checkpoint = CheckpointFuncs.MakeCheckpoint("City", position, rotation: Quaternion.Euler(90, 0, 0), arena: cityGrandparent.gameObject, rooms: new GameObject[] { cityGrandparent5.gameObject });
+			CheckPoint checkpoint = CheckpointFuncs.MakeCheckpoint("City", position, rotation: Quaternion.Euler(90, 0, 0), toActivate: cityGrandparent.gameObject, rooms: new GameObject[] { cityGrandparent5.gameObject });
 			cityGrandparent5.GetOrAddComponent<GoreZone>().checkpoint = checkpoint;
 
 			// A restart at the city checkpoint must re-enter "city mode", because the player
@@ -502,21 +501,20 @@ namespace BillionNemesis.LevelPatches
 			// The 2 second delay gives the player time to land before the arena starts.
 			ArenaFuncs.SetArenaDelay(cityLetThrough, 2f);
 
-			// onlyOnActivate: true means this activator does nothing until the trigger starts the
-			// arena. citySpawner also activates portalUnblocker, so clearing this chain opens the
-			// way back.
-			ActivateNextWave citySpawner = WaveFuncs.AddActivation(cityWave1, new Door[] { tower2Door }, onlyOnActivate: true);
-			// The activators with waveIndex 1, 2 and 3 release the Fuchsia, the Providence and the
+			// lastWave: true makes this the activator that ends the city fight. citySpawner also
+			// activates portalUnblocker, so clearing this chain opens the way back.
+			ActivateNextWave citySpawner = WaveFuncs.AddActivation(cityWave1, new Door[] { tower2Door }, lastWave: true);
+			// The activators with enemyCount 1, 2 and 3 release the Fuchsia, the Providence and the
 			// radiant Mindflayer one at a time as earlier enemies die.
-			ActivateNextWave cityWave2 = WaveFuncs.AddActivation(cityWave1, waveIndex: 1, activateOn: true);
-			ActivateNextWave cityWave3 = WaveFuncs.AddActivation(cityWave1, waveIndex: 2, activateOn: true);
-			ActivateNextWave cityWave4 = WaveFuncs.AddActivation(cityWave1, waveIndex: 3, activateOn: true);
+			ActivateNextWave cityWave2 = WaveFuncs.AddActivation(cityWave1, enemyCount: 1, forEnemies: true);
+			ActivateNextWave cityWave3 = WaveFuncs.AddActivation(cityWave1, enemyCount: 2, forEnemies: true);
+			ActivateNextWave cityWave4 = WaveFuncs.AddActivation(cityWave1, enemyCount: 3, forEnemies: true);
 
 			ObjectActivatorFuncs.AddHudMessage(cityTrigger, "Get on the roofs! <color=red>Wall jumping doesn't work</color>, be careful", true, 5f);
 			// The outdoor arenas and tower 2 are turned off while the player is in the city.
 			// CityBeaten turns tower 2 back on. A checkpoint restart also runs
 			// CityCheckpointRestarted, which sets tower 2 inactive again.
-			ObjectActivatorFuncs.AddObjectActivator(cityTrigger, ObjectActivatorFuncs.MakeUltrakillEvent(disable: new GameObject[] { GeneralFuncs.FindInactive("3-4 - Outdoors Arenas").gameObject, GeneralFuncs.FindInactive("5 - Tower 2").gameObject }));
+			ObjectActivatorFuncs.AddObjectActivator(cityTrigger, ObjectActivatorFuncs.MakeUltrakillEvent(toDisActivateObjects: new GameObject[] { GeneralFuncs.FindInactive("3-4 - Outdoors Arenas").gameObject, GeneralFuncs.FindInactive("5 - Tower 2").gameObject }));
 
 			NemesisEnemy cityMf = EnemyFuncs.AddEnemy(cityWave1, LevelAssets.Enemies["Mindflayer"], position, GeneralFuncs.Quat_0, new ActivateNextWave[] { citySpawner }, new ActivateArena[] { cityLetThrough });
 			EnemyFuncs.AddTeleportToPlayer(cityMf, offset: new Vector3(0f, 20, 0f));
@@ -535,11 +533,11 @@ namespace BillionNemesis.LevelPatches
 			EnemyFuncs.ApplyRadiance(cityMf4);
 			EnemyFuncs.AddTeleportToPlayer(cityMf4, offset: new Vector3(0f, 30f, 0f));
 
-			// Side B is the only fixed endpoint, 10 units in front of the city portal's tower
-			// side. Side A is moved by the Follow component added below, which leaves its y alone.
-			Portal returnPortal = PortalFuncs.MakePortal("Return", portalA: PortalFuncs.MakePortalSide(null, new Vector3(10000, 10000, 10000), Quaternion.Euler(270, 180, 0)), portalB: PortalFuncs.MakePortalSide(null, new Vector3(23f, 48.5f, 794.5f), GeneralFuncs.Quat_180), new Vector2(10, 10));
+			// sideOut is the only fixed endpoint, 10 units in front of the city portal's tower
+			// side. sideIn is moved by the Follow component added below, which leaves its y alone.
+			Portal returnPortal = PortalFuncs.MakePortal("Return", sideIn: PortalFuncs.MakePortalSide(null, new Vector3(10000, 10000, 10000), Quaternion.Euler(270, 180, 0)), sideOut: PortalFuncs.MakePortalSide(null, new Vector3(23f, 48.5f, 794.5f), GeneralFuncs.Quat_180), new Vector2(10, 10));
 			PortalFuncs.BlockPortal(returnPortal);
-			PortalFuncs.SetPortalExit(returnPortal, false, false, entryRotate: true, exitAddVelo: true, exitForceVelo: true);
+			PortalFuncs.SetPortalExit(returnPortal, false, false, player: true, playerProjectile: true, enemy: true);
 			PortalFuncs.SetPortalVisibility(returnPortal);
 
 			GameObject returnPortalU = GeneralFuncs.MakeEmpty(cityGrandparent5.root, "ReturnPortalOnTravel");
@@ -553,7 +551,7 @@ namespace BillionNemesis.LevelPatches
 			Util.ArrayAdd(ref returnPS.activateOnTravel, returnPortalU);
 
 			Follow follow = returnPortal.GetOrAddComponent<Follow>();
-			// With followY false, side A keeps its starting height and rotation and only tracks
+			// With followY false, sideIn keeps its starting height and rotation and only tracks
 			// the target on the other two axes.
 			follow.followY = false;
 			follow.mimicRotation = false;

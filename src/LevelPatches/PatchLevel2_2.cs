@@ -6,7 +6,6 @@ using BillionNemesis.Func;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Util = BillionNemesis.Func.Util;
 
 
 namespace BillionNemesis.LevelPatches

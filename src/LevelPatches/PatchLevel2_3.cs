@@ -42,7 +42,7 @@ public static class PatchLevel2_3
 		ActivateArena[] array = new ActivateArena[2] { arena, arena2 };
 		// Both main hall triggers are linked, so either can start the room. Setting onlyWave to
 		// false lets both stay usable rather than behaving as a single one-shot wave.
-		ArenaFuncs.AddArenaLink(transform, array, addIfActive: false);
+		ArenaFuncs.AddArenaLink(transform, array, deleteWhenActivated: false);
 		Door door = GeneralFuncs.FindDoor("DoorLust");
 		Door door2 = GeneralFuncs.FindDoor("DoorLust (6)");
 		Door[] doors = new Door[2] { door, door2 };
@@ -60,9 +60,9 @@ public static class PatchLevel2_3
 		ObjectManipulationFuncs.SwitchToOutdoors(nemesisEnemy.transform);
 		NemesisEnemy nemesisEnemy2 = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["ShockwaveShuffler"], new Vector3(17f, 19f, 407f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { activateNextWave }, array);
 		EnemyFuncs.SetShockwaveShufflerValues(nemesisEnemy2, 5f, 0f, null, null, 1.5f);
-		// For this Shuffler, minDistanceToNavMesh is set to true and zIsUp to false, unlike the
-		// plain calls used on the Watchtowers.
-		ObjectManipulationFuncs.SwitchToOutdoors(nemesisEnemy2.transform, minDistanceToNavMesh: true, zIsUp: false);
+		// For this Shuffler, nonSolid is set to true and includeGibLit to false, unlike the plain
+		// calls used on the Watchtowers.
+		ObjectManipulationFuncs.SwitchToOutdoors(nemesisEnemy2.transform, nonSolid: true, includeGibLit: false);
 		NemesisEnemy nemesisEnemy3 = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Watchtower"], new Vector3(12f, -7.5f, 387f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { activateNextWave }, array);
 		ObjectManipulationFuncs.SwitchToOutdoors(nemesisEnemy3.transform);
 		NemesisEnemy nemesisEnemy4 = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["ShockwaveShuffler"], new Vector3(0f, -6f, 375f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { activateNextWave }, array);
@@ -73,22 +73,22 @@ public static class PatchLevel2_3
 		// 1 are dead.
 		EnemyFuncs.AddEnemyNoTrigger(transform3, LevelAssets.Enemies["BlackHoleLauncher"], new Vector3(10f, 0f, 400f), GeneralFuncs.Quat_45, new ActivateNextWave[1] { nextWave }, new ActivateNextWave[1] { activateNextWave });
 		NemesisEnemy nemesisEnemy5 = EnemyFuncs.AddEnemyNoTrigger(transform3, LevelAssets.Enemies["Schism"], new Vector3(17.5f, 12.5f, 372.5f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { nextWave }, new ActivateNextWave[1] { activateNextWave });
-		EnemyFuncs.ApplyRadiance(nemesisEnemy5, damage: false, health: true, speed: true, blueHalo: false);
-		EnemyFuncs.AddStopper(nemesisEnemy5, idol: true, cerberus: true, ferrymanWhite: true);
+		EnemyFuncs.ApplyRadiance(nemesisEnemy5, isNerf: false, buffSpeed: true, buffHealth: true, buffDamage: false);
+		EnemyFuncs.AddStopper(nemesisEnemy5, stopDashing: true, stopWalking: true, stopTeleporting: true);
 		NemesisEnemy nemesisEnemy6 = EnemyFuncs.AddEnemyNoTrigger(transform3, LevelAssets.Enemies["Sentry"], new Vector3(-15f, 17.5f, 415f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { nextWave }, new ActivateNextWave[1] { activateNextWave });
-		EnemyFuncs.AddStopper(nemesisEnemy6, idol: true, cerberus: true, ferrymanWhite: true);
+		EnemyFuncs.AddStopper(nemesisEnemy6, stopDashing: true, stopWalking: true, stopTeleporting: true);
 		NemesisEnemy nemesisEnemy7 = EnemyFuncs.AddEnemyNoTrigger(transform3, LevelAssets.Enemies["Schism"], new Vector3(-17.5f, 12.5f, 372.5f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { nextWave }, new ActivateNextWave[1] { activateNextWave });
-		EnemyFuncs.ApplyRadiance(nemesisEnemy7, damage: false, health: true, speed: true, blueHalo: false);
-		EnemyFuncs.AddStopper(nemesisEnemy7, idol: true, cerberus: true, ferrymanWhite: true);
+		EnemyFuncs.ApplyRadiance(nemesisEnemy7, isNerf: false, buffSpeed: true, buffHealth: true, buffDamage: false);
+		EnemyFuncs.AddStopper(nemesisEnemy7, stopDashing: true, stopWalking: true, stopTeleporting: true);
 		EnemyFuncs.AddEnemyNoTrigger(transform3, LevelAssets.Enemies["Mortar"], new Vector3(0f, -25f, 390f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { nextWave }, new ActivateNextWave[1] { activateNextWave });
 		Transform transform4 = GeneralFuncs.MakeEmpty(transform, "Nemesis Wave 3").transform;
-		// Wave 3 gets both doors, with door passed as the separate door argument. It can be
-		// returned to, unlike the earlier waves.
-		ActivateNextWave activateNextWave2 = WaveFuncs.AddActivation(transform4, doors, door, canBeReturned: true);
+		// Wave 3 gets both doors, with door passed as the separate door argument. It passes
+		// lastWave as true explicitly, unlike the earlier waves.
+		ActivateNextWave activateNextWave2 = WaveFuncs.AddActivation(transform4, doors, door, lastWave: true);
 		NemesisEnemy nemesisEnemy8 = EnemyFuncs.AddEnemyNoTrigger(transform4, LevelAssets.Enemies["PowerEffect"], new Vector3(0f, 20f, 400f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { activateNextWave2 }, new ActivateNextWave[1] { nextWave });
-		// Unlike the Schisms, this radiance also affects damage. It takes the extra values 0.75
-		// and 0.5.
-		EnemyFuncs.ApplyRadiance(nemesisEnemy8, damage: true, health: true, speed: true, blueHalo: false, 0.75f, 0.5f);
+		// Unlike the Schisms, this radiance is a nerf, marked by the blue halo. It takes the extra
+		// values 0.75 and 0.5.
+		EnemyFuncs.ApplyRadiance(nemesisEnemy8, isNerf: true, buffSpeed: true, buffHealth: true, buffDamage: false, 0.75f, 0.5f);
 		GameObject gameObject = GeneralFuncs.MakeEmpty(transform, "RadianceNerfMessage");
 		// The message object starts inactive and only appears when wave 2 finishes, since wave 2's
 		// toActivate turns it on.
@@ -115,7 +115,7 @@ public static class PatchLevel2_3
 		Door door = GeneralFuncs.FindDoor("DoorLust (3)");
 		Door door2 = GeneralFuncs.FindDoor("DoorLust (4)");
 		Door[] doors = new Door[2] { door, door2 };
-		ActivateNextWave activateNextWave = WaveFuncs.AddActivation(transform2, doors, door2, canBeReturned: true);
+		ActivateNextWave activateNextWave = WaveFuncs.AddActivation(transform2, doors, door2, lastWave: true);
 		ObjectActivatorFuncs.AddHudMessage(arena.gameObject, "<color=#ff0059>PUPPETEER</color>: creates puppets of an enemy until it's broken", true, 4f, false, false, "", false, false);
 		ArenaFuncs.SetArenaDelay(arena, 1.5f);
 		NemesisEnemy nemesisEnemy = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["IdolCase"], new Vector3(-15f, 2.5f, 516.5f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { activateNextWave }, new ActivateArena[1] { arena });
@@ -132,18 +132,18 @@ public static class PatchLevel2_3
 		// This second counter tracks only the Strays and Eyes below. It exists so wave 2's enemies
 		// can spawn as soon as those six die, while the Mindflayer and the cases may still be
 		// alive.
-		ActivateNextWave activateNextWave2 = WaveFuncs.AddActivation(transform2, Array.Empty<Door>(), null, canBeReturned: false, 0, null, stopSubSong: false, dontUnFreeze: true);
+		ActivateNextWave activateNextWave2 = WaveFuncs.AddActivation(transform2, Array.Empty<Door>(), null, lastWave: false, 0, null, noActivationDelay: false, forEnemies: true);
 		// Each of these enemies counts toward both the wave-end activation and the early spawn of
 		// wave 2.
 		EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Stray"], new Vector3(0f, -2.3f, 464.5f), GeneralFuncs.Quat_0, new ActivateNextWave[2] { activateNextWave, activateNextWave2 }, new ActivateArena[1] { arena });
 		NemesisEnemy nemesisEnemy3 = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Stray"], new Vector3(0f, -2.3f, 499.5f), GeneralFuncs.Quat_180, new ActivateNextWave[2] { activateNextWave, activateNextWave2 }, new ActivateArena[1] { arena });
-		EnemyFuncs.AddStopper(nemesisEnemy3, idol: true, cerberus: true, ferrymanWhite: true);
+		EnemyFuncs.AddStopper(nemesisEnemy3, stopDashing: true, stopWalking: true, stopTeleporting: true);
 		EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Eye"], new Vector3(10f, 16f, 497.5f), GeneralFuncs.Quat_270, new ActivateNextWave[2] { activateNextWave, activateNextWave2 }, new ActivateArena[1] { arena });
 		EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Eye"], new Vector3(10f, 16f, 466.5f), GeneralFuncs.Quat_270, new ActivateNextWave[2] { activateNextWave, activateNextWave2 }, new ActivateArena[1] { arena });
 		EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Eye"], new Vector3(-42.5f, 15f, 464.5f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { activateNextWave, activateNextWave2 }, new ActivateArena[1] { arena });
 		EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Eye"], new Vector3(-42.5f, 15f, 499.5f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { activateNextWave, activateNextWave2 }, new ActivateArena[1] { arena });
 		Transform transform3 = GeneralFuncs.MakeEmpty(transform, "Nemesis Wave 2").transform;
-		ActivateNextWave activateNextWave3 = WaveFuncs.AddActivation(transform3, Array.Empty<Door>(), null, canBeReturned: false, 0, null, stopSubSong: false, dontUnFreeze: true);
+		ActivateNextWave activateNextWave3 = WaveFuncs.AddActivation(transform3, Array.Empty<Door>(), null, lastWave: false, 0, null, noActivationDelay: false, forEnemies: true);
 		// Wave 2 opens the two cases from wave 1. It only starts after all of wave 1 is dead, so
 		// the cases stay shut while any wave 1 enemy is alive.
 		activateNextWave3.toActivate = toActivateIfIdolDead;
@@ -163,7 +163,7 @@ public static class PatchLevel2_3
 		Transform transform = GeneralFuncs.FindInactive("1 - Main Hall/1 Stuff/Enemies");
 		Transform transform2 = transform.Find("Wave 2");
 		ActivateArena arena = ArenaFuncs.GetArena(transform, "Trigger 2");
-		ActivateNextWave nextWave = WaveFuncs.AddActivation(transform2, Array.Empty<Door>(), null, canBeReturned: true);
+		ActivateNextWave nextWave = WaveFuncs.AddActivation(transform2, Array.Empty<Door>(), null, lastWave: true);
 		arena.onlyWave = false;
 		// The trigger is enlarged to 40 × 30 × 80 and recentred at (0, -4, 360), so coming back to
 		// the hall sets it off across a wider area.
@@ -172,17 +172,17 @@ public static class PatchLevel2_3
 		WaveFuncs.ClearWave(transform2, Array.Empty<ActivateNextWave>(), new ActivateArena[1] { arena });
 		NemesisEnemy idol = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Idol"], new Vector3(15f, 12f, 375f), GeneralFuncs.Quat_315, new ActivateNextWave[1] { nextWave }, new ActivateArena[1] { arena });
 		NemesisEnemy nemesisEnemy = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Virtue"], new Vector3(-23f, 5f, 390f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { nextWave }, new ActivateArena[1] { arena });
-		EnemyFuncs.AddStopper(nemesisEnemy, idol: true, cerberus: true, ferrymanWhite: true);
+		EnemyFuncs.AddStopper(nemesisEnemy, stopDashing: true, stopWalking: true, stopTeleporting: true);
 		// This Virtue is shielded by the idol spawned just above.
 		EnemyFuncs.SetIdolTarget(nemesisEnemy, idol);
 		NemesisEnemy cerberus = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Enrager"], new Vector3(31f, -10f, 385f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { nextWave }, new ActivateArena[1] { arena });
-		// With idol set to false, the MaliciousFace is linked to the Enrager through a link other
-		// than the idol shield.
-		EnemyFuncs.SetIdolTarget(EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["MaliciousFace"], new Vector3(10f, 0f, 400f), GeneralFuncs.Quat_225, new ActivateNextWave[1] { nextWave }, new ActivateArena[1] { arena }), cerberus, idol: false);
+		// With dontChangeTarget false, the Enrager starts on the MaliciousFace but may move on to
+		// another target.
+		EnemyFuncs.SetIdolTarget(EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["MaliciousFace"], new Vector3(10f, 0f, 400f), GeneralFuncs.Quat_225, new ActivateNextWave[1] { nextWave }, new ActivateArena[1] { arena }), cerberus, dontChangeTarget: false);
 		NemesisEnemy nemesisEnemy2 = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Idol"], new Vector3(-11f, -8f, 379f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { nextWave }, new ActivateArena[1] { arena });
 		NemesisEnemy nemesisEnemy3 = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Enrager"], new Vector3(33.5f, -14.5f, 351.5f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { nextWave }, new ActivateArena[1] { arena });
 		NemesisEnemy nemesisEnemy4 = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Virtue"], new Vector3(33.5f, -9f, 345f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { nextWave }, new ActivateArena[1] { arena });
-		EnemyFuncs.AddStopper(nemesisEnemy4, idol: true, cerberus: true, ferrymanWhite: true);
+		EnemyFuncs.AddStopper(nemesisEnemy4, stopDashing: true, stopWalking: true, stopTeleporting: true);
 		EnemyFuncs.SetIdolTarget(nemesisEnemy4, new NemesisEnemy[2] { nemesisEnemy2, nemesisEnemy3 });
 	}
 
@@ -195,16 +195,16 @@ public static class PatchLevel2_3
 		Transform transform3 = transform.Find("Wave 2");
 		ActivateNextWave activateNextWave2 = transform3.GetComponent<ActivateNextWave>();
 		WaveFuncs.ClearWave(transform2, new ActivateNextWave[1] { waveToClear }, new ActivateArena[1] { arena });
-		ActivateNextWave activateNextWave = WaveFuncs.AddActivation(transform2, Array.Empty<Door>(), null, canBeReturned: false, 0, null, stopSubSong: false, dontUnFreeze: true);
+		ActivateNextWave activateNextWave = WaveFuncs.AddActivation(transform2, Array.Empty<Door>(), null, lastWave: false, 0, null, noActivationDelay: false, forEnemies: true);
 		NemesisEnemy nemesisEnemy = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["IdolCase"], new Vector3(53.5f, 0f, 487.5f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { waveToClear }, new ActivateArena[1] { arena });
 		NemesisEnemy mirrorReaper = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["MirrorReaper"], new Vector3(91f, 0f, 480f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { waveToClear }, new ActivateArena[1] { arena });
 		// Radiance is applied with the last two values set to 0.25 and 0.25 / 18.75, which is
 		// about 0.0133.
-		EnemyFuncs.ApplyRadiance(mirrorReaper, damage: true, health: true, speed: true, blueHalo: false, 0.25f, 0.25f / 18.75f);
+		EnemyFuncs.ApplyRadiance(mirrorReaper, isNerf: true, buffSpeed: true, buffHealth: true, buffDamage: false, 0.25f, 0.25f / 18.75f);
 		EnemyFuncs.SetIdolTarget(mirrorReaper, nemesisEnemy);
 		EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Mindflayer"], new Vector3(91f, 19f, 440f), GeneralFuncs.Quat_0, new ActivateNextWave[2] { waveToClear, activateNextWave }, new ActivateArena[1] { arena });
 		NemesisEnemy nemesisEnemy2 = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Guttertank"], new Vector3(40f, 21f, 440f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { waveToClear, activateNextWave }, new ActivateArena[1] { arena });
-		EnemyFuncs.AddStopper(nemesisEnemy2, idol: true, cerberus: true, ferrymanWhite: true);
+		EnemyFuncs.AddStopper(nemesisEnemy2, stopDashing: true, stopWalking: true, stopTeleporting: true);
 		EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Virtue"], new Vector3(41f, 25.5f, 500f), GeneralFuncs.Quat_180, new ActivateNextWave[2] { waveToClear, activateNextWave }, new ActivateArena[1] { arena });
 		EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Virtue"], new Vector3(43.5f, 15f, 445f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { waveToClear, activateNextWave }, new ActivateArena[1] { arena });
 		EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Drone"], new Vector3(60f, 23f, 477.5f), GeneralFuncs.Quat_180, new ActivateNextWave[2] { waveToClear, activateNextWave }, new ActivateArena[1] { arena });
@@ -225,18 +225,18 @@ public static class PatchLevel2_3
 		NemesisEnemy nemesisEnemy9 = EnemyFuncs.AddEnemyNoTrigger(transform3, LevelAssets.Enemies["Cerberus"], new Vector3(91f, 0f, 465f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { activateNextWave2 }, new ActivateNextWave[1] { waveToClear });
 		EnemyFuncs.SetIdolTarget(nemesisEnemy9, nemesisEnemy8);
 		// The Ferryman teleports once its x, y and z checks all hold: x against 45.5, y against
-		// -1, and z against 475.5 with the larger comparison on z. Its destination is (46, 0,
+		// -1, and z against 475.5 with the greater comparison on z. Its destination is (46, 0,
 		// 480).
 		TeleportCondition teleportCondition = EnemyFuncs.AddTeleportOnCondition(nemesisEnemy3).AddCondition(new Vector3(46f, 0f, 480f));
 		teleportCondition.AddAxis(nemesisEnemy3.transform, 'x', 45.5f);
 		teleportCondition.AddAxis(nemesisEnemy3.transform, 'y', -1f);
-		teleportCondition.AddAxis(nemesisEnemy3.transform, 'z', 475.5f, larger: true);
+		teleportCondition.AddAxis(nemesisEnemy3.transform, 'z', 475.5f, greater: true);
 		NemesisEnemy[] array = new NemesisEnemy[3] { nemesisEnemy5, nemesisEnemy7, nemesisEnemy9 };
 		foreach (NemesisEnemy obj in array)
 		{
 			// Each Cerberus is moved up by 5 units once its y check against 0 holds. The value 3
 			// is passed as the fourth argument to AddCondition.
-			EnemyFuncs.AddTeleportOnCondition(obj).AddCondition(new Vector3(0f, 5f, 0f), secondSide: false, overrideZero: false, 3f).AddAxis(obj.transform, 'y', 0f, true, true, true, false, true, true);
+			EnemyFuncs.AddTeleportOnCondition(obj).AddCondition(new Vector3(0f, 5f, 0f), isMoveVectorAbsolute: false, ignoreAbsoluteMoveVectorZeroAxes: false, 3f).AddAxis(obj.transform, 'y', 0f, true, true, true, false, true, true);
 		}
 		Transform gameObject = GeneralFuncs.FindInactive("3 - Arena 2/3 Nonstuff/Obstacles");
 		DeathZone[] componentsInChildren = gameObject.GetComponentsInChildren<DeathZone>(includeInactive: true);
@@ -265,14 +265,14 @@ public static class PatchLevel2_3
 		WaveFuncs.ClearWave(transform2, new ActivateNextWave[1] { waveToClear }, new ActivateArena[1] { arena });
 		// Two counters are set with the values 1 and 2 in the same argument position. The drone
 		// and the cases are tied to the first, and the four Mannequins to the second.
-		ActivateNextWave activateNextWave = WaveFuncs.AddActivation(transform2, Array.Empty<Door>(), null, canBeReturned: false, 1, null, stopSubSong: false, dontUnFreeze: true);
-		ActivateNextWave activateNextWave2 = WaveFuncs.AddActivation(transform2, Array.Empty<Door>(), null, canBeReturned: false, 2, null, stopSubSong: false, dontUnFreeze: true);
+		ActivateNextWave activateNextWave = WaveFuncs.AddActivation(transform2, Array.Empty<Door>(), null, lastWave: false, 1, null, noActivationDelay: false, forEnemies: true);
+		ActivateNextWave activateNextWave2 = WaveFuncs.AddActivation(transform2, Array.Empty<Door>(), null, lastWave: false, 2, null, noActivationDelay: false, forEnemies: true);
 		EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Providence"], new Vector3(12f, 18.5f, 390f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { waveToClear }, new ActivateArena[1] { arena });
-		// The MirrorReaper is added inactive but still counts toward waveToClear.
-		EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["MirrorReaper"], new Vector3(-15f, -7.4f, 385f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { waveToClear }, new ActivateArena[1] { arena }, active: false);
+		// The MirrorReaper is added without a spawn effect but still counts toward waveToClear.
+		EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["MirrorReaper"], new Vector3(-15f, -7.4f, 385f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { waveToClear }, new ActivateArena[1] { arena }, spawnEffect: false);
 		NemesisEnemy nemesisEnemy = EnemyFuncs.AddEnemyNoTrigger(transform2, LevelAssets.Enemies["IdolCase"], new Vector3(-2.5f, -25f, 350f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { waveToClear }, new ActivateNextWave[1] { activateNextWave });
 		NemesisEnemy nemesisEnemy2 = EnemyFuncs.AddEnemyNoTrigger(transform2, LevelAssets.Enemies["PuppeteerCase"], new Vector3(2.5f, -25f, 392.5f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { waveToClear }, new ActivateNextWave[1] { activateNextWave });
-		EnemyFuncs.SetPuppeteerValues(nemesisEnemy2, idol: false, .5f);
+		EnemyFuncs.SetPuppeteerValues(nemesisEnemy2, killPuppetsOnDeath: false, .5f);
 		NemesisEnemy nemesisEnemy3 = EnemyFuncs.AddEnemyNoTrigger(transform2, LevelAssets.Enemies["Drone"], new Vector3(0f, -7.5f, 405f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { waveToClear }, new ActivateNextWave[1] { activateNextWave });
 		// The drone is immune to friendly fire. Because it is shielded by both cases, other
 		// enemies' attacks alone cannot clear it.
@@ -303,24 +303,24 @@ public static class PatchLevel2_3
 		}
 		Transform transform2 = GeneralFuncs.MakeEmpty(transform, "Nemesis Wave 1").transform;
 		ActivateArena arena = ArenaFuncs.GetArena(transform, "Trigger");
-		ActivateNextWave activateNextWave = WaveFuncs.AddActivation(transform2, Array.Empty<Door>(), null, canBeReturned: false, 0, null, stopSubSong: false, dontUnFreeze: true);
+		ActivateNextWave activateNextWave = WaveFuncs.AddActivation(transform2, Array.Empty<Door>(), null, lastWave: false, 0, null, noActivationDelay: false, forEnemies: true);
 		// The trigger's enemy list is cleared and handed only the enemies spawned below through
 		// the arena argument.
 		arena.enemies = Array.Empty<GameObject>();
-		EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Gutterman"], new Vector3(-74f, 17.5f, 375f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { activateNextWave }, new ActivateArena[1] { arena }), idol: true, cerberus: true, ferrymanWhite: true);
+		EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Gutterman"], new Vector3(-74f, 17.5f, 375f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { activateNextWave }, new ActivateArena[1] { arena }), stopDashing: true, stopWalking: true, stopTeleporting: true);
 		NemesisEnemy nemesisEnemy = EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Puppeteer"], new Vector3(-69.5f, 17f, 375f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { activateNextWave }, new ActivateArena[1] { arena });
-		EnemyFuncs.SetPuppeteerValues(nemesisEnemy, idol: false);
+		EnemyFuncs.SetPuppeteerValues(nemesisEnemy, killPuppetsOnDeath: false);
 		EnemyFuncs.SetIdolTarget(EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Guttertank"], new Vector3(-121f, 0f, 375f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { activateNextWave }, new ActivateArena[1] { arena }), nemesisEnemy);
-		ActivateNextWave activateNextWave2 = WaveFuncs.AddActivation(transform2, Array.Empty<Door>(), null, canBeReturned: false, 1, null, stopSubSong: false, dontUnFreeze: true);
+		ActivateNextWave activateNextWave2 = WaveFuncs.AddActivation(transform2, Array.Empty<Door>(), null, lastWave: false, 1, null, noActivationDelay: false, forEnemies: true);
 		EnemyFuncs.AddEnemyNoTrigger(transform2, LevelAssets.Enemies["ShockwaveShuffler"], new Vector3(-73f, 9f, 375f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { activateNextWave }, new ActivateNextWave[1] { activateNextWave2 });
 		NemesisEnemy nemesisEnemy2 = EnemyFuncs.AddEnemyNoTrigger(transform2, LevelAssets.Enemies["Puppeteer"], new Vector3(-127f, 4.5f, 357.5f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { activateNextWave }, new ActivateNextWave[1] { activateNextWave2 });
-		EnemyFuncs.SetPuppeteerValues(nemesisEnemy2, idol: false);
+		EnemyFuncs.SetPuppeteerValues(nemesisEnemy2, killPuppetsOnDeath: false);
 		NemesisEnemy nemesisEnemy3 = EnemyFuncs.AddEnemyNoTrigger(transform2, LevelAssets.Enemies["Providence"], new Vector3(-107.5f, 20f, 375f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { activateNextWave }, new ActivateNextWave[1] { activateNextWave2 });
 		EnemyFuncs.SetIdolTarget(nemesisEnemy3, nemesisEnemy2);
 		Transform transform3 = GeneralFuncs.MakeEmpty(transform, "Nemesis Wave 2").transform;
-		// The final wave is built with the arena's own doors and can be returned to. Clearing it
-		// activates the final door opener.
-		ActivateNextWave activateNextWave3 = WaveFuncs.AddActivation(transform3, arena.doors, null, canBeReturned: true);
+		// The final wave is built with the arena's own doors and is marked as the last wave.
+		// Clearing it activates the final door opener.
+		ActivateNextWave activateNextWave3 = WaveFuncs.AddActivation(transform3, arena.doors, null, lastWave: true);
 		activateNextWave3.toActivate = new GameObject[1] { GeneralFuncs.FindInactive("5 - Final Arena/5 Stuff/FinalRoom/FinalDoor/FinalDoorOpener").gameObject };
 		// PowerEffect is immune to friendly fire, so other enemies in the wave cannot remove it.
 		EnemyFuncs.AddEnemyNoTrigger(transform3, LevelAssets.Enemies["PowerEffect"], new Vector3(-112.5f, 15f, 375f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { activateNextWave3 }, new ActivateNextWave[1] { activateNextWave }).eid.immuneToFriendlyFire = true;
@@ -329,14 +329,14 @@ public static class PatchLevel2_3
 		// added with nextWaveHP as an extra trigger, so it comes in once that health condition is
 		// met.
 		ActivateNextWaveHP nextWaveHP = WaveFuncs.AddActivationHP(transform3, 75f / 2f, insurrectionist);
-		ActivateNextWave activateNextWave4 = WaveFuncs.AddActivation(transform3, Array.Empty<Door>(), null, canBeReturned: false, 1, null, stopSubSong: false, dontUnFreeze: true);
+		ActivateNextWave activateNextWave4 = WaveFuncs.AddActivation(transform3, Array.Empty<Door>(), null, lastWave: false, 1, null, noActivationDelay: false, forEnemies: true);
 		NemesisEnemy nemesisEnemy4 = EnemyFuncs.AddEnemyNoTrigger(transform3, LevelAssets.Enemies["Watchtower"], new Vector3(-87f, 15f, 405f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { activateNextWave3 }, new ActivateNextWave[1] { activateNextWave4 }, new ActivateNextWaveHP[1] { nextWaveHP });
 		// This rotation on enemyScale is set separately from the spawn rotation Quat_0.
 		nemesisEnemy4.enemyScale.rotation = Quaternion.Euler(0f, 90f, 270f);
 		nemesisEnemy4.eid.immuneToFriendlyFire = true;
 		GameObject gameObject = GeneralFuncs.MakeEmpty(transform, "GravitySwitcher");
 		gameObject.SetActive(value: false);
-		ObjectActivatorFuncs.AddGravitySwitcher(gameObject, new Vector3(-40f, 0f, 0f), dreadnought: false);
+		ObjectActivatorFuncs.AddGravitySwitcher(gameObject, new Vector3(-40f, 0f, 0f), instant: false);
 		// The gravity switcher turns on when the first wave of the final arena is cleared. It is
 		// added to toActivate instead of replacing it, so any earlier entries are kept.
 		Util.ArrayAdd(ref activateNextWave.toActivate, gameObject);

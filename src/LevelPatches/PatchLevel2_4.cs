@@ -30,7 +30,7 @@ namespace BillionNemesis.LevelPatches
 			GameObject nemesisStuff = GeneralFuncs.MakeEmpty(room, "Nemesis Enemies");
 			GameObject trigger = ArenaFuncs.MakeTrigger(room, "Enemies", new Vector3(15, 0, 490), new Vector3(35, 10, 510));
 			ActivateArena a1 = ArenaFuncs.AddArena(trigger);
-			EnemyFuncs.AddEnemy(nemesisStuff.transform, LevelAssets.Enemies["Mindflayer"], new Vector3(30, 5, 505), GeneralFuncs.Quat_225, a: a1);
+			EnemyFuncs.AddEnemy(nemesisStuff.transform, LevelAssets.Enemies["Mindflayer"], new Vector3(30, 5, 505), GeneralFuncs.Quat_225, arenaSources: [a1]);
 		}
 
 		public static void MinosArmFight()
@@ -45,18 +45,18 @@ namespace BillionNemesis.LevelPatches
 			NemesisEnemy arm = new NemesisEnemy(room.Find("MinosArm"));
 			// The arm is set immune so the added enemies cannot hurt it.
 			arm.eid.immuneToFriendlyFire = true;
-			EnemyFuncs.AddEnemy(nemesisStuff.transform, LevelAssets.Enemies["Guttertank"], new Vector3(142.25f, -12, 702.5f), GeneralFuncs.Quat_90, a: a1);
-			EnemyFuncs.AddEnemy(nemesisStuff.transform, LevelAssets.Enemies["Virtue"], new Vector3(152.5f, 25f, 702.5f), GeneralFuncs.Quat_90, a: a1);
+			EnemyFuncs.AddEnemy(nemesisStuff.transform, LevelAssets.Enemies["Guttertank"], new Vector3(142.25f, -12, 702.5f), GeneralFuncs.Quat_90, arenaSources: [a1]);
+			EnemyFuncs.AddEnemy(nemesisStuff.transform, LevelAssets.Enemies["Virtue"], new Vector3(152.5f, 25f, 702.5f), GeneralFuncs.Quat_90, arenaSources: [a1]);
 			// Each health trigger releases the wave parented under it, so the order of thresholds
 			// follows falling health: 48.75 then 26 for the arm, 130, 90, 50 for Minos.
 			ActivateNextWaveHP hp1 = WaveFuncs.AddActivationHP(room, 48.75f, arm);
 			Transform wave2 = GeneralFuncs.MakeEmpty(room, "Nemesis Wave 2").transform;
 			// NoTrigger enemies are held back until their health trigger fires instead of spawning
 			// with the arena.
-			EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["PowerEffect"], new Vector3(152.5f, 10, 702.5f), GeneralFuncs.Quat_90, a: hp1);
+			EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["PowerEffect"], new Vector3(152.5f, 10, 702.5f), GeneralFuncs.Quat_90, anwhSources: [hp1]);
 			ActivateNextWaveHP hp2 = WaveFuncs.AddActivationHP(room, 26, arm);
 			Transform wave3 = GeneralFuncs.MakeEmpty(room, "Nemesis Wave 3").transform;
-			NemesisEnemy eye= EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["HideousMass"], new Vector3(147.5f, -12, 702.5f), GeneralFuncs.Quat_90, a: hp2);
+			NemesisEnemy eye= EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["HideousMass"], new Vector3(147.5f, -12, 702.5f), GeneralFuncs.Quat_90, anwhSources: [hp2]);
 			// Scaled to 60% of normal size, for example a scale of 1 becomes 0.6.
 			eye.transform.localScale *= 0.6f;
 		}
@@ -69,19 +69,19 @@ namespace BillionNemesis.LevelPatches
 			ActivateArena a1 = ArenaFuncs.AddArena(trigger);
 			ArenaFuncs.SetArenaDelay(a1, 2);
 			NemesisEnemy minos = new NemesisEnemy(room.Find("MinosBoss"));
-			EnemyFuncs.AddEnemy(wave1.transform, LevelAssets.Enemies["Virtue"], new Vector3(465, 38, 552.5f), GeneralFuncs.Quat_90, a: a1);
-			EnemyFuncs.AddEnemy(wave1.transform, LevelAssets.Enemies["Virtue"], new Vector3(465, 38, 587.5f), GeneralFuncs.Quat_90, a: a1);
+			EnemyFuncs.AddEnemy(wave1.transform, LevelAssets.Enemies["Virtue"], new Vector3(465, 38, 552.5f), GeneralFuncs.Quat_90, arenaSources: [a1]);
+			EnemyFuncs.AddEnemy(wave1.transform, LevelAssets.Enemies["Virtue"], new Vector3(465, 38, 587.5f), GeneralFuncs.Quat_90, arenaSources: [a1]);
 			ActivateNextWaveHP hp1 = WaveFuncs.AddActivationHP(room, 130, minos);
 			Transform wave2 = GeneralFuncs.MakeEmpty(room, "Nemesis Wave 2").transform;
-			EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Mindflayer"], new Vector3(500, 7.5f, 535), GeneralFuncs.Quat_270, a: hp1);
-			EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Mindflayer"], new Vector3(500, 7.5f, 605), GeneralFuncs.Quat_270, a: hp1);
+			EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Mindflayer"], new Vector3(500, 7.5f, 535), GeneralFuncs.Quat_270, anwhSources: [hp1]);
+			EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Mindflayer"], new Vector3(500, 7.5f, 605), GeneralFuncs.Quat_270, anwhSources: [hp1]);
 			ActivateNextWaveHP hp2 = WaveFuncs.AddActivationHP(room, 90, minos);
 			Transform wave3 = GeneralFuncs.MakeEmpty(room, "Nemesis Wave 3").transform;
-			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["Watchtower"], new Vector3(458.75f, -7.5f, 570), GeneralFuncs.Quat_90, a: hp2);
+			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["Watchtower"], new Vector3(458.75f, -7.5f, 570), GeneralFuncs.Quat_90, anwhSources: [hp2]);
 			ActivateNextWaveHP hp3 = WaveFuncs.AddActivationHP(room, 50, minos);
 			Transform wave4 = GeneralFuncs.MakeEmpty(room, "Nemesis Wave 4").transform;
-			EnemyFuncs.AddEnemyNoTrigger(wave4, LevelAssets.Enemies["Providence"], new Vector3(472.5f, 10, 587.5f), GeneralFuncs.Quat_90, a: hp3);
-			EnemyFuncs.AddEnemyNoTrigger(wave4, LevelAssets.Enemies["Providence"], new Vector3(472.5f, 10, 552.5f), GeneralFuncs.Quat_90, a: hp3);
+			EnemyFuncs.AddEnemyNoTrigger(wave4, LevelAssets.Enemies["Providence"], new Vector3(472.5f, 10, 587.5f), GeneralFuncs.Quat_90, anwhSources: [hp3]);
+			EnemyFuncs.AddEnemyNoTrigger(wave4, LevelAssets.Enemies["Providence"], new Vector3(472.5f, 10, 552.5f), GeneralFuncs.Quat_90, anwhSources: [hp3]);
 		}
 
 		public static void BlueSkullTerminal()

@@ -454,7 +454,7 @@ public static class PatchLevel3_1
         
         var fuchsia5 = EnemyFuncs.AddEnemy(wave5, LevelAssets.Enemies["FuchsiaUp"],
             new Vector3(-60, -105.5f, 450.5f), GeneralFuncs.Quat_270, new[] { wave5N }, new[] { trigger5 }, true);
-        EnemyFuncs.SetFuchsiaValues(fuchsia5, armor: 90f);
+        EnemyFuncs.SetFuchsiaValues(fuchsia5, lasersRotation: 90f);
         EnemyFuncs.SetIdolTarget(fuchsia5, idol5s, true);
         
         var ferry5s = EnemyFuncs.AddEnemy(wave5, LevelAssets.Enemies["Ferryman"],
@@ -467,11 +467,12 @@ public static class PatchLevel3_1
         
         var fteleP5s = EnemyFuncs.AddTeleportOnCondition(ferry5s);
         // The ferryman teleports back to its spawn point under y-axis conditions. The thresholds
-        // -90 and -110 look like fall checks, with separate delays of 2 s and 3 s.
-        var fteleP51s = fteleP5s.AddCondition(new Vector3(-80, -107.7f, 450.5f), delay: 2);
+        // -90 and -110 look like fall checks, with separate required continuous times of 2 s
+        // and 3 s.
+        var fteleP51s = fteleP5s.AddCondition(new Vector3(-80, -107.7f, 450.5f), continuousTimeRequired: 2);
         fteleP51s.AddAxis(ferry5s.transform, 'y', -90f);
         fteleP51s.AddAxis(ferry5s.transform, 'y', -110f, false);
-        var fteleP52s = fteleP5s.AddCondition(new Vector3(-80, -107.7f, 450.5f), delay: 3);
+        var fteleP52s = fteleP5s.AddCondition(new Vector3(-80, -107.7f, 450.5f), continuousTimeRequired: 3);
         fteleP52s.AddAxis(ferry5s.transform, 'y', -110f, true, true, true);
 
         
@@ -593,7 +594,7 @@ public static class PatchLevel3_1
         
         var virtue2 = EnemyFuncs.AddStopper(EnemyFuncs.AddEnemyNoTrigger(wave6, LevelAssets.Enemies["Virtue"],
             new Vector3(-203, -67.5f, 507.5f), GeneralFuncs.Quat_180, new[] { wave6N }, new[] { wave62 }));
-        EnemyFuncs.SetIdolTarget(virtue2, new[]{ wave6C, wave6C2 }, true);
+        EnemyFuncs.SetIdolTarget(new NemesisEnemy(virtue2.transform), new[]{ wave6C, wave6C2 }, true);
 
         var wave63 = WaveFuncs.AddActivation(wave6, Array.Empty<Door>(), null, false, 2, null, false, true);
         
@@ -618,9 +619,9 @@ public static class PatchLevel3_1
         var virtue1Tele = EnemyFuncs.AddTeleportOnCondition(insurrectionist1);
         // Same fall-reset setup as the ferryman above: below y -227 after 3 s, or above y -300 at
         // once with a different flag set.
-        var virtue1Cond = virtue1Tele.AddCondition(new Vector3(-163, -92.5f, 492), delay: 3);
+        var virtue1Cond = virtue1Tele.AddCondition(new Vector3(-163, -92.5f, 492), continuousTimeRequired: 3);
         virtue1Cond.AddAxis(insurrectionist1.transform, 'y', -227f, true, true, true);
-        var virtue1Cond2 = virtue1Tele.AddCondition(new Vector3(-163, -80f, 492), delay: 0);
+        var virtue1Cond2 = virtue1Tele.AddCondition(new Vector3(-163, -80f, 492), continuousTimeRequired: 0);
         virtue1Cond2.AddAxis(insurrectionist1.transform, 'y', -300f, true, true, false, true);
         
         var mindflayer65 = EnemyFuncs.AddEnemyNoTrigger(wave65, LevelAssets.Enemies["Mindflayer"],
@@ -629,15 +630,15 @@ public static class PatchLevel3_1
         
         var centipede = EnemyFuncs.AddEnemyNoTrigger(wave65, LevelAssets.Enemies["ShockwaveShuffler"],
             new Vector3(-183, -101.5f, 512f), GeneralFuncs.Quat_180, new[] { wave6LN }, new[] { wave6N }, null,  true);
-        EnemyFuncs.SetShockwaveShufflerValues(centipede, bodyCount: 6, speedAdd: 0);
+        EnemyFuncs.SetShockwaveShufflerValues(centipede, cooldown: 6, cooldownOffset: 0);
 
         var centipede2 = EnemyFuncs.AddEnemyNoTrigger(wave65, LevelAssets.Enemies["ShockwaveShuffler"],
             new Vector3(-193, -91.5f, 432), GeneralFuncs.Quat_0, new[] { wave6LN }, new[] { wave6N }, null,  true);
-        EnemyFuncs.SetShockwaveShufflerValues(centipede2, bodyCount: 6, speedAdd: 2);
+        EnemyFuncs.SetShockwaveShufflerValues(centipede2, cooldown: 6, cooldownOffset: 2);
         
         var centipede3 = EnemyFuncs.AddEnemyNoTrigger(wave65, LevelAssets.Enemies["ShockwaveShuffler"],
             new Vector3(-203, -71.5f, 497), GeneralFuncs.Quat_180, new[] { wave6LN }, new[] { wave6N }, null,  true);
-        EnemyFuncs.SetShockwaveShufflerValues(centipede3, bodyCount: 6, speedAdd: 4);
+        EnemyFuncs.SetShockwaveShufflerValues(centipede3, cooldown: 6, cooldownOffset: 4);
 
         EnemyFuncs.AddEnemyNoTrigger(wave65, LevelAssets.Enemies["Soldier"],
             new Vector3(-163, -82.40f, 422.5f), GeneralFuncs.Quat_270, new[] { wave6LN }, new[] { wave6N }, null, true);
@@ -977,7 +978,7 @@ public static class PatchLevel3_1
         
         var gib1 = EnemyFuncs.AddEnemyNoTrigger(wave10L, LevelAssets.Enemies["Cerberus"],
             new Vector3(-221, -54.2f, 806.5f), GeneralFuncs.Quat_90, new[] { wave10LN }, new[] { wave10N });
-        EnemyFuncs.SetPuppeteerValues(puppeteer1, puppetHead: false);
+        EnemyFuncs.SetPuppeteerValues(puppeteer1, killPuppetsOnDeath: false);
         EnemyFuncs.SetIdolTarget(gib1, puppeteer1, true);
         
         var gib2 = EnemyFuncs.AddEnemyNoTrigger(wave10L, LevelAssets.Enemies["Puppeteer"],
@@ -985,9 +986,9 @@ public static class PatchLevel3_1
         
         var gib3 = EnemyFuncs.AddEnemyNoTrigger(wave10L, LevelAssets.Enemies["Cerberus"],
             new Vector3(-185, -54.3f, 806.5f), GeneralFuncs.Quat_270, new[] { wave10LN }, new[] { wave10N });
-        // Puppet heads are turned off for both puppeteers, and each Cerberus is shielded by its
-        // puppeteer.
-        EnemyFuncs.SetPuppeteerValues(gib2, puppetHead: false);
+        // Killing puppets on death is turned off for both puppeteers, and each Cerberus is
+        // shielded by its puppeteer.
+        EnemyFuncs.SetPuppeteerValues(gib2, killPuppetsOnDeath: false);
         EnemyFuncs.SetIdolTarget(gib3, gib2, true);
         wave10LN.toActivate = new[] { deathCatcherS102 };
 

@@ -148,9 +148,9 @@ namespace BillionNemesis.LevelPatches
                 new Vector3(6f, -162f, 302.5f), 
                 GeneralFuncs.Quat_180, new ActivateNextWave[0], new ActivateNextWave[0], new[] { BossWave2 });
             EnemyFuncs.SetIdolTarget(Gabriel, IdolCase2);
-            // From this stage on, Gabriel runs at 1.2 times speed with unchanged knockback and
+            // From this stage on, Gabriel runs at 1.2 times speed with unchanged health and
             // damage.
-            EnemyFuncs.ApplyRadiance(Gabriel, false, speedRule: 1.2f, knockbackRule: 1f, damageRule: 1f);
+            EnemyFuncs.ApplyRadiance(Gabriel, false, speedMult: 1.2f, healthMult: 1f, damageMult: 1f);
 
             Transform IdolCaseWave3Obj = GeneralFuncs.MakeEmpty(CaseWaveObj2, "SpinningIdols").transform;
             // The pivot sits at the arena centre, so each idol 25 units from it on the x or z axis

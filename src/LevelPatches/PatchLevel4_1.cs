@@ -93,7 +93,7 @@ public static class PatchLevel4_1
             "\r\n" +
             "If an enemy has both normal radiance and nerf-radiance, the blue halo and the black and white tint will be added on a case by case basis if the nerfs noticeably outweigh the buffs";
 
-        var terminalTransform = ObjectFuncs.PlaceTerminalTestament(house2, terminalText, new(15, 10, 250.5f), Quaternion.Euler(0, 90, 180), hdrState: 1, lightIntensity: 0.02f);
+        var terminalTransform = ObjectFuncs.PlaceTerminalTestament(house2, terminalText, new(15, 10, 250.5f), Quaternion.Euler(0, 90, 180), letterCountIncrease: 1, secondsBetweenLetters: 0.02f);
         ObjectManipulationFuncs.SwitchToOutdoors(terminalTransform);
     }
 
@@ -238,12 +238,12 @@ public static class PatchLevel4_1
         var insurrectionist = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Insurrectionist"], new(-290, .5f, 348.5f), GeneralFuncs.Quat_0, [wave2], [virtueArena]);
         // Two independent conditions send the Insurrectionist back to its spawn. The first checks
         // its height against -25. The second combines a y check at 0 with z bounds at 343
-        // (greaterThan) and 353, plus x checks at -285 and -295.
+        // (greater) and 353, plus x checks at -285 and -295.
         var insurrectionistTp = EnemyFuncs.AddTeleportOnCondition(insurrectionist, true);
         insurrectionistTp.AddCondition(new(-290, .5f, 348.5f)).AddAxis(insurrectionist.transform, 'y', -25);
         var insurrectionistTp2 = insurrectionistTp.AddCondition(new(-290, .5f, 348.5f));
         insurrectionistTp2.AddAxis(insurrectionist.transform, 'y', 0);
-        insurrectionistTp2.AddAxis(insurrectionist.transform, 'z', 343, greaterThan: true);
+        insurrectionistTp2.AddAxis(insurrectionist.transform, 'z', 343, greater: true);
         insurrectionistTp2.AddAxis(insurrectionist.transform, 'z', 353);
         insurrectionistTp2.AddAxis(insurrectionist.transform, 'x', -285);
         insurrectionistTp2.AddAxis(insurrectionist.transform, 'x', -295);
@@ -294,7 +294,7 @@ public static class PatchLevel4_1
 
         // unlockAllDoors is set so that respawning at this checkpoint does not leave the pillar
         // doors locked.
-        var checkpoint = CheckpointFuncs.MakeCheckpoint("PillarRoom", new(-290, 0, 431), GeneralFuncs.Quat_0, roomTransform.root.gameObject, roomsToActivate: [roomTransform.gameObject]);
+        var checkpoint = CheckpointFuncs.MakeCheckpoint("PillarRoom", new(-290, 0, 431), GeneralFuncs.Quat_0, roomTransform.root.gameObject, rooms: [roomTransform.gameObject]);
         checkpoint.unlockAllDoors = true;
         
         var phaser1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Phaser"], new(-278, 6.5f, 497f), GeneralFuncs.Quat_180, [wave2], [arena]);
@@ -326,11 +326,11 @@ public static class PatchLevel4_1
         GameObject.Destroy(bigRAlt.Find("DualWieldPowerup").gameObject);
 
         var altPortalEnter = PortalFuncs.MakePortal("BigRoomAltEntrance", PortalFuncs.MakePortalSide(null, new(-290, 5, 504), GeneralFuncs.Quat_0), PortalFuncs.MakePortalSide(null, new(-290, 5, 816), GeneralFuncs.Quat_180), new(9, 9));
-        // A recursion cap of 0 is passed for both alt portals. The same cap is used for the
+        // A maxRecursions of 0 is passed for both alt portals. The same maximum is used for the
         // entrance and exit pairs.
-        PortalFuncs.SetPortalVisibility(altPortalEnter, recursionCap:0);
+        PortalFuncs.SetPortalVisibility(altPortalEnter, maxRecursions:0);
         var altPortalExit = PortalFuncs.MakePortal("BigRoomAltExit", PortalFuncs.MakePortalSide(null, new(-290, -5, 922), GeneralFuncs.Quat_0), PortalFuncs.MakePortalSide(null, new(-290, 5, 504), GeneralFuncs.Quat_180), new(9, 9));
-        PortalFuncs.SetPortalVisibility(altPortalExit, recursionCap:0);
+        PortalFuncs.SetPortalVisibility(altPortalExit, maxRecursions:0);
 
         var bigRDoor1 = GeneralFuncs.FindDoor("DoorGreed (4)");
         // Opening these doors must also activate the rooms the portals lead into. Otherwise the
@@ -467,7 +467,7 @@ public static class PatchLevel4_1
         arena.enemies = Array.Empty<GameObject>();
         arena.onlyWave = false;
 
-        var checkpoint = CheckpointFuncs.MakeCheckpoint("BigRoomAlt", new(-290, 0, 821.5f), GeneralFuncs.Quat_0, roomTransform.root.gameObject, roomsToActivate: [roomTransform.gameObject]);
+        var checkpoint = CheckpointFuncs.MakeCheckpoint("BigRoomAlt", new(-290, 0, 821.5f), GeneralFuncs.Quat_0, roomTransform.root.gameObject, rooms: [roomTransform.gameObject]);
         checkpoint.unlockAllDoors = true;
 
         // The clone's arena is reused with its enemy list emptied. onlyWave is set false here,
@@ -505,9 +505,9 @@ public static class PatchLevel4_1
         EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Virtue"], new(-275, 15, 895), GeneralFuncs.Quat_180, [wave2, wave3], [wave4]);
         EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["ShockwaveShuffler"], new(-290, -10.5f, 874), GeneralFuncs.Quat_180, [wave2, wave3], [wave4]);
         var shufflerJuggleable = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["ShockwaveShuffler"], new(-290, 18, 915), GeneralFuncs.Quat_180, [wave2, wave3], [wave4]);
-        // This Shuffler is given its own delay (3) and speed (125), unlike the one spawned beside
-        // it.
-        EnemyFuncs.SetShockwaveShufflerValues(shufflerJuggleable, delay:3, speed:125);
+        // This Shuffler is given its own cooldown (3) and shockwave speed (125), unlike the one
+        // spawned beside it.
+        EnemyFuncs.SetShockwaveShufflerValues(shufflerJuggleable, cooldown:3, shockwaveSpeed:125);
     }
 
     public static void LayeredRoom()
@@ -587,7 +587,7 @@ public static class PatchLevel4_1
         Transform wave2Trigger = GeneralFuncs.MakeEmpty(outsideBridges, "Nemesis Wave HideousMass").transform;
         var wave3 = WaveFuncs.AddActivation(wave2Trigger, [], null, false, 0, null, false, true);
         var idol1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["ScorchCase"], new(-252.5f, 5.5f, 632.5f), GeneralFuncs.Quat_0, [wave2], [arena]);
-        EnemyFuncs.SetScorchValues(idol1, healthScale: 3001);
+        EnemyFuncs.SetScorchValues(idol1, lavaRenderQueue: 3001);
         ObjectManipulationFuncs.SwitchToOutdoors(idol1.transform);
         var himas1 = EnemyFuncs.AddEnemy(wave2Trigger, LevelAssets.Enemies["HideousMass"], new(-250, 5.5f, 695), GeneralFuncs.Quat_180, [wave3], [arena]);
         EnemyFuncs.ApplyRadiance(himas1, false, false, true, false, null, 2, null, 1);
@@ -724,13 +724,13 @@ public static class PatchLevel4_1
         arena.transform.position = new(-290, -4.5f, 914);
         arenaCube.position = originalCubePos;
 
-        // Both reapers are abyssal with health set to 120. Only their names differ.
-        var reaper1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["MirrorReaper"], new(-255, .5f, 894), GeneralFuncs.Quat_180, [wave2], [arena], abyssal:true);
-        EnemyFuncs.SetEnemyHealth(reaper1, health: 120);
-        EnemyFuncs.SetEnemyName(reaper1, name:"MIRROR REAPER \"UNITY\"");
-        var reaper2 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["MirrorReaper"], new(-325, .5f, 894), GeneralFuncs.Quat_180, [wave2], [arena], abyssal:true);
-        EnemyFuncs.SetEnemyHealth(reaper2, health: 120);
-        EnemyFuncs.SetEnemyName(reaper2, name:"MIRROR REAPER \"LOVE\"");
+        // Both reapers get a boss bar with health set to 120. Only their names differ.
+        var reaper1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["MirrorReaper"], new(-255, .5f, 894), GeneralFuncs.Quat_180, [wave2], [arena], bossBar:true);
+        EnemyFuncs.SetEnemyHealth(reaper1, newHealth: 120);
+        EnemyFuncs.SetEnemyName(reaper1, newName:"MIRROR REAPER \"UNITY\"");
+        var reaper2 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["MirrorReaper"], new(-325, .5f, 894), GeneralFuncs.Quat_180, [wave2], [arena], bossBar:true);
+        EnemyFuncs.SetEnemyHealth(reaper2, newHealth: 120);
+        EnemyFuncs.SetEnemyName(reaper2, newName:"MIRROR REAPER \"LOVE\"");
 
         GameObject musicDeactivator = GeneralFuncs.MakeEmpty(roomTransform, "MusicDeactivator");
         musicDeactivator.SetActive(false);

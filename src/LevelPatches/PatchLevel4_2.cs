@@ -6,7 +6,6 @@ using UnityEngine;
 using ULTRAKILL;
 using ULTRAKILL.Portal;
 using UnityEngine.UI;
-using UnityEngine.Rendering;
 using UnityEngine.SceneManagement;
 using UnityEngine.AI;
 using UnityEngine.Events;
@@ -83,7 +82,7 @@ namespace BillionNemesis.LevelPatches
             ActivateArena arena2 = ArenaFuncs.GetArena(root1, "Trigger 2");
             arena2.onlyWave = false;
             ActivateNextWave next2 = WaveFuncs.AddActivation(wave2, new Door[] { }, null, true);
-            WaveFuncs.ClearWave(wave2, activateNextWaves: new ActivateNextWave[] { }, activateArenas: new ActivateArena[] { arena2 });
+            WaveFuncs.ClearWave(wave2, anwsToSubtract: new ActivateNextWave[] { }, arenaSourcesToClear: new ActivateArena[] { arena2 });
 
             EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Watchtower"], new Vector3(0.75f, -8, 438f), GeneralFuncs.Quat_180, new ActivateNextWave[] { next2 }, new ActivateArena[] { arena2 });
             EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Power"], new Vector3(27f, 6f, 392.5f), GeneralFuncs.Quat_180, new ActivateNextWave[] { next2 }, new ActivateArena[] { arena2 });
@@ -92,10 +91,10 @@ namespace BillionNemesis.LevelPatches
             EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Sentry"], new Vector3(20f, -10f, 344f), GeneralFuncs.Quat_0, new ActivateNextWave[] { next2 }, new ActivateArena[] { arena2 }).eid.stationary = true;
             EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Sentry"], new Vector3(-20f, -10f, 344f), GeneralFuncs.Quat_0, new ActivateNextWave[] { next2 }, new ActivateArena[] { arena2 }).eid.stationary = true;
 
-            ActivateNextWave next2a = WaveFuncs.AddActivation(wave2, new Door[] { }, nextWaveIndex: 1);
+            ActivateNextWave next2a = WaveFuncs.AddActivation(wave2, new Door[] { }, enemyCount: 1);
             // This gutterman spawns with wave 1's completion instead of with the arena trigger,
             // and it counts toward next2 like the others.
-            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Gutterman"], new Vector3(21f, -9.2f, 425.5f), GeneralFuncs.Quat_180, new ActivateNextWave[] { next2 }, new ActivateNextWave[] { next2a }), platform: true, activationOnlyStopper: true, activateParentOnActivation: true);
+            EnemyFuncs.AddStopper(EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Gutterman"], new Vector3(21f, -9.2f, 425.5f), GeneralFuncs.Quat_180, new ActivateNextWave[] { next2 }, new ActivateNextWave[] { next2a }), stopDashing: true, stopWalking: true, stopTeleporting: true);
         }
 
         public static void PlatformsStartSecret()
@@ -140,7 +139,7 @@ namespace BillionNemesis.LevelPatches
             ObjectOnOff arenaOnOff = new ObjectOnOff(root2, "ArenaWalls", new GameObject[] { arenaWalls.gameObject });
             ObjectActivatorFuncs.AddObjectActivator(nextArena.gameObject, ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { arenaOnOff.on }), 0, true);
 
-            ActivateNextWave next3 = WaveFuncs.AddActivation(wave1, new Door[] { }, activateAfterNoTrigger: true, nextWaveIndex: 1);
+            ActivateNextWave next3 = WaveFuncs.AddActivation(wave1, new Door[] { }, lastWave: true, enemyCount: 1);
             EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Ferryman"], new Vector3(44.5f, -13.5f, 504.5f), GeneralFuncs.Quat_180, new ActivateNextWave[] { next2, next3 }, new ActivateArena[] { nextArena }, false);
 
             NemesisEnemy idolChain1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["IdolCase"], new Vector3(66f, -19f, 529.5f), GeneralFuncs.Quat_180, new ActivateNextWave[] { next2 }, new ActivateArena[] { nextArena });
@@ -153,7 +152,7 @@ namespace BillionNemesis.LevelPatches
             ObjectManipulationFuncs.SwitchToOutdoors(idolChain3.transform);
 
             NemesisEnemy idolChain4 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["FuchsiaDown"], new Vector3(76f, -11.5f, 586f), Quaternion.Euler(0, 195, 0), new ActivateNextWave[] { next2 }, new ActivateArena[] { nextArena });
-            EnemyFuncs.SetFuchsiaValues(idolChain4, fuchsiaDamage: 90, fuchsiaSpawnsMinos: 0);
+            EnemyFuncs.SetFuchsiaValues(idolChain4, lasersRotation: 90, laserEnvironmentMask: 0);
             EnemyFuncs.SetIdolTarget(idolChain4, idolChain3);
 
             // When the ferryman dies both idol cases open and the temporary arena walls come down.
@@ -173,13 +172,13 @@ namespace BillionNemesis.LevelPatches
             ArenaFuncs.SetArenaDelay(nextArena, 3);
             ActivateNextWave next1 = WaveFuncs.AddActivation(wave1, new Door[] { }, null, true);
             ObjectActivatorFuncs.AddHudMessage(nextArena.gameObject, "<color=#ffbbaa>QUATERNION</color>: flying enemy with pressuring attacks. When you see a <color=#ff44ff>pillar of lasers</color>, get inside", true, 5);
-            WaveFuncs.ClearWave(wave1, activateNextWaves: new ActivateNextWave[] { }, activateArenas: new ActivateArena[] { nextArena });
+            WaveFuncs.ClearWave(wave1, anwsToSubtract: new ActivateNextWave[] { }, arenaSourcesToClear: new ActivateArena[] { nextArena });
 
             NemesisEnemy quaternion = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Quaternion"], new Vector3(33.5f, -11, 650f), GeneralFuncs.Quat_90, new ActivateNextWave[] { next1 }, new ActivateArena[] { nextArena }, true, true);
-            EnemyFuncs.SetQuaternionValues(quaternion, maxMoveWaitTimer: 0);
+            EnemyFuncs.SetQuaternionValues(quaternion, laserPillarDistance: 0);
             EnemyFuncs.SetEnemyHealth(quaternion, 80);
 
-            CheckPoint checkpoint = CheckpointFuncs.MakeCheckpoint("PlatformsStructure", new Vector3(51.1081f, -10.5204f, 704.9119f), Quaternion.Euler(0f, 3.94f, 30f), GeneralFuncs.FindInactive("4 - Arena").gameObject, new Door[] { }, switchToOutdoors: true, addInherentRooms: true);
+            CheckPoint checkpoint = CheckpointFuncs.MakeCheckpoint("PlatformsStructure", new Vector3(51.1081f, -10.5204f, 704.9119f), Quaternion.Euler(0f, 3.94f, 30f), GeneralFuncs.FindInactive("4 - Arena").gameObject, new Door[] { }, reusable: true, inheritAllRooms: true);
             ObjectManipulationFuncs.SwitchToOutdoors(checkpoint.transform);
 
             GameObject checkpointOn = ObjectActivatorFuncs.AddCheckpointTurnOn(checkpoint);
@@ -202,7 +201,7 @@ namespace BillionNemesis.LevelPatches
             ActivateNextWave n1Next1 = WaveFuncs.AddActivation(nextWave1, new Door[] { });
 
             NemesisEnemy quater1 = EnemyFuncs.AddEnemy(nextWave1, LevelAssets.Enemies["Quaternion"], new Vector3(17.5f, 7, 762f), GeneralFuncs.Quat_180, new ActivateNextWave[] { n1Next1 }, new ActivateArena[] { nextArena });
-            EnemyFuncs.SetQuaternionValues(quater1, maxMoveWaitTimer: 0);
+            EnemyFuncs.SetQuaternionValues(quater1, laserPillarDistance: 0);
             EnemyFuncs.AddEnemy(nextWave1, LevelAssets.Enemies["Swordsmachine"], new Vector3(58f, 14.2f, 762f), GeneralFuncs.Quat_270, new ActivateNextWave[] { n1Next1 }, new ActivateArena[] { nextArena });
             EnemyFuncs.AddEnemy(nextWave1, LevelAssets.Enemies["Schism"], new Vector3(22.5f, 0.6f, 743), GeneralFuncs.Quat_0, new ActivateNextWave[] { n1Next1 }, new ActivateArena[] { nextArena });
             EnemyFuncs.AddEnemy(nextWave1, LevelAssets.Enemies["Schism"], new Vector3(1.5f, 1.6f, 767.5f), GeneralFuncs.Quat_180, new ActivateNextWave[] { n1Next1 }, new ActivateArena[] { nextArena });
@@ -213,7 +212,7 @@ namespace BillionNemesis.LevelPatches
             Transform nextWave2 = GeneralFuncs.MakeEmpty(root4, "Nemesis Wave 2").transform;
 
             ActivateNextWave nextWave2Start = WaveFuncs.AddActivation(nextWave2, new Door[] { }, null, true);
-            ActivateNextWave n2Activate1 = WaveFuncs.AddActivation(nextWave2, new Door[] { }, activateAfterNoTrigger: true);
+            ActivateNextWave n2Activate1 = WaveFuncs.AddActivation(nextWave2, new Door[] { }, lastWave: true);
 
             NemesisEnemy idolChain1 = EnemyFuncs.AddEnemyNoTrigger(nextWave2, LevelAssets.Enemies["IdolCase"], new Vector3(56.5f, 13.5f, 755.5f), Quaternion.Euler(3, 270, 5), new ActivateNextWave[] { nextWave2Start }, new ActivateNextWave[] { n1Next1 }, null);
             ObjectManipulationFuncs.SwitchToOutdoors(idolChain1.transform);
@@ -256,7 +255,7 @@ namespace BillionNemesis.LevelPatches
                 UnityEngine.Object.Destroy(item);
             }
 
-            ActivateNextWave start1 = WaveFuncs.AddActivation(wave1, new Door[] { }, activateAfterNoTrigger: true, nextWaveIndex: 1);
+            ActivateNextWave start1 = WaveFuncs.AddActivation(wave1, new Door[] { }, lastWave: true, enemyCount: 1);
 
             EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Swordsmachine"], new Vector3(-5, 15, 892.5f), GeneralFuncs.Quat_90, new ActivateNextWave[] { next1, start1 }, new ActivateArena[] { arena1 });
             // Only the added swordsmachine counts for next1 now; any original wave-1 enemies still
@@ -288,7 +287,7 @@ namespace BillionNemesis.LevelPatches
             // this method runs twice.
             arena1.transform.localScale *= 1.5f;
 
-            WaveFuncs.ClearWave(wave1, activateNextWaves: new ActivateNextWave[] { }, activateArenas: new ActivateArena[] { arena1 });
+            WaveFuncs.ClearWave(wave1, anwsToSubtract: new ActivateNextWave[] { }, arenaSourcesToClear: new ActivateArena[] { arena1 });
 
             NemesisEnemy mort1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Mortar"], new Vector3(-24f, 35f, 869.75f), GeneralFuncs.Quat_315, new ActivateNextWave[] { }, new ActivateArena[] { arena1 });
             NemesisEnemy mort2 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Mortar"], new Vector3(40.25f, 35f, 869.75f), GeneralFuncs.Quat_225, new ActivateNextWave[] { }, new ActivateArena[] { arena1 });
@@ -331,7 +330,7 @@ namespace BillionNemesis.LevelPatches
             EnemyFuncs.AddEnemy(nemWave1, LevelAssets.Enemies["RocketLauncherNoStand"], new Vector3(-99, 56, 969), GeneralFuncs.Quat_90, new ActivateNextWave[] { n1Next1 }, new ActivateArena[] { greed1Arena });
             EnemyFuncs.AddEnemy(nemWave1, LevelAssets.Enemies["RocketLauncherNoStand"], new Vector3(-59, 56, 939), GeneralFuncs.Quat_270, new ActivateNextWave[] { n1Next1 }, new ActivateArena[] { greed1Arena });
 
-            ActivateNextWave n1Next2 = WaveFuncs.AddActivation(nemWave1, new Door[] { }, activateAfterNoTrigger: true, nextWaveIndex: 2);
+            ActivateNextWave n1Next2 = WaveFuncs.AddActivation(nemWave1, new Door[] { }, lastWave: true, enemyCount: 2);
             EnemyFuncs.AddEnemyNoTrigger(nemWave1, LevelAssets.Enemies["MaliciousFace"], new Vector3(-79, 32.5f, 962.5f), GeneralFuncs.Quat_180, new ActivateNextWave[] { n1Next1 }, new ActivateNextWave[] { n1Next2 });
             EnemyFuncs.AddEnemyNoTrigger(nemWave1, LevelAssets.Enemies["MaliciousFace"], new Vector3(-79, 32.5f, 945), GeneralFuncs.Quat_0, new ActivateNextWave[] { n1Next1 }, new ActivateNextWave[] { n1Next2 });
 
@@ -340,7 +339,7 @@ namespace BillionNemesis.LevelPatches
 
             Transform nemWave2 = GeneralFuncs.MakeEmpty(root6A, "Nemesis Wave 2").transform;
             ActivateNextWave n2Next1 = WaveFuncs.AddActivation(nemWave2, greed1Arena.doors, null, true, 0, activators);
-            ActivateNextWave n2Next2 = WaveFuncs.AddActivation(nemWave2, new Door[] { }, activateAfterNoTrigger: true);
+            ActivateNextWave n2Next2 = WaveFuncs.AddActivation(nemWave2, new Door[] { }, lastWave: true);
             NemesisEnemy idol = EnemyFuncs.AddEnemyNoTrigger(nemWave2, LevelAssets.Enemies["DeathcatcherCase"], new Vector3(-76, 32.5f, 951.5f), GeneralFuncs.Quat_270, new ActivateNextWave[] { n2Next1 }, new ActivateNextWave[] { n1Next1 });
             EnemyFuncs.AddEnemyNoTrigger(nemWave2, LevelAssets.Enemies["Virtue"], new Vector3(-35, 40, 954), GeneralFuncs.Quat_270, new ActivateNextWave[] { n2Next1 }, new ActivateNextWave[] { n1Next1 }).eid.GetComponent<Drone>().semiStationary = true;
             EnemyFuncs.AddEnemyNoTrigger(nemWave2, LevelAssets.Enemies["Providence"], new Vector3(-130.5f, 50, 954.5f), GeneralFuncs.Quat_90, new ActivateNextWave[] { n2Next1 }, new ActivateNextWave[] { n1Next1 }).eid.GetComponent<Drone>().semiStationary = true;
@@ -352,7 +351,7 @@ namespace BillionNemesis.LevelPatches
             EnemyFuncs.AddEnemyNoTrigger(nemWave2, LevelAssets.Enemies["Soldier"], new Vector3(-50.5f, 32.5f, 956.5f), GeneralFuncs.Quat_270, new ActivateNextWave[] { n2Next1 }, new ActivateNextWave[] { n1Next1 });
             EnemyFuncs.AddEnemyNoTrigger(nemWave2, LevelAssets.Enemies["Soldier"], new Vector3(-50.5f, 32.5f, 961.5f), GeneralFuncs.Quat_270, new ActivateNextWave[] { n2Next1 }, new ActivateNextWave[] { n1Next1 });
 
-            ActivateNextWave n2Next3 = WaveFuncs.AddActivation(nemWave2, new Door[] { }, activateAfterNoTrigger: true, nextWaveIndex: 3);
+            ActivateNextWave n2Next3 = WaveFuncs.AddActivation(nemWave2, new Door[] { }, lastWave: true, enemyCount: 3);
             NemesisEnemy mindflayer1 = EnemyFuncs.AddEnemyNoTrigger(nemWave2, LevelAssets.Enemies["Mindflayer"], new Vector3(-79, 40, 971), GeneralFuncs.Quat_180, new ActivateNextWave[] { n2Next1 }, new ActivateNextWave[] { n2Next3 });
             EnemyFuncs.ApplyRadiance(mindflayer1, false, false, false, false, 1.25f);
             NemesisEnemy mindflayer2 = EnemyFuncs.AddEnemyNoTrigger(nemWave2, LevelAssets.Enemies["Mindflayer"], new Vector3(-79, 40, 937), GeneralFuncs.Quat_0, new ActivateNextWave[] { n2Next1 }, new ActivateNextWave[] { n2Next3 });
@@ -401,17 +400,17 @@ namespace BillionNemesis.LevelPatches
             n1Next1.toActivate = activators;
             Util.ArrayAdd(ref n1Next1.toActivate, GeneralFuncs.FindInactive("CheckpointReusable/Reactivator").gameObject);
 
-            ActivateNextWave n1Next2 = WaveFuncs.AddActivation(nemWave1, new Door[] { }, activateAfterNoTrigger: true);
+            ActivateNextWave n1Next2 = WaveFuncs.AddActivation(nemWave1, new Door[] { }, lastWave: true);
             NemesisEnemy idol = EnemyFuncs.AddEnemy(nemWave1, LevelAssets.Enemies["IdolCase"], new Vector3(175.5f, 15f, 939), GeneralFuncs.Quat_270, new ActivateNextWave[] { n1Next1 }, new ActivateArena[] { greed2Arena });
             ObjectManipulationFuncs.SwitchToOutdoors(idol.transform);
 
             NemesisEnemy puppet = EnemyFuncs.AddEnemy(nemWave1, LevelAssets.Enemies["PuppeteerCase"], new Vector3(175.5f, 15f, 964), GeneralFuncs.Quat_270, new ActivateNextWave[] { n1Next1 }, new ActivateArena[] { greed2Arena });
-            EnemyFuncs.SetPuppeteerValues(puppet, puppetSpawnMonsterTime: 2);
+            EnemyFuncs.SetPuppeteerValues(puppet, cooldownMultiplier: 2);
             ObjectManipulationFuncs.SwitchToOutdoors(puppet.transform);
 
             NemesisEnemy ferry4 = EnemyFuncs.AddEnemy(nemWave1, LevelAssets.Enemies["Ferryman"], new Vector3(168, 15f, 954), GeneralFuncs.Quat_270, new ActivateNextWave[] { n1Next1 }, new ActivateArena[] { greed2Arena });
             EnemyFuncs.SetIdolTarget(ferry4, new NemesisEnemy[] { idol, puppet });
-            EnemyFuncs.AddTeleportOnCondition(ferry4, true, false, false, true).AddCondition(new Vector3(42.5f, 35, 954), relative: true).AddAxis(ferry4.transform, 'x', 40, false, true, false);
+            EnemyFuncs.AddTeleportOnCondition(ferry4, true, false, false, true).AddCondition(new Vector3(42.5f, 35, 954), isMoveVectorAbsolute: true).AddAxis(ferry4.transform, 'x', 40, false, true, false);
 
             EnemyFuncs.AddEnemy(nemWave1, LevelAssets.Enemies["Guttertank"], new Vector3(75, 25, 974), GeneralFuncs.Quat_90, new ActivateNextWave[] { n1Next1 }, new ActivateArena[] { greed2Arena });
             EnemyFuncs.AddEnemy(nemWave1, LevelAssets.Enemies["Guttertank"], new Vector3(140.5f, 5, 924), GeneralFuncs.Quat_270, new ActivateNextWave[] { n1Next1 }, new ActivateArena[] { greed2Arena });
@@ -419,10 +418,10 @@ namespace BillionNemesis.LevelPatches
             EnemyFuncs.AddEnemy(nemWave1, LevelAssets.Enemies["Streetcleaner"], new Vector3(110, 15f, 934), GeneralFuncs.Quat_90, new ActivateNextWave[] { n1Next1 }, new ActivateArena[] { greed2Arena });
             EnemyFuncs.AddEnemy(nemWave1, LevelAssets.Enemies["Cerberus"], new Vector3(110, 15f, 974), GeneralFuncs.Quat_90, new ActivateNextWave[] { n1Next1 }, new ActivateArena[] { greed2Arena });
 
-            ActivateNextWave n1Next3 = WaveFuncs.AddActivation(nemWave1, new Door[] { }, activateAfterNoTrigger: true, nextWaveIndex: 3);
+            ActivateNextWave n1Next3 = WaveFuncs.AddActivation(nemWave1, new Door[] { }, lastWave: true, enemyCount: 3);
             NemesisEnemy quat2 = EnemyFuncs.AddEnemyNoTrigger(nemWave1, LevelAssets.Enemies["Quaternion"], new Vector3(174.5f, 29, 954), GeneralFuncs.Quat_270, new ActivateNextWave[] { n1Next1 }, new ActivateNextWave[] { n1Next3 });
-            EnemyFuncs.SetQuaternionValues(quat2, maxMoveWaitTimer: 0);
-            ActivateNextWave n1Next4 = WaveFuncs.AddActivation(nemWave1, new Door[] { }, activateAfterNoTrigger: true, nextWaveIndex: 5);
+            EnemyFuncs.SetQuaternionValues(quat2, laserPillarDistance: 0);
+            ActivateNextWave n1Next4 = WaveFuncs.AddActivation(nemWave1, new Door[] { }, lastWave: true, enemyCount: 5);
             NemesisEnemy gutterMine = EnemyFuncs.AddEnemyNoTrigger(nemWave1, LevelAssets.Enemies["BombSpawnerGuttertank"], new Vector3(126, 27f, 954), GeneralFuncs.Quat_270, new ActivateNextWave[] { n1Next1 }, new ActivateNextWave[] { n1Next4 });
             ObjectManipulationFuncs.SwitchToOutdoors(gutterMine.transform);
             EnemyFuncs.ApplyRadiance(gutterMine, false, true, true, false, 1.2f, 1.5f);
@@ -526,7 +525,7 @@ namespace BillionNemesis.LevelPatches
 
             Transform et2Wave = GeneralFuncs.MakeEmpty(root, "Wave 2").transform;
             ActivateNextWave et2Start = WaveFuncs.AddActivation(et2Wave, new Door[] { });
-            ActivateNextWave et2Next1 = WaveFuncs.AddActivation(et2Wave, new Door[] { }, activateAfterNoTrigger: true);
+            ActivateNextWave et2Next1 = WaveFuncs.AddActivation(et2Wave, new Door[] { }, lastWave: true);
             NemesisEnemy idol1 = EnemyFuncs.AddEnemyNoTrigger(et2Wave, LevelAssets.Enemies["ScorchCase"], new Vector3(-694.5f, 152.9f, -110.9f), Quaternion.Euler(8f, 25f, 0f), new ActivateNextWave[] { et2Start }, new ActivateNextWave[] { et1Next });
             EnemyFuncs.SetScorchValues(idol1, 35, new Vector3(0, 15, 0), 3000);
             NemesisEnemy watchcrab = EnemyFuncs.AddEnemyNoTrigger(et2Wave, LevelAssets.Enemies["IdolCase"], new Vector3(-690, 152.9f, -113f), Quaternion.Euler(8, 25, 0), new ActivateNextWave[] { et2Start }, new ActivateNextWave[] { et1Next });
@@ -538,9 +537,9 @@ namespace BillionNemesis.LevelPatches
             EnemyFuncs.AddEnemyNoTrigger(et2Wave, LevelAssets.Enemies["Sentry"], new Vector3(-725, 165, -190.5f), Quaternion.Euler(0, 25, 0), new ActivateNextWave[] { et2Start, et2Next1 }, new ActivateNextWave[] { et1Next });
             EnemyFuncs.AddEnemyNoTrigger(et2Wave, LevelAssets.Enemies["Mindflayer"], new Vector3(-674, 160, -117f), Quaternion.Euler(0, 25, 0), new ActivateNextWave[] { et2Start, et2Next1 }, new ActivateNextWave[] { et1Next });
 
-            ActivateNextWave et2Next2 = WaveFuncs.AddActivation(et2Wave, new Door[] { }, activateAfterNoTrigger: true, nextWaveIndex: 1);
+            ActivateNextWave et2Next2 = WaveFuncs.AddActivation(et2Wave, new Door[] { }, lastWave: true, enemyCount: 1);
             NemesisEnemy quat3 = EnemyFuncs.AddEnemyNoTrigger(et2Wave, LevelAssets.Enemies["Quaternion"], new Vector3(-701.5f, 160, -103f), Quaternion.Euler(0, 25, 0), new ActivateNextWave[] { et2Start, et2Next1 }, new ActivateNextWave[] { et2Next2 });
-            EnemyFuncs.SetQuaternionValues(quat3, canReposition: true, repositionTarget: new Vector3(-688.5f, 165, -109.5f), maxDistanceToTarget: 20);
+            EnemyFuncs.SetQuaternionValues(quat3, laserPillarUseArea: true, laserPillarAreaCenter: new Vector3(-688.5f, 165, -109.5f), laserPillarAreaRadius: 20);
 
             et2Next1.toActivate = new GameObject[] { EnemyFuncs.GetCaseOpener(idol1), EnemyFuncs.GetCaseOpener(watchcrab) };
             et2Start.toActivate = jumpPads.ToArray();
@@ -562,7 +561,7 @@ namespace BillionNemesis.LevelPatches
             ObjectActivatorFuncs.AddHudMessage(atop1Message, "<color=red>WE NEED TO GO HIGHER</color>", true, 4, false, true);
             Util.ArrayAdd(ref et2Start.toActivate, atop1Message);
 
-            CheckPoint checkpoint = CheckpointFuncs.MakeCheckpoint("EiffelTowerTop", new Vector3(-650.5460f, 947.8278f, -28.9457f), Quaternion.Euler(8, 25, 0), GeneralFuncs.FindInactive("Exteriors/EiffelTower").gameObject, new Door[] { }, switchToOutdoors: true);
+            CheckPoint checkpoint = CheckpointFuncs.MakeCheckpoint("EiffelTowerTop", new Vector3(-650.5460f, 947.8278f, -28.9457f), Quaternion.Euler(8, 25, 0), GeneralFuncs.FindInactive("Exteriors/EiffelTower").gameObject, new Door[] { }, reusable: true);
             ObjectManipulationFuncs.SwitchToOutdoors(checkpoint.transform);
             NemesisEnemy et3Case = EnemyFuncs.InstantiateEmptyCase(new Vector3(-640.25f, 943.5f, -1f), Quaternion.Euler(8, 25, 0), root);
             ObjectManipulationFuncs.SwitchToOutdoors(et3Case.transform);
@@ -595,7 +594,7 @@ namespace BillionNemesis.LevelPatches
 
             Transform et4Wave = GeneralFuncs.MakeEmpty(root, "Wave 4").transform;
             ActivateNextWave et4Start = WaveFuncs.AddActivation(et4Wave, new Door[] { }, null, true);
-            ActivateNextWave et4Next1 = WaveFuncs.AddActivation(et4Wave, new Door[] { }, activateAfterNoTrigger: true);
+            ActivateNextWave et4Next1 = WaveFuncs.AddActivation(et4Wave, new Door[] { }, lastWave: true);
             NemesisEnemy idol2 = EnemyFuncs.AddEnemyNoTrigger(et4Wave, LevelAssets.Enemies["IdolCase"], new Vector3(-638.9f, 995.4f, 1.75f), Quaternion.Euler(8f, 25f, 0f), new ActivateNextWave[] { et4Start }, new ActivateNextWave[] { crab1 }, null);
             ObjectManipulationFuncs.SwitchToOutdoors(idol2.transform);
 
@@ -611,9 +610,9 @@ namespace BillionNemesis.LevelPatches
             EnemyFuncs.AddEnemyNoTrigger(et4Wave, LevelAssets.Enemies["Virtue"], new Vector3(-653.5f, 996.5f, -9), GeneralFuncs.Quat_0, new ActivateNextWave[] { et4Start, et4Next1 }, new ActivateNextWave[] { crab1 });
             EnemyFuncs.AddEnemyNoTrigger(et4Wave, LevelAssets.Enemies["Virtue"], new Vector3(-624.5f, 994.5f, 0.5f), GeneralFuncs.Quat_0, new ActivateNextWave[] { et4Start, et4Next1 }, new ActivateNextWave[] { crab1 });
 
-            ActivateNextWave et4Next2 = WaveFuncs.AddActivation(et4Wave, new Door[] { }, activateAfterNoTrigger: true, nextWaveIndex: 2);
+            ActivateNextWave et4Next2 = WaveFuncs.AddActivation(et4Wave, new Door[] { }, lastWave: true, enemyCount: 2);
             NemesisEnemy quat5 = EnemyFuncs.AddEnemyNoTrigger(et4Wave, LevelAssets.Enemies["Quaternion"], new Vector3(-650.5f, 990f, -28.5f), Quaternion.Euler(0, 25, 0), new ActivateNextWave[] { et4Start, et4Next1 }, new ActivateNextWave[] { et4Next2 });
-            EnemyFuncs.SetQuaternionValues(quat5, canReposition: true, repositionTarget: new Vector3(-639, 977, -6), maxDistanceToTarget: 10);
+            EnemyFuncs.SetQuaternionValues(quat5, laserPillarUseArea: true, laserPillarAreaCenter: new Vector3(-639, 977, -6), laserPillarAreaRadius: 10);
 
             et4Next1.toActivate = new GameObject[] { EnemyFuncs.GetCaseOpener(idol2) };
 
@@ -647,7 +646,7 @@ namespace BillionNemesis.LevelPatches
             "<align=\"center\"><color=#ff00af>NEMESIS COMMENTARY 17:</color>\r\n" +
             "<align=\"justified\">When custom enemies reuse specific mechanics, I try to make them different enough compared to other enemies, so they still offer some new interactions or gimmicks. This also serves as a way to isolate those mechanics and make it possible to use specific things where they're needed\r\n\r\n" +
             "Throughout the later levels there will also be other terminals talking about some enemies in a bit more detail";
-            Transform testmessagePoster = ObjectFuncs.PlaceTerminalTestament(root, testmessagePoster1, new Vector3(-649, 355, -24f), Quaternion.Euler(8, 25, 180), false, alignmentMode: TextAlignmentOptions.Center);
+            Transform testmessagePoster = ObjectFuncs.PlaceTerminalTestament(root, testmessagePoster1, new Vector3(-649, 355, -24f), Quaternion.Euler(8, 25, 180), false, alignment: TextAlignmentOptions.Center);
             ObjectManipulationFuncs.SwitchToOutdoors(testmessagePoster);
         }
 
@@ -664,7 +663,7 @@ namespace BillionNemesis.LevelPatches
             cheeseFollow.followZ = false;
             cheeseParent.position = new Vector3(0, 0, 1258f);
 
-            Transform cheeseWall = ObjectFuncs.PlaceCube(cheeseParent, new Vector3(1, 1, 1), BlockType.ArenaWall, new Vector3(-100, -50, 1258), GeneralFuncs.Quat_0, minSize: 10);
+            Transform cheeseWall = ObjectFuncs.PlaceCube(cheeseParent, new Vector3(1, 1, 1), BlockType.ArenaWall, new Vector3(-100, -50, 1258), GeneralFuncs.Quat_0, textureScale: 10);
             // Position and scale are set after placement so the 200 by 200 wall sits relative to
             // the following parent rather than at the world point given to PlaceCube.
             cheeseWall.localPosition = new Vector3(-100, -50, 0);
@@ -688,7 +687,7 @@ namespace BillionNemesis.LevelPatches
             Follow spinnyFollow = spinnyWall.AddComponent<Follow>();
             spinnyFollow.target = idolChain2.transform;
             spinnyFollow.destroyIfNoTarget = true;
-            Transform spinnyCube = ObjectFuncs.PlaceCube(spinnyWall.transform, new Vector3(10, 10, 1), BlockType.Metal, idolChain2.transform.position + new Vector3(-5, 0, 6), GeneralFuncs.Quat_0, minSize: 0.5f);
+            Transform spinnyCube = ObjectFuncs.PlaceCube(spinnyWall.transform, new Vector3(10, 10, 1), BlockType.Metal, idolChain2.transform.position + new Vector3(-5, 0, 6), GeneralFuncs.Quat_0, textureScale: 0.5f);
             // Offset kept local so the rotating wall circles the gutterman it follows;
             // destroyIfNoTarget removes it once that enemy is gone.
             spinnyCube.localPosition = new Vector3(-5, 0, 6);

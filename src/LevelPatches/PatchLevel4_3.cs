@@ -67,9 +67,9 @@ namespace BillionNemesis.LevelPatches {
 			ActivateNextWave filthNextWave = waveFilth.AddActivation(new Door[] { });
 
 			Transform nonstuff = Func.GeneralFuncs.FindInactive("1 - First Chambers/1 Nonstuff");
-			// The argument after the rotation and the steepness are passed the same way at every
+			// The texture scale after the rotation and the alpha are passed the same way at every
 			// call in this file.
-			nonstuff.PlaceCube(new Vector3(10f, 10f, 5f), BlockType.Stairs, new Vector3(-27f, 0f, 356.5f), Func.GeneralFuncs.Quat_0, 0.5f, steepness: 1f);
+			nonstuff.PlaceCube(new Vector3(10f, 10f, 5f), BlockType.ArenaWall, new Vector3(-27f, 0f, 356.5f), Func.GeneralFuncs.Quat_0, 0.5f, materialAlpha: 1f);
 
 			// The name says Cerberus but the variable says filth. It is hidden here and turned
 			// back on at the end of the left fight's first wave, so this torch can be lit only
@@ -84,7 +84,7 @@ namespace BillionNemesis.LevelPatches {
 			// activation targets.
 			Transform arenaDoorway = Func.GeneralFuncs.MakeEmpty(room, "Right ArenaWalls").transform;
 			arenaDoorway.gameObject.SetActive(false);
-			arenaDoorway.PlaceCube(new Vector3(20f, 10f, 1f), BlockType.Stairs, new Vector3(-7.5f, -10f, 447f), Func.GeneralFuncs.Quat_0, 0.5f, steepness: 1f);
+			arenaDoorway.PlaceCube(new Vector3(20f, 10f, 1f), BlockType.ArenaWall, new Vector3(-7.5f, -10f, 447f), Func.GeneralFuncs.Quat_0, 0.5f, materialAlpha: 1f);
 			ObjectOnOff arenaDoorwayOff = new ObjectOnOff(room, "Right ArenaWalls", new GameObject[] { arenaDoorway.gameObject });
 			// The walls go up as soon as the filth arena starts.
 			filthArena.gameObject.AddObjectActivator(Func.ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { arenaDoorwayOff.on }));
@@ -117,23 +117,23 @@ namespace BillionNemesis.LevelPatches {
 
 			Transform arena1Doorway = Func.GeneralFuncs.MakeEmpty(room, "Left ArenaWalls 1").transform;
 			arena1Doorway.gameObject.SetActive(false);
-			arena1Doorway.PlaceCube(new Vector3(10f, 15f, 6f), BlockType.Stairs, new Vector3(-69f, -10f, 363f), Func.GeneralFuncs.Quat_0, 0.5f, steepness: 1f);
-			arena1Doorway.PlaceCube(new Vector3(5f, 15f, 10f), BlockType.Stairs, new Vector3(-44f, -10f, 369f), Func.GeneralFuncs.Quat_0, 0.5f, steepness: 1f);
+			arena1Doorway.PlaceCube(new Vector3(10f, 15f, 6f), BlockType.ArenaWall, new Vector3(-69f, -10f, 363f), Func.GeneralFuncs.Quat_0, 0.5f, materialAlpha: 1f);
+			arena1Doorway.PlaceCube(new Vector3(5f, 15f, 10f), BlockType.ArenaWall, new Vector3(-44f, -10f, 369f), Func.GeneralFuncs.Quat_0, 0.5f, materialAlpha: 1f);
 			ObjectOnOff arena1DoorwayOff = new ObjectOnOff(room, "Left ArenaWalls 1", new GameObject[] { arena1Doorway.gameObject });
 			leftTrigger.AddObjectActivator(Func.ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { arena1DoorwayOff.on }));
 
-			// Each Shockwave Shuffler takes its nearby IdolCase as an idol target. With fake set,
-			// the case stands in for a real idol.
+			// Each Shockwave Shuffler takes its nearby IdolCase as an idol target. With
+			// dontChangeTarget set, the case does not change its target.
 			NemesisEnemy idolcase1 = wave1.AddEnemy(LevelAssets.Enemies["IdolCase"], new Vector3(-51.5f, -10f, 371.5f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { wave1First }, new ActivateArena[] { arena1 }, true, false);
 			NemesisEnemy shockwave1 = wave1.AddEnemy(LevelAssets.Enemies["ShockwaveShuffler"], new Vector3(-49f, 2f, 373f), Quaternion.Euler(90, 270, 0), new ActivateNextWave[] { wave1First }, new ActivateArena[] { arena1 }, true, false);
 			// The two shufflers share every setting except the second value, 0 and 2.75, which
 			// probably staggers them. That reading is not proven by the code here.
 			shockwave1.SetShockwaveShufflerValues(5.5f, 0f, 20f, 40f, 3f);
-			shockwave1.SetIdolTarget(idolcase1, fake: true);
+			shockwave1.SetIdolTarget(idolcase1, dontChangeTarget: true);
 			NemesisEnemy idolcase2 = wave1.AddEnemy(LevelAssets.Enemies["IdolCase"], new Vector3(-66.5f, -10f, 371.5f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { wave1First }, new ActivateArena[] { arena1 }, true, false);
 			NemesisEnemy shockwave2 = wave1.AddEnemy(LevelAssets.Enemies["ShockwaveShuffler"], new Vector3(-64f, 2f, 373f), Quaternion.Euler(90, 90, 0), new ActivateNextWave[] { wave1First }, new ActivateArena[] { arena1 }, true, false);
 			shockwave2.SetShockwaveShufflerValues(5.5f, 2.75f, 20f, 40f, 3f);
-			shockwave2.SetIdolTarget(idolcase2, fake: true);
+			shockwave2.SetIdolTarget(idolcase2, dontChangeTarget: true);
 			// Both Cerberi get the same radiance arguments; 2 and 1 are passed in fixed argument
 			// positions.
 			NemesisEnemy greedCerb1 = wave1.AddEnemy(LevelAssets.Enemies["Cerberus"], new Vector3(-49f, -10f, 380f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { wave1First }, new ActivateArena[] { arena1 }, true, false);
@@ -164,9 +164,9 @@ namespace BillionNemesis.LevelPatches {
 			// position hold at once: z at least 386.5, and x between -59 and -54.
 			foreach (NemesisEnemy cerb in new NemesisEnemy[] { greedCerb1, greedCerb2 }) {
 				TeleportCondition tp = cerb.AddTeleportOnCondition().AddCondition(new Vector3(-56.5f, -10f, 388f));
-				// less: false makes the condition greater-than. Leaving it out makes it less-than.
-				tp.AddAxis(cerb.transform, 'z', 386.5f, less: false);
-				tp.AddAxis(cerb.transform, 'x', -54, less: false);
+				// greater: false makes the condition less-than, the same as leaving it out.
+				tp.AddAxis(cerb.transform, 'z', 386.5f, greater: false);
+				tp.AddAxis(cerb.transform, 'x', -54, greater: false);
 				tp.AddAxis(cerb.transform, 'x', -59);
 			}
 
@@ -176,12 +176,12 @@ namespace BillionNemesis.LevelPatches {
 			ActivateNextWave cerberusNextWave = cerberusWave.AddActivation(new Door[] { });
 
 			//after the cerberus wave
-			CheckPoint checkpoint = Func.CheckpointFuncs.MakeCheckpoint("BeginningArea", new Vector3(-31f, -10f, 374f), Func.GeneralFuncs.Quat_90, room.root.gameObject, new Door[] { }, roomGameObjects: new List<GameObject> { room.gameObject });
+			CheckPoint checkpoint = Func.CheckpointFuncs.MakeCheckpoint("BeginningArea", new Vector3(-31f, -10f, 374f), Func.GeneralFuncs.Quat_90, room.root.gameObject, new Door[] { }, roomsToInherit: new List<GameObject> { room.gameObject });
 
 			Transform cerberusDoorway = Func.GeneralFuncs.MakeEmpty(room, "Left ArenaWalls 2").transform;
 			cerberusDoorway.gameObject.SetActive(false);
-			cerberusDoorway.PlaceCube(new Vector3(1f, 8f, 10f), BlockType.Stairs, new Vector3(-33.1f, -10f, 369f), Func.GeneralFuncs.Quat_0, 0.5f, steepness: 1f);
-			cerberusDoorway.PlaceCube(new Vector3(1f, 8f, 10f), BlockType.Stairs, new Vector3(-11.9f, -10f, 369f), Func.GeneralFuncs.Quat_0, 0.5f, steepness: 1f);
+			cerberusDoorway.PlaceCube(new Vector3(1f, 8f, 10f), BlockType.ArenaWall, new Vector3(-33.1f, -10f, 369f), Func.GeneralFuncs.Quat_0, 0.5f, materialAlpha: 1f);
+			cerberusDoorway.PlaceCube(new Vector3(1f, 8f, 10f), BlockType.ArenaWall, new Vector3(-11.9f, -10f, 369f), Func.GeneralFuncs.Quat_0, 0.5f, materialAlpha: 1f);
 			ObjectOnOff cerberusDoorwayOff = new ObjectOnOff(room, "Left ArenaWalls 2", new GameObject[] { cerberusDoorway.gameObject });
 			// The wall-raising object goes in at index 0 of the arena's enemies list, so the arena
 			// turns the walls on together with the enemies.
@@ -219,8 +219,8 @@ namespace BillionNemesis.LevelPatches {
 									+ "you can't completely avoid the enemy getting sanded";
 			// The rotation turns the terminal 180 degrees around z. The scale argument is 0.025.
 			Transform terminal5 = Func.ObjectFuncs.PlaceTerminalTestament(room, terminalText, new Vector3(-12f, -21f, 376.5f), Quaternion.Euler(0f, 90f, 180f), false, 0.025f, 1);
-			// Called with commentaryMode: false.
-			Func.ObjectManipulationFuncs.SwitchToOutdoors(terminal5, commentaryMode: false);
+			// Called with nonSolid: false.
+			Func.ObjectManipulationFuncs.SwitchToOutdoors(terminal5, nonSolid: false);
 		}
 		/// <summary>
 		/// The four-pillar arena. A Flanger introduction wave, then the stock pillar waves rebuilt
@@ -308,10 +308,10 @@ namespace BillionNemesis.LevelPatches {
 			wave41.AddEnemy(LevelAssets.Enemies["HideousMass"], new Vector3(2.5f, -40f, 588f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena41 }, true, false);
 			NemesisEnemy idolcase4 = wave41.AddEnemy(LevelAssets.Enemies["IdolCase"], new Vector3(37.5f, -40f, 578f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena41 }, true, false);
 			NemesisEnemy flanger = wave41.AddEnemy(LevelAssets.Enemies["Flanger"], new Vector3(35f, -26f, 580.5f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena41 }, true, false);
-			flanger.SetIdolTarget(idolcase4, fake: true);
+			flanger.SetIdolTarget(idolcase4, dontChangeTarget: true);
 			NemesisEnemy idolcase5 = wave41.AddEnemy(LevelAssets.Enemies["IdolCase"], new Vector3(-32.5f, -40f, 598f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena41 }, true, false);
 			NemesisEnemy phaser = wave41.AddEnemy(LevelAssets.Enemies["Phaser"], new Vector3(-30f, -26f, 595.5f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena41 }, true, false);
-			phaser.SetIdolTarget(idolcase5, fake: true);
+			phaser.SetIdolTarget(idolcase5, dontChangeTarget: true);
 			// The first kill in wave 4 opens both idol cases at once.
 			wave4.toActivate = new GameObject[] { idolcase4.GetCaseOpener(), idolcase5.GetCaseOpener() };
 
@@ -333,8 +333,8 @@ namespace BillionNemesis.LevelPatches {
 
 			Transform arenaDoorway = Func.GeneralFuncs.MakeEmpty(room, "ArenaWalls").transform;
 			arenaDoorway.gameObject.SetActive(false);
-			arenaDoorway.PlaceCube(new Vector3(1.9f, 8.5f, 8f), BlockType.Stairs, new Vector3(45f, -50f, 672f), Func.GeneralFuncs.Quat_0, 0.5f, steepness: 1f);
-			arenaDoorway.PlaceCube(new Vector3(9f, 9f, 1.9f), BlockType.Stairs, new Vector3(58f, -30f, 624f), Func.GeneralFuncs.Quat_0, 0.5f, steepness: 1f);
+			arenaDoorway.PlaceCube(new Vector3(1.9f, 8.5f, 8f), BlockType.ArenaWall, new Vector3(45f, -50f, 672f), Func.GeneralFuncs.Quat_0, 0.5f, materialAlpha: 1f);
+			arenaDoorway.PlaceCube(new Vector3(9f, 9f, 1.9f), BlockType.ArenaWall, new Vector3(58f, -30f, 624f), Func.GeneralFuncs.Quat_0, 0.5f, materialAlpha: 1f);
 			ObjectOnOff arenaDoorwayOff = new ObjectOnOff(room, "ArenaWalls", new GameObject[] { arenaDoorway.gameObject });
 			// As in the Cerberus wave, index 0 lets the arena raise the walls together with the
 			// enemies.
@@ -389,11 +389,11 @@ namespace BillionNemesis.LevelPatches {
 			// The z coordinate 624.1 sits 0.1 off the pit room's 624 wall at the same x and y,
 			// probably so the two cubes do not overlap. That reason is not proven by the code
 			// here.
-			arenaDoorway.PlaceCube(new Vector3(9f, 9f, 1.9f), BlockType.Stairs, new Vector3(58f, -30f, 624.1f), Func.GeneralFuncs.Quat_0, 0.5f, steepness: 1f);
+			arenaDoorway.PlaceCube(new Vector3(9f, 9f, 1.9f), BlockType.ArenaWall, new Vector3(58f, -30f, 624.1f), Func.GeneralFuncs.Quat_0, 0.5f, materialAlpha: 1f);
 			ObjectOnOff arenaDoorwayOff = new ObjectOnOff(room, "ArenaWalls", new GameObject[] { arenaDoorway.gameObject });
 			arena.gameObject.AddObjectActivator(Func.ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { arenaDoorwayOff.on }));
 
-			CheckPoint checkpoint = Func.CheckpointFuncs.MakeCheckpoint("PreFinalRoom", new Vector3(62f, -30f, 622.6f), Func.GeneralFuncs.Quat_180, room.root.gameObject, new Door[] { }, roomGameObjects: new List<GameObject> { room.gameObject });
+			CheckPoint checkpoint = Func.CheckpointFuncs.MakeCheckpoint("PreFinalRoom", new Vector3(62f, -30f, 622.6f), Func.GeneralFuncs.Quat_180, room.root.gameObject, new Door[] { }, roomsToInherit: new List<GameObject> { room.gameObject });
 			// The checkpoint is narrowed to 0.9 on x.
 			checkpoint.transform.localScale = new Vector3(0.9f, 1f, 1f);
 			Transform commonWave = Func.GeneralFuncs.MakeEmpty(room, "Nemesis Wave 1").transform;
@@ -403,7 +403,7 @@ namespace BillionNemesis.LevelPatches {
 
 			NemesisEnemy idolcase = commonWave.AddEnemy(LevelAssets.Enemies["IdolCase"], new Vector3(57f, -30f, 606.5f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { commonNextWave }, new ActivateArena[] { arena }, true, false);
 			NemesisEnemy eyemalicious = commonWave.AddEnemy(LevelAssets.Enemies["EyeMalicious"], new Vector3(59.5f, -15f, 606.5f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { commonNextWave }, new ActivateArena[] { arena }, true, false);
-			eyemalicious.SetIdolTarget(idolcase, fake: true);
+			eyemalicious.SetIdolTarget(idolcase, dontChangeTarget: true);
 			commonWave.AddEnemy(LevelAssets.Enemies["Cerberus"], new Vector3(124f, -29f, 589f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { commonNextWave }, new ActivateArena[] { arena }, true, false);
 			commonWave.AddEnemy(LevelAssets.Enemies["Cerberus"], new Vector3(64f, -30f, 604f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { commonNextWave }, new ActivateArena[] { arena }, true, false);
 			commonWave.AddEnemy(LevelAssets.Enemies["Cerberus"], new Vector3(97f, -29f, 604f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { commonNextWave }, new ActivateArena[] { arena }, true, false);
@@ -460,10 +460,10 @@ namespace BillionNemesis.LevelPatches {
 			nemeWaveAll.AddEnemy(LevelAssets.Enemies["HideousMass"], new Vector3(251f, -19f, 655f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { nemeNextAll }, new ActivateArena[] { arena }, true, false);
 			nemeWaveAll.AddEnemy(LevelAssets.Enemies["HideousMass"], new Vector3(251f, -19f, 524f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { nemeNextAll }, new ActivateArena[] { arena }, true, false);
 			NemesisEnemy quat1 = nemeWaveAll.AddEnemy(LevelAssets.Enemies["Quaternion"], new Vector3(211f, -15f, 629f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { nemeNextAll }, new ActivateArena[] { arena }, true, false);
-			// Both Quaternions take a start offset timer of 0.
-			quat1.SetQuaternionValues(forceStartOffsetTimer: 0);
+			// Both Quaternions take a laser pillar distance of 0.
+			quat1.SetQuaternionValues(laserPillarDistance: 0);
 			NemesisEnemy quat2 = nemeWaveAll.AddEnemy(LevelAssets.Enemies["Quaternion"], new Vector3(211f, -15f, 549f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { nemeNextAll }, new ActivateArena[] { arena }, true, false);
-			quat2.SetQuaternionValues(forceStartOffsetTimer: 0);
+			quat2.SetQuaternionValues(laserPillarDistance: 0);
 			nemeWaveAll.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(276f, -19f, 619f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { nemeNextAll }, new ActivateArena[] { arena }, true, false);
 			nemeWaveAll.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(276f, -19f, 639f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { nemeNextAll }, new ActivateArena[] { arena }, true, false);
 			nemeWaveAll.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(276f, -19f, 559f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { nemeNextAll }, new ActivateArena[] { arena }, true, false);
@@ -498,8 +498,8 @@ namespace BillionNemesis.LevelPatches {
 			NemesisEnemy fuchsia4 = nemeWaveAll.AddEnemyNoTrigger(LevelAssets.Enemies["Fuchsia"], new Vector3(201f, -16f, 539f), Func.GeneralFuncs.Quat_45, new ActivateNextWave[] { nemeNextAll }, new ActivateNextWave[] { nemeNextAll4 }, null, true, false);
 			NemesisEnemy[] fuchsias = new NemesisEnemy[] { fuchsia1, fuchsia2, fuchsia3, fuchsia4 };
 			foreach (NemesisEnemy fuchsia in fuchsias) {
-				// Each Fuchsia is limited to 90 seconds.
-				fuchsia.SetFuchsiaValues(maxSeconds: 90);
+				// Each Fuchsia's lasers are rotated by 90.
+				fuchsia.SetFuchsiaValues(lasersRotation: 90);
 			}
 			ActivateNextWave nemeNextAll5 = nemeWaveAll.AddActivation(new Door[] { }, null, false, 27, null, false, true);
 			nemeWaveAll.AddEnemyNoTrigger(LevelAssets.Enemies["Sentry"], new Vector3(211f, -19f, 589f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { nemeNextAll }, new ActivateNextWave[] { nemeNextAll5 }, null, true, false);

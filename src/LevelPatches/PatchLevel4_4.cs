@@ -1,17 +1,8 @@
-using PluginConfig.API;
-using BillionNemesis.Components.Main;
 using BillionNemesis.Func;
 using HarmonyLib;
-using PluginConfig.API.Fields;
 using System;
 using UnityEngine;
-using PluginConfig.API.Functionals;
-using PluginConfig.API.Decorators;
 using BepInEx;
-using BillionNemesis.Components.Triggers;
-using BillionNemesis.Mono;
-using insummonshell;
-using UnityEngine.Playables;
 using static ActivateArena;
 
 namespace BillionNemesis.LevelPatches {

@@ -6,7 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using static UnityEngine.Object;
-using static SpawnerArmExtras.Util;
+using static BillionNemesis.Util;
 
 namespace BillionNemesis.LevelPatches {
     public static class PatchLevel6_1 {

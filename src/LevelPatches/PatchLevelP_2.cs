@@ -1,6 +1,4 @@
-using BillionNemesis.Components.Main;
 using BillionNemesis.Func;
-using BillionNemesis.Mono;
 using HarmonyLib;
 using SpawnerArmExtras;
 using System;

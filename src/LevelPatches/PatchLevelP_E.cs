@@ -1,7 +1,4 @@
 using BepInEx;
-using BepInEx.Bootstrap;
-using BillionNemesis.Enums;
-using BillionNemesis.Enums.EnemyAdjustments.EnemySpeeds;
 using BillionNemesis.Func;
 using Configgy;
 using System.Collections;
@@ -12,25 +9,16 @@ using ULTRAKILL.Portal;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.EventSystems;
-using UnityEngine.Rendering;
 using UnityEngine.SceneManagement;
 using System;
 using UnityEngine.UI;
 using TMPro;
-using static BillionNemesis.LevelPatches.PatchLevelE;
 using Random = UnityEngine.Random;
 using Object = UnityEngine.Object;
-using static BillionNemesis.LevelPatches.PatchLevelP_1;
-using CustomMusicStuff;
-using BillionNemesis.Enums.EnemyAdjustments;
-using plog;
 using UnityEngine.ResourceManagement.ResourceProviders;
-using static BillionNemesis.LevelPatches.PatchLevelP_1;
-using static BillionNemesis.LevelPatches.PatchLevel7_4;
 using UnityEngine.AI;
 using static BillionNemesis.LevelPatches.PatchLevelP_E;
 using static BillionNemesis.Func.GeneralFuncs;
-using BillionNemesis.Scripts;
 
 namespace BillionNemesis.LevelPatches
 {
@@ -478,7 +466,7 @@ namespace BillionNemesis.LevelPatches
 
             ObjectFuncs.PlaceCube(room, new Vector3(0.5f, 20f, 10f), BlockType.Metal, new Vector3(-36f, 7.75f, 263f), Quat_0);
 
-            ActivateNextWave nextWaveEnd2 = WaveFuncs.AddActivation(wave1, eventOnEnd: true);
+            ActivateNextWave nextWaveEnd2 = WaveFuncs.AddActivation(wave1, forEnemies: true);
 
             NemesisEnemy idol1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["IdolCase"], new Vector3(-17.5f, -22.25f, 200.5f), Quat_90,
                 new[] { nextWaveEnd }, new[] { arena1 }, true);
@@ -510,7 +498,7 @@ namespace BillionNemesis.LevelPatches
 
             // The three Virtues are not part of the arena trigger. They report to nextWave, whose
             // end lowers the walls and shows the level name.
-            ActivateNextWave nextWave = WaveFuncs.AddActivation(wave1, delay: 2, eventOnEnd: true);
+            ActivateNextWave nextWave = WaveFuncs.AddActivation(wave1, enemyCount: 2, forEnemies: true);
 
             EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Virtue"], new Vector3(-15f, 25f, 198f), Quat_90,
                 new[] { nextWaveEnd }, new[] { nextWave });

@@ -294,7 +294,6 @@ public class DefaultReferenceManager : MonoSingleton<DefaultReferenceManager>
     public void Awake()
     {
         unparryableFlash = Effect("UnparryableFlash");
-        unparryableFlash.AddComponent<AudioSource>();
         radianceEffect = Effect("RadianceEffect");
     }
 
@@ -325,6 +324,7 @@ public static class GameExtensions
 
     public static float GetPitch(this AudioSource source) => source.pitch;
     public static void SetPitch(this AudioSource source, float pitch) => source.pitch = pitch;
+    public static void SetSpatialBlend(this AudioSource source, float blend) => source.spatialBlend = blend;
 
     public static Color AlphaMultiplied(this Color color, float multiplier) => new(color.r, color.g, color.b, color.a * multiplier);
 

@@ -34,6 +34,8 @@ public class EnemyIdentifier : MonoBehaviour
     public bool stationary;
     public bool sandified;
     public bool bossBar;
+    public Idol idol;
+    public Deathcatcher dcatch;
     public GameObject[] activateOnDeath = Array.Empty<GameObject>();
     public UnityEvent onDeath = new();
 
@@ -124,7 +126,12 @@ public class EnemyIdentifier : MonoBehaviour
             if (!deathcatcher.GetComponent<EnemyIdentifier>().dead) deathcatcher.EnemyDeath(this);
     }
 
-    public void Awake() => MonoSingleton<EnemyTracker>.Instance?.AddEnemy(this);
+    public void Awake()
+    {
+        idol = GetComponent<Idol>();
+        dcatch = GetComponent<Deathcatcher>();
+        MonoSingleton<EnemyTracker>.Instance?.AddEnemy(this);
+    }
 }
 
 /// <summary>The game's component that takes damage for an enemy.</summary>
@@ -367,6 +374,7 @@ public class Minotaur : MonoBehaviour { }
 public class Ferryman : MonoBehaviour
 {
     public bool inAction;
+    public bool lightningOnly;
 }
 public class MaliciousFace : MonoBehaviour { }
 public class Idol : MonoBehaviour

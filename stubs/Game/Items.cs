@@ -203,7 +203,13 @@ public class MusicManager : MonoSingleton<MusicManager>
     public AudioSource bossTheme;
     public AudioSource[] allThemes = Array.Empty<AudioSource>();
     public float fadeSpeed = 1f;
+    public float fadeOutSpeed = 1f;
+    public float volume = 1f;
     public bool arenaMode;
+    public bool useBossTheme;
+    public bool dontMatch;
+    public bool off;
+    public bool forcedOff;
 
     public void Awake()
     {

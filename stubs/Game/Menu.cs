@@ -120,6 +120,7 @@ public class StockMapInfo : MonoBehaviour
 public class LevelStats : MonoBehaviour
 {
     public TMP_Text levelName;
+    public TMP_Text kills;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Start()

@@ -123,6 +123,9 @@ namespace SpawnerArmExtras
     /// <summary>The Phaser's attack: blue beams fired along a wall after a wind-up.</summary>
     public static class PhaserSpawned
     {
+        /// <summary>How fast the custom enemies act at a difficulty (4, the hardest, is 1).</summary>
+        public static float GetDifficultyModifier(int difficulty) => difficulty switch { >= 4 => 1f, 3 => 0.85f, 2 => 0.7f, 1 => 0.55f, _ => 0.4f };
+
         public static IEnumerator ShootBlueBeamsCoroutine(float windUp, Vector3 position, Vector3 up, float spacing, float speedModifier)
         {
             yield return new WaitForSeconds(windUp);

@@ -37,6 +37,7 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public float spatialBlend;
+        public float time;
         public bool loop;
         public bool playOnAwake = true;
 

@@ -85,6 +85,8 @@ namespace UnityEngine
             FindObjectsByType<T>(FindObjectsInactive.Exclude, sortMode);
 
         public static T FindFirstObjectByType<T>() where T : Object => FindObjectsByType<T>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).FirstOrDefault();
+        public static T FindFirstObjectByType<T>(FindObjectsInactive findObjectsInactive) where T : Object =>
+            FindObjectsByType<T>(findObjectsInactive, FindObjectsSortMode.None).FirstOrDefault();
         public static T FindAnyObjectByType<T>() where T : Object => FindFirstObjectByType<T>();
         public static T FindObjectOfType<T>() where T : Object => FindFirstObjectByType<T>();
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object =>

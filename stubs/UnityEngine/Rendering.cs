@@ -46,6 +46,8 @@ namespace UnityEngine
     public class Material : Object
     {
         private readonly Dictionary<string, Texture> textures = new();
+        private readonly Dictionary<string, Color> colors = new();
+        private readonly Dictionary<string, float> floats = new();
         private readonly HashSet<string> keywords = new();
 
         public Material(Shader shader) => this.shader = shader;
@@ -84,10 +86,16 @@ namespace UnityEngine
         public void SetTexture(string property, Texture texture) => textures[property] = texture;
         public Texture GetTexture(string property) => textures.TryGetValue(property, out var t) ? t : null;
         public bool HasTexture(string property) => textures.ContainsKey(property);
+        public void SetColor(string property, Color value) => colors[property] = value;
+        public Color GetColor(string property) => colors.TryGetValue(property, out var c) ? c : Color.black;
+        public void SetFloat(string property, float value) => floats[property] = value;
+        public float GetFloat(string property) => floats.TryGetValue(property, out var f) ? f : 0f;
 
         public void CopyPropertiesFromMaterial(Material source)
         {
             foreach (var pair in source.textures) textures[pair.Key] = pair.Value;
+            foreach (var pair in source.colors) colors[pair.Key] = pair.Value;
+            foreach (var pair in source.floats) floats[pair.Key] = pair.Value;
             shaderKeywords = source.shaderKeywords;
             color = source.color;
             mainTextureScale = source.mainTextureScale;
@@ -153,6 +161,7 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Color color = Color.white;
+        public Sprite sprite;
     }
 
     public enum LightType { Spot, Directional, Point, Area }
@@ -173,6 +182,25 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
+        public struct MinMaxGradient
+        {
+            public Color color;
+            public MinMaxGradient(Color color) => this.color = color;
+        }
+
+        /// <summary>A view onto the system's main settings: setting through a copy changes the system.</summary>
+        public struct MainModule
+        {
+            private readonly ParticleSystem system;
+            internal MainModule(ParticleSystem system) => this.system = system;
+            public MinMaxGradient startColor { get => system.startColor; set => system.startColor = value; }
+            public float startLifetimeMultiplier { get => system.startLifetimeMultiplier; set => system.startLifetimeMultiplier = value; }
+        }
+
+        private MinMaxGradient startColor = new(Color.white);
+        private float startLifetimeMultiplier = 1f;
+
+        public MainModule main => new(this);
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;

@@ -80,7 +80,7 @@ namespace UnityEngine.SceneManagement
             if (!scene.isLoaded) return false;
             Scene old = GetActiveScene();
             activeSceneData = scene.data;
-            if (old != scene) activeSceneChanged?.Invoke(old, scene);
+            if (old != scene) Raise(activeSceneChanged, old, scene);
             return true;
         }
 
@@ -118,9 +118,27 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Additive) activeSceneData = previous;
             else Time.LevelLoaded();
 
-            if (mode == LoadSceneMode.Single) activeSceneChanged?.Invoke(old, data.Handle);
-            sceneLoaded?.Invoke(data.Handle, mode);
+            if (mode == LoadSceneMode.Single) Raise(activeSceneChanged, old, data.Handle);
+            Raise(sceneLoaded, data.Handle, mode);
             return data.Handle;
+        }
+
+        /// <summary>Calls each listener; as in the engine, a listener's exception is logged and the
+        /// others still run.</summary>
+        private static void Raise<T1, T2>(Action<T1, T2> handlers, T1 a, T2 b)
+        {
+            if (handlers == null) return;
+            foreach (Action<T1, T2> handler in handlers.GetInvocationList())
+            {
+                try
+                {
+                    handler(a, b);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)

@@ -25,3 +25,9 @@ namespace UnityEngine.UI
         public Vector2 spacing;
     }
 }
+
+namespace UnityEngine.EventSystems
+{
+    /// <summary>The UI input of a scene.</summary>
+    public class EventSystem : MonoBehaviour { }
+}
