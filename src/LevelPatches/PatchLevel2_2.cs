@@ -124,7 +124,7 @@ namespace BillionNemesis.LevelPatches
             var hideoussNextWave = hideoussTrackers.GetComponent<ActivateNextWave>();
             // The second tracker is the one that switches the reactivator back on. The original
             // tracker gets its toActivate emptied, so it triggers nothing of its own.
-            var hideoussNextWave2 = WaveFuncs.AddActivation(hideoussTrackers, deactivate: false, static_: true);
+            var hideoussNextWave2 = WaveFuncs.AddActivation(hideoussTrackers, lastWave: false, forEnemies: true);
             var allHideouss = new ActivateNextWave[] {hideoussNextWave, hideoussNextWave2};
             Util.ArrayAdd(ref hideoussNextWave2.toActivate, reactivatorPoint);
             // Emptied so that finishing this wave no longer starts whatever the level first linked
@@ -138,26 +138,26 @@ namespace BillionNemesis.LevelPatches
             // The case and its guarded enemy report only to the first tracker. The free enemies
             // further down report to both trackers through allHideouss.
             var hideoussCase1 = EnemyFuncs.AddEnemy(hideoussTrackers,
-                enemy: LevelAssets.Enemies["IdolCase"],
-                location: new Vector3(5, -10, 304.5f), rotation: GeneralFuncs.Quat_0,
-                triggerWaves: new ActivateNextWave[] {hideoussNextWave}, arenas: new ActivateArena[]{hideoussActivator}, static_: false);
+                enemyObject: LevelAssets.Enemies["IdolCase"],
+                position: new Vector3(5, -10, 304.5f), rotation: GeneralFuncs.Quat_0,
+                anwsToAddEnemyCount: new ActivateNextWave[] {hideoussNextWave}, arenaSources: new ActivateArena[]{hideoussActivator}, spawnEffect: false);
             var heidoussHS1 = EnemyFuncs.AddEnemy(hideoussTrackers, LevelAssets.Enemies["Cerberus"],
                 new Vector3(30.5f, -7.5f, 315), GeneralFuncs.Quat_270,
-                new ActivateNextWave[] {hideoussNextWave}, new ActivateArena[]{hideoussActivator}, static_: false);
+                new ActivateNextWave[] {hideoussNextWave}, new ActivateArena[]{hideoussActivator}, spawnEffect: false);
             EnemyFuncs.SetIdolTarget(heidoussHS1, hideoussCase1);
             // Only the opener is kept here; it is switched on by hsNextWave.
             hsEnemies.Add(EnemyFuncs.GetCaseOpener(hideoussCase1));
             
             EnemyFuncs.AddEnemy(hideoussTrackers,
-                enemy: LevelAssets.Enemies["Watchtower"],
-                location: new Vector3(17.5f, -10, 332),
+                enemyObject: LevelAssets.Enemies["Watchtower"],
+                position: new Vector3(17.5f, -10, 332),
                 rotation: GeneralFuncs.Quat_270,
-                triggerWaves: allHideouss, 
-                arenas: new ActivateArena[]{hideoussActivator}, static_: false);
+                anwsToAddEnemyCount: allHideouss, 
+                arenaSources: new ActivateArena[]{hideoussActivator}, spawnEffect: false);
             
             EnemyFuncs.AddEnemy(hideoussTrackers, LevelAssets.Enemies["Swordsmachine"], new Vector3(30, -6, 327.5f),
                 GeneralFuncs.Quat_90,
-                allHideouss, new ActivateArena[]{hideoussActivator}, static_: false);
+                allHideouss, new ActivateArena[]{hideoussActivator}, spawnEffect: false);
             
             // second one lol
             
@@ -165,7 +165,7 @@ namespace BillionNemesis.LevelPatches
             var hideoussActivator2 = GeneralFuncs.FindInactive("1 - First District/1 Stuff/ElectricityBox (1)/Door Opener/Cube")
                 .GetComponent<ActivateArena>();
             var hideoussNextWaveb = hideoussTrackers2.GetComponent<ActivateNextWave>();
-            var hideoussNextWave2b = WaveFuncs.AddActivation(hideoussTrackers2, deactivate: false, static_: true);
+            var hideoussNextWave2b = WaveFuncs.AddActivation(hideoussTrackers2, lastWave: false, forEnemies: true);
             var allHideouss2 = new ActivateNextWave[] {hideoussNextWaveb, hideoussNextWave2b};
             Util.ArrayAdd(ref hideoussNextWave2b.toActivate, reactivatorPoint);
             var brokenCrate = hideoussTrackers2.Find("StatueFake").gameObject;
@@ -175,65 +175,65 @@ namespace BillionNemesis.LevelPatches
             hideoussNextWaveb.enemyCount = 0;
             
             var hideoussCase1b = EnemyFuncs.AddEnemy(hideoussTrackers2,
-                enemy: LevelAssets.Enemies["IdolCase"],
-                location: new Vector3(-5, -10, 304.5f), rotation: GeneralFuncs.Quat_0,
-                triggerWaves: new ActivateNextWave[] {hideoussNextWaveb}, arenas: new ActivateArena[]{hideoussActivator2}, static_: false);
-            // These two Mannequins leave out static_, unlike the idol cases, so they take
+                enemyObject: LevelAssets.Enemies["IdolCase"],
+                position: new Vector3(-5, -10, 304.5f), rotation: GeneralFuncs.Quat_0,
+                anwsToAddEnemyCount: new ActivateNextWave[] {hideoussNextWaveb}, arenaSources: new ActivateArena[]{hideoussActivator2}, spawnEffect: false);
+            // These two Mannequins leave out spawnEffect, unlike the idol cases, so they take
             // AddEnemy's default for it.
             var normalMann1 = EnemyFuncs.AddEnemy(hideoussTrackers2,
-                enemy: LevelAssets.Enemies["Mannequin"],
-                location: new Vector3(-15, -10, 325), rotation: GeneralFuncs.Quat_90, triggerWaves: new ActivateNextWave[] {hideoussNextWaveb}, arenas: new ActivateArena[]{hideoussActivator2});
+                enemyObject: LevelAssets.Enemies["Mannequin"],
+                position: new Vector3(-15, -10, 325), rotation: GeneralFuncs.Quat_90, anwsToAddEnemyCount: new ActivateNextWave[] {hideoussNextWaveb}, arenaSources: new ActivateArena[]{hideoussActivator2});
             EnemyFuncs.SetIdolTarget(normalMann1 ,hideoussCase1b);
             hsEnemies.Add(EnemyFuncs.GetCaseOpener(hideoussCase1b));
             
             var hideoussCase2b = EnemyFuncs.AddEnemy(hideoussTrackers2,
-                enemy: LevelAssets.Enemies["IdolCase"],
-                location: new Vector3(0, -10, 304.5f), rotation: GeneralFuncs.Quat_0,
-                triggerWaves: new ActivateNextWave[] {hideoussNextWaveb}, arenas: new ActivateArena[]{hideoussActivator2}, static_: false);
+                enemyObject: LevelAssets.Enemies["IdolCase"],
+                position: new Vector3(0, -10, 304.5f), rotation: GeneralFuncs.Quat_0,
+                anwsToAddEnemyCount: new ActivateNextWave[] {hideoussNextWaveb}, arenaSources: new ActivateArena[]{hideoussActivator2}, spawnEffect: false);
             var normalMann2 = EnemyFuncs.AddEnemy(hideoussTrackers2,
-                enemy: LevelAssets.Enemies["Mannequin"],
-                location: new Vector3(-13, 5, 345), rotation: GeneralFuncs.Quat_90, triggerWaves: new ActivateNextWave[] {hideoussNextWaveb}, arenas: new ActivateArena[]{hideoussActivator2});
+                enemyObject: LevelAssets.Enemies["Mannequin"],
+                position: new Vector3(-13, 5, 345), rotation: GeneralFuncs.Quat_90, anwsToAddEnemyCount: new ActivateNextWave[] {hideoussNextWaveb}, arenaSources: new ActivateArena[]{hideoussActivator2});
             EnemyFuncs.SetIdolTarget(normalMann2 ,hideoussCase2b);
             hsEnemies.Add(EnemyFuncs.GetCaseOpener(hideoussCase2b));
             
             // An Enrager guarded by a Hideous Mass via SetIdolTarget. Both report to both trackers
             // of this box.
             var bigMan = EnemyFuncs.AddEnemy(hideoussTrackers2,
-                enemy: LevelAssets.Enemies["Enrager"],
-                location: new Vector3(36, 8, 357.5f), rotation: GeneralFuncs.Quat_270, triggerWaves: allHideouss2, arenas: new ActivateArena[]{hideoussActivator2});
+                enemyObject: LevelAssets.Enemies["Enrager"],
+                position: new Vector3(36, 8, 357.5f), rotation: GeneralFuncs.Quat_270, anwsToAddEnemyCount: allHideouss2, arenaSources: new ActivateArena[]{hideoussActivator2});
             var bigMan2 = EnemyFuncs.AddEnemy(hideoussTrackers2,
-                enemy: LevelAssets.Enemies["HideousMass"],
-                location: new Vector3(20, -7.5f, 352), rotation: GeneralFuncs.Quat_180, triggerWaves: allHideouss2, arenas: new ActivateArena[]{hideoussActivator2});
+                enemyObject: LevelAssets.Enemies["HideousMass"],
+                position: new Vector3(20, -7.5f, 352), rotation: GeneralFuncs.Quat_180, anwsToAddEnemyCount: allHideouss2, arenaSources: new ActivateArena[]{hideoussActivator2});
             EnemyFuncs.SetIdolTarget(bigMan2, bigMan);
             
             EnemyFuncs.AddEnemy(hideoussTrackers2,
-                enemy: LevelAssets.Enemies["Stalker"],
-                location: new Vector3(0, -15, 355), rotation: GeneralFuncs.Quat_180,
-                triggerWaves: allHideouss2, arenas: new ActivateArena[]{hideoussActivator2});
+                enemyObject: LevelAssets.Enemies["Stalker"],
+                position: new Vector3(0, -15, 355), rotation: GeneralFuncs.Quat_180,
+                anwsToAddEnemyCount: allHideouss2, arenaSources: new ActivateArena[]{hideoussActivator2});
             EnemyFuncs.AddEnemy(hideoussTrackers2,
-                enemy: LevelAssets.Enemies["Stalker"],
-                location: new Vector3(15, -10, 315), rotation: GeneralFuncs.Quat_0,
-                triggerWaves: allHideouss2, arenas: new ActivateArena[]{hideoussActivator2});
+                enemyObject: LevelAssets.Enemies["Stalker"],
+                position: new Vector3(15, -10, 315), rotation: GeneralFuncs.Quat_0,
+                anwsToAddEnemyCount: allHideouss2, arenaSources: new ActivateArena[]{hideoussActivator2});
 
             // Each Mannequin gets a teleport back to (0, -15, 355). The axis limits are y -18, x 4
-            // and -61 (the latter as a top bound), and z 370 and 350 (the latter as a top bound).
-            // None of these limits is a trigger.
+            // and -61 (the latter with greater), and z 370 and 350 (the latter with greater).
+            // None of these limits uses orEqual, so landing exactly on one does not count.
             foreach (var manEnemy in new[] {normalMann1, normalMann2})
             {
                 var tele = EnemyFuncs.AddTeleportOnCondition(manEnemy).AddCondition(new Vector3(0, -15, 355), true, true);
-                tele.AddAxis(manEnemy.transform, 'y', -18, trigger: false);
-                tele.AddAxis(manEnemy.transform, 'x', 4, trigger: false);
-                tele.AddAxis(manEnemy.transform, 'x', -61, topBound: true, trigger: false);
-                tele.AddAxis(manEnemy.transform, 'z', 370, trigger: false);
-                tele.AddAxis(manEnemy.transform, 'z', 350, topBound: true, trigger: false);
+                tele.AddAxis(manEnemy.transform, 'y', -18, orEqual: false);
+                tele.AddAxis(manEnemy.transform, 'x', 4, orEqual: false);
+                tele.AddAxis(manEnemy.transform, 'x', -61, greater: true, orEqual: false);
+                tele.AddAxis(manEnemy.transform, 'z', 370, orEqual: false);
+                tele.AddAxis(manEnemy.transform, 'z', 350, greater: true, orEqual: false);
             }
             
             // third one Lol
             var hideoussTrackers3 = op.Find("Wave 4");
             var hideoussActivator3 = GeneralFuncs.FindInactive("1 - First District/1 Stuff/ElectricityBox (2)/Door Opener/Cube (2)")
                 .GetComponent<ActivateArena>();
-            var hideoussNextWave3 = WaveFuncs.AddActivation(hideoussTrackers3, deactivate: false, static_: true);
-            var hideoussNextWave2c = WaveFuncs.AddActivation(hideoussTrackers3, deactivate: false, static_: true);
+            var hideoussNextWave3 = WaveFuncs.AddActivation(hideoussTrackers3, lastWave: false, forEnemies: true);
+            var hideoussNextWave2c = WaveFuncs.AddActivation(hideoussTrackers3, lastWave: false, forEnemies: true);
             var allHideouss3 = new ActivateNextWave[] {hideoussNextWave3, hideoussNextWave2c};
             Util.ArrayAdd(ref hideoussNextWave2c.toActivate, reactivatorPoint);
             // ClearWave gets only the first new tracker. The second one is filled through
@@ -241,24 +241,24 @@ namespace BillionNemesis.LevelPatches
             WaveFuncs.ClearWave(hideoussTrackers3, new ActivateNextWave[] {hideoussNextWave3}, new ActivateArena[]{hideoussActivator3});
             
             var hideoussCase1c = EnemyFuncs.AddEnemy(hideoussTrackers3,
-                enemy: LevelAssets.Enemies["IdolCase"],
-                location: new Vector3(-10, -10, 304.5f), rotation: GeneralFuncs.Quat_0,
-                triggerWaves: new ActivateNextWave[] {hideoussNextWave3}, arenas: new ActivateArena[]{hideoussActivator3}, static_: false);
+                enemyObject: LevelAssets.Enemies["IdolCase"],
+                position: new Vector3(-10, -10, 304.5f), rotation: GeneralFuncs.Quat_0,
+                anwsToAddEnemyCount: new ActivateNextWave[] {hideoussNextWave3}, arenaSources: new ActivateArena[]{hideoussActivator3}, spawnEffect: false);
 
             var fuchsiaMan = EnemyFuncs.AddEnemy(hideoussTrackers3,
-                enemy: LevelAssets.Enemies["FuchsiaUp"],
-                location: new Vector3(-15, 10, 315), rotation: GeneralFuncs.Quat_45, triggerWaves: new ActivateNextWave[] {hideoussNextWave3}, arenas: new ActivateArena[]{hideoussActivator3});
+                enemyObject: LevelAssets.Enemies["FuchsiaUp"],
+                position: new Vector3(-15, 10, 315), rotation: GeneralFuncs.Quat_45, anwsToAddEnemyCount: new ActivateNextWave[] {hideoussNextWave3}, arenaSources: new ActivateArena[]{hideoussActivator3});
             EnemyFuncs.SetIdolTarget(fuchsiaMan, hideoussCase1c);
             hsEnemies.Add(EnemyFuncs.GetCaseOpener(hideoussCase1c));
             
             var burst = EnemyFuncs.AddEnemy(hideoussTrackers3,
-                enemy: LevelAssets.Enemies["Insurrectionist"],
-                location: new Vector3(0, -9.8f, 320), rotation: GeneralFuncs.Quat_180, triggerWaves: allHideouss3, arenas: new ActivateArena[]{hideoussActivator3});
+                enemyObject: LevelAssets.Enemies["Insurrectionist"],
+                position: new Vector3(0, -9.8f, 320), rotation: GeneralFuncs.Quat_180, anwsToAddEnemyCount: allHideouss3, arenaSources: new ActivateArena[]{hideoussActivator3});
 
             // Finish tracker. It activates every collected case opener once each box's second
             // tracker has reported through its death marker.
             var hsDeathTracker = GeneralFuncs.MakeEmpty(op, "Wave Finish");
-            var hsNextWave = WaveFuncs.AddActivation(hsDeathTracker.transform, Array.Empty<Door>(), null, true, deactivate: false, toActivate: hsEnemies.ToArray());
+            var hsNextWave = WaveFuncs.AddActivation(hsDeathTracker.transform, Array.Empty<Door>(), null, true, noActivationDelay: false, toActivate: hsEnemies.ToArray());
             
             // One marker per box. hsNextWave therefore depends on the second tracker of all three
             // boxes, not on any single one.
@@ -275,7 +275,7 @@ namespace BillionNemesis.LevelPatches
             
             // totalWave waits on the main wave and on the first tracker of each of the three
             // boxes: four markers in all.
-            var totalWave = WaveFuncs.AddActivation(totalGo.transform, deactivate: false, toActivate: new []{totalgo1}, static_ : true);
+            var totalWave = WaveFuncs.AddActivation(totalGo.transform, lastWave: false, toActivate: new []{totalgo1}, forEnemies : true);
             WaveFuncs.AddDeathMarker(totalGo.transform, nextWaveActivate, new ActivateNextWave[] {totalWave});
             WaveFuncs.AddDeathMarker(totalGo.transform, hideoussNextWave, new ActivateNextWave[] {totalWave});
             WaveFuncs.AddDeathMarker(totalGo.transform, hideoussNextWaveb, new ActivateNextWave[] {totalWave});
@@ -328,7 +328,7 @@ namespace BillionNemesis.LevelPatches
             // phase 2.
             var epmptyGo = GeneralFuncs.MakeEmpty(op, "Nemesis Wave 1");
             var enemyBaseParent = epmptyGo.transform;
-            var enemyTrackerWave = WaveFuncs.AddActivation(enemyBaseParent, deactivate: false);
+            var enemyTrackerWave = WaveFuncs.AddActivation(enemyBaseParent, lastWave: false);
             var arenaActivate = ArenaFuncs.GetArena(op, "Trigger 3");
             
             // Lock elevator when they get in
@@ -354,35 +354,35 @@ namespace BillionNemesis.LevelPatches
             ObjectActivatorFuncs.AddHudMessage((GameObject) arenaActivate.gameObject, 
                 "<color=#aaaadd>SHOCKWAVE SHUFFLER</color>: creates magenta shockwaves every few seconds", true, 4f, false, false);
             
-            // The two Shufflers are added with static_: true, while the Virtue takes the default.
+            // The two Shufflers are added with bossBar: true, while the Virtue takes the default.
             EnemyFuncs.AddEnemy(enemyBaseParent, LevelAssets.Enemies["ShockwaveShuffler"],
                 new Vector3(-107f,11.5f, 365f), GeneralFuncs.Quat_90, 
-                new ActivateNextWave[]{enemyTrackerWave}, new ActivateArena[]{arenaActivate}, static_: true);
+                new ActivateNextWave[]{enemyTrackerWave}, new ActivateArena[]{arenaActivate}, bossBar: true);
             EnemyFuncs.AddEnemy(enemyBaseParent, LevelAssets.Enemies["ShockwaveShuffler"],
                 new Vector3(-156,31, 368), GeneralFuncs.Quat_90, 
-                new ActivateNextWave[]{enemyTrackerWave}, new ActivateArena[]{arenaActivate}, static_: true);
+                new ActivateNextWave[]{enemyTrackerWave}, new ActivateArena[]{arenaActivate}, bossBar: true);
             EnemyFuncs.AddEnemy(enemyBaseParent, LevelAssets.Enemies["Virtue"],
                 new Vector3(-156,40, 368), GeneralFuncs.Quat_90, 
                 new ActivateNextWave[]{enemyTrackerWave}, new ActivateArena[]{arenaActivate});
             
             var empty1Go = GeneralFuncs.MakeEmpty(op, "Nemesis Wave 2");
-            // The phase 2 tracker unlocks goodDoors and targets lustDoor2. With activationRequired
-            // 0 it starts with no kills counted in advance.
+            // The phase 2 tracker unlocks goodDoors and targets lustDoor2. With enemyCount 0 it
+            // starts with no kills counted in advance.
             var lastEnemyTracker = WaveFuncs.AddActivation(empty1Go.transform, goodDoors, lustDoor2, true,
-                activationRequired: 0, deactivate: false);
+                enemyCount: 0, noActivationDelay: false);
 
-            // Every enemy in phase 2 is spawned from enemyTrackerWave with triggerGradual, so
+            // Every enemy in phase 2 is spawned from enemyTrackerWave (with spawnEffect: true), so
             // phase 2 follows the deaths in phase 1 instead of waiting for a trigger.
             var fireManStay = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
                 LevelAssets.Enemies["Enrager"],
-                location: new Vector3(-173.5f, 69.5f, 365f),
+                position: new Vector3(-173.5f, 69.5f, 365f),
                 GeneralFuncs.Quat_90, new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
-                triggerGradual: true);
+                spawnEffect: true);
             var fireManMoveIdol = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
                 LevelAssets.Enemies["Power"],
-                location: new Vector3(-96f, 60f, 365f), 
+                position: new Vector3(-96f, 60f, 365f), 
                 GeneralFuncs.Quat_270, new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
-                triggerGradual: true);
+                spawnEffect: true);
             // The Power guards the Enrager, and whenever it teleports it lands 5 units above the
             // player.
             EnemyFuncs.SetIdolTarget(fireManMoveIdol, fireManStay);
@@ -390,31 +390,31 @@ namespace BillionNemesis.LevelPatches
             
             var machineMan = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
                 LevelAssets.Enemies["Swordsmachine"],
-                location: new Vector3(-164f, 70f, 365f),
+                position: new Vector3(-164f, 70f, 365f),
                 GeneralFuncs.Quat_90, new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
-                triggerGradual: true);
+                spawnEffect: true);
             // Radiance is applied with only the third flag set.
             EnemyFuncs.ApplyRadiance(machineMan, false, false, true, false);
 
             var soldierCenter = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
                 LevelAssets.Enemies["Soldier"],
-                location: new Vector3(-118.5f, 10f, 363),
+                position: new Vector3(-118.5f, 10f, 363),
                 rotation: GeneralFuncs.Quat_0,
-                trigger:new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
-                triggerGradual: true);
+                anwsToAddEnemyCount:new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
+                spawnEffect: true);
             var soldierCenter2 = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
                 LevelAssets.Enemies["Soldier"],
-                location: new Vector3(-113.5f, 10f, 363),
+                position: new Vector3(-113.5f, 10f, 363),
                 rotation: GeneralFuncs.Quat_0,
-                trigger:new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
-                triggerGradual: true);
+                anwsToAddEnemyCount:new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
+                spawnEffect: true);
             
             EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform, LevelAssets.Enemies["ShockwaveShuffler"],
                 new Vector3(-189,74.5f, 365f), GeneralFuncs.Quat_90, new ActivateNextWave[]{lastEnemyTracker}, 
-                new []{enemyTrackerWave}, triggerGradual: true);
+                new []{enemyTrackerWave}, spawnEffect: true);
             EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform, LevelAssets.Enemies["ShockwaveShuffler"],
                 new Vector3(-65,16.5f, 365f), GeneralFuncs.Quat_270, new ActivateNextWave[]{lastEnemyTracker}, 
-                new []{enemyTrackerWave}, triggerGradual: true);
+                new []{enemyTrackerWave}, spawnEffect: true);
         }
 
         /// <summary>
@@ -459,7 +459,7 @@ namespace BillionNemesis.LevelPatches
             // push it to next room's enemies
             var epmptyGo = GeneralFuncs.MakeEmpty(firstDistrict, "Nemesis Wave 1");
             var enemyBaseParent = epmptyGo.transform;
-            var enemyTrackerWave = WaveFuncs.AddActivation(enemyBaseParent, deactivate: false);
+            var enemyTrackerWave = WaveFuncs.AddActivation(enemyBaseParent, lastWave: false);
                 
             // add more 2 more arenas to trigger nemesis wave
             var lustDoor13 = GeneralFuncs.FindDoor("DoorLust (N2)");
@@ -513,7 +513,7 @@ namespace BillionNemesis.LevelPatches
                 new Vector3(-260, 86.0f, 435), GeneralFuncs.Quat_90, Array.Empty<ActivateNextWave>(), arenas);
             EnemyFuncs.SetIdolTarget(fuchsiaMan4, fuchIdol4);
             // Math.PI / 2 is a quarter turn (90°), given in radians.
-            EnemyFuncs.SetFuchsiaValues(fuchsiaMan4, angle: (float)Math.PI/2);
+            EnemyFuncs.SetFuchsiaValues(fuchsiaMan4, lasersRotation: (float)Math.PI/2);
 
             // Ferrymen
             var ferry1 = EnemyFuncs.AddEnemy(enemyBaseParent, LevelAssets.Enemies["Ferryman"],
@@ -531,10 +531,10 @@ namespace BillionNemesis.LevelPatches
             // push this wave to wave 5, add the remainder of enemies to first 3 tracker
             var epmptyGo2 = GeneralFuncs.MakeEmpty(firstDistrict, "Nemesis Wave 2");
             // The phase 2 tracker unlocks both new doors and targets the far door, N3.
-            var retaliation = WaveFuncs.AddActivation(epmptyGo2.transform, goodDoors, lustDoor14, true, deactivate: false);
+            var retaliation = WaveFuncs.AddActivation(epmptyGo2.transform, goodDoors, lustDoor14, true, noActivationDelay: false);
             
             var power2 = EnemyFuncs.AddEnemyNoTrigger(epmptyGo2.transform, LevelAssets.Enemies["Power"],
-                new Vector3(-226.5f, 85, 435.5f), GeneralFuncs.Quat_180, new [] {retaliation}, new [] {enemyTrackerWave}, triggerGradual: true);
+                new Vector3(-226.5f, 85, 435.5f), GeneralFuncs.Quat_180, new [] {retaliation}, new [] {enemyTrackerWave}, spawnEffect: true);
             // Same y-70 return rule as the ferrymen, back to the Power's own spawn point.
             EnemyFuncs.AddTeleportOnCondition(power2).AddCondition(new Vector3(-226.5f, 85, 435.5f))
                 .AddAxis(power2.transform, 'y', 70);
@@ -575,7 +575,7 @@ The choice depends on the enemies and the environment around you";
 
             var target =  ObjectFuncs.PlaceTerminalTestament(firstDistrict, testament1, 
                 new Vector3(-227, 91, 466), Quaternion.Euler(0, 0, 180), 
-                fontSize: 0.025f);
+                secondsBetweenLetters: 0.025f);
             
             ObjectManipulationFuncs.SwitchToOutdoors(target, false, false, false, false);
         }
@@ -646,7 +646,7 @@ The choice depends on the enemies and the environment around you";
             var hideoussActivator = GeneralFuncs.FindInactive("5 - Second District/5 Stuff/House Electricity Box/ElectricityBox (2)/Door Opener/Cube")
                 .GetComponent<ActivateArena>();
             var hideoussNextWave = hideoussTrackers.GetComponent<ActivateNextWave>();
-            var hideoussNextWave2 = WaveFuncs.AddActivation(hideoussTrackers, deactivate: false, static_: true);
+            var hideoussNextWave2 = WaveFuncs.AddActivation(hideoussTrackers, lastWave: false, forEnemies: true);
             var allHideouss = new ActivateNextWave[] {hideoussNextWave, hideoussNextWave2};
             Util.ArrayAdd(ref hideoussNextWave2.toActivate, checkpoint2);
             
@@ -658,15 +658,15 @@ The choice depends on the enemies and the environment around you";
             hideoussNextWave.enemyCount = 0;
             
             var hideoussCase1 = EnemyFuncs.AddEnemy(hideoussTrackers,
-                enemy: LevelAssets.Enemies["IdolCase"],
-                location: new Vector3(-139, 85, 473.5f), rotation: GeneralFuncs.Quat_90,
-                triggerWaves: new ActivateNextWave[] {hideoussNextWave}, arenas: new ActivateArena[]{hideoussActivator}, static_: false);
+                enemyObject: LevelAssets.Enemies["IdolCase"],
+                position: new Vector3(-139, 85, 473.5f), rotation: GeneralFuncs.Quat_90,
+                anwsToAddEnemyCount: new ActivateNextWave[] {hideoussNextWave}, arenaSources: new ActivateArena[]{hideoussActivator}, spawnEffect: false);
             
             
             // try to hijack hideouss guy
-            var hideouss = EnemyFuncs.AddEnemy(hideoussTrackers, enemy: LevelAssets.Enemies["ShockwaveShuffler"],
-                location: new Vector3(-99.5f,102.5f, 506), rotation: GeneralFuncs.Quat_90, 
-                triggerWaves: new ActivateNextWave[]{hideoussNextWave}, arenas: new ActivateArena[]{hideoussActivator}, static_: false);
+            var hideouss = EnemyFuncs.AddEnemy(hideoussTrackers, enemyObject: LevelAssets.Enemies["ShockwaveShuffler"],
+                position: new Vector3(-99.5f,102.5f, 506), rotation: GeneralFuncs.Quat_90, 
+                anwsToAddEnemyCount: new ActivateNextWave[]{hideoussNextWave}, arenaSources: new ActivateArena[]{hideoussActivator}, spawnEffect: false);
             // Uses the one-argument form of SwitchToOutdoors.
             ObjectManipulationFuncs.SwitchToOutdoors(hideouss.transform);
             
@@ -676,7 +676,7 @@ The choice depends on the enemies and the environment around you";
             // doom guy
             EnemyFuncs.AddEnemy(hideoussTrackers, LevelAssets.Enemies["MirrorReaper"],
                 new Vector3(-133f, 95, 556), GeneralFuncs.Quat_90, allHideouss, 
-                new ActivateArena[]{hideoussActivator}, false, static_: false);
+                new ActivateArena[]{hideoussActivator}, false, bossBar: false);
             
             
             
@@ -686,7 +686,7 @@ The choice depends on the enemies and the environment around you";
             var secondHideoussActivator = GeneralFuncs.FindInactive("5 - Second District/5 Stuff/Other Electricity Box/ElectricityBox (3)/Door Opener/Cube")
                 .GetComponent<ActivateArena>();
             var secondHNextWave = secondHideoussTracker.GetComponent<ActivateNextWave>();
-            var secondHNextWave2 = WaveFuncs.AddActivation(secondHideoussTracker, deactivate: false, static_: true);
+            var secondHNextWave2 = WaveFuncs.AddActivation(secondHideoussTracker, lastWave: false, forEnemies: true);
             var allHideouss2 = new ActivateNextWave[] {secondHNextWave, secondHNextWave2};
             Util.ArrayAdd(ref secondHNextWave2.toActivate, checkpoint2);
             secondHNextWave.toActivate = Array.Empty<GameObject>();
@@ -696,35 +696,35 @@ The choice depends on the enemies and the environment around you";
             secondHNextWave.enemyCount = 0;
             
             var secondHCase = EnemyFuncs.AddEnemy(secondHideoussTracker,
-                enemy: LevelAssets.Enemies["IdolCase"],
-                location: new Vector3(-139, 85, 478.5f), rotation: GeneralFuncs.Quat_90,
-                triggerWaves: new ActivateNextWave[] {secondHNextWave}, arenas: new ActivateArena[]{secondHideoussActivator}, static_: false);
+                enemyObject: LevelAssets.Enemies["IdolCase"],
+                position: new Vector3(-139, 85, 478.5f), rotation: GeneralFuncs.Quat_90,
+                anwsToAddEnemyCount: new ActivateNextWave[] {secondHNextWave}, arenaSources: new ActivateArena[]{secondHideoussActivator}, spawnEffect: false);
             
             
-            var secondHMain = EnemyFuncs.AddEnemy(secondHideoussTracker, enemy: LevelAssets.Enemies["Providence"],
-                location: new Vector3(-99, 125.5f, 536), rotation: GeneralFuncs.Quat_270, 
-                triggerWaves: new ActivateNextWave[]{secondHNextWave}, arenas: new ActivateArena[]{secondHideoussActivator});
+            var secondHMain = EnemyFuncs.AddEnemy(secondHideoussTracker, enemyObject: LevelAssets.Enemies["Providence"],
+                position: new Vector3(-99, 125.5f, 536), rotation: GeneralFuncs.Quat_270, 
+                anwsToAddEnemyCount: new ActivateNextWave[]{secondHNextWave}, arenaSources: new ActivateArena[]{secondHideoussActivator});
 
             EnemyFuncs.SetIdolTarget(secondHMain, secondHCase);
             hsEnemies.Add(EnemyFuncs.GetCaseOpener(secondHCase));
             
-            EnemyFuncs.AddEnemy(secondHideoussTracker, enemy: LevelAssets.Enemies["Sentry"],
-                location: new Vector3(-99, 95, 526), rotation: GeneralFuncs.Quat_270, 
-                triggerWaves: allHideouss2, arenas: new ActivateArena[]{secondHideoussActivator});
-            // Stoppers let the Sentry keep firing and using its blade while it is stopped. The
-            // same settings are used on the Schisms below.
+            EnemyFuncs.AddEnemy(secondHideoussTracker, enemyObject: LevelAssets.Enemies["Sentry"],
+                position: new Vector3(-99, 95, 526), rotation: GeneralFuncs.Quat_270, 
+                anwsToAddEnemyCount: allHideouss2, arenaSources: new ActivateArena[]{secondHideoussActivator});
+            // Stoppers keep the Sentry from dashing and walking while it is stopped. The same
+            // settings are used on the Schisms below.
             EnemyFuncs.AddStopper(
-                EnemyFuncs.AddEnemy(secondHideoussTracker, enemy: LevelAssets.Enemies["Sentry"],
-                location: new Vector3(-79.0f, 131, 475), rotation: GeneralFuncs.Quat_270, 
-                triggerWaves: allHideouss2, arenas: new ActivateArena[]{secondHideoussActivator}),
-                fireWhileStopped: true, bladeWhileStopped: true);
+                EnemyFuncs.AddEnemy(secondHideoussTracker, enemyObject: LevelAssets.Enemies["Sentry"],
+                position: new Vector3(-79.0f, 131, 475), rotation: GeneralFuncs.Quat_270, 
+                anwsToAddEnemyCount: allHideouss2, arenaSources: new ActivateArena[]{secondHideoussActivator}),
+                stopDashing: true, stopWalking: true);
             
-            EnemyFuncs.AddEnemy(secondHideoussTracker, enemy: LevelAssets.Enemies["EyeMalicious"],
-                location: new Vector3(-106.5f, 130, 571), rotation: GeneralFuncs.Quat_180, 
-                triggerWaves: allHideouss2, arenas: new ActivateArena[]{secondHideoussActivator});
-            EnemyFuncs.AddEnemy(secondHideoussTracker, enemy: LevelAssets.Enemies["EyeMalicious"],
-                location: new Vector3(-74.0f, 130, 521), rotation: GeneralFuncs.Quat_270, 
-                triggerWaves: allHideouss2, arenas: new ActivateArena[]{secondHideoussActivator});
+            EnemyFuncs.AddEnemy(secondHideoussTracker, enemyObject: LevelAssets.Enemies["EyeMalicious"],
+                position: new Vector3(-106.5f, 130, 571), rotation: GeneralFuncs.Quat_180, 
+                anwsToAddEnemyCount: allHideouss2, arenaSources: new ActivateArena[]{secondHideoussActivator});
+            EnemyFuncs.AddEnemy(secondHideoussTracker, enemyObject: LevelAssets.Enemies["EyeMalicious"],
+                position: new Vector3(-74.0f, 130, 521), rotation: GeneralFuncs.Quat_270, 
+                anwsToAddEnemyCount: allHideouss2, arenaSources: new ActivateArena[]{secondHideoussActivator});
             
             // cleanup
             
@@ -735,48 +735,48 @@ The choice depends on the enemies and the environment around you";
             var elecBase = elecEmpty.transform;
             var hideoussActivator1 = GeneralFuncs.FindInactive("5 - Second District/5 Stuff/Exit Roof Electricity Box/ElectricityBox/Door Opener/Cube (1)")
                 .GetComponent<ActivateArena>();
-            var baseNextWave = WaveFuncs.AddActivation(elecBase, deactivate: false, static_: true);
-            var baseNextWaveB = WaveFuncs.AddActivation(elecBase, deactivate: false, static_: true);
+            var baseNextWave = WaveFuncs.AddActivation(elecBase, lastWave: false, forEnemies: true);
+            var baseNextWaveB = WaveFuncs.AddActivation(elecBase, lastWave: false, forEnemies: true);
             var allHideouss3 = new ActivateNextWave[] {baseNextWave, baseNextWaveB};
             Util.ArrayAdd(ref baseNextWaveB.toActivate, checkpoint2);
             
             hideoussActivator1.enemies = Array.Empty<GameObject>();
             
             var bottomCase1 = EnemyFuncs.AddEnemy(elecBase,
-                enemy: LevelAssets.Enemies["IdolCase"],
-                location: new Vector3(-139f, 85, 483.5f), rotation: GeneralFuncs.Quat_90,
-                triggerWaves: new ActivateNextWave[] {baseNextWave}, arenas: new ActivateArena[]{hideoussActivator1}, static_: false);
+                enemyObject: LevelAssets.Enemies["IdolCase"],
+                position: new Vector3(-139f, 85, 483.5f), rotation: GeneralFuncs.Quat_90,
+                anwsToAddEnemyCount: new ActivateNextWave[] {baseNextWave}, arenaSources: new ActivateArena[]{hideoussActivator1}, spawnEffect: false);
             
             
             // try to hijack hideouss guy
-            var mindflayerMan = EnemyFuncs.AddEnemy(elecBase, enemy: LevelAssets.Enemies["Mindflayer"],
-                location: new Vector3(-149f,126, 536), rotation: GeneralFuncs.Quat_90, 
-                triggerWaves: new ActivateNextWave[]{baseNextWave}, arenas: new ActivateArena[]{hideoussActivator1}, static_: false);
+            var mindflayerMan = EnemyFuncs.AddEnemy(elecBase, enemyObject: LevelAssets.Enemies["Mindflayer"],
+                position: new Vector3(-149f,126, 536), rotation: GeneralFuncs.Quat_90, 
+                anwsToAddEnemyCount: new ActivateNextWave[]{baseNextWave}, arenaSources: new ActivateArena[]{hideoussActivator1}, spawnEffect: false);
             
             EnemyFuncs.SetIdolTarget(mindflayerMan, bottomCase1);
             hsEnemies.Add(EnemyFuncs.GetCaseOpener(bottomCase1));
 
             // stopyface
             EnemyFuncs.AddStopper(
-                EnemyFuncs.AddEnemy(elecBase, enemy: LevelAssets.Enemies["Schism"],
-                    location: new Vector3(-89f, 115, 546), rotation: GeneralFuncs.Quat_180, 
-                    triggerWaves: allHideouss3, arenas: new ActivateArena[]{hideoussActivator1})
-                    ,fireWhileStopped: true, bladeWhileStopped: true);
+                EnemyFuncs.AddEnemy(elecBase, enemyObject: LevelAssets.Enemies["Schism"],
+                    position: new Vector3(-89f, 115, 546), rotation: GeneralFuncs.Quat_180, 
+                    anwsToAddEnemyCount: allHideouss3, arenaSources: new ActivateArena[]{hideoussActivator1})
+                    ,stopDashing: true, stopWalking: true);
             
             EnemyFuncs.AddStopper(
-                EnemyFuncs.AddEnemy(elecBase, enemy: LevelAssets.Enemies["Schism"],
-                    location: new Vector3(-89f, 95, 476), rotation: GeneralFuncs.Quat_0, 
-                    triggerWaves: allHideouss3, arenas: new ActivateArena[]{hideoussActivator1})
-                    ,fireWhileStopped: true, bladeWhileStopped: true);
+                EnemyFuncs.AddEnemy(elecBase, enemyObject: LevelAssets.Enemies["Schism"],
+                    position: new Vector3(-89f, 95, 476), rotation: GeneralFuncs.Quat_0, 
+                    anwsToAddEnemyCount: allHideouss3, arenaSources: new ActivateArena[]{hideoussActivator1})
+                    ,stopDashing: true, stopWalking: true);
             
             
             // doom guy
             var lastEnrager = EnemyFuncs.AddEnemy(elecBase, LevelAssets.Enemies["Enrager"],
-                new Vector3(-124, 139.5f, 546), rotation: GeneralFuncs.Quat_90, triggerWaves: allHideouss3, 
-                arenas: new ActivateArena[]{hideoussActivator1});
+                new Vector3(-124, 139.5f, 546), rotation: GeneralFuncs.Quat_90, anwsToAddEnemyCount: allHideouss3, 
+                arenaSources: new ActivateArena[]{hideoussActivator1});
             var lastCerb = EnemyFuncs.AddEnemy(elecBase, LevelAssets.Enemies["Cerberus"],
-                new Vector3(-109, 90, 516), rotation: GeneralFuncs.Quat_90, triggerWaves: allHideouss3, 
-                arenas: new ActivateArena[]{hideoussActivator1});
+                new Vector3(-109, 90, 516), rotation: GeneralFuncs.Quat_90, anwsToAddEnemyCount: allHideouss3, 
+                arenaSources: new ActivateArena[]{hideoussActivator1});
             // The third argument is false here, unlike every other SetIdolTarget call in this
             // file.
             EnemyFuncs.SetIdolTarget(lastCerb, lastEnrager, false);
@@ -785,7 +785,7 @@ The choice depends on the enemies and the environment around you";
 
             // end second district
             var hsDeathTracker = GeneralFuncs.MakeEmpty(firstDistrict, "Wave Finish");
-            var hsNextWave = WaveFuncs.AddActivation(hsDeathTracker.transform, Array.Empty<Door>(), null, true, deactivate: false, toActivate: hsEnemies.ToArray());
+            var hsNextWave = WaveFuncs.AddActivation(hsDeathTracker.transform, Array.Empty<Door>(), null, true, noActivationDelay: false, toActivate: hsEnemies.ToArray());
             
             WaveFuncs.AddDeathMarker(hsDeathTracker.transform, hideoussNextWave2, new ActivateNextWave[] {hsNextWave});
             WaveFuncs.AddDeathMarker(hsDeathTracker.transform, secondHNextWave2, new ActivateNextWave[] {hsNextWave});
@@ -799,7 +799,7 @@ The choice depends on the enemies and the environment around you";
             
             // The area-cleared message waits on the entry wave and on the first tracker of each
             // box: four markers in all.
-            var totalWave = WaveFuncs.AddActivation(totalGo.transform, deactivate: false, toActivate: new []{totalgo}, static_ : true);
+            var totalWave = WaveFuncs.AddActivation(totalGo.transform, lastWave: false, toActivate: new []{totalgo}, forEnemies : true);
             WaveFuncs.AddDeathMarker(totalGo.transform, newNextWave, new ActivateNextWave[] {totalWave});
             WaveFuncs.AddDeathMarker(totalGo.transform, hideoussNextWave, new ActivateNextWave[] {totalWave});
             WaveFuncs.AddDeathMarker(totalGo.transform, secondHNextWave, new ActivateNextWave[] {totalWave});

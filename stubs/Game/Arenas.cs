@@ -227,8 +227,8 @@ public class FinalRoom : MonoBehaviour { }
 [Serializable]
 public class UltrakillEvent
 {
-    public GameObject[] toActivateObjects;
-    public GameObject[] toDisActivateObjects;
+    public GameObject[] toActivateObjects = Array.Empty<GameObject>();
+    public GameObject[] toDisActivateObjects = Array.Empty<GameObject>();
     public UnityEvent onActivate = new();
     public UnityEvent onDisActivate = new();
 

@@ -117,7 +117,7 @@ namespace UnityEngine
             if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is ScriptableObject || original is not GameObject && original is not Component)
             {
-                var copy = (Object)MemberwiseCopy(original);
+                var copy = original is Material material ? new Material(material) : (Object)MemberwiseCopy(original);
                 copy.name = original.name + "(Clone)";
                 return copy;
             }

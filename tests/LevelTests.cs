@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using System.Linq;
+using BillionNemesis.Func;
+using BillionNemesis.LevelPatches;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace BillionNemesis.Tests;
+
+/// <summary>Changed levels loaded as the game loads them, and the rules the level patching rests on.</summary>
+public class LevelTests : HostTest
+{
+    /// <summary>The objects PatchLevel1_4 looks up, as the game's 1-4 has them.</summary>
+    private static void Level1_4Content(Scene scene)
+    {
+        var v2 = Path("V2 - Arena/V2 Stuff/V2");
+        v2.AddComponent<EnemyIdentifier>().enemyType = EnemyType.V2;
+        v2.AddComponent<Enemy>();
+        v2.AddComponent<V2>();
+        Path("V2 - Arena/V2 Stuff/Door/Cube").AddComponent<ObjectActivator>();
+        Path("3DL - Super Door/3DL Nonstuff");
+    }
+
+    [Fact]
+    public void Level1_4GetsItsEnemiesWavesMoversTerminalAndRanks()
+    {
+        SceneManager.sceneContents["Level 1-4"] = Level1_4Content;
+        SceneHelper.LoadScene("Level 1-4");
+        Time.StepSeconds(0.2f);
+
+        Assert.True(Plugin.IsPatched);
+        Transform arena = GameObject.Find("V2 - Arena/V2 Stuff").transform;
+        var enemies = arena.GetComponentsInChildren<EnemyIdentifier>(true);
+        Assert.Equal(5, enemies.Length);
+        Assert.Single(enemies, e => e.overrideFullName == "VITTU");
+        Assert.Equal([0 + 1, 1 + 2, 5], arena.GetComponents<ActivateNextWave>().Select(w => w.enemyCount));
+        Assert.NotNull(arena.Find("IdolV2Mover").GetComponent<MoveTo>());
+        Assert.NotNull(arena.Find("IdolVirtueMover").GetComponent<MoveTo>());
+        var terminal = GameObject.Find("3DL - Super Door/3DL Nonstuff").GetComponentInChildren<SimpleScrollingText>(true);
+        Assert.Contains("NEMESIS COMMENTARY 9", terminal.GetComponent<TMP_Text>().text);
+
+        var stats = StatsManager.Instance;
+        Assert.Equal(PatchLevel1_4.killRanks, stats.killRanks);
+        Assert.Equal(PatchLevel1_4.styleRanks, stats.styleRanks);
+        Assert.Equal(PatchLevel1_4.timeRanks, stats.timeRanks);
+    }
+
+    [Fact]
+    public void LevelP2LosesItsSkyWindowsAndGainsAPrimeTerminal()
+    {
+        SceneManager.sceneContents["1f290c2101e628540bf9c6d1d2140750"] = _ =>
+        {
+            var high = Path("Intro/Sky/Window");
+            high.transform.position = new Vector3(0f, 140f, 0f);
+            high.transform.localScale = new Vector3(1f, 0.5f, 0.5f);
+            var low = Path("Intro/Street/Window");
+            low.transform.position = new Vector3(0f, 100f, 0f);
+            low.transform.localScale = new Vector3(1f, 0.5f, 0.5f);
+            Path("Intro/1 - Opening Street/Decorations/SoulTube/Top");
+            Path("Prime FirstRoom/Room");
+        };
+        SceneHelper.LoadScene("Level P-2");
+        Time.StepSeconds(0.2f);
+
+        Assert.True(Plugin.IsPatched);
+        Assert.False(GeneralFuncs.FindInactive("Intro/Sky/Window").gameObject.activeSelf);
+        Assert.True(GeneralFuncs.FindInactive("Intro/Street/Window").gameObject.activeSelf);
+        Assert.False(GeneralFuncs.FindInactive("Intro/1 - Opening Street/Decorations/SoulTube/Top").gameObject.activeSelf);
+        var terminalText = GameObject.Find("Prime FirstRoom/Room").GetComponentInChildren<TextMeshProUGUI>(true);
+        Assert.StartsWith("This level is an homage", terminalText.text);
+    }
+
+    [Fact]
+    public void UnchangedLevelsAndADisabledModAreLeftAlone()
+    {
+        int[] gameKillRanks = new StatsManager().killRanks;
+
+        SceneHelper.LoadScene("Level 5-1");
+        Time.StepSeconds(0.2f);
+        Assert.False(Plugin.IsPatched);
+        Assert.Equal(gameKillRanks, StatsManager.Instance.killRanks);
+
+        ModConfiggy.IsEnabled.SetValue(false);
+        SceneManager.sceneContents["Level 1-4"] = Level1_4Content;
+        SceneHelper.LoadScene("Level 1-4");
+        Time.StepSeconds(0.2f);
+        Assert.False(Plugin.IsPatched);
+        Assert.Equal(gameKillRanks, StatsManager.Instance.killRanks);
+        Assert.Single(GameObject.Find("V2 - Arena/V2 Stuff").GetComponentsInChildren<EnemyIdentifier>(true));
+    }
+
+    [Fact]
+    public void FindInactiveFindsInactiveObjectsAcrossRootsOfOneNameAndCachesHits()
+    {
+        Path("Room/Empty");
+        var door = Path("Room/Doors/Door");
+        door.transform.parent.gameObject.SetActive(false);
+        new GameObject("A/B");
+
+        Assert.Equal(door.transform, GeneralFuncs.FindInactive("/Room/Doors/Door/"));
+        Assert.Equal("A/B", GeneralFuncs.FindInactive("A/B").name);
+        Assert.Null(GeneralFuncs.FindInactive("Room/Doors/Window"));
+
+        door.name = "Renamed";
+        Assert.Equal(door.transform, GeneralFuncs.FindInactive("Room/Doors/Door"));
+        Assert.Null(GeneralFuncs.FindInactive("Room/Doors/Renamed/Missing"));
+    }
+
+    private static Material MaterialWith(string materialName, string textureName) =>
+        new((Shader)null) { name = materialName, mainTexture = new Texture2D(1, 1) { name = textureName } };
+
+    [Fact]
+    public void RecolorRoomMaterialsPrefersTheExactTextureOverTheLevelBatch()
+    {
+        LevelPatching.levelNumberText = "1-4";
+        var exact = MaterialWith("Batch Material Environment", "flesh");
+        var batch = MaterialWith("Batch Material Environment 2", "stone");
+        var other = MaterialWith("Floor", "stone");
+        var materials = LevelPatching.RecolorRoomMaterials([exact, batch, other]);
+
+        Assert.Same(LevelAssets.Textures["flesh"], materials[0].mainTexture);
+        Assert.Same(LevelAssets.Textures["batch 1-4"], materials[1].mainTexture);
+        Assert.Same(other, materials[2]);
+        Assert.Equal("flesh", exact.mainTexture.name);
+
+        LevelPatching.levelNumberText = "1-3";
+        Assert.Same(batch, LevelPatching.RecolorRoomMaterials([batch])[0]);
+    }
+
+    [Fact]
+    public void RanksAreStylizedWithTheirLettersAndTimes()
+    {
+        Assert.Equal("1:15", LevelPatching.ConvertTime(75));
+        Assert.Equal("1:2:05", LevelPatching.ConvertTime(3725));
+        Assert.Equal("(C) 6:40, (B) 4:40, (A) 3:10, (S) 2:10", LevelPatching.StylizeRanks([400, 280, 190, 130], isTime: true));
+        Assert.Equal("(C) 1, (B) 2, (A) 3, (S) 4, () 5", LevelPatching.StylizeRanks([1, 2, 3, 4, 5]));
+    }
+
+    private static byte[] Wav(short[] samples, string dataChunk = "data")
+    {
+        var stream = new MemoryStream();
+        var w = new BinaryWriter(stream);
+        w.Write("RIFF"u8.ToArray()); w.Write(36 + samples.Length * 2); w.Write("WAVE"u8.ToArray());
+        w.Write("fmt "u8.ToArray()); w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
+        w.Write(System.Text.Encoding.ASCII.GetBytes(dataChunk)); w.Write(samples.Length * 2);
+        foreach (var s in samples) w.Write(s);
+        return stream.ToArray();
+    }
+
+    [Fact]
+    public void WavToAudioClipReadsPcmAndRefusesAWavWithoutData()
+    {
+        AudioClip clip = Util.WavToAudioClip(Wav([16384, -32768, 0]), "test");
+        Assert.Equal((3, 1, 8000), (clip.samples, clip.channels, clip.frequency));
+        var samples = new float[3];
+        clip.GetData(samples, 0);
+        Assert.Equal([0.5f, -1f, 0f], samples);
+
+        Assert.Null(Util.WavToAudioClip(Wav([1, 2], "junk")));
+        Assert.Null(Util.WavToAudioClip(new byte[10]));
+    }
+}
