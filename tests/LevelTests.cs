@@ -93,11 +93,31 @@ public class LevelTests : HostTest
     }
 
     [Fact]
+    public void EveryChangedLevelHasAPatchClassUnderItsSceneName()
+    {
+        string[] scenes = Enumerable.Range(0, 10).SelectMany(layer => Enumerable.Range(1, 5).Select(level => $"Level {layer}-{level}"))
+            .Concat(["Level P-1", "Level P-2", "Level P-3"]).ToArray();
+        string ClassOf(string scene) => $"{LevelPatching.LevelPatchNamespace}.Patch{scene.Replace("-", "_").Replace(" ", "")}";
+        bool HasPatch(string typeName) => typeof(Plugin).Assembly.GetType(typeName)?.GetMethod("Patch") != null;
+
+        var patched = scenes.Where(scene => HasPatch(ClassOf(scene))).Select(Util.GetLevelNumberFromScene);
+        Assert.Equal(ChangedInfo.ChangedLevels.Order(), patched.Order());
+        foreach (int level in ChangedInfo.AltChangedLevels)
+        {
+            string scene = scenes.Single(s => Util.GetLevelNumberFromScene(s) == level);
+            Assert.True(HasPatch($"{LevelPatching.LevelPatchNamespace}.{LevelPatching.GetAltClassName(ClassOf(scene).Split('.').Last())}"), scene);
+        }
+    }
+
+    [Fact]
     public void FindInactiveFindsInactiveObjectsAcrossRootsOfOneNameAndCachesHits()
     {
-        Path("Room/Empty");
-        var door = Path("Room/Doors/Door");
-        door.transform.parent.gameObject.SetActive(false);
+        new GameObject("Room");
+        var doors = new GameObject("Doors");
+        doors.transform.SetParent(new GameObject("Room").transform);
+        var door = new GameObject("Door");
+        door.transform.SetParent(doors.transform);
+        doors.SetActive(false);
         new GameObject("A/B");
 
         Assert.Equal(door.transform, GeneralFuncs.FindInactive("/Room/Doors/Door/"));
