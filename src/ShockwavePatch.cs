@@ -6,9 +6,9 @@ namespace BillionNemesis
 [HarmonyPatch(typeof(PhysicalShockwave), "CreatePortalReplicas")]
 public static class ShockwavePatch {
 	/// <summary>
-	/// Must be set before use; a null array throws here while the patch is on.
+	/// The enemy types whose shockwaves are not copied through portals; none unless a level sets them.
 	/// </summary>
-	public static EnemyType[] unallowedEnemyTypes;
+	public static EnemyType[] unallowedEnemyTypes = [];
 	public static bool Prefix(PhysicalShockwave __instance) {
         if (Util.IsPatched && unallowedEnemyTypes.Contains(__instance.enemyType))
             return false;

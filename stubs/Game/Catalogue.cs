@@ -185,19 +185,20 @@ internal static class Catalogue
         fake.AddComponent<StatueFake>();
     }
 
-    /// <summary>A Deathcatcher inside a glass case that an opener breaks open.</summary>
+    /// <summary>A Deathcatcher inside a glass case that an opener breaks open. The Deathcatcher is the
+    /// case's seventh part (sibling index 6), the place the plug-in gives an idol in its stead.</summary>
     private static void DeathcatcherCase(GameObject go)
     {
         go.AddComponent<BoxCollider>();
+        Renderer(Child(go, "Glass"), "CaseGlass");
+        for (int i = 41; i <= 44; i++) Child(go, $"Cube ({i})").AddComponent<BoxCollider>();
+        Child(go, "OpenAlertParent");
         var deathcatcher = Child(go, "Deathcatcher");
         deathcatcher.tag = "Enemy";
         deathcatcher.AddComponent<EnemyIdentifier>().enemyType = EnemyType.Deathcatcher;
         deathcatcher.AddComponent<Enemy>();
         deathcatcher.AddComponent<Deathcatcher>();
-        Child(go, "OpenAlertParent");
         Child(go, "Opener").SetActive(false);
-        Renderer(Child(go, "Glass"), "CaseGlass");
-        for (int i = 41; i <= 44; i++) Child(go, $"Cube ({i})").AddComponent<BoxCollider>();
     }
 
     private static void Checkpoint(GameObject go)

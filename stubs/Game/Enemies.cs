@@ -56,10 +56,14 @@ public class EnemyIdentifier : MonoBehaviour
 
     public bool Dead => dead;
 
+    /// <summary>Buffs the enemy was given before it started count as requests.</summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Start()
     {
         started = true;
+        if (speedBuff) speedBuffRequests++;
+        if (healthBuff) healthBuffRequests++;
+        if (damageBuff) damageBuffRequests++;
         UpdateBuffs(false, true);
     }
 

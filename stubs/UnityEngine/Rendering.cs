@@ -59,6 +59,9 @@ namespace UnityEngine
             name = source.name;
         }
 
+        /// <summary>The renderer that made this copy for itself, if one did.</summary>
+        internal Renderer owner;
+
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
         public Vector2 mainTextureScale { get; set; } = Vector2.one;
@@ -106,7 +109,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material[] sharedMaterialsField = Array.Empty<Material>();
-        private bool instanced;
 
         public bool enabled { get; set; } = true;
         public Bounds bounds => new(transform.position, transform.lossyScale);
@@ -114,11 +116,7 @@ namespace UnityEngine
         public Material[] sharedMaterials
         {
             get => (Material[])sharedMaterialsField.Clone();
-            set
-            {
-                sharedMaterialsField = (Material[])(value ?? Array.Empty<Material>()).Clone();
-                instanced = false;
-            }
+            set => sharedMaterialsField = (Material[])(value ?? Array.Empty<Material>()).Clone();
         }
 
         public Material sharedMaterial
@@ -127,23 +125,16 @@ namespace UnityEngine
             set => sharedMaterials = new[] { value };
         }
 
-        /// <summary>Reading the materials gives this renderer its own copies, as in the engine.</summary>
+        /// <summary>Reading the materials gives this renderer its own copies of those it did not make
+        /// itself (assigned ones included), as in the engine.</summary>
         public Material[] materials
         {
             get
             {
-                if (!instanced)
-                {
-                    sharedMaterialsField = sharedMaterialsField.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray();
-                    instanced = true;
-                }
+                sharedMaterialsField = sharedMaterialsField.Select(m => m == null || m.owner == this ? m : new Material(m) { name = m.name + " (Instance)", owner = this }).ToArray();
                 return (Material[])sharedMaterialsField.Clone();
             }
-            set
-            {
-                sharedMaterialsField = (Material[])(value ?? Array.Empty<Material>()).Clone();
-                instanced = true;
-            }
+            set => sharedMaterialsField = (Material[])(value ?? Array.Empty<Material>()).Clone();
         }
 
         public Material material
