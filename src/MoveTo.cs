@@ -85,6 +85,8 @@ namespace BillionNemesis
 
             GameObject m = new GameObject("MoveTo");
             var mover = m.AddComponent<MoveTo>();
+            // The copy only holds the values; disabled, it never moves the target itself.
+            mover.enabled = false;
             CopyValuesTo(mover);
 
             Util.ArrayAdd(ref eid.activateOnDeath, m);

@@ -242,6 +242,8 @@ namespace BillionNemesis
 
             if (!SemiSuccess) SemiSuccessTime = Time.time;
             SemiSuccess = true;
+            // A success of an earlier run does not carry over: each run needs its full time.
+            Success = false;
 
             if (Time.time - SemiSuccessTime >= continuousTimeRequired)
             {
