@@ -128,7 +128,7 @@ namespace UnityEngine
             clone.name = sourceRoot.name + "(Clone)";
 
             foreach (var pair in map)
-                if (pair.Value is Component c && c is not Transform) RemapFields(c, map);
+                if (pair.Value is Component c && c is not Transform) CopyFields(c, map);
 
             Transform t = clone.transform;
             Runtime.Attach(clone, parent);
@@ -184,14 +184,36 @@ namespace UnityEngine
         private static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
         internal static object MemberwiseCopy(object o) => memberwiseClone.Invoke(o, null);
 
-        private static void RemapFields(object target, Dictionary<Object, Object> map)
+        /// <summary>Copies a component's fields as the engine serializes them: an engine component
+        /// keeps all its state; a script's public (or [SerializeField]) fields of serializable types
+        /// are copied, and its other fields take their initial values, as a new script has them.</summary>
+        private static void CopyFields(Component target, Dictionary<Object, Object> map)
         {
-            for (Type type = target.GetType(); type != null && type != typeof(Component) && type != typeof(object); type = type.BaseType)
+            Type type = target.GetType();
+            bool engine = type.Namespace?.StartsWith("UnityEngine") == true || type.Namespace?.StartsWith("TMPro") == true || type.Namespace?.StartsWith("Unity.") == true;
+            CopyFields(target, engine ? null : Activator.CreateInstance(type, true), typeof(MonoBehaviour), map, 0);
+        }
+
+        private static void CopyFields(object target, object fresh, Type stop, Dictionary<Object, Object> map, int depth)
+        {
+            for (Type type = target.GetType(); type != null && type != stop && type != typeof(Component) && type != typeof(object); type = type.BaseType)
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsInitOnly || field.FieldType.IsPrimitive || field.FieldType == typeof(string)) continue;
-                    field.SetValue(target, CopyValue(field.GetValue(target), map, 0));
+                    if (fresh == null || IsSerialized(field)) field.SetValue(target, CopyValue(field.GetValue(target), map, depth));
+                    else field.SetValue(target, field.GetValue(fresh));
                 }
+        }
+
+        private static bool IsSerialized(FieldInfo field) =>
+            !field.IsInitOnly && !field.IsNotSerialized && (field.IsPublic || field.IsDefined(typeof(SerializeField))) && IsSerializable(field.FieldType);
+
+        private static bool IsSerializable(Type type)
+        {
+            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)) return true;
+            if (type.IsArray) return type.GetArrayRank() == 1 && !type.GetElementType().IsArray && IsSerializable(type.GetElementType());
+            if (type.IsGenericType) return type.GetGenericTypeDefinition() == typeof(List<>) && IsSerializable(type.GetGenericArguments()[0]);
+            if (typeof(Delegate).IsAssignableFrom(type)) return false;
+            return type.IsValueType && type.Namespace?.StartsWith("UnityEngine") == true || type.IsDefined(typeof(SerializableAttribute), false);
         }
 
         /// <summary>References into the tree are remapped; arrays, lists and serializable classes are
@@ -214,10 +236,9 @@ namespace UnityEngine
                 foreach (var item in (IList)value) list.Add(CopyValue(item, map, depth + 1));
                 return list;
             }
-            if (type.IsValueType || !type.IsDefined(typeof(SerializableAttribute), false)) return value;
+            if (type.IsValueType || type.IsGenericType || !type.IsDefined(typeof(SerializableAttribute), false)) return value;
             object clone = MemberwiseCopy(value);
-            foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!field.IsInitOnly) field.SetValue(clone, CopyValue(field.GetValue(clone), map, depth + 1));
+            CopyFields(clone, type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : null, null, map, depth + 1);
             return clone;
         }
     }
