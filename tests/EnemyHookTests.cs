@@ -272,7 +272,7 @@ public class EnemyHookTests : HostTest
         bar.enabled = false;
         machine.eid.spawnIn = false;
         Time.Step();
-        var storedRoom = checkpoint.defaultRooms[0];
+        var playedRoom = checkpoint.newRooms[0];
 
         machine.TeleportAway();
         Time.Step();
@@ -283,7 +283,7 @@ public class EnemyHookTests : HostTest
         Assert.Equal((true, true, false), (machine.eid.spawnIn, bar.enabled, bar.barVisible));
         Assert.Null(machine.secondPhasePosTarget);
         Assert.Equal(1, counter.deadEnemies);
-        Assert.NotSame(storedRoom, checkpoint.defaultRooms[0]);
+        Assert.True(playedRoom == null);
     }
 
     [Fact]

@@ -32,9 +32,10 @@ public class ActivateArena : MonoBehaviour
     public int waitForStatus;
     public bool activated;
 
+    /// <summary>The arena waits on the status of its parents, which it looks up when it wakes.</summary>
     public void Awake()
     {
-        if (astat == null) astat = GetComponentInParent<ArenaStatus>(true);
+        astat = GetComponentInParent<ArenaStatus>(true);
     }
 
     public void OnTriggerEnter(Collider other)

@@ -1,6 +1,7 @@
-// Stand-in for the host game's assembly: checkpoints. A checkpoint keeps an inactive copy of
-// each of its rooms; a respawn replaces every room with a fresh copy and puts the player back at
-// the checkpoint. The methods the plug-in patches do the plain part of the game's work.
+// Stand-in for the host game's assembly: checkpoints. A checkpoint keeps each of its rooms as an
+// inactive default and plays in a copy of it; a respawn replaces every copy with a fresh one and
+// puts the player back at the checkpoint. The methods the plug-in patches do the plain part of the
+// game's work.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -45,7 +46,7 @@ public class CheckPoint : MonoBehaviour
     public bool challengeAlreadyFailed;
     public bool challengeAlreadyDone;
 
-    /// <summary>Keeps an inactive copy of every room as it is at the start.</summary>
+    /// <summary>Every room becomes an inactive default, and a copy of it is the room played in.</summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Start()
     {
@@ -63,15 +64,16 @@ public class CheckPoint : MonoBehaviour
 
     private void AddRoom(GameObject room)
     {
-        newRooms.Add(room);
-        defaultRooms.Add(StoredCopy(room));
+        defaultRooms.Add(room);
+        newRooms.Add(PlayedCopy(room, room.transform.position));
     }
 
-    private static GameObject StoredCopy(GameObject room)
+    /// <summary>Turns a default room off and gives an active copy of it, placed after it under the same parent.</summary>
+    private static GameObject PlayedCopy(GameObject room, Vector3 position)
     {
-        GameObject copy = Instantiate(room, room.transform.position, room.transform.rotation, room.transform.parent);
-        copy.name = room.name;
-        copy.SetActive(false);
+        room.SetActive(false);
+        GameObject copy = Instantiate(room, position, room.transform.rotation, room.transform.parent);
+        copy.SetActive(true);
         return copy;
     }
 
@@ -96,47 +98,42 @@ public class CheckPoint : MonoBehaviour
         firstTime = false;
     }
 
-    /// <summary>Takes a room into the checkpoint: it is reset on a respawn from now on.</summary>
+    /// <summary>Takes a room into the checkpoint as it is now: it becomes the default, and a copy of it is played in.</summary>
     public void InheritRoom(GameObject room)
     {
         int index = newRooms.IndexOf(room);
-        if (index >= 0) defaultRooms[index] = StoredCopy(room);
-        else AddRoom(room);
+        if (index < 0)
+        {
+            AddRoom(room);
+            return;
+        }
+        defaultRooms[index] = room;
+        newRooms[index] = PlayedCopy(room, room.transform.position);
     }
 
-    /// <summary>The stored copies are taken again from the rooms as they are now.</summary>
+    /// <summary>The rooms from i on are played in fresh copies of their defaults again; i is 0 again after.</summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateRooms()
     {
-        for (int r = 0; r < newRooms.Count; r++)
-        {
-            if (newRooms[r] == null) continue;
-            if (defaultRooms[r] != null) Destroy(defaultRooms[r]);
-            defaultRooms[r] = StoredCopy(newRooms[r]);
-        }
+        for (; i < defaultRooms.Count; i++) ReplaceRoom();
         i = 0;
     }
 
     /// <summary>What the game runs when the player dies after reaching this checkpoint.</summary>
     public void OnRespawn()
     {
+        foreach (var door in doorsToUnlock)
+            if (door != null) door.Unlock();
         i = 0;
         if (defaultRooms.Count == 0) RespawnPlayer();
         else ResetRoom();
     }
 
-    /// <summary>Replaces room i with a fresh copy, then the next; after the last, the player comes back.</summary>
+    /// <summary>Replaces room i with a fresh copy of its default, then the next; after the last, the player comes back.</summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ResetRoom()
     {
-        if (newRooms[i] != null && defaultRooms[i] != null)
-        {
-            newRooms[i].SetActive(false);
-            Destroy(newRooms[i]);
-            newRooms[i] = Instantiate(defaultRooms[i], defaultRooms[i].transform.position, defaultRooms[i].transform.rotation, defaultRooms[i].transform.parent);
-            newRooms[i].name = defaultRooms[i].name;
-            newRooms[i].SetActive(true);
-        }
+        ReplaceRoom();
         if (i + 1 < defaultRooms.Count)
         {
             i++;
@@ -145,11 +142,17 @@ public class CheckPoint : MonoBehaviour
         else RespawnPlayer();
     }
 
+    private void ReplaceRoom()
+    {
+        if (newRooms[i] == null || defaultRooms[i] == null) return;
+        newRooms[i].SetActive(false);
+        Destroy(newRooms[i]);
+        newRooms[i] = PlayedCopy(defaultRooms[i], defaultRooms[i].transform.position);
+    }
+
     private void RespawnPlayer()
     {
         if (toActivate) toActivate.SetActive(true);
-        foreach (var door in doorsToUnlock)
-            if (door != null) door.Unlock();
         onRestart?.Invoke();
         if (nm == null) nm = MonoSingleton<NewMovement>.Instance;
         nm.transform.position = transform.position + transform.up * 1.25f;
