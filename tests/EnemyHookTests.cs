@@ -235,7 +235,7 @@ public class EnemyHookTests : HostTest
         sisyphus.m_AttackType = Sisyphus.AttackType.SlamBoulder;
         Time.Step(2);
         Assert.Equal(startY + 7.5f, sisyphus.m_StartPose.position.y);
-        sisyphus.m_AttackType = Sisyphus.AttackType.Stomp;
+        sisyphus.m_AttackType = Sisyphus.AttackType.OverheadSlam;
         Time.Step(2);
         Assert.Equal(startY, sisyphus.m_StartPose.position.y);
 

@@ -24,7 +24,7 @@ namespace BepInEx
     public sealed class BepInDependency : Attribute
     {
         [Flags]
-        public enum DependencyFlags { HardDependency = 1, SoftDependency = 2 }
+        public enum DependencyFlags { HardDependency = 1 }
 
         public BepInDependency(string DependencyGUID, DependencyFlags Flags = DependencyFlags.HardDependency)
         {
@@ -53,7 +53,7 @@ namespace BepInEx
 
 namespace BepInEx.Logging
 {
-    public enum LogLevel { Fatal, Error, Warning, Message, Info, Debug }
+    public enum LogLevel { Error, Warning, Info }
 
     public class ManualLogSource
     {
@@ -62,11 +62,8 @@ namespace BepInEx.Logging
         public string SourceName { get; }
 
         public void Log(LogLevel level, object data) => Console.WriteLine($"[{level}:{SourceName}] {data}");
-        public void LogFatal(object data) => Log(LogLevel.Fatal, data);
         public void LogError(object data) => Log(LogLevel.Error, data);
         public void LogWarning(object data) => Log(LogLevel.Warning, data);
-        public void LogMessage(object data) => Log(LogLevel.Message, data);
         public void LogInfo(object data) => Log(LogLevel.Info, data);
-        public void LogDebug(object data) => Log(LogLevel.Debug, data);
     }
 }

@@ -174,7 +174,7 @@ public class DeathMarker : MonoBehaviour
     }
 }
 
-public enum DoorType { Normal, BigDoorController, SubDoorController }
+public enum DoorType { Normal, BigDoorController }
 
 public class Door : MonoBehaviour
 {
@@ -306,13 +306,6 @@ public class ObjectActivator : MonoBehaviour
             playerIn++;
             Trigger();
         }
-    }
-
-    public void OnTriggerExit(Collider other)
-    {
-        if (other.gameObject != playerObject || playerIn == 0) return;
-        playerIn--;
-        if (disableOnExit && playerIn == 0) events.Revert();
     }
 
     private void Trigger()

@@ -154,7 +154,6 @@ public class PlayerTracker : MonoSingleton<PlayerTracker>
 public class GroundCheck : MonoBehaviour
 {
     public bool heavyFall;
-    public bool onGround = true;
 }
 
 public class NewMovement : MonoSingleton<NewMovement>
@@ -259,7 +258,6 @@ public class TimeController : MonoSingleton<TimeController>
 public class AssistController : MonoSingleton<AssistController>
 {
     public bool cheatsEnabled;
-    public bool majorEnabled;
 }
 
 public class PrefsManager : MonoSingleton<PrefsManager>
@@ -268,8 +266,6 @@ public class PrefsManager : MonoSingleton<PrefsManager>
 
     public int GetInt(string key, int fallback = 0) => prefs.TryGetValue(key, out var v) && v is int i ? i : fallback;
     public void SetInt(string key, int value) => prefs[key] = value;
-    public bool GetBool(string key, bool fallback = false) => prefs.TryGetValue(key, out var v) && v is bool b ? b : fallback;
-    public void SetBool(string key, bool value) => prefs[key] = value;
 }
 
 public class OptionsManager : MonoSingleton<OptionsManager>
@@ -301,15 +297,12 @@ public class DefaultReferenceManager : MonoSingleton<DefaultReferenceManager>
         UnityEngine.AddressableAssets.Addressables.LoadAssetAsync<GameObject>($"Assets/Particles/{name}.prefab").WaitForCompletion();
 }
 
-public enum LMD { Environment, Enemies, Player, EnvironmentAndBigEnemies }
+public enum LMD { Environment }
 
 public static class LayerMaskDefaults
 {
-    public static LayerMask Get(LMD mask) => mask switch
-    {
-        LMD.Environment => LayerMask.GetMask("Environment", "Outdoors"),
-        _ => LayerMask.GetMask("Default"),
-    };
+    /// <summary>The environment layers.</summary>
+    public static LayerMask Get(LMD mask) => LayerMask.GetMask("Environment", "Outdoors");
 }
 
 /// <summary>The game's extension methods.</summary>

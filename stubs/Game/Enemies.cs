@@ -16,7 +16,7 @@ public enum EnemyType
     Filth, Stray, Schism, Soldier, Stalker, Sisyphus, Ferryman, MirrorReaper, Drone, Streetcleaner, Swordsmachine,
     Mindflayer, Turret, Gutterman, Guttertank, Centaur, MaliciousFace, Cerberus, Idol, Mannequin, Deathcatcher,
     HideousMass, Virtue, Providence, Power, CancerousRodent, Gabriel, GabrielSecond, V2, V2Second, BigJohnator,
-    Minotaur, Geryon, MinosPrime, SisyphusPrime,
+    Minotaur, MinosPrime, SisyphusPrime,
 }
 
 public class EnemyIdentifier : MonoBehaviour
@@ -100,12 +100,6 @@ public class EnemyIdentifier : MonoBehaviour
     }
 
     public void Sandify(bool ignorePrevious = false) => sandified = true;
-
-    public void DeliverDamage(GameObject target, Vector3 force, Vector3 hitPoint, float multiplier, bool tryForExplode, float critMultiplier = 0f, GameObject sourceWeapon = null)
-    {
-        if (dead) return;
-        GetComponent<Enemy>()?.GetHurt(target, force, multiplier, critMultiplier, hitPoint, sourceWeapon, tryForExplode);
-    }
 
     public void Death()
     {
@@ -345,7 +339,7 @@ public class Power : MonoBehaviour
 
 public class Sisyphus : MonoBehaviour
 {
-    public enum AttackType { OverheadSlam, HorizontalSwing, Stomp, AirStab, SlamBoulder }
+    public enum AttackType { OverheadSlam, SlamBoulder }
 
     public Collider col;
     public bool inAction;

@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.Events;
 
-public enum ItemType { None, Readable, Torch, SkullBlue, SkullRed, SkullGreen, Soap, Florp, HealthHalf, HealthThreeQuarter }
+public enum ItemType { None, Torch, SkullBlue, SkullRed, HealthHalf, HealthThreeQuarter }
 
 public class ItemIdentifier : MonoBehaviour
 {
@@ -121,7 +121,7 @@ public class Breakable : MonoBehaviour
     }
 }
 
-public enum AffectedSubjects { All, PlayerOnly, EnemiesOnly }
+public enum AffectedSubjects { All, PlayerOnly }
 
 public class HurtZone : MonoBehaviour
 {
@@ -148,7 +148,6 @@ public class HookPoint : MonoBehaviour
 
     public void Start() => started = true;
     public void Deactivate() => active = false;
-    public void Reactivate() => active = true;
 }
 
 public class Readable : MonoBehaviour

@@ -111,7 +111,7 @@ public class EventOnDestroy : MonoBehaviour
     }
 }
 
-public enum ChallengeType { Basic, Custom }
+public enum ChallengeType { Basic }
 
 /// <summary>Fails the level's challenge when the player enters it (or, with checkForNoEnemies,
 /// while enemies are still alive).</summary>

@@ -30,9 +30,6 @@ namespace ULTRAKILL.Portal
         public PortalTravellerFlags entryTravelFlags = (PortalTravellerFlags)31;
         public PortalTravellerFlags exitTravelFlags = (PortalTravellerFlags)31;
 
-        /// <summary>Whether a traveller of this kind may pass through the given side.</summary>
-        public bool CanTravel(PortalTravellerFlags traveller, PortalSideFlags side) =>
-            ((side == PortalSideFlags.In ? entryTravelFlags : exitTravelFlags) & traveller) != 0;
     }
 
     public class PortalRender

@@ -21,8 +21,8 @@ namespace SpawnerArmExtras
     }
 
     public enum AltarColor { Blue, Red, Green, White }
-    public enum RealType { None, Elite, Custom, Puppet }
-    public enum PuppetOffset { None, Above, Behind, Around }
+    public enum RealType { None }
+    public enum PuppetOffset { None }
 
     public static class Util
     {

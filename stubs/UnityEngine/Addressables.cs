@@ -87,15 +87,10 @@ namespace UnityEngine.AddressableAssets
 
 namespace UnityEngine.ResourceManagement.AsyncOperations
 {
-    public enum AsyncOperationStatus { None, Succeeded, Failed }
-
     public struct AsyncOperationHandle<T>
     {
         private readonly T result;
         public AsyncOperationHandle(T result) => this.result = result;
-        public T Result => result;
-        public bool IsDone => true;
-        public AsyncOperationStatus Status => result == null ? AsyncOperationStatus.Failed : AsyncOperationStatus.Succeeded;
         public T WaitForCompletion() => result;
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         public int samples { get; private set; }
         public int channels { get; private set; }
         public int frequency { get; private set; }
-        public float length => frequency == 0 ? 0f : (float)samples / frequency;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
             new() { name = name, samples = lengthSamples, channels = channels, frequency = frequency, data = new float[lengthSamples * channels] };
@@ -38,14 +37,10 @@ namespace UnityEngine
         public float pitch = 1f;
         public float spatialBlend;
         public float time;
-        public bool loop;
-        public bool playOnAwake = true;
 
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = clip != null;
         public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { }
     }
 
     /// <summary>An asset bundle read from a stream; only data that starts with the bundle signature
@@ -61,6 +56,5 @@ namespace UnityEngine
 
         public T LoadAsset<T>(string name) where T : Object => null;
 
-        public void Unload(bool unloadAllLoadedObjects) { }
     }
 }

@@ -29,19 +29,14 @@ namespace UnityEngine
         public bool CompareTag(string tag) => owner.CompareTag(tag);
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(Type type) => owner.GetComponent(type);
-        public Component GetComponent(string type) => owner.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => owner.GetComponentsInChildren(includeInactive, result);
         public T GetComponentInParent<T>(bool includeInactive = false) => owner.GetComponentInParent<T>(includeInactive);
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => owner.GetComponentsInParent<T>(includeInactive);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
             owner.SendMessage(methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => owner.SendMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            owner.BroadcastMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -69,23 +64,11 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName) =>
-            Runtime.StartCoroutine(this, (IEnumerator)Runtime.SendMessage(this, methodName));
-        public void StopCoroutine(Coroutine routine) => Runtime.StopCoroutine(routine);
-        public void StopCoroutine(IEnumerator routine) => Runtime.StopCoroutine(this, routine);
-        public void StopAllCoroutines() => Runtime.StopAllCoroutines(this);
 
-        public void Invoke(string methodName, float time) => Runtime.Invoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Runtime.Invoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Runtime.CancelInvoke(this, null);
+        public void Invoke(string methodName, float time) => Runtime.Invoke(this, methodName, time);
         public void CancelInvoke(string methodName) => Runtime.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Runtime.IsInvoking(this, methodName);
-        public bool IsInvoking() => Runtime.IsInvoking(this, null);
 
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Coroutine : YieldInstruction
@@ -97,71 +80,18 @@ namespace UnityEngine
 
     public class YieldInstruction { }
 
-    public class CustomYieldInstruction : IEnumerator
-    {
-        public virtual bool keepWaiting => false;
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private readonly float until;
-        public WaitForSecondsRealtime(float time) => until = Time.realtimeSinceStartup + time;
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) => this.predicate = predicate;
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) => this.predicate = predicate;
-        public override bool keepWaiting => predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; } = true;
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed
-        {
-            add => value(this);
-            remove { }
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HeaderAttribute : Attribute
-    {
-        public HeaderAttribute(string header) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type) { }
-    }
 }

@@ -22,11 +22,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, true) { }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var type in components) AddComponent(type);
-        }
-
         private GameObject(string name, bool attach)
         {
             this.name = name;
@@ -43,8 +38,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy => !destroyed && activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public Scene scene => sceneData?.Handle ?? default;
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -71,20 +64,15 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-        public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
         public bool TryGetComponent<T>(out T component)
         {
             component = GetComponent<T>();
             return component != null && !(component is Object o && o.destroyed);
         }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) =>
-            Descendants(includeInactive).SelectMany(g => g.components).FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Descendants(includeInactive).SelectMany(g => g.components).Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => result.AddRange(GetComponentsInChildren<T>(includeInactive));
         public T GetComponentInParent<T>(bool includeInactive = false) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInParent<T>(bool includeInactive = false)
         {
@@ -113,13 +101,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour) Runtime.SendMessage(c, methodName, value);
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var go in Descendants(false).ToArray()) go.SendMessage(methodName, value, options);
-        }
-
         public static GameObject Find(string name)
         {
             string path = name.TrimStart('/');
@@ -132,10 +113,6 @@ namespace UnityEngine
             }
             return Runtime.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy && !name.Contains('/'));
         }
-
-        public static GameObject FindWithTag(string tag) => Runtime.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Runtime.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
         internal void MoveToScene(SceneData target)
         {

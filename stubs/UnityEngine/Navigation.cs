@@ -10,8 +10,6 @@ namespace UnityEngine.AI
     {
         public Vector3 velocity;
         public Vector3 destination { get; private set; }
-        public float speed = 3.5f;
-        public bool isOnNavMesh => enabled;
 
         public bool SetDestination(Vector3 target)
         {
@@ -32,7 +30,7 @@ namespace Unity.AI.Navigation
     using UnityEngine;
     using UnityEngine.AI;
 
-    public enum CollectObjects { All, Volume, Children, MarkedWithModifier }
+    public enum CollectObjects { All, Children }
 
     public class NavMeshSurface : MonoBehaviour
     {

@@ -10,9 +10,9 @@ using System.Reflection;
 namespace UnityEngine
 {
     [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { None = 0, HideInHierarchy = 1 }
     public enum FindObjectsInactive { Exclude, Include }
-    public enum FindObjectsSortMode { None, InstanceID }
+    public enum FindObjectsSortMode { None }
 
     public class Object
     {
@@ -54,8 +54,7 @@ namespace UnityEngine
         {
             if (obj is null || obj.destroyed) return;
             if (obj is Transform) return;
-            if (t > 0f) Runtime.ScheduleDestroy(obj, Time.time + t);
-            else Runtime.ScheduleDestroy(obj, -1f);
+            Runtime.ScheduleDestroy(obj, t);
         }
 
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) => Runtime.DestroyNow(obj);
@@ -69,14 +68,10 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, null, null, false);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object =>
-            (T)Cloner.Clone(original, parent, null, null, instantiateInWorldSpace);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Cloner.Clone(original, null, position, rotation, true);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)Cloner.Clone(original, parent, position, rotation, true);
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, null, null, false);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, position, rotation, true);
 
         public static T[] FindObjectsByType<T>(FindObjectsInactive findObjectsInactive, FindObjectsSortMode sortMode) where T : Object =>
             FindLoaded(typeof(T), findObjectsInactive == FindObjectsInactive.Include).Cast<T>().ToArray();
@@ -84,16 +79,8 @@ namespace UnityEngine
         public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object =>
             FindObjectsByType<T>(FindObjectsInactive.Exclude, sortMode);
 
-        public static T FindFirstObjectByType<T>() where T : Object => FindObjectsByType<T>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).FirstOrDefault();
         public static T FindFirstObjectByType<T>(FindObjectsInactive findObjectsInactive) where T : Object =>
             FindObjectsByType<T>(findObjectsInactive, FindObjectsSortMode.None).FirstOrDefault();
-        public static T FindAnyObjectByType<T>() where T : Object => FindFirstObjectByType<T>();
-        public static T FindObjectOfType<T>() where T : Object => FindFirstObjectByType<T>();
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object =>
-            FindObjectsByType<T>(includeInactive ? FindObjectsInactive.Include : FindObjectsInactive.Exclude, FindObjectsSortMode.None).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsByType<T>(FindObjectsSortMode.None);
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object =>
-            FindObjectsByType<T>(includeInactive ? FindObjectsInactive.Include : FindObjectsInactive.Exclude, FindObjectsSortMode.None);
 
         /// <summary>Objects in the loaded scenes (assets are not in a scene and are not found).</summary>
         internal static IEnumerable<Object> FindLoaded(Type type, bool includeInactive)
@@ -245,6 +232,5 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public LayerMask includeLayers;
         public int layerOverridePriority;
         public bool providesContacts;
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         public virtual Bounds bounds => new(transform.position, transform.lossyScale);
     }
 
@@ -25,32 +24,14 @@ namespace UnityEngine
         public override Bounds bounds => new(transform.TransformPoint(center), Vector3.Scale(transform.lossyScale, size));
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public float height = 2f;
-    }
-
-    public class MeshCollider : Collider
-    {
-        public bool convex;
-    }
-
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public class SphereCollider : Collider { }
+    public class CapsuleCollider : Collider { }
+    public class MeshCollider : Collider { }
 
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public bool useGravity = true;
         public Vector3 velocity;
-        public float mass = 1f;
 
         public Vector3 position
         {
@@ -64,16 +45,6 @@ namespace UnityEngine
             set => transform.rotation = value;
         }
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += mode == ForceMode.VelocityChange ? force : force / mass;
-    }
-
-    public struct RaycastHit
-    {
-        public Vector3 point;
-        public Vector3 normal;
-        public float distance;
-        public Collider collider;
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics
@@ -90,11 +61,5 @@ namespace UnityEngine
 
         public static bool GetIgnoreCollision(Collider a, Collider b) => ignored.Contains((a, b)) || ignored.Contains((b, a));
 
-        /// <summary>Nothing is simulated, so rays hit nothing.</summary>
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            hitInfo = default;
-            return false;
-        }
     }
 }

@@ -6,8 +6,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
+    public enum FilterMode { Point, Bilinear }
+    public enum TextureWrapMode { Repeat }
 
     public class Shader : Object
     {
@@ -92,7 +92,6 @@ namespace UnityEngine
         public void SetColor(string property, Color value) => colors[property] = value;
         public Color GetColor(string property) => colors.TryGetValue(property, out var c) ? c : Color.black;
         public void SetFloat(string property, float value) => floats[property] = value;
-        public float GetFloat(string property) => floats.TryGetValue(property, out var f) ? f : 0f;
 
         public void CopyPropertiesFromMaterial(Material source)
         {
@@ -111,7 +110,6 @@ namespace UnityEngine
         private Material[] sharedMaterialsField = Array.Empty<Material>();
 
         public bool enabled { get; set; } = true;
-        public Bounds bounds => new(transform.position, transform.lossyScale);
 
         public Material[] sharedMaterials
         {
@@ -147,7 +145,6 @@ namespace UnityEngine
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
     public class TrailRenderer : Renderer { }
-    public class LineRenderer : Renderer { }
 
     public class SpriteRenderer : Renderer
     {
@@ -155,20 +152,15 @@ namespace UnityEngine
         public Sprite sprite;
     }
 
-    public enum LightType { Spot, Directional, Point, Area }
-
     public class Light : Behaviour
     {
         public float intensity = 1f;
         public Color color = Color.white;
-        public float range = 10f;
-        public LightType type = LightType.Point;
     }
 
     public class Camera : Behaviour
     {
         public bool useOcclusionCulling = true;
-        public static Camera main => FindFirstObjectByType<Camera>();
     }
 
     public class ParticleSystem : Component
@@ -194,18 +186,12 @@ namespace UnityEngine
         public MainModule main => new(this);
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void Clear() { }
     }
 
     public static class RenderSettings
     {
         public static Color fogColor { get; set; } = Color.gray;
-        public static bool fog { get; set; }
-        public static float fogStartDistance { get; set; }
-        public static float fogEndDistance { get; set; } = 300f;
         public static Material skybox { get; set; }
-        public static Color ambientLight { get; set; } = Color.gray;
     }
 
     public class Animator : Behaviour
@@ -213,13 +199,7 @@ namespace UnityEngine
         public float speed = 1f;
     }
 
-    public class Mesh : Object { }
-
-    public class MeshFilter : Component
-    {
-        public Mesh mesh;
-        public Mesh sharedMesh;
-    }
+    public class MeshFilter : Component { }
 
     public class Sprite : Object
     {

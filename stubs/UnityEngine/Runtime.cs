@@ -13,7 +13,7 @@ namespace UnityEngine
     internal static class Runtime
     {
         private static readonly List<GameObject> objects = new();
-        private static readonly List<(Object target, float time)> pendingDestroys = new();
+        private static readonly List<(Object target, int frame)> pendingDestroys = new();
         private static readonly List<Invocation> invocations = new();
         private static readonly List<Coroutine> coroutines = new();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new();
@@ -22,8 +22,7 @@ namespace UnityEngine
         {
             public MonoBehaviour target;
             public string method;
-            public float time;
-            public float repeat;
+            public int frame;
         }
 
         /// <summary>While set, new objects are assets (prefabs): in no scene, and they run no messages.</summary>
@@ -120,7 +119,12 @@ namespace UnityEngine
                 if (co.owner == null || co.owner.gameObject == null || !co.owner.gameObject.activeInHierarchy) StopCoroutine(co);
         }
 
-        internal static void ScheduleDestroy(Object obj, float time) => pendingDestroys.Add((obj, time));
+        /// <summary>The frame at which the given number of seconds from now has passed; timing counts
+        /// frames, so waits do not drift with the game time's rounding.</summary>
+        internal static int FrameAfter(float seconds) =>
+            Time.frameCount + (seconds <= 0f ? 0 : (int)Math.Ceiling(seconds / Time.fixedDeltaTime - 1e-4));
+
+        internal static void ScheduleDestroy(Object obj, float delay) => pendingDestroys.Add((obj, FrameAfter(delay)));
 
         internal static void DestroyNow(Object obj)
         {
@@ -152,11 +156,11 @@ namespace UnityEngine
             coroutines.RemoveAll(co => co.owner == null);
         }
 
-        internal static void FlushDestroys(bool dueOnly)
+        internal static void FlushDestroys()
         {
             foreach (var pending in pendingDestroys.ToArray())
             {
-                if (pending.time >= 0f && pending.time > Time.time) continue;
+                if (pending.frame > Time.frameCount) continue;
                 pendingDestroys.Remove(pending);
                 DestroyNow(pending.target);
             }
@@ -168,14 +172,11 @@ namespace UnityEngine
             foreach (var go in objects.Where(g => g.sceneData == scene && g.transform.parent == null).ToArray()) DestroyNow(go);
         }
 
-        internal static void Invoke(MonoBehaviour target, string method, float delay, float repeat) =>
-            invocations.Add(new Invocation { target = target, method = method, time = Time.time + delay, repeat = repeat });
+        internal static void Invoke(MonoBehaviour target, string method, float delay) =>
+            invocations.Add(new Invocation { target = target, method = method, frame = FrameAfter(delay) });
 
         internal static void CancelInvoke(MonoBehaviour target, string method) =>
             invocations.RemoveAll(i => i.target == target && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            invocations.Any(i => i.target == target && (method == null || i.method == method));
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -191,14 +192,6 @@ namespace UnityEngine
             if (co == null) return;
             co.done = true;
             coroutines.Remove(co);
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine) =>
-            StopCoroutine(coroutines.FirstOrDefault(c => c.owner == owner && c.routine == routine));
-
-        internal static void StopAllCoroutines(MonoBehaviour owner)
-        {
-            foreach (var co in coroutines.Where(c => c.owner == owner).ToArray()) StopCoroutine(co);
         }
 
         private static readonly Dictionary<Coroutine, Func<bool>> waits = new();
@@ -223,10 +216,10 @@ namespace UnityEngine
                 return;
             }
             object current = co.routine.Current;
-            float now = Time.time;
+
             waits[co] = current switch
             {
-                WaitForSeconds w => () => Time.time >= now + w.seconds - 1e-5f,
+                WaitForSeconds w => WaitUntilFrame(FrameAfter(w.seconds)),
                 Coroutine inner => () => inner.done,
                 IEnumerator nested => WaitFor(co.owner, nested),
                 AsyncOperation op => () => op.isDone,
@@ -234,9 +227,10 @@ namespace UnityEngine
             };
         }
 
+        private static Func<bool> WaitUntilFrame(int frame) => () => Time.frameCount >= frame;
+
         private static Func<bool> WaitFor(MonoBehaviour owner, IEnumerator nested)
         {
-            if (nested is CustomYieldInstruction custom) return () => !custom.keepWaiting;
             Coroutine inner = StartCoroutine(owner, nested);
             return () => inner.done;
         }
@@ -260,12 +254,11 @@ namespace UnityEngine
             foreach (var b in behaviours)
                 if (b.engineStarted && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) SendMessage(b, "Update");
 
-            foreach (var invocation in invocations.OrderBy(i => i.time).ToArray())
+            foreach (var invocation in invocations.OrderBy(i => i.frame).ToArray())
             {
-                if (invocation.time > Time.time + 1e-5f || !invocations.Contains(invocation)) continue;
+                if (invocation.frame > Time.frameCount || !invocations.Contains(invocation)) continue;
                 if (invocation.target == null) { invocations.Remove(invocation); continue; }
-                if (invocation.repeat > 0f) invocation.time += invocation.repeat;
-                else invocations.Remove(invocation);
+                invocations.Remove(invocation);
                 SendMessage(invocation.target, invocation.method);
             }
 
@@ -280,18 +273,8 @@ namespace UnityEngine
             foreach (var b in behaviours)
                 if (b.engineStarted && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) SendMessage(b, "LateUpdate");
 
-            FlushDestroys(true);
+            FlushDestroys();
         }
 
-        /// <summary>Forgets every object, as a fresh start of the engine does (tests use it through
-        /// SceneManager.LoadScene's single mode and the DontDestroyOnLoad scene reset).</summary>
-        internal static void Reset()
-        {
-            foreach (var go in objects.Where(g => g.transform.parent == null && !g.isAsset).ToArray()) DestroyNow(go);
-            pendingDestroys.Clear();
-            invocations.Clear();
-            coroutines.Clear();
-            waits.Clear();
-        }
     }
 }

@@ -23,13 +23,8 @@ namespace UnityEngine.SceneManagement
         internal readonly SceneData data;
         internal Scene(SceneData data) => this.data = data;
 
-        public string name => data?.name;
-        public string path => data == null ? null : $"Assets/Scenes/{data.name}.unity";
         public int handle => data?.handle ?? 0;
-        public int buildIndex => -1;
-        public bool isLoaded => data != null && data.loaded;
         public bool IsValid() => data != null;
-        public int rootCount => GetRootGameObjects().Length;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -62,8 +57,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount => scenes.Count(s => s.loaded);
-
         private static SceneData NewScene(string name)
         {
             var data = new SceneData { name = name, handle = ++nextHandle };
@@ -72,17 +65,7 @@ namespace UnityEngine.SceneManagement
         }
 
         public static Scene GetActiveScene() => activeSceneData.Handle;
-        public static Scene GetSceneAt(int index) => scenes.Where(s => s.loaded).ElementAt(index).Handle;
         public static Scene GetSceneByName(string name) => scenes.LastOrDefault(s => s.loaded && s.name == name)?.Handle ?? default;
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            Scene old = GetActiveScene();
-            activeSceneData = scene.data;
-            if (old != scene) Raise(activeSceneChanged, old, scene);
-            return true;
-        }
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
@@ -98,7 +81,7 @@ namespace UnityEngine.SceneManagement
                     s.loaded = false;
                     sceneUnloaded?.Invoke(s.Handle);
                 }
-                Runtime.FlushDestroys(false);
+                Runtime.FlushDestroys();
             }
 
             SceneData data = NewScene(sceneName);
@@ -116,7 +99,6 @@ namespace UnityEngine.SceneManagement
             }
             foreach (var root in data.Handle.GetRootGameObjects()) Runtime.Activate(root);
             if (mode == LoadSceneMode.Additive) activeSceneData = previous;
-            else Time.LevelLoaded();
 
             if (mode == LoadSceneMode.Single) Raise(activeSceneChanged, old, data.Handle);
             Raise(sceneLoaded, data.Handle, mode);
@@ -141,21 +123,5 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            LoadScene(sceneName, mode);
-            return new AsyncOperation();
-        }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            if (scene.isLoaded)
-            {
-                Runtime.Unload(scene.data);
-                scene.data.loaded = false;
-                sceneUnloaded?.Invoke(scene);
-            }
-            return new AsyncOperation();
-        }
     }
 }

@@ -6,9 +6,9 @@ namespace TMPro
 {
     using UnityEngine;
 
-    public enum TextAlignmentOptions { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight, Justified }
-    public enum VerticalAlignmentOptions { Top, Middle, Bottom, Baseline, Geometry, Capline }
-    public enum HorizontalAlignmentOptions { Left, Center, Right, Justified, Flush, Geometry }
+    public enum TextAlignmentOptions { TopLeft, Center }
+    public enum VerticalAlignmentOptions { Top, Middle }
+    public enum HorizontalAlignmentOptions { Left, Center }
 
     public struct TMP_CharacterInfo
     {
@@ -71,5 +71,4 @@ namespace TMPro
     }
 
     public class TextMeshProUGUI : TMP_Text { }
-    public class TextMeshPro : TMP_Text { }
 }

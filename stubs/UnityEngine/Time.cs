@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (Time, Debug, LayerMask, Application): game time that only
-// moves when Time.Step is called, the log, and the named physics layers.
+// Stand-in for the Unity engine (Time, Debug, LayerMask): game time that only moves when
+// Time.Step is called, the log, and the named physics layers.
 using System;
 using System.Collections.Generic;
 
@@ -7,18 +7,10 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time { get; private set; }
-        public static float deltaTime { get; private set; } = 0.02f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float unscaledDeltaTime => deltaTime;
-        public static float unscaledTime => time;
-        public static float timeScale { get; set; } = 1f;
-        public static float realtimeSinceStartup => time;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
+        public static float time => (float)(frameCount * (double)fixedDeltaTime);
+        public static float deltaTime => fixedDeltaTime;
+        public static float fixedDeltaTime => 0.02f;
         public static int frameCount { get; private set; }
-
-        private static float levelLoadTime;
-        internal static void LevelLoaded() => levelLoadTime = time;
 
         /// <summary>The stand-in's frame stepping: runs the given number of frames of the player loop,
         /// each one fixedDeltaTime long (Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate,
@@ -27,8 +19,6 @@ namespace UnityEngine
         {
             for (int i = 0; i < frames; i++)
             {
-                deltaTime = fixedDeltaTime;
-                time += deltaTime;
                 frameCount++;
                 Runtime.Frame();
             }
@@ -38,7 +28,7 @@ namespace UnityEngine
         public static void StepSeconds(float seconds) => Step(Math.Max(1, (int)Math.Ceiling(seconds / fixedDeltaTime - 1e-4)));
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -51,14 +41,8 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
     }
 
     public struct LayerMask
@@ -79,8 +63,6 @@ namespace UnityEngine
 
         private int mask;
 
-        public int value { get => mask; set => mask = value; }
-
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) => new() { mask = i };
 
@@ -99,14 +81,4 @@ namespace UnityEngine
         }
     }
 
-    public static class Application
-    {
-        public static string version => "1.0";
-        public static bool isPlaying => true;
-        public static string persistentDataPath => System.IO.Path.GetTempPath();
-        public static string dataPath => AppContext.BaseDirectory;
-        public static int targetFrameRate { get; set; } = -1;
-        public static event Action quitting;
-        public static void Quit() => quitting?.Invoke();
-    }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (Transform): parent and children in order, path lookup, and the
 // world position, rotation and scale computed from the parents.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -8,7 +7,7 @@ namespace UnityEngine
 {
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentField;
         internal readonly List<Transform> children = new();
@@ -25,23 +24,13 @@ namespace UnityEngine
 
         public Transform root => parent == null ? this : parent.root;
         public int childCount => children.Count;
-        public bool hasChanged { get; set; }
 
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-        public int GetSiblingIndex() => parent != null ? parent.children.IndexOf(this) : 0;
         public void SetSiblingIndex(int index)
         {
             if (parent == null) return;
             parent.children.Remove(this);
             parent.children.Insert(Mathf.Clamp(index, 0, parent.children.Count), this);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.parent) if (t == other) return true;
-            return false;
         }
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
@@ -82,8 +71,6 @@ namespace UnityEngine
             return current;
         }
 
-        public Transform FindChild(string n) => Find(n);
-
         public Vector3 position
         {
             get => parent == null ? localPosition : parent.TransformPoint(localPosition);
@@ -96,25 +83,17 @@ namespace UnityEngine
             set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-
         public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 
         public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
         public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 
-        public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
-        public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, point);
             return parent == null ? local : parent.TransformPoint(local);
         }
-
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 
         public Vector3 InverseTransformPoint(Vector3 point)
         {
@@ -124,26 +103,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-        public Vector3 TransformVector(Vector3 vector) => TransformPoint(vector) - TransformPoint(Vector3.zero);
-        public Vector3 InverseTransformVector(Vector3 vector) => InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
-
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
-
-        public void SetLocalPositionAndRotation(Vector3 localPosition, Quaternion localRotation)
-        {
-            this.localPosition = localPosition;
-            this.localRotation = localRotation;
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
@@ -160,15 +119,7 @@ namespace UnityEngine
             rotation = Quaternion.AngleAxis(angle, axis) * rotation;
         }
 
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
@@ -176,10 +127,6 @@ namespace UnityEngine
             if (direction.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(direction, worldUp);
         }
 
-        public void DetachChildren()
-        {
-            foreach (var child in children.ToArray()) child.SetParent(null, true);
-        }
     }
 
     public sealed class RectTransform : Transform
@@ -191,6 +138,5 @@ namespace UnityEngine
         public Vector2 pivot = new(0.5f, 0.5f);
         public Vector2 offsetMin;
         public Vector2 offsetMax;
-        public Rect rect => new(0f, 0f, sizeDelta.x, sizeDelta.y);
     }
 }

@@ -14,16 +14,7 @@ namespace UnityEngine.UI
         public bool preserveAspect;
     }
 
-    public class Text : MaskableGraphic
-    {
-        public string text = "";
-    }
-
-    public class GridLayoutGroup : MonoBehaviour
-    {
-        public Vector2 cellSize;
-        public Vector2 spacing;
-    }
+    public class GridLayoutGroup : MonoBehaviour { }
 }
 
 namespace UnityEngine.EventSystems
