@@ -213,13 +213,23 @@ public class CameraController : MonoSingleton<CameraController>
     public void StopShake() => cameraShaking = 0f;
 }
 
+/// <summary>The player of the game's platformer sections, with its own camera.</summary>
 public class PlatformerMovement : MonoSingleton<PlatformerMovement>
 {
     public Rigidbody rb;
     public Transform playerModel;
-    public void ResetCamera(float degreesY, float degreesX = 0f) { }
-    public void SnapCamera() { }
-    public void Respawn() { }
+    public Transform cameraTarget;
+    public float cameraRotationY;
+    public bool dead;
+
+    public void ResetCamera(float degreesY, float degreesX = 0f) => cameraRotationY = degreesY;
+    public void SnapCamera()
+    {
+        if (cameraTarget == null) return;
+        cameraTarget.position = transform.position;
+        cameraTarget.rotation = Quaternion.Euler(0f, cameraRotationY, 0f);
+    }
+    public void Respawn() => dead = false;
 }
 
 public class CrateCounter : MonoSingleton<CrateCounter>

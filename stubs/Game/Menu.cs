@@ -152,7 +152,8 @@ public class ChapterSelectButton : MonoBehaviour
     public Sprite originalSprite;
 
     public void OnEnable() => CheckScore();
-    public void OnDisable() { }
+    /// <summary>The rank is counted again when the button comes back.</summary>
+    public void OnDisable() => allPerfects = 0;
 
     /// <summary>Counts the layers with all perfect ranks; all of them make the rank gold.</summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
