@@ -52,7 +52,7 @@ public static class ActivateNextWavePatch
 		{
 			foreach (GameObject go in __instance.toActivate)
 			{
-				if (go is null)
+				if (go == null)
 					continue;
 
 				go.SetActive(true);
@@ -98,7 +98,7 @@ public static class ActivateNextWavePatch
 		{
 			foreach (GameObject go in __instance.toActivate)
 			{
-				if (go is null)
+				if (go == null)
 					continue;
 
 				go.SetActive(true);
@@ -113,12 +113,15 @@ public static class ActivateNextWavePatch
 		{
 			Door door = __instance.doors[__instance.currentDoor];
 
-			DoorAltarHelper altarHelper = door.GetComponentInChildren<DoorAltarHelper>();
-			if (altarHelper) altarHelper.playerInArena = false;
+			if (door != null)
+			{
+				DoorAltarHelper altarHelper = door.GetComponentInChildren<DoorAltarHelper>();
+				if (altarHelper) altarHelper.playerInArena = false;
 
-			door.Unlock();
-			if (door == __instance.doorForward && __instance.doorForward != null) door.Open();
-			else if (altarHelper?.door == door) door.Open();
+				door.Unlock();
+				if (door == __instance.doorForward && __instance.doorForward != null) door.Open();
+				else if (altarHelper?.door == door) door.Open();
+			}
 
 			++__instance.currentDoor;
 			__instance.Invoke("EndWaves", 0.1f);

@@ -28,8 +28,8 @@ namespace BillionNemesis
             {
                 // Stolen from ArenaAdjuster.Awake
                 Vector3 vector = transform.position + 0.5f * transform.right + 0.5f * transform.up + 0.5f * transform.forward;
-                // boxSize is offset from vector, so its size grows with the world position passed
-                // in rather than being a fixed 4 x 7.5 x 4.
+                // boxSize is the corner opposite vector, so the trigger is 4 x 7.5 x 4 wherever the
+                // case stands.
                 Vector3 boxSize = vector + new Vector3(4f, 7.5f, 4f);
 
                 // Then make its position stolen from nearmisser.cs

@@ -33,9 +33,8 @@ public static class DeadcaughtEnemyPatch
             return false;
         }
 
-        // Also skips enemies whose direct parent has DontCatch; an enemy with no parent throws
-        // here.
-        DontCatch pDontCatch = eid.transform.parent.GetComponent<DontCatch>();
+        // Also skips enemies whose direct parent has DontCatch; an enemy with no parent has none.
+        DontCatch pDontCatch = eid.transform.parent?.GetComponent<DontCatch>();
         if (pDontCatch != null)
         {
             // Skip tracking for this enemy
@@ -98,9 +97,8 @@ public static class DeadcaughtEnemyPatch
         if (!Util.IsPatched)
             return;
 
-        // The ?. chain yields null when the puppet or its parent is missing, and Contains on that
-        // null throws.
-        string originalParent = newPuppet?.transform.parent?.name;
+        // The ?. chain yields an empty name when the puppet or its parent is missing.
+        string originalParent = newPuppet?.transform.parent?.name ?? "";
 		if (originalParent.Contains("DeathcatcherCase") || originalParent.Contains("PuppeteerCase"))
         {
 			if (newPuppet.transform.parent.parent != null)

@@ -155,7 +155,7 @@ namespace BillionNemesis
 
             var randomX = 10f * Random.Range(-4, 5);
             var position = (-roomHalf * transform.forward) + (randomX * transform.right);
-            Func.GeneralFuncs.DoFlash(position + 20f * transform.up, 25f, 1f);
+            Func.GeneralFuncs.DoFlash(transform.position + position + 20f * transform.up, 25f, 1f);
 
             yield return new WaitForSeconds(0.50f / difficultySpeedModifier);
 

@@ -10,8 +10,8 @@ namespace BillionNemesis
 public static class MinosPatch {
 	public static bool Prefix(GameObject target, Vector3 force, float multiplier, float critMultiplier, Vector3 hurtPos, GameObject sourceWeapon, bool fromExplosion, Enemy __instance)
 	{
-        // This only runs when the patch is off: Minos Prime then takes no damage from enemy hits.
-        if (!Util.IsPatched)
+        // While patched, Minos Prime takes no damage from enemy hits.
+        if (Util.IsPatched)
             if (__instance.eid.hitter == "enemy" && __instance.eid.enemyType == EnemyType.MinosPrime)
                 return false;
 

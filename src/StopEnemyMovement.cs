@@ -73,13 +73,11 @@ namespace BillionNemesis
         }
 
 
-        /// <summary>
-        /// stopTeleporting is not copied, so the copy keeps its default of true.
-        /// </summary>
         public void CopyValuesTo(StopEnemyMovement newStopper)
         {
             newStopper.stopWalking = stopWalking;
             newStopper.stopDashing = stopDashing;
+            newStopper.stopTeleporting = stopTeleporting;
         }
     }
 

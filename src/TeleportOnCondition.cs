@@ -19,7 +19,7 @@ namespace BillionNemesis
 
         /// <summary>
         /// Conditions under a global key are shared by every instance with that key for the current
-        /// scene, so clones receive them in Awake.
+        /// scene, so clones receive copies of them in Awake.
         /// </summary>
         public int globalConditionKey = -1; // -1 = not global, every other int = enemy type
 
@@ -66,7 +66,14 @@ namespace BillionNemesis
             bool canAdd = GlobalConditions.TryGetValue(globalConditionKey, out var list) && list != null && globalConditionKey != -1;
             if (!canAdd) return;
 
-            Util.ArrayAdd(ref this.conditions, list.ToArray(), -1);
+            // The clone gets its own copies, so retargeting them leaves the original's axes alone.
+            foreach (var shared in list)
+            {
+                var condition = new TeleportCondition(shared.moveVector, shared.isMoveVectorAbsolute, shared.ignoreAbsoluteMoveVectorZeroAxes, shared.continuousTimeRequired);
+                foreach (var a in shared.conditionAxes)
+                    condition.AddAxis(a.checkTarget, a.axis, a.value, a.greater, a.orEqual, a.onlyIfStuck, a.onlyIfTerminalVelocity, a.useLastTargetPositionIfNull, a.canChangeTargetToPuppet);
+                Util.ArrayAdd(ref this.conditions, condition, -1);
+            }
             // Retargets axes to this object so a cloned enemy checks its own position rather than
             // the original's.
             ChangeAxisTargetsToPuppet(this.conditions, this.transform);
@@ -78,7 +85,8 @@ namespace BillionNemesis
         }
 
         /// <summary>
-        /// Stores a copy for the puppet form; the copy shares the same conditions array and eid.
+        /// Stores a disabled copy for the puppet form; the copy shares the same conditions array
+        /// and eid, and never checks them itself.
         /// </summary>
         public void SaveForPuppet()
         {
@@ -88,6 +96,7 @@ namespace BillionNemesis
 
             GameObject m = new GameObject("TeleportOnCondition");
             var teleport = m.AddComponent<TeleportOnCondition>();
+            teleport.enabled = false;
             CopyValuesTo(teleport);
 
             Util.ArrayAdd(ref eid.activateOnDeath, m);

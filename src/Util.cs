@@ -210,17 +210,15 @@ public static class Util
         try
         {
             Assembly assembly = Assembly.GetExecutingAssembly();
-            using (Stream stream = assembly.GetManifestResourceStream(path))
+            // The stream stays open: the bundle reads its assets from it until it is unloaded.
+            Stream stream = assembly.GetManifestResourceStream(path);
+            if (stream == null)
             {
-                if (stream == null)
-                {
-                    Plugin.Logger.LogError($"Couldn't find asset bundle \"{fileName}\"");
-                    return null;
-                }
-                // The stream is disposed right after LoadFromStream returns.
-                AssetBundle bundle = AssetBundle.LoadFromStream(stream);
-                return bundle;
+                Plugin.Logger.LogError($"Couldn't find asset bundle \"{fileName}\"");
+                return null;
             }
+            AssetBundle bundle = AssetBundle.LoadFromStream(stream);
+            return bundle;
         }
         catch (Exception e)
         {
@@ -284,11 +282,11 @@ public static class Util
         int sampleCount = dataSize / bytesPerSample / channels;
         float[] samples = new float[sampleCount * channels];
 
-        // Samples are decoded as 16-bit PCM regardless of bitsPerSample and scaled to -1..1; for
-        // example 16384 becomes 0.5.
-        for (int i = 0; i < dataSize / 2; i++)
+        // Each sample's top 16 bits are decoded as PCM and scaled to -1..1, so 16- and 24-bit
+        // samples both work; for example 16384 becomes 0.5.
+        for (int i = 0; i < samples.Length; i++)
         {
-            short sample = BitConverter.ToInt16(wavBytes, dataStart + i * 2);
+            short sample = BitConverter.ToInt16(wavBytes, dataStart + i * bytesPerSample + bytesPerSample - 2);
             samples[i] = sample / 32768f;
         }
 

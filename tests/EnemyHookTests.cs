@@ -29,7 +29,7 @@ public class EnemyHookTests : HostTest
         var power = Spawn("Power", new Vector3(0f, 0f, 100f));
         EnemyFuncs.AddPowerStayClose(power);
         EnemyFuncs.AddPowerNoJuggle(power);
-        var statue = EnemyFuncs.AddCerberusStatue(Path("Arena/Wave").transform, Vector3.zero, Quaternion.identity, arenaSources: [], wakeUpSpeedMultiplier: 2f);
+        var statue = EnemyFuncs.AddCerberusStatue(Path("Arena/Wave").transform, Vector3.zero, Quaternion.identity, wakeUpSpeedMultiplier: 2f);
         Time.Step(3);
 
         var droneClass = drone.eid.GetComponent<Drone>();
@@ -81,19 +81,19 @@ public class EnemyHookTests : HostTest
     }
 
     [Fact]
-    public void MinosPrimeShrugsOffEnemyHitsOnlyOutsidePatchedLevels()
+    public void MinosPrimeShrugsOffEnemyHitsOnlyInPatchedLevels()
     {
         var minos = Spawn("MinosPrime");
         minos.eid.hitter = "enemy";
-        minos.enemy.GetHurt(null, Vector3.zero, 4f, 0f);
-        Assert.Equal(10f, minos.enemy.health);
-        minos.eid.hitter = "shotgun";
         minos.enemy.GetHurt(null, Vector3.zero, 4f, 0f);
         Assert.Equal(6f, minos.enemy.health);
 
         SceneHelper.LoadScene("Level 6-2");
         minos = Spawn("MinosPrime");
         minos.eid.hitter = "enemy";
+        minos.enemy.GetHurt(null, Vector3.zero, 4f, 0f);
+        Assert.Equal(10f, minos.enemy.health);
+        minos.eid.hitter = "shotgun";
         minos.enemy.GetHurt(null, Vector3.zero, 4f, 0f);
         Assert.Equal(6f, minos.enemy.health);
     }
@@ -110,13 +110,17 @@ public class EnemyHookTests : HostTest
         Path("Arena/Guarded").AddComponent<DontCatch>();
         var guarded = Spawn("Filth", wave: "Arena/Guarded");
         var idol = Spawn("Idol");
+        // An enemy at the scene root has no parent to ask for DontCatch, and is caught.
+        var rootless = Spawn("Filth");
+        rootless.eid.transform.SetParent(null);
         Time.Step();
 
-        foreach (var enemy in new[] { fallen, marked, guarded, idol }) Kill(enemy);
+        foreach (var enemy in new[] { fallen, marked, guarded, idol, rootless }) Kill(enemy);
         deathcatcher.EnemyDeath(fallen.eid);
-        var caught = Assert.Single(deathcatcher.deadCaughtEnemies);
-        Assert.Same(fallen.eid, caught.original);
-        Assert.Equal(new Vector3(3f, 10f, 0f), caught.position);
+        Assert.Equal([fallen.eid, rootless.eid], deathcatcher.deadCaughtEnemies.Select(c => c.original));
+        Assert.Equal(new Vector3(3f, 10f, 0f), deathcatcher.deadCaughtEnemies[0].position);
+        deathcatcher.RespawnPuppets();
+        Assert.Single(Object.FindObjectsByType<EnemyIdentifier>(FindObjectsInactive.Exclude, FindObjectsSortMode.None), e => e.puppet && e.transform.parent == null);
     }
 
     [Fact]

@@ -159,14 +159,20 @@ public class LevelTests : HostTest
         Assert.Equal("(C) 1, (B) 2, (A) 3, (S) 4, () 5", LevelPatching.StylizeRanks([1, 2, 3, 4, 5]));
     }
 
-    private static byte[] Wav(short[] samples, string dataChunk = "data")
+    /// <summary>A mono 8000 Hz PCM WAV; 24-bit samples get a zero low byte below each 16-bit value.</summary>
+    private static byte[] Wav(short[] samples, string dataChunk = "data", short bits = 16)
     {
         var stream = new MemoryStream();
         var w = new BinaryWriter(stream);
-        w.Write("RIFF"u8.ToArray()); w.Write(36 + samples.Length * 2); w.Write("WAVE"u8.ToArray());
-        w.Write("fmt "u8.ToArray()); w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
-        w.Write(System.Text.Encoding.ASCII.GetBytes(dataChunk)); w.Write(samples.Length * 2);
-        foreach (var s in samples) w.Write(s);
+        int bytes = bits / 8;
+        w.Write("RIFF"u8.ToArray()); w.Write(36 + samples.Length * bytes); w.Write("WAVE"u8.ToArray());
+        w.Write("fmt "u8.ToArray()); w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(8000 * bytes); w.Write((short)bytes); w.Write(bits);
+        w.Write(System.Text.Encoding.ASCII.GetBytes(dataChunk)); w.Write(samples.Length * bytes);
+        foreach (var s in samples)
+        {
+            if (bits == 24) w.Write((byte)0);
+            w.Write(s);
+        }
         return stream.ToArray();
     }
 
@@ -176,6 +182,10 @@ public class LevelTests : HostTest
         AudioClip clip = Util.WavToAudioClip(Wav([16384, -32768, 0]), "test");
         Assert.Equal((3, 1, 8000), (clip.samples, clip.channels, clip.frequency));
         var samples = new float[3];
+        clip.GetData(samples, 0);
+        Assert.Equal([0.5f, -1f, 0f], samples);
+        clip = Util.WavToAudioClip(Wav([16384, -32768, 0], bits: 24), "test");
+        Assert.Equal(3, clip.samples);
         clip.GetData(samples, 0);
         Assert.Equal([0.5f, -1f, 0f], samples);
 

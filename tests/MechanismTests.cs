@@ -140,12 +140,15 @@ public class MechanismTests : HostTest
 
         GameObject clone = Object.Instantiate(filth.gameObject, new Vector3(1f, -30f, 1f), Quaternion.identity);
         TeleportOnCondition cloneTeleport = clone.GetComponent<TeleportOnCondition>();
-        Assert.Contains(home, cloneTeleport.conditions);
-        Assert.DoesNotContain(strayHome, cloneTeleport.conditions);
-        Assert.Same(clone.transform, home.conditionAxes[0].checkTarget);
+        TeleportCondition cloneHome = Assert.Single(cloneTeleport.conditions);
+        Assert.Equal(home.moveVector, cloneHome.moveVector);
+        Assert.Same(clone.transform, cloneHome.conditionAxes[0].checkTarget);
+        Assert.Same(filth.transform, home.conditionAxes[0].checkTarget);
 
+        // The original, still above the line, stays where it is.
         Time.Step();
         Assert.Equal(new Vector3(0f, 5f, 0f), clone.transform.position);
+        Assert.Equal(Vector3.zero, filth.transform.position);
         Assert.Equal(Vector3.zero, stray.transform.position);
     }
 

@@ -90,6 +90,9 @@ public class MovementTests : HostTest
         var saved = filth.eid.activateOnDeath.Single(go => go.name == "TeleportOnCondition").GetComponent<TeleportOnCondition>();
         Assert.Same(teleport.conditions, saved.conditions);
         Assert.Same(filth.eid, saved.eid);
+        // The copy waits for the puppet: it does not check the conditions itself.
+        Time.Step();
+        Assert.Equal((Vector3.up, Vector3.zero), (filth.transform.position, saved.transform.position));
     }
 
     [Fact]

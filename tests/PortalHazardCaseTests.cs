@@ -183,6 +183,9 @@ public class PortalHazardCaseTests : HostTest, IDisposable
         Assert.All(hazards.beams, b => Assert.Equal(30f, b.damage));
         float lane = wall.position.x - 100f;
         Assert.True(lane % 10f == 0f && Math.Abs(lane) <= 40f, $"lane {lane}");
+        // The warning flashed 20 above the start of the lane the wall sweeps.
+        Transform flash = GameObject.Find(DefaultReferenceManager.Instance.unparryableFlash.name + "(Clone)").transform;
+        Assert.Equal((100f + lane, 620f, 140f), (flash.position.x, flash.position.y, flash.position.z));
         float z = wall.position.z;
 
         Time.StepSeconds(2.5f);

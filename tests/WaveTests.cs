@@ -68,7 +68,10 @@ public class WaveTests : HostTest
         Transform waves = Path("Room/Waves").transform;
         GameObject light = Path("Room/Light");
         light.SetActive(false);
-        ActivateNextWave first = waves.AddActivation([door], lastWave: false, toActivate: [light]);
+        // An object destroyed since the wave was set up is passed over.
+        GameObject gone = Path("Room/Gone");
+        Object.Destroy(gone);
+        ActivateNextWave first = waves.AddActivation([door], lastWave: false, toActivate: [gone, light]);
         ActivateNextWave second = waves.AddActivation(lastWave: false);
         ActivateNextWave third = Path("Room/Other").transform.AddActivation(lastWave: false, noActivationDelay: true);
         // The delay sits on the object of both waves but is aimed at the second only.
@@ -103,7 +106,10 @@ public class WaveTests : HostTest
         GameObject bridge = Path("Room/Bridge");
         bridge.SetActive(false);
         MusicManager.Instance.ArenaMusicStart(true);
-        ActivateNextWave end = Path("Room/Wave").transform.AddActivation(toActivate: [bridge], forEnemies: true);
+        // A destroyed object and an empty door slot are passed over.
+        GameObject gone = Path("Room/Gone");
+        Object.Destroy(gone);
+        ActivateNextWave end = Path("Room/Wave").transform.AddActivation([null], toActivate: [gone, bridge], forEnemies: true);
         end.killChallenge = true;
         WaveFuncs.SetWaveDelay(end, 0.3f);
         Time.StepSeconds(0.24f);
@@ -111,6 +117,7 @@ public class WaveTests : HostTest
 
         Time.StepSeconds(0.1f);
         Assert.True(bridge.activeSelf);
+        Time.StepSeconds(0.1f);
         Assert.True(end == null);
         Assert.True(ChallengeManager.Instance.challengeDone);
         Assert.True(MusicManager.Instance.arenaMode);

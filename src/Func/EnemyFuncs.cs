@@ -955,6 +955,7 @@ namespace BillionNemesis.Func
             float wakeUpSpeedMultiplier = 1f, bool quickSpawn = true)
         {
             anwsToAdd ??= new ActivateNextWave[0];
+            arenaSources ??= new ActivateArena[0];
             
             var statue = AddEnemy(waveTransform, LevelAssets.Enemies["CerberusStatue"], position, rotation, anwsToAdd, new ActivateArena[0], false);
 

@@ -41,7 +41,9 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (activeSelfField == value || destroyed) return;
+            // As in the engine, a destroyed object can no longer be used.
+            if (destroyed) throw new InvalidOperationException($"The object '{name}' has been destroyed but you are still trying to access it.");
+            if (activeSelfField == value) return;
             bool wasActive = activeInHierarchy;
             activeSelfField = value;
             if (isAsset) return;
