@@ -74,6 +74,96 @@ public class LevelTests : HostTest
     }
 
     [Fact]
+    public void LevelSectionsReachRoomsThatAreStillInactiveAndHoldBackWhatWaitsForAnAltar()
+    {
+        // 0-2's crusher arena: every crusher's death zone hits the player only.
+        Path("9 - Crushers Arena/9 Contents/Enemies/Wave 2").AddComponent<ActivateNextWave>();
+        Path("9 - Crushers Arena/9 Contents/ActivateArena").AddComponent<ActivateArena>();
+        Path("9 - Crushers Arena/9 Contents/Crusher").AddComponent<Piston>();
+        DeathZone zone = Path("9 - Crushers Arena/9 Contents/Crusher/Zone").AddComponent<DeathZone>();
+        foreach (string name in new[] { "Checkpoint", "Checkpoint (1)", "Checkpoint (2)", "CheckpointNemesis Dimmed" })
+            Path(name).AddComponent<CheckPoint>();
+        Path("9 - Crushers Arena").SetActive(false);
+        PatchLevel0_2.FinalRoom();
+        Assert.Equal((AffectedSubjects.PlayerOnly, false), (zone.affected, zone.enemyAffected));
+
+        // 2-1's second tower: its glass starts broken before the tower is turned on.
+        Path("3-4 - Outdoors Arenas/3-4 Stuff");
+        Glass glass = Path("5 - Tower 2/5 Stuff/Window").AddComponent<Glass>();
+        Path("5 - Tower 2").SetActive(false);
+        Path("DoorLust (3)").AddComponent<Door>();
+        PatchLevel2_1.TowerOutside();
+        Assert.True(glass.broken);
+
+        // 4-2's boss arena: the speaker activator waits under the altar's Activator 3.
+        Path("7 - Boss Arena/7 Stuff/Boss/Sisyphus");
+        Path("7 - Boss Arena/7 Stuff/Boss").AddComponent<ActivateNextWave>();
+        GameObject speakers = Path("7 - Boss Arena/7 Nonstuff/Speakers/Activator 1");
+        speakers.AddComponent<ObjectActivator>();
+        Path("Exteriors/7 Exterior");
+        PatchLevel4_2.Boss();
+        Assert.False(speakers.activeInHierarchy);
+        Assert.Equal("Activator 3", speakers.transform.parent.name);
+    }
+
+    [Fact]
+    public void LevelTeleportZonesSendEnemiesThatEnterTheirBoxesBack()
+    {
+        // The enemy of a section's wave that carries T, turned on and moved to a spot.
+        Transform Place<T>(string wave, Vector3 position) where T : Component
+        {
+            Transform enemy = Util.GetChildren(GeneralFuncs.FindInactive(wave)).First(t => t.GetComponentInChildren<T>(true) != null);
+            enemy.gameObject.SetActive(true);
+            enemy.position = position;
+            return enemy;
+        }
+
+        // 4-1: the Insurrectionist fallen into the pit beside its spawn goes back up.
+        foreach (string name in new[] { "Trigger 1", "Trigger 2", "Trigger 3" }) Path("4 - Tower/4 Stuff/" + name);
+        Path("DoorGreed (2)").AddComponent<Door>();
+        Path("DoorGreed (3)").AddComponent<Door>();
+        Path("BigRoomSetterAlt");
+        PatchLevel4_1.VirtueStairs();
+        Transform insurrectionist = Place<Sisyphus>("4 - Tower/4 Stuff/Nemesis Wave 1", new Vector3(-290f, -1f, 348.5f));
+
+        // 4-3: a Cerberus of the left fight that walks between x -59 and -54 past z 386.5.
+        const string room = "1 - First Chambers/1 Stuff/";
+        Path(room + "Filth Wave");
+        Path(room + "Torches/GreedTorchAlchemy (Filth)/OnLight/Filth Wave Activator").AddComponent<ActivateArena>();
+        Path(room + "Torches/GreedTorchAlchemy (Cerberus)/Flammable");
+        Path(room + "Torches/GreedTorchAlchemy (Cerberus)/OnLight").AddComponent<ObjectActivator>();
+        Path(room + "Torches/GreedTorch (1)");
+        Path(room + "Cerberus Wave/Trigger").AddComponent<ActivateArena>();
+        Path(room + "Doors/DoorGreed (5)/DoorActivator");
+        Path("1 - First Chambers/1 Nonstuff");
+        PatchLevel4_3.BeginningArea();
+        Transform cerberus = Place<StatueBoss>(room + "Left Wave 1", new Vector3(-56f, -10f, 390f));
+
+        Time.Step(2);
+        Assert.Equal(new Vector3(-290f, 0.5f, 348.5f), insurrectionist.position);
+        Assert.Equal(new Vector3(-56.5f, -10f, 388f), cerberus.position);
+    }
+
+    [Fact]
+    public void Level6_1TurnsRedCyanOnceAlsoWhereAnEnforcerPointsAtAnotherRenderer()
+    {
+        SceneManager.sceneContents["Level 6-1"] = _ =>
+        {
+            var live = Path("Gate/Live").AddComponent<MeshRenderer>();
+            live.sharedMaterial = new Material((Shader)null) { name = "Ghosts", color = Color.red };
+            var mirror = Path("Gate/Mirror").AddComponent<MeshRenderer>();
+            mirror.sharedMaterial = new Material((Shader)null) { name = "Ghosts", color = Color.red };
+            mirror.gameObject.AddComponent<PhysicsSceneStateEnforcer>().matchingObject = live.gameObject;
+        };
+        SceneHelper.LoadScene("Level 6-1");
+        Time.StepSeconds(0.2f);
+
+        Assert.True(Plugin.IsPatched);
+        foreach (string path in new[] { "Gate/Live", "Gate/Mirror" })
+            Assert.Equal(new Color(0f, 1f, 1f, 1f), GameObject.Find(path).GetComponent<MeshRenderer>().material.color);
+    }
+
+    [Fact]
     public void UnchangedLevelsAndADisabledModAreLeftAlone()
     {
         int[] gameKillRanks = new StatsManager().killRanks;

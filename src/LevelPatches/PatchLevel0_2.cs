@@ -739,7 +739,7 @@ public static class PatchLevel0_2
         {
             // Crusher death zones are changed to hit only the player, so spawned enemies cannot be
             // killed by the pistons.
-            DeathZone zone = piston.GetComponentInChildren<DeathZone>();
+            DeathZone zone = piston.GetComponentInChildren<DeathZone>(true);
             zone.affected = AffectedSubjects.PlayerOnly;
             zone.enemyAffected = false;
             zone.enemiesCanDodge = true;

@@ -212,9 +212,9 @@ namespace BillionNemesis.LevelPatches {
             Util.ArrayAdd(ref door.GetComponent<Door>().activatedRooms, GeneralFuncs.FindInactive("3 - Skull Field").gameObject);
         }
         /// <summary>
-        /// The fight has two stages. The ground enemies count toward angelSpawn. When angelSpawn
-        /// completes, a death marker starts the angel group, which counts toward `death`. Both
-        /// stages share the arena that holds the doors.
+        /// The ground enemies and the angels both come with the arena that holds the doors. The
+        /// ground enemies count toward angelSpawn and the angels toward `death`; when the angels
+        /// are dead, a death marker counts one more death for angelSpawn, which opens the doors.
         /// </summary>
         public static void FountainRoom() {
             Transform room = GeneralFuncs.FindInactive("1 - First Field/1 Stuff/Enemies");
@@ -245,8 +245,8 @@ namespace BillionNemesis.LevelPatches {
             // remove them and their count stays separate.
             GameObject angelParentTarget = GeneralFuncs.MakeEmpty(enemyParent.parent, "Enemies Angels");
             Transform angelParent = angelParentTarget.transform;
-            // A threshold of 0 lets this activation act as the target that the death marker on
-            // enemyParent starts.
+            // This activation counts the angels and, once they are dead, turns on the death marker
+            // on enemyParent.
             ActivateNextWave death = WaveFuncs.AddActivation(angelParent, new Door[] { }, null, false, 0, null, false, true);
             WaveFuncs.AddDeathMarker(enemyParent, death, new ActivateNextWave[] { angelSpawn });
             EnemyFuncs.AddEnemy(angelParent, LevelAssets.Enemies["Virtue"], new Vector3(-7.5f, 6.5f, 337.5f), GeneralFuncs.Quat_90, new ActivateNextWave[] { death }, new ActivateArena[] { arena }, true);

@@ -413,17 +413,16 @@ namespace BillionNemesis.LevelPatches
             foreach (Collider collider in transform.GetComponentsInChildren<Collider>(true))
             {
                 // A collider nested under another collider gets a disabled placeholder particle
-                // instead of the real one, so only the outermost piece shows a break effect; note
-                // the placeholder then stays in breakParticle for every later collider in the
-                // loop.
+                // instead of the real one, so only the outermost piece shows a break effect.
+                GameObject particle = breakParticle;
                 if (collider.transform.parent.GetComponentInParent<Collider>(true) != null)
                 {
-                    breakParticle = new GameObject("break particle placeholder");
-                    breakParticle.SetActive(false);
-                    breakParticle.GetOrAddComponent<BreakParticlePlaceholder>();
+                    particle = new GameObject("break particle placeholder");
+                    particle.SetActive(false);
+                    particle.GetOrAddComponent<BreakParticlePlaceholder>();
                 }
                 // Without a nested parent and without a passed particle, BreakBig is used.
-                BreakCollider(collider, breakParticle ?? LevelAssets.Particles["BreakBig"]);
+                BreakCollider(collider, particle ?? LevelAssets.Particles["BreakBig"]);
             }
         }
 

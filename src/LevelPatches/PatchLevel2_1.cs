@@ -277,7 +277,7 @@ namespace BillionNemesis.LevelPatches
 			EnemyFuncs.SetEnemyName(enemy2, $"FUCHSIA \"SIA\"");
 
 			Transform tower2Structures = GeneralFuncs.FindInactive("5 - Tower 2/5 Stuff");
-			foreach (Glass glass in tower2Structures.GetComponentsInChildren<Glass>())
+			foreach (Glass glass in tower2Structures.GetComponentsInChildren<Glass>(true))
 			{
 				glass.broken = true;
 			}

@@ -144,12 +144,11 @@ public static class PatchLevel2_3
 		EnemyFuncs.AddEnemy(transform2, LevelAssets.Enemies["Eye"], new Vector3(-42.5f, 15f, 499.5f), GeneralFuncs.Quat_90, new ActivateNextWave[2] { activateNextWave, activateNextWave2 }, new ActivateArena[1] { arena });
 		Transform transform3 = GeneralFuncs.MakeEmpty(transform, "Nemesis Wave 2").transform;
 		ActivateNextWave activateNextWave3 = WaveFuncs.AddActivation(transform3, Array.Empty<Door>(), null, lastWave: false, 0, null, noActivationDelay: false, forEnemies: true);
-		// Wave 2 opens the two cases from wave 1. It only starts after all of wave 1 is dead, so
-		// the cases stay shut while any wave 1 enemy is alive.
+		// Wave 2 spawns when the Strays and Eyes die (activateNextWave2); once it is dead, it opens
+		// the two cases from wave 1.
 		activateNextWave3.toActivate = toActivateIfIdolDead;
-		// The death marker fires activateNextWave3 only once activateNextWave has been satisfied.
-		// Wave 2 therefore waits until every enemy of wave 1 is dead, including the idol case and
-		// the puppeteer case.
+		// Its death marker counts one more death for activateNextWave, so the arena ends once
+		// wave 2 and every enemy of wave 1, the idol case and the puppeteer case included, are dead.
 		WaveFuncs.AddDeathMarker(transform2, activateNextWave3, new ActivateNextWave[1] { activateNextWave });
 		NemesisEnemy nemesisEnemy4 = EnemyFuncs.AddEnemyNoTrigger(transform3, LevelAssets.Enemies["FuchsiaDown"], new Vector3(-41f, 16.5f, 482f), Quaternion.Euler(30f, 90f, 0f), new ActivateNextWave[1] { activateNextWave3 }, new ActivateNextWave[1] { activateNextWave2 });
 		EnemyFuncs.SetFuchsiaValues(nemesisEnemy4, null, 90f);

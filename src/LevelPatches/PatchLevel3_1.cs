@@ -777,6 +777,8 @@ public static class PatchLevel3_1
         var ff = GeneralFuncs.FindInactive("7 - Bridge Arena/7 Stuff/Lights");
         foreach (var light in ff.GetComponentsInChildren<Light>(true))
         {
+            // The eye's spotlight is green already; a second swap would turn it red again.
+            if (light.transform.IsChildOf(sl71)) continue;
             light.color = new Color(light.color.g, light.color.r, light.color.b, light.color.a);
         }
     }

@@ -238,7 +238,7 @@ public static class PatchLevel4_1
         var insurrectionist = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Insurrectionist"], new(-290, .5f, 348.5f), GeneralFuncs.Quat_0, [wave2], [virtueArena]);
         // Two independent conditions send the Insurrectionist back to its spawn. The first checks
         // its height against -25. The second combines a y check at 0 with z bounds at 343
-        // (greater) and 353, plus x checks at -285 and -295.
+        // (greater) and 353, plus x bounds at -295 (greater) and -285.
         var insurrectionistTp = EnemyFuncs.AddTeleportOnCondition(insurrectionist, true);
         insurrectionistTp.AddCondition(new(-290, .5f, 348.5f)).AddAxis(insurrectionist.transform, 'y', -25);
         var insurrectionistTp2 = insurrectionistTp.AddCondition(new(-290, .5f, 348.5f));
@@ -246,7 +246,7 @@ public static class PatchLevel4_1
         insurrectionistTp2.AddAxis(insurrectionist.transform, 'z', 343, greater: true);
         insurrectionistTp2.AddAxis(insurrectionist.transform, 'z', 353);
         insurrectionistTp2.AddAxis(insurrectionist.transform, 'x', -285);
-        insurrectionistTp2.AddAxis(insurrectionist.transform, 'x', -295);
+        insurrectionistTp2.AddAxis(insurrectionist.transform, 'x', -295, greater: true);
 
         Transform wave2Trigger = GeneralFuncs.MakeEmpty(roomTransform, "Nemesis Wave 2").transform;
         var bigRoomActivator = WaveFuncs.AddActivation(wave2Trigger, virtueRightDoors, virtueDoor2, true, 0, null, false, false);

@@ -245,14 +245,14 @@ namespace BillionNemesis.LevelPatches
             Transform wave2 = root5.Find("Wave 2");
             ActivateNextWave next2 = wave2.GetComponent<ActivateNextWave>();
 
-            // Removing from arena1.enemies while indexing forward skips the element that shifts
-            // into slot i, so two adjacent "Spider" entries would leave the second one in place.
+            // After a removal, i steps back so the element that shifts into slot i is checked too.
             for (int i = 0; i < arena1.enemies.Length; i++)
             {
                 GameObject item = arena1.enemies[i];
                 if (item.name != "Spider") continue;
                 Util.ArrayRemove(ref arena1.enemies, item);
                 UnityEngine.Object.Destroy(item);
+                i--;
             }
 
             ActivateNextWave start1 = WaveFuncs.AddActivation(wave1, new Door[] { }, lastWave: true, enemyCount: 1);
@@ -720,6 +720,7 @@ namespace BillionNemesis.LevelPatches
             Transform speakerRoot = GeneralFuncs.FindInactive("7 - Boss Arena/7 Nonstuff/Speakers");
             Transform activator1 = speakerRoot.Find("Activator 1");
             Transform activator3 = GeneralFuncs.MakeEmpty(speakerRoot, "Activator 3").transform;
+            activator3.gameObject.SetActive(false);
             // Nesting the original speaker activator under a new inactive parent keeps it from
             // running until the custom altar activates Activator 3.
             activator1.SetParent(activator3);

@@ -164,10 +164,10 @@ namespace BillionNemesis.LevelPatches {
 			// position hold at once: z at least 386.5, and x between -59 and -54.
 			foreach (NemesisEnemy cerb in new NemesisEnemy[] { greedCerb1, greedCerb2 }) {
 				TeleportCondition tp = cerb.AddTeleportOnCondition().AddCondition(new Vector3(-56.5f, -10f, 388f));
-				// greater: false makes the condition less-than, the same as leaving it out.
-				tp.AddAxis(cerb.transform, 'z', 386.5f, greater: false);
-				tp.AddAxis(cerb.transform, 'x', -54, greater: false);
-				tp.AddAxis(cerb.transform, 'x', -59);
+				// greater: true makes the condition greater-than. Leaving it out makes it less-than.
+				tp.AddAxis(cerb.transform, 'z', 386.5f, greater: true);
+				tp.AddAxis(cerb.transform, 'x', -59, greater: true);
+				tp.AddAxis(cerb.transform, 'x', -54);
 			}
 
 			Transform cerberusWave = room.Find("Cerberus Wave");

@@ -10,6 +10,9 @@ using static BillionNemesis.Util;
 
 namespace BillionNemesis.LevelPatches {
     public static class PatchLevel6_1 {
+        /// <summary>The renderers recolored in the current pass, so that none is swizzled twice.</summary>
+        private static readonly HashSet<Renderer> recoloredRenderers = new();
+
         public static void Patch() {
             // Delayed by 0.1 seconds, presumably so scene objects have finished setting up before
             // their colors are read; the shown code does not say.
@@ -24,6 +27,7 @@ namespace BillionNemesis.LevelPatches {
             RecolorAllCyan();
         }
         public static void RecolorAllCyan() {
+            recoloredRenderers.Clear();
             //First recolor the sky, fog, and rain
 
             //Fog first
@@ -117,6 +121,7 @@ namespace BillionNemesis.LevelPatches {
             bool isNotLight = FindParentWithNameContaining("Stuff", renderer.transform) != null;
             bool isOtherLight = FindParentWithNameContaining("Altar", renderer.transform) != null;
             if ((isNotLight || isOtherLight) && !skipChecks) return;
+            if (!recoloredRenderers.Add(renderer)) return;
 
             // Reading materials makes per-renderer copies, so assigning colors here never touches
             // the shared assets.
@@ -162,8 +167,7 @@ namespace BillionNemesis.LevelPatches {
                 }
             }
             // A renderer with an enforcer also recolors its matching object, with the checks
-            // skipped. Since the counterpart is recolored separately, reaching it again from the
-            // global loop would swizzle it a second time.
+            // skipped; a counterpart that the global loop reaches as well is recolored only once.
             if (renderer.TryGetComponent<PhysicsSceneStateEnforcer>(out var enforcer)) {
                 Renderer liveCounterpart = enforcer.matchingObject.GetComponent<Renderer>();
                 RecolorCyanRenderer(liveCounterpart, true);

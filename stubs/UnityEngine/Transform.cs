@@ -23,6 +23,7 @@ namespace UnityEngine
         }
 
         public Transform root => parent == null ? this : parent.root;
+        public bool IsChildOf(Transform other) => this == other || (parent != null && parent.IsChildOf(other));
         public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
