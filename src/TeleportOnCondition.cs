@@ -70,8 +70,8 @@ namespace BillionNemesis
             foreach (var shared in list)
             {
                 var condition = new TeleportCondition(shared.moveVector, shared.isMoveVectorAbsolute, shared.ignoreAbsoluteMoveVectorZeroAxes, shared.continuousTimeRequired);
-                foreach (var a in shared.conditionAxes)
-                    condition.AddAxis(a.checkTarget, a.axis, a.value, a.greater, a.orEqual, a.onlyIfStuck, a.onlyIfTerminalVelocity, a.useLastTargetPositionIfNull, a.canChangeTargetToPuppet);
+                foreach (var tcA in shared.conditionAxes)
+                    condition.AddAxis(tcA.checkTarget, tcA.axis, tcA.value, tcA.greater, tcA.orEqual, tcA.onlyIfStuck, tcA.onlyIfTerminalVelocity, tcA.useLastTargetPositionIfNull, tcA.canChangeTargetToPuppet);
                 Util.ArrayAdd(ref this.conditions, condition, -1);
             }
             // Retargets axes to this object so a cloned enemy checks its own position rather than
