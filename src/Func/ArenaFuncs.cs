@@ -17,17 +17,17 @@ namespace BillionNemesis.Func
         /// </summary>
         public static GameObject MakeTrigger(Transform roomTransform, string name, Vector3 corner, Vector3 oppositeCorner)
         {
-            var obj = GeneralFuncs.MakeEmpty(roomTransform, "NemesisTrigger " + name);
-            obj.layer = LayerMask.NameToLayer("Invisible");
+            var trigger = GeneralFuncs.MakeEmpty(roomTransform, "NemesisTrigger " + name);
+            trigger.layer = LayerMask.NameToLayer("Invisible");
 
             // Snap the transform
-            obj.transform.position = new Vector3(0.5f * (corner.x + oppositeCorner.x), 0.5f * (corner.y + oppositeCorner.y), 0.5f * (corner.z + oppositeCorner.z));
+            trigger.transform.position = new Vector3(0.5f * (corner.x + oppositeCorner.x), 0.5f * (corner.y + oppositeCorner.y), 0.5f * (corner.z + oppositeCorner.z));
             // Example: corners (0,0,0) and (4,2,-6) give position (2,1,-3) and localScale (4,2,6),
             // so a unit box collider fills the zone exactly.
-            obj.transform.localScale = new Vector3(Mathf.Abs(corner.x - oppositeCorner.x), Mathf.Abs(corner.y - oppositeCorner.y), Mathf.Abs(corner.z - oppositeCorner.z));
+            trigger.transform.localScale = new Vector3(Mathf.Abs(corner.x - oppositeCorner.x), Mathf.Abs(corner.y - oppositeCorner.y), Mathf.Abs(corner.z - oppositeCorner.z));
 
             // Add the normal components
-            var collider = obj.AddComponent<BoxCollider>();
+            var collider = trigger.AddComponent<BoxCollider>();
             collider.center = Vector3.zero;
             // Size must stay one, because the transform scale already carries the zone's real
             // extent.
@@ -42,17 +42,17 @@ namespace BillionNemesis.Func
             collider.enabled = true;
 
             // Add axis points at each corner
-            var AxisPoint = LevelAssets.DebugObjects["AxisPoint"];
+            var axisPointPrefab = LevelAssets.DebugObjects["AxisPoint"];
             foreach (var point in new[] { corner, oppositeCorner })
             {
-                var axisPoint = Object.Instantiate(AxisPoint, point, AxisPoint.transform.rotation);
-                axisPoint.transform.SetParent(obj.transform);
+                var axisPoint = Object.Instantiate(axisPointPrefab, point, axisPointPrefab.transform.rotation);
+                axisPoint.transform.SetParent(trigger.transform);
                 // Markers are created inactive so they only mark the corners and stay hidden until
                 // turned on.
                 axisPoint.SetActive(false);
             }
 
-            return obj;
+            return trigger;
         }
 
         /// <summary>
@@ -65,10 +65,10 @@ namespace BillionNemesis.Func
             var firstCorner = trigger.transform.position + 0.5f * scale;
             var secondCorner = trigger.transform.position - 0.5f * scale;
 
-            var AxisPoint = LevelAssets.DebugObjects["AxisPoint"];
+            var axisPointPrefab = LevelAssets.DebugObjects["AxisPoint"];
             foreach (var point in new[] { firstCorner, secondCorner })
             {
-                var axisPoint = Object.Instantiate(AxisPoint, point, AxisPoint.transform.rotation);
+                var axisPoint = Object.Instantiate(axisPointPrefab, point, axisPointPrefab.transform.rotation);
                 axisPoint.transform.SetParent(trigger.transform);
             }
         }
@@ -92,17 +92,17 @@ namespace BillionNemesis.Func
             if (arenaStatus == null) return arena;
 
             // Checks whether arenaStatus is an ancestor of the trigger, inactive ones included.
-            bool flag = false;
+            bool found = false;
             foreach (var stat in arena.GetComponentsInParent<ArenaStatus>(true))
                 if (stat == arenaStatus)
                 {
-                    flag = true;
+                    found = true;
                     break;
                 }
 
             // When the status is not among the trigger's parents, a separate component keeps the
             // reference instead.
-            if (!flag)
+            if (!found)
                 arena.GetOrAddComponent<ArenaStatusNotInParent>().astat = arenaStatus;
 
             return arena;
