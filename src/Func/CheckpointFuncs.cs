@@ -139,9 +139,9 @@ namespace BillionNemesis.Func
             // Searches only root objects; throws if none matches, and any root with the name but
             // no CheckPoint below it throws too.
             var checkpoint = SceneManager.GetActiveScene().GetRootGameObjects()
-                .Where(obj =>
-                    obj.transform.root.name == checkpointName &&
-                    obj.GetComponentInChildren<CheckPoint>().toActivate == room.gameObject).
+                .Where(root =>
+                    root.transform.root.name == checkpointName &&
+                    root.GetComponentInChildren<CheckPoint>().toActivate == room.gameObject).
                 First().GetComponentInChildren<CheckPoint>();
 
             return checkpoint;
@@ -190,8 +190,8 @@ namespace BillionNemesis.Func
                 checkpoint.i = i;
                 checkpoint.rooms[i] = targetRoom.gameObject;
 
-                var roomToUpdate = checkpoint.GetOrAddComponent<CheckPointToUpdate>();
-                roomToUpdate.rooms[i] = targetRoom.gameObject;
+                var roomUpdater = checkpoint.GetOrAddComponent<CheckPointToUpdate>();
+                roomUpdater.rooms[i] = targetRoom.gameObject;
 
                 return targetRoom.gameObject;
             }
