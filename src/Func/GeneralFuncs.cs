@@ -28,13 +28,13 @@ public static class GeneralFuncs
     /// </summary>
     public static GameObject MakeEmpty(Transform parent, string name)
     {
-        GameObject obj = new(name);
-        obj.transform.SetParent(parent);
+        GameObject empty = new(name);
+        empty.transform.SetParent(parent);
         if (parent != null)
-            obj.transform.position = parent.position;
+            empty.transform.position = parent.position;
         else
-            obj.transform.position = Vector3.zero;
-        return obj;
+            empty.transform.position = Vector3.zero;
+        return empty;
     }
 
     /// <summary>
@@ -194,13 +194,13 @@ public static class GeneralFuncs
 
     public static VariableDelay AddVariableDelay(Component targetComponent, string delayName, float delayValue = 1)
     {
-        VariableDelay x = targetComponent.gameObject.AddComponent<VariableDelay>();
-        x.targetComponent = targetComponent;
-        x.delayName = delayName;
+        VariableDelay variableDelay = targetComponent.gameObject.AddComponent<VariableDelay>();
+        variableDelay.targetComponent = targetComponent;
+        variableDelay.delayName = delayName;
         // A delay name is registered once; later calls with the same name keep the first value and
         // ignore delayValue.
         if (!VariableDelay.AllDelays.ContainsKey(delayName)) VariableDelay.AllDelays.Add(delayName, delayValue);
-        return x;
+        return variableDelay;
     }
 
     public static void DoFlash(Vector3 position, float scale = 25, float volume = 1)
@@ -217,6 +217,6 @@ public static class GeneralFuncs
         HarpoonDestroyer[] chandeliers = UnityEngine.Object.FindObjectsByType<HarpoonDestroyer>(FindObjectsInactive.Include, FindObjectsSortMode.None);
         // Turns off only the "Droppable" child of each chandelier; the ?. skips chandeliers that
         // have none.
-        foreach (HarpoonDestroyer hd in chandeliers) hd.transform.Find("Droppable")?.gameObject.SetActive(false);
+        foreach (HarpoonDestroyer chandelier in chandeliers) chandelier.transform.Find("Droppable")?.gameObject.SetActive(false);
     }
 }
