@@ -85,8 +85,8 @@ namespace BillionNemesis.Func
                                             LevelAssets.CustomEnemyDeathcatcherlikeNames.Contains(name.Replace("Case", ""));
             // The && binds tighter than ||, so this means: exactly "IdolCase", or a "Case" name
             // whose base is an idol-like custom name.
-            bool isCustomidollCase = name == "IdolCase" ||
-                                     name.EndsWith("Case") && LevelAssets.CustomEnemyIdollikeNames.Contains(name.Replace("Case", ""));
+            bool isCustomIdolCase = name == "IdolCase" ||
+                                    name.EndsWith("Case") && LevelAssets.CustomEnemyIdollikeNames.Contains(name.Replace("Case", ""));
 
             // This flag decides whether the branch chain below runs at all. A new custom flag must
             // be added here as well as given its own branch.
@@ -183,7 +183,7 @@ namespace BillionNemesis.Func
                 nemesisEnemy = new NemesisEnemy(instantiatedObject);
             }
 
-            else if (isCustomidollCase)
+            else if (isCustomIdolCase)
             {
                 // Idol cases reuse the Deathcatcher case shell. The stock occupant is destroyed
                 // and replaced with an idol.
@@ -333,23 +333,23 @@ namespace BillionNemesis.Func
         {
             var enemy = nemesisEnemy.transform;
 
-            var rodentOriginalScale = enemy.localScale;
+            var originalScale = enemy.localScale;
             // The wrapper is created under the enemy's current parent and placed at the enemy's
             // world position before the enemy moves into it.
-            var rodentScale = GeneralFuncs.MakeEmpty(nemesisEnemy.parent, scaleName + "Scale").transform;
-            rodentScale.localScale = localScale;
-            rodentScale.position = enemy.position;
+            var enemyScale = GeneralFuncs.MakeEmpty(nemesisEnemy.parent, scaleName + "Scale").transform;
+            enemyScale.localScale = localScale;
+            enemyScale.position = enemy.position;
 
-            enemy.SetParent(rodentScale);
+            enemy.SetParent(enemyScale);
             // The enemy is re-centred and its own scale restored after reparenting. SetParent
             // keeps world transforms, so without this the wrapper's scale would be cancelled out.
             enemy.localPosition = Vector3.zero;
-            enemy.localScale = rodentOriginalScale;
+            enemy.localScale = originalScale;
 
             // The enemy is registered to re-parent its puppet to the wrapper by the wrapper's
             // name, which must stay scaleName + "Scale".
             AddParentPuppetTo(nemesisEnemy, scaleName + "Scale");
-            nemesisEnemy.enemyScale = rodentScale;
+            nemesisEnemy.enemyScale = enemyScale;
 
             return nemesisEnemy;
         }
@@ -451,12 +451,12 @@ namespace BillionNemesis.Func
                 SetEnemyHealth(nemesisEnemy, 40f);
                 nemesisEnemy.transform.Find("Radiation").gameObject.SetActive(false);
 
-                var skinnedMeshRendererEX01 = nemesisEnemy.transform.Find("VeryCancerousRodent").GetComponent<MeshRenderer>();
-                skinnedMeshRendererEX01.material.shader = MasterShader;
-                skinnedMeshRendererEX01.material.shaderKeywords = MasterShaderKeywords;
-                skinnedMeshRendererEX01.material.EnableKeyword("ENEMY");
-                skinnedMeshRendererEX01.material.EnableKeyword("_FOG_ON");
-                skinnedMeshRendererEX01.material.EnableKeyword("PORTAL_CLIP_PLANE");
+                var rodentRenderer = nemesisEnemy.transform.Find("VeryCancerousRodent").GetComponent<MeshRenderer>();
+                rodentRenderer.material.shader = MasterShader;
+                rodentRenderer.material.shaderKeywords = MasterShaderKeywords;
+                rodentRenderer.material.EnableKeyword("ENEMY");
+                rodentRenderer.material.EnableKeyword("_FOG_ON");
+                rodentRenderer.material.EnableKeyword("PORTAL_CLIP_PLANE");
             }
             else if (nemesisEnemy.eid.TryGetComponent<V2>(out var v2))
             {
@@ -751,8 +751,8 @@ namespace BillionNemesis.Func
             if (healthBar == null)
                 return eid;
             
-            foreach (BossHealthBar healthBar2 in eid.GetComponents<BossHealthBar>())
-                Object.Destroy(healthBar2);
+            foreach (BossHealthBar oldHealthBar in eid.GetComponents<BossHealthBar>())
+                Object.Destroy(oldHealthBar);
 
             // Awake is called by hand so the new bar initialises at once. Object.Destroy is
             // deferred to the end of the frame, so old and new bars exist together until then.
