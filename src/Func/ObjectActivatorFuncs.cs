@@ -77,9 +77,9 @@ public static class ObjectActivatorFuncs
 
     public static CheckPointActivator AddCheckpointActivator(GameObject obj, CheckPoint checkpoint)
     {
-        CheckPointActivator cpa = obj.AddComponent<CheckPointActivator>();
-        cpa.checkpoint = checkpoint;
-        return cpa;
+        CheckPointActivator checkpointActivator = obj.AddComponent<CheckPointActivator>();
+        checkpointActivator.checkpoint = checkpoint;
+        return checkpointActivator;
     }
 
     /// <summary>
@@ -87,11 +87,11 @@ public static class ObjectActivatorFuncs
     /// </summary>
     public static GameObject AddCheckpointTurnOn(CheckPoint checkpoint)
     {
-        GameObject obj = GeneralFuncs.MakeEmpty(checkpoint.transform, "CheckpointTurnOn");
-        obj.SetActive(false);
-        CheckPointTurnOn cpto = obj.AddComponent<CheckPointTurnOn>();
-        cpto.checkpoint = checkpoint;
-        return obj;
+        GameObject turnOn = GeneralFuncs.MakeEmpty(checkpoint.transform, "CheckpointTurnOn");
+        turnOn.SetActive(false);
+        CheckPointTurnOn checkpointTurnOn = turnOn.AddComponent<CheckPointTurnOn>();
+        checkpointTurnOn.checkpoint = checkpoint;
+        return turnOn;
     }
 
     public static DoorConstantLocker AddDoorConstantLocker(GameObject obj, Door door, bool unlockOnDisable = true)
