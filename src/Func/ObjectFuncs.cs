@@ -32,11 +32,11 @@ public static class ObjectFuncs
 
     public static HookPoint DeactivateHookpoint(GameObject hookpoint)
     {
-        HookPoint hp = hookpoint.GetComponent<HookPoint>();
+        HookPoint hookPointComponent = hookpoint.GetComponent<HookPoint>();
         // Start runs before Deactivate so the hookpoint's own setup is done first.
-        hp.Start(); // if the hookpoint is activated and the player has not grappled, can cause problems
-        hp.Deactivate();
-        return hp;
+        hookPointComponent.Start(); // if the hookpoint is activated and the player has not grappled, can cause problems
+        hookPointComponent.Deactivate();
+        return hookPointComponent;
     }
 
     public static GameObject GetHookpointActivator(GameObject hookpoint)
@@ -57,9 +57,9 @@ public static class ObjectFuncs
 
     public static NavMeshSurface NemesisNavMeshCreate()
     {
-        GameObject obj = GeneralFuncs.MakeEmpty(null, "NemesisNavMesh");
-        NemesisNavMesh = CreateNavMesh(obj);
-        obj.AddComponent<NemesisNavMeshDebug>();
+        GameObject navMeshObject = GeneralFuncs.MakeEmpty(null, "NemesisNavMesh");
+        NemesisNavMesh = CreateNavMesh(navMeshObject);
+        navMeshObject.AddComponent<NemesisNavMeshDebug>();
         return NemesisNavMesh;
     }
 
@@ -68,9 +68,9 @@ public static class ObjectFuncs
         if (parent == null) parent = NemesisNavMesh.transform;
         // A sandbox cube with its renderer off gives collider geometry for the nav mesh without
         // being seen.
-        Transform transform = PlaceCube(parent, scale, BlockType.SandboxCube, position, rotation, 1, null, null, true);
-        transform.name = name;
-        return transform;
+        Transform navCube = PlaceCube(parent, scale, BlockType.SandboxCube, position, rotation, 1, null, null, true);
+        navCube.name = name;
+        return navCube;
     }
 
     public static Transform PlaceCube(this Transform parentTransform, Vector3 scale, BlockType blockType, Vector3 position, Quaternion rotation, float textureScale = 1, Color? materialColor = null, float? materialAlpha = null, bool noRender = false)
@@ -158,14 +158,14 @@ public static class ObjectFuncs
 
         // Searches inactive children too, since the text object may be disabled in the prefab.
         ScrollingText scrollingTextMain = terminalTransform.GetComponentInChildren<ScrollingText>(true);
-        SimpleScrollingText simpleSerollingText = scrollingTextMain.gameObject.AddComponent<SimpleScrollingText>();
+        SimpleScrollingText simpleScrollingText = scrollingTextMain.gameObject.AddComponent<SimpleScrollingText>();
         // The added component is configured after Destroy, which takes effect at end of frame, so
         // both exist briefly.
         GameObject.Destroy(scrollingTextMain);
 
-        simpleSerollingText.secondsBetweenLetters = secondsBetweenLetters;
-        simpleSerollingText.letterCountIncrease = letterCountIncrease;
-        TMPro.TMP_Text TMText = simpleSerollingText.GetComponent<TMPro.TMP_Text>();
+        simpleScrollingText.secondsBetweenLetters = secondsBetweenLetters;
+        simpleScrollingText.letterCountIncrease = letterCountIncrease;
+        TMPro.TMP_Text TMText = simpleScrollingText.GetComponent<TMPro.TMP_Text>();
         TMText.text = message;
         TMText.alignment = alignment;
         return terminalTransform;
