@@ -85,10 +85,10 @@ namespace BillionNemesis.Func
             else
             {
                 var children = transform.GetComponentsInChildren<Transform>(true);
-                foreach (Transform trans in children)
+                foreach (Transform child in children)
                 {
-                    if (layersToSwitch.Contains(LayerMask.LayerToName(trans.gameObject.layer)))
-                        trans.gameObject.layer = outdoorsIndex;
+                    if (layersToSwitch.Contains(LayerMask.LayerToName(child.gameObject.layer)))
+                        child.gameObject.layer = outdoorsIndex;
                 }
             }
         }
@@ -96,12 +96,12 @@ namespace BillionNemesis.Func
         public static void SwitchToEnvironment(Transform transform)
         {
             var children = transform.GetComponentsInChildren<Transform>(true);
-            foreach (Transform trans in children)
+            foreach (Transform child in children)
             {
                 // Only "Outdoors" is reverted, so objects moved to "Outdoors Non-solid" stay
                 // there.
-                if (LayerMask.LayerToName(trans.gameObject.layer) == "Outdoors")
-                    trans.gameObject.layer = LayerMask.NameToLayer("Environment");
+                if (LayerMask.LayerToName(child.gameObject.layer) == "Outdoors")
+                    child.gameObject.layer = LayerMask.NameToLayer("Environment");
             }
         }
 
