@@ -48,10 +48,10 @@ namespace BillionNemesis.Func
 
         public static WaveDelay SetWaveDelay(ActivateNextWave wave, float delay)
         {
-            var waveD = wave.gameObject.GetOrAddComponent<WaveDelay>();
-            waveD.target = wave;
-            waveD.delay = delay;
-            return waveD;
+            var waveDelay = wave.gameObject.GetOrAddComponent<WaveDelay>();
+            waveDelay.target = wave;
+            waveDelay.delay = delay;
+            return waveDelay;
         }
 
         public static DeathMarker AddDeathMarker(Transform targetWave, ActivateNextWave anwActivator, ActivateNextWave[] anwsToAddEnemyCount = null)
