@@ -87,14 +87,13 @@ public static class CheckPointPatch
 			__instance.newRooms[__instance.i] = UnityEngine.Object.Instantiate(__instance.defaultRooms[__instance.i], pos, __instance.defaultRooms[__instance.i].transform.rotation, __instance.defaultRooms[__instance.i].transform.parent);
 			__instance.newRooms[__instance.i].SetActive(true);
 
-			Bonus[] componentsInChildren = __instance.newRooms[__instance.i].GetComponentsInChildren<Bonus>(true);
-			if (componentsInChildren != null && componentsInChildren.Length != 0)
+			Bonus[] bonuses = __instance.newRooms[__instance.i].GetComponentsInChildren<Bonus>(true);
+			if (bonuses != null && bonuses.Length != 0)
 			{
-				Bonus[] array = componentsInChildren;
-				for (int j = 0; j < array.Length; j++)
+				for (int j = 0; j < bonuses.Length; j++)
 				{
 					// Bonuses in the new clone are pointed back at the current stats manager.
-					array[j].UpdateStatsManagerReference();
+					bonuses[j].UpdateStatsManagerReference();
 				}
 			}
 		}
@@ -146,19 +145,19 @@ public static class CheckPointPatch
 			cc.tiltRotationZSmooth = 0f;
 			// The 0.01 offset is added to the yaw; on a parent tagged "Moving", the parent's yaw
 			// is subtracted so the view stays relative to it.
-			float num = __instance.transform.rotation.eulerAngles.y + 0.01f + __instance.additionalSpawnRotation;
-			if ((bool)__instance.player && (bool)__instance.player.transform.parent && __instance.player.transform.parent.gameObject.CompareTag("Moving"))
+			float yaw = __instance.transform.rotation.eulerAngles.y + 0.01f + __instance.additionalSpawnRotation;
+			if (__instance.player && __instance.player.transform.parent && __instance.player.transform.parent.gameObject.CompareTag("Moving"))
 			{
-				num -= __instance.player.transform.parent.rotation.eulerAngles.y;
+				yaw -= __instance.player.transform.parent.rotation.eulerAngles.y;
 			}
 
 			if (MonoSingleton<PlayerTracker>.Instance.playerType == PlayerType.FPS)
 			{
-				cc.ResetCamera(num, 0f);
+				cc.ResetCamera(yaw, 0f);
 			}
 			else
 			{
-				MonoSingleton<PlatformerMovement>.Instance.ResetCamera(num, 0f);
+				MonoSingleton<PlatformerMovement>.Instance.ResetCamera(yaw, 0f);
 			}
 
 			cc.ApplyRotations(applyToCamera: false);
@@ -232,7 +231,7 @@ public static class CheckPointPatch
 
 		__instance.sm = MonoSingleton<StatsManager>.Instance;
 		__instance.inDuringResetSafety = false;
-		if ((bool)__instance.sm.currentCheckPoint && __instance.sm.currentCheckPoint != __instance)
+		if (__instance.sm.currentCheckPoint && __instance.sm.currentCheckPoint != __instance)
 		{
 			MonoSingleton<NewMovement>.Instance.sameCheckpointRestarts = 0;
 			if (__instance.sm.currentCheckPoint.resetOnGetOtherCheckpoint)
@@ -249,29 +248,29 @@ public static class CheckPointPatch
 			UnityEngine.Object.Instantiate(__instance.activateEffect.ToAsset(), MonoSingleton<PlayerTracker>.Instance.GetPlayer().position, Quaternion.identity);
 		}
 
-		if ((bool)__instance.graphic)
+		if (__instance.graphic)
 		{
 			__instance.graphic.SetActive(value: false);
 		}
 
-		if ((bool)MonoSingleton<PlatformerMovement>.Instance)
+		if (MonoSingleton<PlatformerMovement>.Instance)
 		{
 			MonoSingleton<CrateCounter>.Instance.SaveStuff();
 		}
 
-		if ((bool)MonoSingleton<Logic.MapVarManager>.Instance)
+		if (MonoSingleton<Logic.MapVarManager>.Instance)
 		{
 			MonoSingleton<Logic.MapVarManager>.Instance.StashStore();
 		}
 
 		__instance.stylePoints = __instance.sm.stylePoints;
 		__instance.restartKills = 0;
-		if ((bool)MonoSingleton<ChallengeManager>.Instance)
+		if (MonoSingleton<ChallengeManager>.Instance)
 		{
 			__instance.challengeAlreadyFailed = MonoSingleton<ChallengeManager>.Instance.challengeFailed;
 		}
 
-		if ((bool)MonoSingleton<ChallengeManager>.Instance)
+		if (MonoSingleton<ChallengeManager>.Instance)
 		{
 			__instance.challengeAlreadyDone = MonoSingleton<ChallengeManager>.Instance.challengeDone;
 		}
