@@ -29,10 +29,10 @@ namespace BillionNemesis
 					// item was not already accepted.
 					if (!prelim && !__instance.hideEffects && !__instance.acceptedItemPlaced)
 					{
-						if ((bool)__instance.elementChangeEffect)
+						if (__instance.elementChangeEffect)
 							__instance.elementChangeEffect.Play();
 
-						if ((bool)__instance.soundOnActivated)
+						if (__instance.soundOnActivated)
 							UnityEngine.Object.Instantiate(__instance.soundOnActivated, __instance.transform.position, Quaternion.identity);
 					}
 
@@ -101,7 +101,7 @@ namespace BillionNemesis
 
 				// While any item sits in the zone, its collider stays off until the item is
 				// removed.
-				if ((bool)__instance.col)
+				if (__instance.col)
 				{
 					__instance.col.enabled = false;
 				}
@@ -110,7 +110,7 @@ namespace BillionNemesis
 			}
 			else
 			{
-				if ((bool)__instance.col)
+				if (__instance.col)
 					__instance.col.enabled = true;
 
 				// On a real check with nothing accepted there is nothing to undo.
@@ -154,10 +154,10 @@ namespace BillionNemesis
 					__instance.acceptedItemPlaced = false;
 					if (!__instance.hideEffects)
 					{
-						if ((bool)__instance.elementChangeEffect)
+						if (__instance.elementChangeEffect)
 							__instance.elementChangeEffect.Play();
 
-						if ((bool)__instance.soundOnDeactivated)
+						if (__instance.soundOnDeactivated)
 							UnityEngine.Object.Instantiate(__instance.soundOnDeactivated, __instance.transform.position, Quaternion.identity);
 					}
 
