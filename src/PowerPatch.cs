@@ -38,7 +38,7 @@ public static class PowerPatch
         {
             __instance.originalPosition = __instance.transform.position;
         }
-        if ((bool)__instance.stabEffect)
+        if (__instance.stabEffect)
         {
             __instance.stabParticle = __instance.stabEffect.GetComponentInChildren<ParticleSystem>();
             __instance.stabTrail = __instance.stabEffect.GetComponentInChildren<TrailRenderer>();
