@@ -22,8 +22,8 @@ public static class GroundWavePatch
 
         // Moves by traversalVelocity each physics step, so speed does not depend on the frame
         // rate.
-        Vector3 vector = __instance.traversalVelocity * Time.fixedDeltaTime;
-        __instance.transform.position += vector;
+        Vector3 movement = __instance.traversalVelocity * Time.fixedDeltaTime;
+        __instance.transform.position += movement;
 
         // Below 0.001 squared speed the direction is unreliable, so rotation is kept.
         if (__instance.traversalVelocity.sqrMagnitude > 0.001f)
@@ -31,7 +31,7 @@ public static class GroundWavePatch
             __instance.transform.rotation = Quaternion.LookRotation(__instance.traversalVelocity.normalized, Vector3.up);
         }
 
-        if ((bool)__instance.rb)
+        if (__instance.rb)
         {
             __instance.rb.position = __instance.transform.position;
             __instance.rb.rotation = __instance.transform.rotation;
@@ -39,7 +39,7 @@ public static class GroundWavePatch
 
         if (__instance.hasCrossed)
         {
-            __instance.postTeleportDistance += vector.magnitude;
+            __instance.postTeleportDistance += movement.magnitude;
 
             // After crossing, the wave travels 2 more units before the NavMeshAgent takes over
             // again at the current spot with the same velocity.
