@@ -25,11 +25,11 @@ public static class RadiancePatch
                 __instance.hasRadianceEffected = true;
                 if (particle)
                 {
-                    Collider component2 = __instance.GetComponent<Collider>();
+                    Collider collider = __instance.GetComponent<Collider>();
                     GameObject rEff;
-                    if (component2)
+                    if (collider)
                     {
-                        rEff = GameObject.Instantiate(MonoSingleton<DefaultReferenceManager>.Instance.radianceEffect, component2.bounds.center, Quaternion.identity);
+                        rEff = GameObject.Instantiate(MonoSingleton<DefaultReferenceManager>.Instance.radianceEffect, collider.bounds.center, Quaternion.identity);
                     }
                     else
                     {
