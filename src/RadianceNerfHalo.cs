@@ -37,10 +37,10 @@ public class RadianceNerfHalo : MonoBehaviour
 			return;
 		}
 
-		// Distance is clamped to 10..50 and mapped to 0..1; at 30 units num is 0.5 and scale is
+		// Distance is clamped to 10..50 and mapped to 0..1; at 30 units distanceRatio is 0.5 and scale is
 		// normalScale times 1.25, times scaleMultiplier.
-		float num = Map(GetClampedDistance(), minDistance, maxDistance, 0f, 1f);
-		transform.localScale = scaleMultiplier * (normalScale + normalScale * maxScaleIncrease * num);
+		float distanceRatio = Map(GetClampedDistance(), minDistance, maxDistance, 0f, 1f);
+		transform.localScale = scaleMultiplier * (normalScale + normalScale * maxScaleIncrease * distanceRatio);
 	}
 
 	public void FixedUpdate()
