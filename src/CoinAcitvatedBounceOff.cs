@@ -43,22 +43,22 @@ namespace BillionNemesis
                 return PickSpecialMessage();
             // Example with three messages: indexes 0, 1, 2 are returned, and after 2 the special
             // list starts from 0.
-            int pickedMessage = nextMessageIndex;
+            int pickedIndex = nextMessageIndex;
             nextMessageIndex++;
             // Switching at the last normal message means the normal list never repeats.
             if (nextMessageIndex >= messages.Length) {
                 special = true;
                 nextMessageIndex = 0;
             }
-            return messages[pickedMessage];
+            return messages[pickedIndex];
         }
         public string PickSpecialMessage(){
-            int pickedMessage = nextMessageIndex;
+            int pickedIndex = nextMessageIndex;
             nextMessageIndex++;
             // Wraps so the special list cycles: with four entries, 0, 1, 2, 3, 0.
             if (nextMessageIndex >= specialMessages.Length)
                 nextMessageIndex = 0;
-            return specialMessages[pickedMessage];
+            return specialMessages[pickedIndex];
         }
     }
     [HarmonyPatch(typeof(CoinActivated), "OnTriggerEnter")]
