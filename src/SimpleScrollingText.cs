@@ -56,18 +56,18 @@ namespace BillionNemesis
                 // endIndex is one past the source index of the last visible character, capped at
                 // the string length.
                 var endIndex = Mathf.Min(1 + lastVisibleLetterIndex, stringLevelName.Length);
-                int tagStartIndex;
+                int tagEndIndex;
                 // If the cut would end on a '<', it is moved past the next '>' so a tag is never
                 // shown half written.
                 while (lastVisibleLetterIndex >= 0 && lastVisibleLetterIndex < stringLevelName.Length && stringLevelName[lastVisibleLetterIndex] == '<')
                 {
-                    tagStartIndex = stringLevelName.IndexOf('>', endIndex);
-                    if (tagStartIndex == -1)
+                    tagEndIndex = stringLevelName.IndexOf('>', endIndex);
+                    if (tagEndIndex == -1)
                     {
                         break;
                     }
-                    endIndex = tagStartIndex + 1;
-                    lastVisibleLetterIndex = tagStartIndex;
+                    endIndex = tagEndIndex + 1;
+                    lastVisibleLetterIndex = tagEndIndex;
                 }
                 textLevelName.text = stringLevelName[..endIndex];
             }
