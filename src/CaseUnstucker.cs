@@ -27,13 +27,13 @@ namespace BillionNemesis
             if (transform.Find("CaseUnstuckerTrigger") == null)
             {
                 // Stolen from ArenaAdjuster.Awake
-                Vector3 vector = transform.position + 0.5f * transform.right + 0.5f * transform.up + 0.5f * transform.forward;
-                // boxSize is the corner opposite vector, so the trigger is 4 x 7.5 x 4 wherever the
+                Vector3 corner = transform.position + 0.5f * transform.right + 0.5f * transform.up + 0.5f * transform.forward;
+                // oppositeCorner is the corner opposite corner, so the trigger is 4 x 7.5 x 4 wherever the
                 // case stands.
-                Vector3 boxSize = vector + new Vector3(4f, 7.5f, 4f);
+                Vector3 oppositeCorner = corner + new Vector3(4f, 7.5f, 4f);
 
                 // Then make its position stolen from nearmisser.cs
-                var t = ArenaFuncs.MakeTrigger(transform, "CaseUnstuckerTrigger", vector, boxSize).transform;
+                var t = ArenaFuncs.MakeTrigger(transform, "CaseUnstuckerTrigger", corner, oppositeCorner).transform;
                 // Repositions the trigger to a fixed offset of 2.5 right, 4.25 up and 2.5 forward
                 // from the case origin, overriding whatever MakeTrigger placed.
                 t.position = transform.position + 2.5f * transform.right + 4.25f * transform.up + 2.5f * transform.forward;
