@@ -122,16 +122,16 @@ public static class DeadcaughtEnemyPatch
     /// </summary>
     public static void ReaddComponents(GameObject puppet, EnemyIdentifier original, CaughtEnemy __instance)
     {
-		foreach (var item in original.activateOnDeath)
+		foreach (var saved in original.activateOnDeath)
         {
-            switch (item.name)
+            switch (saved.name)
             {
                 case "ParentPuppetTo":
                     {
-                        ParentPuppetTo g = item.GetComponent<ParentPuppetTo>();
+                        ParentPuppetTo s = saved.GetComponent<ParentPuppetTo>();
                         ParentPuppetTo p = puppet.GetOrAddComponent<ParentPuppetTo>();
 
-                        p.objectName = g.objectName;
+                        p.objectName = s.objectName;
 
                         if (p.objectName != "")
                         {
@@ -147,32 +147,32 @@ public static class DeadcaughtEnemyPatch
                             puppet.transform.localScale = scale;
                         }
 
-						item.name = "TO_DELETE";
+						saved.name = "TO_DELETE";
 					}
                     break;
                 case "StopEnemyMovement":
                     {
-                        StopEnemyMovement s = item.GetComponent<StopEnemyMovement>();
+                        StopEnemyMovement s = saved.GetComponent<StopEnemyMovement>();
                         StopEnemyMovement m = puppet.GetOrAddComponent<StopEnemyMovement>();
 
                         s.CopyValuesTo(m);
 
-						item.name = "TO_DELETE";
+						saved.name = "TO_DELETE";
 					}
 					break;
                 case "MoveTo":
                     {
-                        MoveTo s = item.GetComponent<MoveTo>();
+                        MoveTo s = saved.GetComponent<MoveTo>();
                         MoveTo m = puppet.GetOrAddComponent<MoveTo>();
 
                         s.CopyValuesTo(m);
 
-						item.name = "TO_DELETE";
+						saved.name = "TO_DELETE";
 					}
 					break;
                 case "TeleportOnCondition":
 					{
-						TeleportOnCondition t = item.GetComponent<TeleportOnCondition>();
+						TeleportOnCondition t = saved.GetComponent<TeleportOnCondition>();
 						TeleportOnCondition p = puppet.GetOrAddComponent<TeleportOnCondition>();
 
 						t.CopyValuesTo(p);
@@ -188,7 +188,7 @@ public static class DeadcaughtEnemyPatch
 						// Sets the puppet to the caught position even when onDeadcaught is false.
 						puppet.transform.position = __instance.position;
 
-						item.name = "TO_DELETE";
+						saved.name = "TO_DELETE";
 					}
 					break;
 			}
@@ -217,12 +217,12 @@ public static class DeadcaughtEnemyPatch
         // removes component if named "TO_DELETE"
         for (int i = 0; i < original.activateOnDeath.Length; i++)
         {
-            GameObject item = original.activateOnDeath[i];
+            GameObject saved = original.activateOnDeath[i];
 
-            if (item == null || item?.name != "TO_DELETE")
+            if (saved == null || saved?.name != "TO_DELETE")
                 continue;
 
-            GameObject.Destroy(item);
+            GameObject.Destroy(saved);
             List<GameObject> tempList = original.activateOnDeath.ToList();
 			tempList.RemoveAt(i);
 			original.activateOnDeath = tempList.ToArray();
