@@ -30,8 +30,8 @@ public class ParentPuppetTo : MonoBehaviour
 		}
 
 		GameObject newGo = new GameObject("ParentPuppetTo");
-		ParentPuppetTo autoDestroy = newGo.AddComponent<ParentPuppetTo>();
-		autoDestroy.objectName = objectName;
+		ParentPuppetTo parentPuppetTo = newGo.AddComponent<ParentPuppetTo>();
+		parentPuppetTo.objectName = objectName;
 		Util.ArrayAdd(ref eid.activateOnDeath, newGo);
 	}
 }
