@@ -25,10 +25,10 @@ namespace BillionNemesis
 
             // Any SwordsMachine already under the second-phase target is removed so only this
             // instance remains there.
-            SwordsMachine[] componentsInChildren = __instance.secondPhasePosTarget.GetComponentsInChildren<SwordsMachine>();
-            if (componentsInChildren.Length != 0)
+            SwordsMachine[] swordsMachines = __instance.secondPhasePosTarget.GetComponentsInChildren<SwordsMachine>();
+            if (swordsMachines.Length != 0)
             {
-                foreach (SwordsMachine failedSwordsMachine in componentsInChildren)
+                foreach (SwordsMachine failedSwordsMachine in swordsMachines)
                 {
                     failedSwordsMachine.gameObject.SetActive(false);
                     Object.Destroy(failedSwordsMachine.gameObject);
