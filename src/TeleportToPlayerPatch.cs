@@ -9,14 +9,14 @@ public static class TeleportToPlayerPatch {
 	/// Only runs for enemies carrying TeleportToPlayer with onSpawn set that are not dead on start.
 	/// </summary>
 	public static void Postfix(EnemyIdentifier __instance) {
-		TeleportToPlayer component = __instance.GetComponent<TeleportToPlayer>();
-		if (component == null)
+		TeleportToPlayer teleport = __instance.GetComponent<TeleportToPlayer>();
+		if (teleport == null)
 			return;
 
-		if (!component.onSpawn || __instance.dead)
+		if (!teleport.onSpawn || __instance.dead)
 			return;
 
-		__instance.transform.position = component.offset + MonoSingleton<NewMovement>.Instance.transform.position;
+		__instance.transform.position = teleport.offset + MonoSingleton<NewMovement>.Instance.transform.position;
 
 		// A Power is made to look at once from its new spot so its target matches where it now
 		// stands; on no sight its target handle is cleared.
