@@ -27,8 +27,8 @@ namespace BillionNemesis
                     || light.GetComponentInParent<EnemyIdentifier>() != null);
                 if (enemyLight)
                     continue;
-                DontManipulateLight back = light.GetComponent<DontManipulateLight>();
-                if (back != null && back.enabled && back.targetLight == light)
+                DontManipulateLight dontManipulate = light.GetComponent<DontManipulateLight>();
+                if (dontManipulate != null && dontManipulate.enabled && dontManipulate.targetLight == light)
                     continue;
                 light.intensity *= !reversed ? multiplier : 1f / multiplier;
                 if (invertColors)
@@ -44,8 +44,8 @@ namespace BillionNemesis
             // Inverting fog twice restores it, so reversing undoes this.
             if (invertColors)
             {
-                Color background = RenderSettings.fogColor;
-                RenderSettings.fogColor = new Color(1 - background.r, 1 - background.g, 1 - background.b);
+                Color fog = RenderSettings.fogColor;
+                RenderSettings.fogColor = new Color(1 - fog.r, 1 - fog.g, 1 - fog.b);
             }
         }
         public LightManipulator Configure(float multiplier = 0.125f, bool invertColors = true, bool ignoreEnemies = true)
