@@ -18,8 +18,8 @@ namespace BillionNemesis
         {
             switch (targetComponent)
             {
-                case ArenaDelay dfDelay:
-                    dfDelay.delay = AllDelays[delayName];
+                case ArenaDelay arenaDelay:
+                    arenaDelay.delay = AllDelays[delayName];
                     break;
                 case ObjectActivator oa:
                     oa.delay = AllDelays[delayName];
