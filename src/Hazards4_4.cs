@@ -203,8 +203,7 @@ namespace BillionNemesis
 
             // Speed is chosen so the mover covers the full room depth (2 * roomHalf) in 5 s at
             // modifier 1; at modifier 0.4 that becomes 12.5 s.
-            var mover = Func.EnemyFuncs.AddMover(laserParent.gameObject, laserParent.transform, roomHalf * 2f / 5f * difficultySpeedModifier);
-            laserParentMover = mover;
+            laserParentMover = Func.EnemyFuncs.AddMover(laserParent.gameObject, laserParent.transform, roomHalf * 2f / 5f * difficultySpeedModifier);
             laserParentMover.enabled = false;
             laserParentMover.MoveXYZ(false, false, true);
             laserParentMover.TargetXYZ(0f, 0f, transform.position.z + oppositeZ.z);
@@ -315,22 +314,22 @@ namespace BillionNemesis
         {
             doingHazard = true;
 
-            var pos1 = transform.position + (roomHalf * transform.right) + (20f * transform.up);
-            Func.GeneralFuncs.DoFlash(pos1 - 10f * transform.right, 40f, 1f);
+            var rightWallPos = transform.position + (roomHalf * transform.right) + (20f * transform.up);
+            Func.GeneralFuncs.DoFlash(rightWallPos - 10f * transform.right, 40f, 1f);
             yield return new WaitForSeconds(0.40f / difficultySpeedModifier);
-            yield return PhaserBlueBeamsShoot(pos1);
+            yield return PhaserBlueBeamsShoot(rightWallPos);
 
             yield return new WaitForSeconds(0.1f / difficultySpeedModifier);
-            var pos2 = transform.position - (roomHalf * transform.right) + (20f * transform.up);
-            Func.GeneralFuncs.DoFlash(pos2 + 10f * transform.right, 40f, 1f);
+            var leftWallPos = transform.position - (roomHalf * transform.right) + (20f * transform.up);
+            Func.GeneralFuncs.DoFlash(leftWallPos + 10f * transform.right, 40f, 1f);
             yield return new WaitForSeconds(0.40f / difficultySpeedModifier);
-            yield return PhaserBlueBeamsShoot(pos2);
+            yield return PhaserBlueBeamsShoot(leftWallPos);
 
             yield return new WaitForSeconds(0.1f / difficultySpeedModifier);
-            var pos3 = transform.position - (roomHalf * transform.forward) + (20f * transform.up);
-            Func.GeneralFuncs.DoFlash(pos3 + 10f * transform.forward, 40f, 1f);
+            var backWallPos = transform.position - (roomHalf * transform.forward) + (20f * transform.up);
+            Func.GeneralFuncs.DoFlash(backWallPos + 10f * transform.forward, 40f, 1f);
             yield return new WaitForSeconds(0.40f / difficultySpeedModifier);
-            yield return PhaserBlueBeamsShoot(pos3);
+            yield return PhaserBlueBeamsShoot(backWallPos);
 
             doingHazard = false;
         }
