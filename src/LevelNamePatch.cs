@@ -81,13 +81,13 @@ public static class LevelStatsPatch
 		int currentLevel = SceneHelper.CurrentLevelNumber;
 
 		// Alternate font sizes take precedence; the normal table is the fallback.
-		if (Util.IsAltPatched && ChangedInfo.AltTabPanelTitleFontSizes.TryGetValue(currentLevel, out float size))
+		if (Util.IsAltPatched && ChangedInfo.AltTabPanelTitleFontSizes.TryGetValue(currentLevel, out float altSize))
+		{
+			__instance.levelName.fontSize = altSize;
+		}
+		else if (ChangedInfo.TabPanelTitleFontSizes.TryGetValue(currentLevel, out float size))
 		{
 			__instance.levelName.fontSize = size;
-		}
-		else if (ChangedInfo.TabPanelTitleFontSizes.TryGetValue(currentLevel, out float size2))
-		{
-			__instance.levelName.fontSize = size2;
 		}
 
 		__instance.levelName.text = __instance.levelName.text.Replace("(NEMESIS)", LevelNameUtil.NemesisPostfix);
