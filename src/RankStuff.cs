@@ -40,8 +40,8 @@ public static class LevelRankPatch
         TextMeshProUGUI titleText = __instance.transform.Find("Name").GetComponent<TextMeshProUGUI>();
 
         // Alt spacing takes precedence, then the normal override, otherwise 80.
-        if (IsAltEnabled && ChangedInfo.AltLevelTitleLineSpacing.TryGetValue(levelNum, out var value)) titleText.lineSpacing = value;
-        else if (ChangedInfo.LevelTitleLineSpacing.TryGetValue(levelNum, out var value2)) titleText.lineSpacing = value2;
+        if (IsAltEnabled && ChangedInfo.AltLevelTitleLineSpacing.TryGetValue(levelNum, out var altSpacing)) titleText.lineSpacing = altSpacing;
+        else if (ChangedInfo.LevelTitleLineSpacing.TryGetValue(levelNum, out var spacing)) titleText.lineSpacing = spacing;
         else titleText.lineSpacing = 80;
 
         if (ChangedInfo.LevelsWithoutSecrets.Contains(levelNum))
