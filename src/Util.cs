@@ -240,9 +240,9 @@ public static class Util
         using (Stream stream = assembly.GetManifestResourceStream(resourceName))
         {
             if (stream == null) return null;
-            byte[] b = new byte[stream.Length];
-            stream.Read(b, 0, b.Length);
-            return b;
+            byte[] wavBytes = new byte[stream.Length];
+            stream.Read(wavBytes, 0, wavBytes.Length);
+            return wavBytes;
         }
     }
 
