@@ -21,10 +21,10 @@ public static class CheckPointPatch
 	{
 		if (!Util.IsPatched) return;
 
-		InheritRoomExceptions ex = __instance.GetComponent<InheritRoomExceptions>();
-		if (ex != null)
+		InheritRoomExceptions exceptions = __instance.GetComponent<InheritRoomExceptions>();
+		if (exceptions != null)
 		{
-			foreach (string name in ex.roomNames)
+			foreach (string name in exceptions.roomNames)
 			{
 				if (!__instance.inheritNames.Contains(name))
 					continue;
@@ -321,7 +321,7 @@ public static class CheckPointPatch
 				string name = __instance.inheritNames[i];
 				name = name.Replace("(Clone)", "");
 
-				GameObject exists = null;
+				GameObject kept = null;
 				// A missing parent skips that entry, since there are no children to search.
 				if (__instance.inheritParents[i] == null)
 					continue;
@@ -334,18 +334,18 @@ public static class CheckPointPatch
 					if (child.name.Replace("(Clone)", "") != name)
 						continue;
 
-					if (exists == null)
+					if (kept == null)
 					{
-						exists = child;
+						kept = child;
 						continue;
 					}
 
 					UnityEngine.Object.Destroy(child);
 				}
 
-				if (exists != null && exists.GetComponent<GoreZone>() != null)
+				if (kept != null && kept.GetComponent<GoreZone>() != null)
 				{
-					__instance.InheritRoom(exists);
+					__instance.InheritRoom(kept);
 				}
 			}
 		}
