@@ -83,13 +83,13 @@ namespace BillionNemesis
 
             foreach (GameObject go in eid.activateOnDeath) if (go.name == "MoveTo") return;
 
-            GameObject m = new GameObject("MoveTo");
-            var mover = m.AddComponent<MoveTo>();
+            GameObject newGo = new GameObject("MoveTo");
+            var mover = newGo.AddComponent<MoveTo>();
             // The copy only holds the values; disabled, it never moves the target itself.
             mover.enabled = false;
             CopyValuesTo(mover);
 
-            Util.ArrayAdd(ref eid.activateOnDeath, m);
+            Util.ArrayAdd(ref eid.activateOnDeath, newGo);
         }
 
 

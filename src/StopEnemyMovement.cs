@@ -58,11 +58,11 @@ namespace BillionNemesis
             
             foreach (GameObject go in eid.activateOnDeath) if (go.name == "StopEnemyMovement") return;
 
-            GameObject m = new GameObject("StopEnemyMovement");
-            var stopper = m.AddComponent<StopEnemyMovement>();
+            GameObject newGo = new GameObject("StopEnemyMovement");
+            var stopper = newGo.AddComponent<StopEnemyMovement>();
             CopyValuesTo(stopper);
 
-            Util.ArrayAdd(ref eid.activateOnDeath, m);
+            Util.ArrayAdd(ref eid.activateOnDeath, newGo);
         }
 
 

@@ -94,12 +94,12 @@ namespace BillionNemesis
 
             foreach (GameObject go in eid.activateOnDeath) if (go.name == "TeleportOnCondition") return;
 
-            GameObject m = new GameObject("TeleportOnCondition");
-            var teleport = m.AddComponent<TeleportOnCondition>();
+            GameObject newGo = new GameObject("TeleportOnCondition");
+            var teleport = newGo.AddComponent<TeleportOnCondition>();
             teleport.enabled = false;
             CopyValuesTo(teleport);
 
-            Util.ArrayAdd(ref eid.activateOnDeath, m);
+            Util.ArrayAdd(ref eid.activateOnDeath, newGo);
         }
 
         public void FixedUpdate()
