@@ -28,7 +28,7 @@ namespace BillionNemesis
             {
                 // Stolen from ArenaAdjuster.Awake
                 Vector3 corner = transform.position + 0.5f * transform.right + 0.5f * transform.up + 0.5f * transform.forward;
-                // oppositeCorner is the corner opposite corner, so the trigger is 4 x 7.5 x 4 wherever the
+                // oppositeCorner lies 4 x 7.5 x 4 from corner, so the trigger is that size wherever the
                 // case stands.
                 Vector3 oppositeCorner = corner + new Vector3(4f, 7.5f, 4f);
 
