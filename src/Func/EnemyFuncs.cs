@@ -693,7 +693,7 @@ namespace BillionNemesis.Func
         public static NemesisEnemy ApplyRadiance(this NemesisEnemy nemesisEnemy, bool isNerf = false,
             bool buffSpeed = false, bool buffHealth = false, bool buffDamage = false,
             float? speedMult = null, float? healthMult = null, float? damageMult = null,
-            float nerfHaloScaleMultipier = 1f)
+            float nerfHaloScaleMultiplier = 1f)
         {
             var eid = nemesisEnemy.eid;
             eid.speedBuff = buffSpeed; eid.healthBuff = buffHealth; eid.damageBuff = buffDamage;
@@ -702,7 +702,7 @@ namespace BillionNemesis.Func
             if (healthMult is not null) eid.healthBuffModifier = (float)healthMult;
             if (damageMult is not null) eid.damageBuffModifier = (float)damageMult;
 
-            if (isNerf) AddRadianceNerfHalo(nemesisEnemy, nerfHaloScaleMultipier);
+            if (isNerf) AddRadianceNerfHalo(nemesisEnemy, nerfHaloScaleMultiplier);
             return nemesisEnemy;
         }
 
@@ -798,7 +798,7 @@ namespace BillionNemesis.Func
 
 
         // Make munity gameObjects do work and create unity components of my own
-        public static void AddRadianceNerfHalo(NemesisEnemy nemesisEnemy, float nerfHaloScaleMultipier = 1f)
+        public static void AddRadianceNerfHalo(NemesisEnemy nemesisEnemy, float nerfHaloScaleMultiplier = 1f)
         {
             var enemyTransform = nemesisEnemy.eid.transform;
             var nerfHalo = Object.Instantiate(LevelAssets.Particles["RageEffect"].transform.Find("ChargeEffect"), enemyTransform.position,
@@ -815,7 +815,7 @@ namespace BillionNemesis.Func
             material.color = Color.white;
 
             var nerfHaloComponent = nerfHalo.GetOrAddComponent<RadianceNerfHalo>();
-            nerfHaloComponent.scaleMultiplier = nerfHaloScaleMultipier;
+            nerfHaloComponent.scaleMultiplier = nerfHaloScaleMultiplier;
         }
         
         public static MoveTo AddMover(GameObject parentObject, Transform targetTransform, float speed = 20f)

@@ -45,12 +45,12 @@ public static class ObjectFuncs
         return hookpoint.transform.Find("Activator").gameObject;
     }
 
-    public static NavMeshSurface CreateNavMesh(GameObject obj, NavMeshCollectGeometry useGeomtry = NavMeshCollectGeometry.PhysicsColliders)
+    public static NavMeshSurface CreateNavMesh(GameObject obj, NavMeshCollectGeometry useGeometry = NavMeshCollectGeometry.PhysicsColliders)
     {
         NavMeshSurface surface = obj.AddComponent<NavMeshSurface>();
         // Gathers geometry only from children of obj, so nav cubes have to be parented under it.
         surface.collectObjects = CollectObjects.Children;
-        surface.useGeometry = useGeomtry;
+        surface.useGeometry = useGeometry;
         surface.voxelSize = 0.1667f;
         return surface;
     }
