@@ -54,7 +54,7 @@ namespace BillionNemesis
         /// Runs on every active-scene change; per-scene state is always cleared first, even when
         /// the mod is disabled, so nothing from the previous scene leaks into the next.
         /// </summary>
-        public static void SceneManagerActiveSceneChanged(Scene arg0, Scene arg1)
+        public static void SceneManagerActiveSceneChanged(Scene oldScene, Scene newScene)
         {
             ResetSceneVariables();
 
