@@ -143,8 +143,8 @@ namespace BillionNemesis.LevelPatches
             ObjectActivatorFuncs.AddHudMessage(trigger, text, timed: true, 5f, silent: false, colliderless: false);
             GameObject arenaEndMessage = GeneralFuncs.MakeEmpty(nemesisEnemies, "Arena End Message");
             arenaEndMessage.SetActive(value: false);
-            string text2 = "Parrying a Watchtower projectile makes the rest of them <color=#ba10dd>unparriable</color>";
-            ObjectActivatorFuncs.AddHudMessage(arenaEndMessage, text2, timed: true, 4f, silent: false, colliderless: true);
+            string arenaEndText = "Parrying a Watchtower projectile makes the rest of them <color=#ba10dd>unparriable</color>";
+            ObjectActivatorFuncs.AddHudMessage(arenaEndMessage, arenaEndText, timed: true, 4f, silent: false, colliderless: true);
             // Clearing wave 2 turns on the end message.
             Util.ArrayAdd(ref wave2_Sec.toActivate, arenaEndMessage);
             // The message object disables itself once it has fired, so the hint shows a single
@@ -204,9 +204,9 @@ namespace BillionNemesis.LevelPatches
             EnemyFuncs.AddMover(prov.gameObject, prov.transform, 9999f).MoveXYZ(moveX: true, moveY: true, moveZ: true).TargetXYZ(-96f, 12f, 370f);
 
             // The lava room floor tiles are hidden, so the room is fought without a floor.
-            foreach (Transform item in Util.GetChildren(transform.root.Find("R2 Nonstuff").Find("Floor")))
+            foreach (Transform floorTile in Util.GetChildren(transform.root.Find("R2 Nonstuff").Find("Floor")))
             {
-                item.gameObject.SetActive(value: false);
+                floorTile.gameObject.SetActive(value: false);
             }
         }
 
@@ -888,10 +888,10 @@ namespace BillionNemesis.LevelPatches
             // Altar Reveal
             Transform altar = ObjectFuncs.PlaceAltar(ItemType.Torch, transform.root.Find("S Nonstuff"), hasItem: true, new Vector3(-61f, -8.5f, 274f), GeneralFuncs.Quat_180);
 
-            GameObject gameObject = GeneralFuncs.MakeEmpty(transform.root.Find("S Nonstuff"), "AltarMover");
-            gameObject.SetActive(value: false);
-            EnemyFuncs.AddMover(gameObject, altar, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, 2.5f, 0f);
-            Util.ArrayAdd(ref wave1_PostBurst.toActivate, gameObject);
+            GameObject altarMover = GeneralFuncs.MakeEmpty(transform.root.Find("S Nonstuff"), "AltarMover");
+            altarMover.SetActive(value: false);
+            EnemyFuncs.AddMover(altarMover, altar, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, 2.5f, 0f);
+            Util.ArrayAdd(ref wave1_PostBurst.toActivate, altarMover);
         }
 
         public static void BossRoom()
@@ -913,13 +913,13 @@ namespace BillionNemesis.LevelPatches
             // The four escort enemies appear 4.5 seconds after the boss arena starts.
             ObjectActivator bossActivator = ObjectActivatorFuncs.AddObjectActivator(arena.gameObject, ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[4] { orangeIdol1.gameObject, ferrymen.gameObject, orangeIdol2.gameObject, watchtower.gameObject }), 4.5f, true, false, false, null);
 
-            GameObject gameObject = GeneralFuncs.MakeEmpty(wave1, "IdolMover");
-            gameObject.SetActive(value: false);
-            EnemyFuncs.AddMover(gameObject, orangeIdol1.transform, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, -11f, 0f);
-            GameObject gameObject2 = GeneralFuncs.MakeEmpty(wave1, "IdolMover");
-            gameObject2.SetActive(value: false);
-            EnemyFuncs.AddMover(gameObject2, orangeIdol2.transform, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, -11f, 0f);
-            Util.ArrayAdd(ref arena_Door.toActivate, new GameObject[2] { gameObject, gameObject2 });
+            GameObject orangeIdolMover1 = GeneralFuncs.MakeEmpty(wave1, "IdolMover");
+            orangeIdolMover1.SetActive(value: false);
+            EnemyFuncs.AddMover(orangeIdolMover1, orangeIdol1.transform, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, -11f, 0f);
+            GameObject orangeIdolMover2 = GeneralFuncs.MakeEmpty(wave1, "IdolMover");
+            orangeIdolMover2.SetActive(value: false);
+            EnemyFuncs.AddMover(orangeIdolMover2, orangeIdol2.transform, 20f).MoveXYZ(moveX: false, moveY: true, moveZ: false).TargetXYZ(0f, -11f, 0f);
+            Util.ArrayAdd(ref arena_Door.toActivate, new GameObject[2] { orangeIdolMover1, orangeIdolMover2 });
 
             // Remove self destruct
             EventOnDestroy eventsDestroy = transform.Find("Mass").GetComponent<EventOnDestroy>();
