@@ -93,12 +93,12 @@ namespace BillionNemesis.LevelPatches {
                 bool isTutorialLight = light.GetComponentInParent<FirstRoomPrefab>(true) || light.GetComponentInParent<FinalRoom>(true);
                 //Don't recolor lights that shouldn't be recolored (like checkpoint and keyguard ones)
                 bool isHookPoint = light.GetComponentInParent<HookPoint>(true);
-                bool isNotLight =  FindParentWithNameContaining("Stuff", light.transform) != null;
-                bool isOtherLight = FindParentWithNameContaining("Altar", light.transform) != null;
+                bool isStuff =  FindParentWithNameContaining("Stuff", light.transform) != null;
+                bool isAltar = FindParentWithNameContaining("Altar", light.transform) != null;
                 bool isJumpPad = FindParentWithNameContaining("JumpPad", light.transform) != null;
                 // Lights under hook points, tutorial rooms, or parents whose names contain Stuff,
                 // Altar or JumpPad keep their original color.
-                if (isTutorialLight || isHookPoint || isNotLight || isOtherLight || isJumpPad) continue;
+                if (isTutorialLight || isHookPoint || isStuff || isAltar || isJumpPad) continue;
 
                 light.color = new Color(light.color.b, light.color.r, light.color.r, light.color.a);
             }
@@ -118,9 +118,9 @@ namespace BillionNemesis.LevelPatches {
         }
         public static void RecolorCyanRenderer(Renderer renderer, bool skipChecks = false) {
             //Don't recolor it if it's "Stuff", since it's not affected by cyan
-            bool isNotLight = FindParentWithNameContaining("Stuff", renderer.transform) != null;
-            bool isOtherLight = FindParentWithNameContaining("Altar", renderer.transform) != null;
-            if ((isNotLight || isOtherLight) && !skipChecks) return;
+            bool isStuff = FindParentWithNameContaining("Stuff", renderer.transform) != null;
+            bool isAltar = FindParentWithNameContaining("Altar", renderer.transform) != null;
+            if ((isStuff || isAltar) && !skipChecks) return;
             if (!recoloredRenderers.Add(renderer)) return;
 
             // Reading materials makes per-renderer copies, so assigning colors here never touches
