@@ -248,10 +248,10 @@ namespace BillionNemesis.LevelPatches
             // After a removal, i steps back so the element that shifts into slot i is checked too.
             for (int i = 0; i < arena1.enemies.Length; i++)
             {
-                GameObject item = arena1.enemies[i];
-                if (item.name != "Spider") continue;
-                Util.ArrayRemove(ref arena1.enemies, item);
-                UnityEngine.Object.Destroy(item);
+                GameObject enemy = arena1.enemies[i];
+                if (enemy.name != "Spider") continue;
+                Util.ArrayRemove(ref arena1.enemies, enemy);
+                UnityEngine.Object.Destroy(enemy);
                 i--;
             }
 
@@ -314,12 +314,12 @@ namespace BillionNemesis.LevelPatches
             greed1Arena.doors = new Door[] { greed1Door };
 
             GameObject[] activators = new GameObject[] { };
-            foreach (string item in new string[] { "Wave 1A", "Wave 1B", "Wave 2A", "Wave 2B", "Wave Final" })
+            foreach (string waveName in new string[] { "Wave 1A", "Wave 1B", "Wave 2A", "Wave 2B", "Wave Final" })
             {
-                Transform wave = root6A.Find(item);
+                Transform wave = root6A.Find(waveName);
                 wave.gameObject.SetActive(false);
 
-                if (item == "Wave Final")
+                if (waveName == "Wave Final")
                     activators = wave.GetComponent<ActivateNextWave>().toActivate;
             }
 
@@ -361,9 +361,9 @@ namespace BillionNemesis.LevelPatches
 
             // A damage buff modifier of 1 is forced on every enemy in wave 2, including inactive
             // ones, overriding whatever the prefabs or radiance set.
-            foreach (EnemyIdentifier item in nemWave2.GetComponentsInChildren<EnemyIdentifier>(true))
+            foreach (EnemyIdentifier eid in nemWave2.GetComponentsInChildren<EnemyIdentifier>(true))
             {
-                item.damageBuffModifier = 1f;
+                eid.damageBuffModifier = 1f;
             }
 
             // The final activation fires one kill early: with n2Next1 counting N enemies, n2Next3
@@ -387,12 +387,12 @@ namespace BillionNemesis.LevelPatches
             greed2Arena.doors = new Door[] { greed2Door };
 
             GameObject[] activators = new GameObject[] { };
-            foreach (string item in new string[] { "Wave 1A", "Wave 1B", "Wave 1C", "Wave 2" })
+            foreach (string waveName in new string[] { "Wave 1A", "Wave 1B", "Wave 1C", "Wave 2" })
             {
-                Transform wave = tuberVoidRoot.Find(item);
+                Transform wave = tuberVoidRoot.Find(waveName);
                 wave.gameObject.SetActive(false);
 
-                if (item == "Wave 2")
+                if (waveName == "Wave 2")
                     activators = wave.GetComponent<ActivateNextWave>().toActivate;
             }
             // The original Wave 2 clear targets are taken over first, then the reusable checkpoint
@@ -434,8 +434,8 @@ namespace BillionNemesis.LevelPatches
 
             // Void walls
             Glass[] voidGlass = tuberVoidRoot.parent.GetComponentsInChildren<Glass>(true);
-            foreach (Glass item in voidGlass)
-                item.broken = true;
+            foreach (Glass glass in voidGlass)
+                glass.broken = true;
         }
 
         public static void EiffelTowerPrepare()
@@ -472,16 +472,16 @@ namespace BillionNemesis.LevelPatches
             PortalFuncs.SetPortalVisibility(portal2, false, false, false, 1);
 
             GameObject jump1 = UnityEngine.Object.Instantiate(LevelAssets.Objects["JumpPad"], new Vector3(-728.5f, 166, -198f), Quaternion.Euler(352f, 205f, 0f), eiffelRootIn);
-            JumpPad jump11 = jump1.GetComponentInChildren<JumpPad>();
-            jump11.force = 135;
-            jump11.ignoreSlam = true;
-            jump11.forceDirection = true;
+            JumpPad jumpPad1 = jump1.GetComponentInChildren<JumpPad>();
+            jumpPad1.force = 135;
+            jumpPad1.ignoreSlam = true;
+            jumpPad1.forceDirection = true;
 
             GameObject jump2 = UnityEngine.Object.Instantiate(LevelAssets.Objects["JumpPad"], new Vector3(-703, 373.5f, -144f), Quaternion.Euler(8, 25, 0), eiffelRootIn);
-            JumpPad jump22 = jump2.GetComponentInChildren<JumpPad>();
-            jump22.force = 200;
-            jump22.ignoreSlam = true;
-            jump22.forceDirection = true;
+            JumpPad jumpPad2 = jump2.GetComponentInChildren<JumpPad>();
+            jumpPad2.force = 200;
+            jumpPad2.ignoreSlam = true;
+            jumpPad2.forceDirection = true;
 
             UnityEngine.Object.Instantiate(LevelAssets.Objects["HookpointBlue"], new Vector3(-661f, 880f, -51f), Quaternion.identity, eiffelRootIn).GetComponent<HookPoint>().slingShotForce = 90f;
             UnityEngine.Object.Instantiate(LevelAssets.Objects["HookpointBlue"], new Vector3(-612f, 880f, -33f), Quaternion.identity, eiffelRootIn).GetComponent<HookPoint>().slingShotForce = 90f;
@@ -506,14 +506,14 @@ namespace BillionNemesis.LevelPatches
             ObjectActivatorFuncs.AddObjectActivator(et1Trigger, ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { portalBlocker }), 0, true);
 
             List<GameObject> jumpPads = new List<GameObject>();
-            foreach (Transform item in Util.GetChildren(root))
+            foreach (Transform child in Util.GetChildren(root))
             {
-                if (item.name.Contains("JumpPad"))
+                if (child.name.Contains("JumpPad"))
                 {
                     // The tower's jump pads stay off until Wave 2 begins, so the climb cannot
                     // start before the first fight ends.
-                    item.gameObject.SetActive(false);
-                    jumpPads.Add(item.gameObject);
+                    child.gameObject.SetActive(false);
+                    jumpPads.Add(child.gameObject);
                 }
             }
 
@@ -642,11 +642,11 @@ namespace BillionNemesis.LevelPatches
         {
             Transform root = GeneralFuncs.FindInactive("Exteriors/EiffelTower");
 
-            string testmessagePoster1 =
+            string message =
             "<align=\"center\"><color=#ff00af>NEMESIS COMMENTARY 17:</color>\r\n" +
             "<align=\"justified\">When custom enemies reuse specific mechanics, I try to make them different enough compared to other enemies, so they still offer some new interactions or gimmicks. This also serves as a way to isolate those mechanics and make it possible to use specific things where they're needed\r\n\r\n" +
             "Throughout the later levels there will also be other terminals talking about some enemies in a bit more detail";
-            Transform testmessagePoster = ObjectFuncs.PlaceTerminalTestament(root, testmessagePoster1, new Vector3(-649, 355, -24f), Quaternion.Euler(8, 25, 180), false, alignment: TextAlignmentOptions.Center);
+            Transform testmessagePoster = ObjectFuncs.PlaceTerminalTestament(root, message, new Vector3(-649, 355, -24f), Quaternion.Euler(8, 25, 180), false, alignment: TextAlignmentOptions.Center);
             ObjectManipulationFuncs.SwitchToOutdoors(testmessagePoster);
         }
 
@@ -693,14 +693,14 @@ namespace BillionNemesis.LevelPatches
             spinnyCube.localPosition = new Vector3(-5, 0, 6);
 
             List<GameObject> activators = new List<GameObject>();
-            foreach (Transform item in Util.GetChildren(nemesisWave1))
+            foreach (Transform child in Util.GetChildren(nemesisWave1))
             {
                 // Enemies wrapped in a "Scale" object are activated through their first child,
                 // since activating the wrapper alone would not wake them.
-                if (!item.name.Contains("Scale"))
-                    activators.Add(item.gameObject);
+                if (!child.name.Contains("Scale"))
+                    activators.Add(child.gameObject);
                 else
-                    activators.Add(item.GetChild(0).gameObject);
+                    activators.Add(child.GetChild(0).gameObject);
             }
 
             GameObject portalBlocker = GeneralFuncs.MakeEmpty(root7, "PortalBlocker");
