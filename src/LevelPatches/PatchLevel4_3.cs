@@ -218,9 +218,9 @@ namespace BillionNemesis.LevelPatches {
 									+ "to go and break it, or simply fight the enemy sanded if you're think you're skilled enough to do it. This creates a trade-off, and unlike with Stalkers, "
 									+ "you can't completely avoid the enemy getting sanded";
 			// The rotation turns the terminal 180 degrees around z. The scale argument is 0.025.
-			Transform terminal5 = Func.ObjectFuncs.PlaceTerminalTestament(room, terminalText, new Vector3(-12f, -21f, 376.5f), Quaternion.Euler(0f, 90f, 180f), false, 0.025f, 1);
+			Transform terminal = Func.ObjectFuncs.PlaceTerminalTestament(room, terminalText, new Vector3(-12f, -21f, 376.5f), Quaternion.Euler(0f, 90f, 180f), false, 0.025f, 1);
 			// Called with nonSolid: false.
-			Func.ObjectManipulationFuncs.SwitchToOutdoors(terminal5, nonSolid: false);
+			Func.ObjectManipulationFuncs.SwitchToOutdoors(terminal, nonSolid: false);
 		}
 		/// <summary>
 		/// The four-pillar arena. A Flanger introduction wave, then the stock pillar waves rebuilt
@@ -261,59 +261,59 @@ namespace BillionNemesis.LevelPatches {
 			wave1.AddEnemy(LevelAssets.Enemies["Swordsmachine"], new Vector3(2.5f, -40f, 598f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave1Next }, new ActivateArena[] { arena1 }, true, false);
 			wave1.AddEnemy(LevelAssets.Enemies["Flanger"], new Vector3(37.5f, -34f, 558f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { wave1Next }, new ActivateArena[] { arena1 }, true, false);
 
-			Transform wave21 = room.Find("Wave 2");
-			ActivateArena arena21 = Func.ArenaFuncs.GetArena(room, "Pillar (1)/Activator/ActivateArena");
-			ActivateNextWave wave2Next = wave21.GetComponent<ActivateNextWave>();
-			wave21.ClearWave(new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena21 });
+			Transform wave2 = room.Find("Wave 2");
+			ActivateArena arena2 = Func.ArenaFuncs.GetArena(room, "Pillar (1)/Activator/ActivateArena");
+			ActivateNextWave wave2Next = wave2.GetComponent<ActivateNextWave>();
+			wave2.ClearWave(new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena2 });
 
-			NemesisEnemy sander1 = wave21.AddEnemy(LevelAssets.Enemies["Sander"], new Vector3(-35f, -39.5f, 555f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena21 }, true, false);
-			NemesisEnemy sander2 = wave21.AddEnemy(LevelAssets.Enemies["Sander"], new Vector3(40f, -39.5f, 555f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena21 }, true, false);
-			NemesisEnemy sander3 = wave21.AddEnemy(LevelAssets.Enemies["Sander"], new Vector3(40f, -39.5f, 621f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena21 }, true, false);
-			wave21.AddEnemy(LevelAssets.Enemies["Sander"], new Vector3(-35f, -39.5f, 621f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena21 }, true, false);
-			NemesisEnemy mindflayer1 = wave21.AddEnemy(LevelAssets.Enemies["Mindflayer"], new Vector3(10f, -35f, 620.5f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena21 }, true, false);
-			NemesisEnemy mindflayer2 = wave21.AddEnemy(LevelAssets.Enemies["Mindflayer"], new Vector3(-5f, -35f, 620.5f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena21 }, true, false);
-			NemesisEnemy power = wave21.AddEnemy(LevelAssets.Enemies["Power"], new Vector3(2.5f, -30f, 554f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena21 }, true, false);
+			NemesisEnemy sander1 = wave2.AddEnemy(LevelAssets.Enemies["Sander"], new Vector3(-35f, -39.5f, 555f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena2 }, true, false);
+			NemesisEnemy sander2 = wave2.AddEnemy(LevelAssets.Enemies["Sander"], new Vector3(40f, -39.5f, 555f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena2 }, true, false);
+			NemesisEnemy sander3 = wave2.AddEnemy(LevelAssets.Enemies["Sander"], new Vector3(40f, -39.5f, 621f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena2 }, true, false);
+			wave2.AddEnemy(LevelAssets.Enemies["Sander"], new Vector3(-35f, -39.5f, 621f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena2 }, true, false);
+			NemesisEnemy mindflayer1 = wave2.AddEnemy(LevelAssets.Enemies["Mindflayer"], new Vector3(10f, -35f, 620.5f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena2 }, true, false);
+			NemesisEnemy mindflayer2 = wave2.AddEnemy(LevelAssets.Enemies["Mindflayer"], new Vector3(-5f, -35f, 620.5f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena2 }, true, false);
+			NemesisEnemy power = wave2.AddEnemy(LevelAssets.Enemies["Power"], new Vector3(2.5f, -30f, 554f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { wave2Next }, new ActivateArena[] { arena2 }, true, false);
 			// Each Sander targets a different enemy: two Mindflayers and a Power. The fourth
 			// Sander targets none of them.
 			mindflayer1.SetIdolTarget(sander1);
 			mindflayer2.SetIdolTarget(sander2);
 			power.SetIdolTarget(sander3);
 
-			Transform wave31 = room.Find("Wave 3");
-			ActivateArena arena31 = Func.ArenaFuncs.GetArena(room, "Pillar (2)/Activator/ActivateArena");
-			ActivateNextWave wave3Next = wave31.GetComponent<ActivateNextWave>();
-			wave31.ClearWave(new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena31 });
+			Transform wave3 = room.Find("Wave 3");
+			ActivateArena arena3 = Func.ArenaFuncs.GetArena(room, "Pillar (2)/Activator/ActivateArena");
+			ActivateNextWave wave3Next = wave3.GetComponent<ActivateNextWave>();
+			wave3.ClearWave(new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena3 });
 
-			wave31.AddEnemy(LevelAssets.Enemies["Ferryman"], new Vector3(30f, -39f, 615f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena31 }, true, false);
-			wave31.AddEnemy(LevelAssets.Enemies["EyeMalicious"], new Vector3(22.5f, -10f, 588f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena31 }, true, false);
-			wave31.AddEnemy(LevelAssets.Enemies["EyeMalicious"], new Vector3(-17.5f, -10f, 588f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena31 }, true, false);
-			wave31.AddEnemy(LevelAssets.Enemies["EyeMalicious"], new Vector3(2.5f, -3f, 608f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena31 }, true, false);
-			wave31.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(15f, -39f, 608f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena31 }, true, false);
-			wave31.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(22.5f, -39f, 601f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena31 }, true, false);
-			wave31.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(-10f, -39f, 608f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena31 }, true, false);
-			wave31.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(-17.5f, -39f, 601f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena31 }, true, false);
-			wave31.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(15f, -39f, 568f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena31 }, true, false);
-			wave31.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(22.5f, -39f, 576f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena31 }, true, false);
-			wave31.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(-10f, -39f, 568f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena31 }, true, false);
-			wave31.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(-17.5f, -39f, 576f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena31 }, true, false);
+			wave3.AddEnemy(LevelAssets.Enemies["Ferryman"], new Vector3(30f, -39f, 615f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena3 }, true, false);
+			wave3.AddEnemy(LevelAssets.Enemies["EyeMalicious"], new Vector3(22.5f, -10f, 588f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena3 }, true, false);
+			wave3.AddEnemy(LevelAssets.Enemies["EyeMalicious"], new Vector3(-17.5f, -10f, 588f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena3 }, true, false);
+			wave3.AddEnemy(LevelAssets.Enemies["EyeMalicious"], new Vector3(2.5f, -3f, 608f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena3 }, true, false);
+			wave3.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(15f, -39f, 608f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena3 }, true, false);
+			wave3.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(22.5f, -39f, 601f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena3 }, true, false);
+			wave3.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(-10f, -39f, 608f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena3 }, true, false);
+			wave3.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(-17.5f, -39f, 601f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena3 }, true, false);
+			wave3.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(15f, -39f, 568f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena3 }, true, false);
+			wave3.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(22.5f, -39f, 576f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena3 }, true, false);
+			wave3.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(-10f, -39f, 568f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena3 }, true, false);
+			wave3.AddEnemy(LevelAssets.Enemies["Schism"], new Vector3(-17.5f, -39f, 576f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { wave3Next }, new ActivateArena[] { arena3 }, true, false);
 
-			Transform wave41 = room.Find("Wave 4");
-			ActivateArena arena41 = Func.ArenaFuncs.GetArena(room, "Pillar (3)/Activator/ActivateArena");
-			ActivateNextWave wave4Next = wave41.GetComponent<ActivateNextWave>();
+			Transform wave4 = room.Find("Wave 4");
+			ActivateArena arena4 = Func.ArenaFuncs.GetArena(room, "Pillar (3)/Activator/ActivateArena");
+			ActivateNextWave wave4Next = wave4.GetComponent<ActivateNextWave>();
 			// The case-opening checkpoint is added before ClearWave and fires after the first
 			// kill.
-			ActivateNextWave wave4 = wave41.AddActivation(new Door[] { }, null, false, 1, null, false, true);
-			wave41.ClearWave(new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena41 });
+			ActivateNextWave openCases = wave4.AddActivation(new Door[] { }, null, false, 1, null, false, true);
+			wave4.ClearWave(new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena4 });
 
-			wave41.AddEnemy(LevelAssets.Enemies["HideousMass"], new Vector3(2.5f, -40f, 588f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena41 }, true, false);
-			NemesisEnemy idolcase4 = wave41.AddEnemy(LevelAssets.Enemies["IdolCase"], new Vector3(37.5f, -40f, 578f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena41 }, true, false);
-			NemesisEnemy flanger = wave41.AddEnemy(LevelAssets.Enemies["Flanger"], new Vector3(35f, -26f, 580.5f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena41 }, true, false);
+			wave4.AddEnemy(LevelAssets.Enemies["HideousMass"], new Vector3(2.5f, -40f, 588f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena4 }, true, false);
+			NemesisEnemy idolcase4 = wave4.AddEnemy(LevelAssets.Enemies["IdolCase"], new Vector3(37.5f, -40f, 578f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena4 }, true, false);
+			NemesisEnemy flanger = wave4.AddEnemy(LevelAssets.Enemies["Flanger"], new Vector3(35f, -26f, 580.5f), Func.GeneralFuncs.Quat_270, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena4 }, true, false);
 			flanger.SetIdolTarget(idolcase4, dontChangeTarget: true);
-			NemesisEnemy idolcase5 = wave41.AddEnemy(LevelAssets.Enemies["IdolCase"], new Vector3(-32.5f, -40f, 598f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena41 }, true, false);
-			NemesisEnemy phaser = wave41.AddEnemy(LevelAssets.Enemies["Phaser"], new Vector3(-30f, -26f, 595.5f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena41 }, true, false);
+			NemesisEnemy idolcase5 = wave4.AddEnemy(LevelAssets.Enemies["IdolCase"], new Vector3(-32.5f, -40f, 598f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena4 }, true, false);
+			NemesisEnemy phaser = wave4.AddEnemy(LevelAssets.Enemies["Phaser"], new Vector3(-30f, -26f, 595.5f), Func.GeneralFuncs.Quat_90, new ActivateNextWave[] { wave4Next }, new ActivateArena[] { arena4 }, true, false);
 			phaser.SetIdolTarget(idolcase5, dontChangeTarget: true);
 			// The first kill in wave 4 opens both idol cases at once.
-			wave4.toActivate = new GameObject[] { idolcase4.GetCaseOpener(), idolcase5.GetCaseOpener() };
+			openCases.toActivate = new GameObject[] { idolcase4.GetCaseOpener(), idolcase5.GetCaseOpener() };
 
 			Transform pillar = Func.GeneralFuncs.FindInactive("2 - Torches Arena/2 Nonstuff/The Thing That Stops Drones From Going Into the Secret Area");
 			// The stock object is switched off so that flying enemies can follow the player.
@@ -413,9 +413,9 @@ namespace BillionNemesis.LevelPatches {
 			NemesisEnemy soldier4 = commonWave.AddEnemy(LevelAssets.Enemies["Soldier"], new Vector3(89.5f, -29f, 592f), Func.GeneralFuncs.Quat_0, new ActivateNextWave[] { commonNextWave }, new ActivateArena[] { arena }, true, false);
 			NemesisEnemy soldier5 = commonWave.AddEnemy(LevelAssets.Enemies["Soldier"], new Vector3(89.5f, -29f, 616f), Func.GeneralFuncs.Quat_180, new ActivateNextWave[] { commonNextWave }, new ActivateArena[] { arena }, true, false);
 			// All five Soldiers get the same radiance.
-			NemesisEnemy[] enemyHavers = new NemesisEnemy[] { soldier1, soldier2, soldier3, soldier4, soldier5 };
-			foreach (NemesisEnemy enemyHaver in enemyHavers) {
-				enemyHaver.ApplyRadiance(false, true, true, false, null, null, null, 1f);
+			NemesisEnemy[] soldiers = new NemesisEnemy[] { soldier1, soldier2, soldier3, soldier4, soldier5 };
+			foreach (NemesisEnemy soldier in soldiers) {
+				soldier.ApplyRadiance(false, true, true, false, null, null, null, 1f);
 			}
 			// Providence and Quaternion spawn after 6 kills.
 			ActivateNextWave commonNextWave6 = commonWave.AddActivation(new Door[] { }, null, false, 6, null, false, true);
