@@ -83,9 +83,9 @@ namespace BillionNemesis.LevelPatches {
             Transform arena = GeneralFuncs.FindInactive("8 - Outro/8 Stuff/ArenaPlatform/Enemies");
             Transform activateNextWavePoint = arena;
 
-            ActivateArena t1 = GeneralFuncs.FindInactive("8 - Outro/8 Stuff/ArenaPlatform/Enemies/Activate/TutorialMessage/Activate (1)").GetComponent<ActivateArena>();
+            ActivateArena tutorialActivator = GeneralFuncs.FindInactive("8 - Outro/8 Stuff/ArenaPlatform/Enemies/Activate/TutorialMessage/Activate (1)").GetComponent<ActivateArena>();
             ActivateArena platformActivator = GeneralFuncs.FindInactive("8 - Outro/8 Stuff/ArenaPlatform/Enemies/PlatformerActivator").GetComponent<ActivateArena>();
-            ActivateArena[] activators = { t1, platformActivator };
+            ActivateArena[] activators = { tutorialActivator, platformActivator };
 
             //Delete all enemies from 1st activate arena
             ActivateNextWave startWave = activateNextWavePoint.GetComponent<ActivateNextWave>();
@@ -93,7 +93,7 @@ namespace BillionNemesis.LevelPatches {
             // Both activators and the wave are cleared so that no stock enemy spawns alongside the
             // new ones. An enemy count of zero, with this marked as the last wave, means the added
             // enemies alone decide when it ends.
-            t1.enemies = Array.Empty<GameObject>();
+            tutorialActivator.enemies = Array.Empty<GameObject>();
             platformActivator.enemies = Array.Empty<GameObject>();
             startWave.enemyCount = 0;
             startWave.nextEnemies = Array.Empty<GameObject>();
