@@ -273,13 +273,13 @@ public static class PatchLevel3_1
         // main wave's door logic.
         WaveFuncs.AddDeathMarker(wave2, wave2L, new[]{ wave2N });
 
-        var idol222s = EnemyFuncs.AddEnemy(empty2, LevelAssets.Enemies["Lumen"],
+        var lumen2s = EnemyFuncs.AddEnemy(empty2, LevelAssets.Enemies["Lumen"],
             new Vector3(0f, -20.5f, 315f), GeneralFuncs.Quat_0, new[] { wave2L }, new[] { trigger2 }, true);
 
-        var mind2s = EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Cerberus"],
+        var cerberus2s = EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Cerberus"],
             new Vector3(0f, -20.90f, 378f), GeneralFuncs.Quat_180, new[] { wave2N }, new[] { trigger2 }, true);
-        EnemyFuncs.ApplyRadiance(mind2s, false, false, false, false, null, null, 1f, 1f);
-        EnemyFuncs.SetIdolTarget(mind2s, idol222s, true);
+        EnemyFuncs.ApplyRadiance(cerberus2s, false, false, false, false, null, null, 1f, 1f);
+        EnemyFuncs.SetIdolTarget(cerberus2s, lumen2s, true);
 
         // wave2NX waits for one more death, beyond the base count passed as 1, before releasing
         // its enemies. Those enemies count toward wave2N, so the door opens only after they are
@@ -389,26 +389,26 @@ public static class PatchLevel3_1
         var wave3LN = WaveFuncs.AddActivation(wave32N, doors3, door32, true);
 
         
-        var mindflayer3s = EnemyFuncs.AddEnemyNoTrigger(wave32N, LevelAssets.Enemies["Enrager"],
+        var enrager3s = EnemyFuncs.AddEnemyNoTrigger(wave32N, LevelAssets.Enemies["Enrager"],
             new Vector3(16f, -20f, 427f), GeneralFuncs.Quat_270, new[] { wave3LN }, new[] { wave3N });
 
 
-        var swordsmachineE3s = EnemyFuncs.AddEnemyNoTrigger(wave32N, LevelAssets.Enemies["Power"],
+        var power3s = EnemyFuncs.AddEnemyNoTrigger(wave32N, LevelAssets.Enemies["Power"],
             new Vector3(-20, 5f, 445f), GeneralFuncs.Quat_90, new[] { wave3LN }, new[] { wave3N });
-        EnemyFuncs.AddPowerNoJuggle(swordsmachineE3s);
-        EnemyFuncs.SetIdolTarget(swordsmachineE3s, mindflayer3s, true);
+        EnemyFuncs.AddPowerNoJuggle(power3s);
+        EnemyFuncs.SetIdolTarget(power3s, enrager3s, true);
 
         // wave3HP fires once the Power drops to 25 health, and that releases the second Enrager
         // and Power pair.
-        var wave3HP = WaveFuncs.AddActivationHP(wave32N, 25f, swordsmachineE3s, Array.Empty<Door>());
+        var wave3HP = WaveFuncs.AddActivationHP(wave32N, 25f, power3s, Array.Empty<Door>());
 
-        var mindflayer3fs = EnemyFuncs.AddEnemyNoTrigger(wave32N, LevelAssets.Enemies["Enrager"],
+        var enrager3fs = EnemyFuncs.AddEnemyNoTrigger(wave32N, LevelAssets.Enemies["Enrager"],
             new Vector3(16f, -20f, 422f), GeneralFuncs.Quat_270, new[] { wave3LN }, Array.Empty<ActivateNextWave>(), new[] { wave3HP });
         
-        var swordsmachineE3fs = EnemyFuncs.AddEnemyNoTrigger(wave32N, LevelAssets.Enemies["Power"],
+        var power3fs = EnemyFuncs.AddEnemyNoTrigger(wave32N, LevelAssets.Enemies["Power"],
             new Vector3(-15, 5f, 405f), GeneralFuncs.Quat_90, new[] { wave3LN }, Array.Empty<ActivateNextWave>(), new[] { wave3HP });
-        EnemyFuncs.AddPowerNoJuggle(swordsmachineE3fs);
-        EnemyFuncs.SetIdolTarget(swordsmachineE3fs, mindflayer3fs, true);
+        EnemyFuncs.AddPowerNoJuggle(power3fs);
+        EnemyFuncs.SetIdolTarget(power3fs, enrager3fs, true);
         
         GameObject lavaMoverDisabler = GeneralFuncs.MakeEmpty(w3, "LavaMoverDisabler");
         lavaMoverDisabler.SetActive(false);
@@ -419,10 +419,10 @@ public static class PatchLevel3_1
         // Clearing wave 2 stops the lava descent and sends the lava back up.
         wave3LN.toActivate = new[]{ lavaMoverDisabler, lavaReturner };
         
-        var LavaDamageZone = GeneralFuncs.FindInactive("3 - Big Arena/3 Nonstuff/Floor/Acid").GetComponent<HurtZone>();
+        var acidDamageZone = GeneralFuncs.FindInactive("3 - Big Arena/3 Nonstuff/Floor/Acid").GetComponent<HurtZone>();
         // The acid floor here hurts only the player, so enemies standing in it take no damage.
-        LavaDamageZone.affected = AffectedSubjects.PlayerOnly;
-        LavaDamageZone.enemyDamageOverride = 0;
+        acidDamageZone.affected = AffectedSubjects.PlayerOnly;
+        acidDamageZone.enemyDamageOverride = 0;
     }
     
     public static void CerberusArena()
@@ -459,9 +459,9 @@ public static class PatchLevel3_1
         
         var ferry5s = EnemyFuncs.AddEnemy(wave5, LevelAssets.Enemies["Ferryman"],
             new Vector3(-80, -107.7f, 450.5f), GeneralFuncs.Quat_270, new[] { wave5N, wave5NX }, new[] { trigger5 }, true);
-        var filth5s1 = EnemyFuncs.AddEnemy(wave5, LevelAssets.Enemies["BlackHoleLauncher"],
+        var blackHoleLauncher5s1 = EnemyFuncs.AddEnemy(wave5, LevelAssets.Enemies["BlackHoleLauncher"],
             new Vector3(-100, -107.5f, 478f), GeneralFuncs.Quat_0, new[] { wave5N, wave5NX }, new[] { trigger5 }, true);
-        var filth5s2 = EnemyFuncs.AddEnemy(wave5, LevelAssets.Enemies["BlackHoleLauncher"],
+        var blackHoleLauncher5s2 = EnemyFuncs.AddEnemy(wave5, LevelAssets.Enemies["BlackHoleLauncher"],
             new Vector3(-100, -107.5f, 426f), GeneralFuncs.Quat_0, new[] { wave5N, wave5NX }, new[] { trigger5 }, true);
         wave5NX.toActivate = new[] { EnemyFuncs.GetCaseOpener(idol5s) };
         
@@ -616,13 +616,13 @@ public static class PatchLevel3_1
 
         var insurrectionist1 = EnemyFuncs.AddEnemyNoTrigger(wave65, LevelAssets.Enemies["Insurrectionist"],
             new Vector3(-163, -92.5f, 492f), GeneralFuncs.Quat_180, new[] { wave6LN }, new[] { wave6N }, null,  true);
-        var virtue1Tele = EnemyFuncs.AddTeleportOnCondition(insurrectionist1);
+        var insurrectionist1Tele = EnemyFuncs.AddTeleportOnCondition(insurrectionist1);
         // Same fall-reset setup as the ferryman above: below y -227 after 3 s, or above y -300 at
         // once with a different flag set.
-        var virtue1Cond = virtue1Tele.AddCondition(new Vector3(-163, -92.5f, 492), continuousTimeRequired: 3);
-        virtue1Cond.AddAxis(insurrectionist1.transform, 'y', -227f, true, true, true);
-        var virtue1Cond2 = virtue1Tele.AddCondition(new Vector3(-163, -80f, 492), continuousTimeRequired: 0);
-        virtue1Cond2.AddAxis(insurrectionist1.transform, 'y', -300f, true, true, false, true);
+        var insurrectionist1Cond = insurrectionist1Tele.AddCondition(new Vector3(-163, -92.5f, 492), continuousTimeRequired: 3);
+        insurrectionist1Cond.AddAxis(insurrectionist1.transform, 'y', -227f, true, true, true);
+        var insurrectionist1Cond2 = insurrectionist1Tele.AddCondition(new Vector3(-163, -80f, 492), continuousTimeRequired: 0);
+        insurrectionist1Cond2.AddAxis(insurrectionist1.transform, 'y', -300f, true, true, false, true);
         
         var mindflayer65 = EnemyFuncs.AddEnemyNoTrigger(wave65, LevelAssets.Enemies["Mindflayer"],
             new Vector3(-183, -97.5f, 402f), GeneralFuncs.Quat_0, new[] { wave6LN }, new[] { wave6N }, null,  true);
@@ -649,8 +649,8 @@ public static class PatchLevel3_1
 
         //Stuff
         
-        var rr = GeneralFuncs.FindInactive("6 - Stairways/6 Stuff/EyeWithSocket (1)/Eyeball/Spot Light");
-        RecolorSpotlight(rr);
+        var sl6 = GeneralFuncs.FindInactive("6 - Stairways/6 Stuff/EyeWithSocket (1)/Eyeball/Spot Light");
+        RecolorSpotlight(sl6);
 
         var fleshRenderers6 = GeneralFuncs.FindInactive("6 - Stairways/6 Stuff/EyeWithSocket (1)").GetComponentsInChildren<Renderer>(true);
         foreach (var fleshRenderer6 in fleshRenderers6)
@@ -676,13 +676,13 @@ public static class PatchLevel3_1
     
     public static void PrimeRoomTerminal()
     {
-        var t2 = GeneralFuncs.FindInactive("6S - P Door/6S Nonstuff");
+        var room = GeneralFuncs.FindInactive("6S - P Door/6S Nonstuff");
 
         string doorComment = $"<align=\"center\"><color=#ff00af>NEMESIS COMMENTARY {14}:</color>\r\n<align=\"justified\">" +
                              "Each act will have a couple of levels that are meant to be difficulty spikes compared to the levels around them, either by being long or having harder arenas\r\n\r\n" +
                              "Out of those levels one will always be the crescendo level right before Gabriel";
         
-        ObjectFuncs.PlaceTerminalTestament(t2, doorComment, new Vector3(-241.5f, -157f + 38f, 341f), Quaternion.Euler(0, 90, 180f), false, 0.025f, 1, TextAlignmentOptions.Center);
+        ObjectFuncs.PlaceTerminalTestament(room, doorComment, new Vector3(-241.5f, -157f + 38f, 341f), Quaternion.Euler(0, 90, 180f), false, 0.025f, 1, TextAlignmentOptions.Center);
     }
     
     public static void CenterBridge()
@@ -691,80 +691,80 @@ public static class PatchLevel3_1
         var w7 = GeneralFuncs.FindInactive("7 - Bridge Arena/7 Stuff");
         var wave71 = w7.Find("Enemies/Wave 1");
         var trigger7 = ArenaFuncs.GetArena(w7, "Trigger");
-        var aaa7 = wave71.GetComponent<ActivateNextWave>();
+        var wave71N = wave71.GetComponent<ActivateNextWave>();
         var wave73 = w7.Find("Enemies/Wave 3");
-        var trigger7a = wave73.GetComponent<ActivateNextWave>();
+        var wave73N = wave73.GetComponent<ActivateNextWave>();
         
         var door71 = GeneralFuncs.FindDoor("DoorMouth (6)");
         var door73 = GeneralFuncs.FindDoor("DoorMouth (8)");
         var doors7 = new[] { door71, door73 };
         trigger7.doors = doors7;
-        trigger7a.doors = doors7;
-        trigger7a.doorForward = door73;
+        wave73N.doors = doors7;
+        wave73N.doorForward = door73;
 
         
         // Entering the bridge arena turns off the whole Stairways room behind it.
         ObjectActivatorFuncs.AddObjectActivator(trigger7.gameObject, ObjectActivatorFuncs.MakeUltrakillEvent(null, new[] { GeneralFuncs.FindInactive("6 - Stairways").gameObject }), 0, false);
         // The stock wave's enemies are replaced, and the existing ActivateNextWave is reused so
         // door wiring stays in place.
-        WaveFuncs.ClearWave(wave71, new[] { aaa7 }, new[] { trigger7 });
+        WaveFuncs.ClearWave(wave71, new[] { wave71N }, new[] { trigger7 });
         
-        var idol71 = EnemyFuncs.AddEnemy(wave71, LevelAssets.Enemies["PowerEffect"],
-            new Vector3(-203, -60f, 575f), GeneralFuncs.Quat_180, new[] { aaa7 }, new[] { trigger7 }, true);
-        EnemyFuncs.AddPowerNoJuggle(idol71);
-        EnemyFuncs.ApplyRadiance(idol71, false, true, true, false, 1.25f, null, null, 1f);
+        var power71 = EnemyFuncs.AddEnemy(wave71, LevelAssets.Enemies["PowerEffect"],
+            new Vector3(-203, -60f, 575f), GeneralFuncs.Quat_180, new[] { wave71N }, new[] { trigger7 }, true);
+        EnemyFuncs.AddPowerNoJuggle(power71);
+        EnemyFuncs.ApplyRadiance(power71, false, true, true, false, 1.25f, null, null, 1f);
         
         EnemyFuncs.AddEnemy(wave71, LevelAssets.Enemies["RocketLauncher"],
-            new Vector3(-188, -63.50f, 613f), GeneralFuncs.Quat_90, new[] { aaa7 }, new[] { trigger7 }, true);
+            new Vector3(-188, -63.50f, 613f), GeneralFuncs.Quat_90, new[] { wave71N }, new[] { trigger7 }, true);
 
         #region MTom
         EnemyFuncs.AddEnemy(wave71, LevelAssets.Enemies["Filth"],
-            new Vector3(-173.5f, -77.5f, 570.5f), GeneralFuncs.Quat_270, new[] { aaa7 }, new[] { trigger7 }, true);
+            new Vector3(-173.5f, -77.5f, 570.5f), GeneralFuncs.Quat_270, new[] { wave71N }, new[] { trigger7 }, true);
         EnemyFuncs.AddEnemy(wave71, LevelAssets.Enemies["Filth"],
-            new Vector3(-173.5f, -77.5f, 575.5f), GeneralFuncs.Quat_270, new[] { aaa7 }, new[] { trigger7 }, true);
+            new Vector3(-173.5f, -77.5f, 575.5f), GeneralFuncs.Quat_270, new[] { wave71N }, new[] { trigger7 }, true);
         EnemyFuncs.AddEnemy(wave71, LevelAssets.Enemies["Filth"],
-            new Vector3(-177, -77.50f, 573f), GeneralFuncs.Quat_270, new[] { aaa7 }, new[] { trigger7 }, true);
+            new Vector3(-177, -77.50f, 573f), GeneralFuncs.Quat_270, new[] { wave71N }, new[] { trigger7 }, true);
         EnemyFuncs.AddEnemy(wave71, LevelAssets.Enemies["Filth"],
-            new Vector3(-186, -87.50f, 546f), GeneralFuncs.Quat_0, new[] { aaa7 }, new[] { trigger7 }, true);
+            new Vector3(-186, -87.50f, 546f), GeneralFuncs.Quat_0, new[] { wave71N }, new[] { trigger7 }, true);
         EnemyFuncs.AddEnemy(wave71, LevelAssets.Enemies["Filth"],
-            new Vector3(-186, -87.50f, 542f), GeneralFuncs.Quat_0, new[] { aaa7 }, new[] { trigger7 }, true);
+            new Vector3(-186, -87.50f, 542f), GeneralFuncs.Quat_0, new[] { wave71N }, new[] { trigger7 }, true);
         EnemyFuncs.AddEnemy(wave71, LevelAssets.Enemies["Filth"],
-            new Vector3(-181, -87.50f, 599f), GeneralFuncs.Quat_180, new[] { aaa7 }, new[] { trigger7 }, true);
+            new Vector3(-181, -87.50f, 599f), GeneralFuncs.Quat_180, new[] { wave71N }, new[] { trigger7 }, true);
         EnemyFuncs.AddEnemy(wave71, LevelAssets.Enemies["Filth"],
-            new Vector3(-185, -87.50f, 599f), GeneralFuncs.Quat_180, new[] { aaa7 }, new[] { trigger7 }, true);
+            new Vector3(-185, -87.50f, 599f), GeneralFuncs.Quat_180, new[] { wave71N }, new[] { trigger7 }, true);
         #endregion
         
-        // Wave 3 is rebuilt to count toward the reused wave-1 activator aaa7 and to open door73
+        // Wave 3 is rebuilt to count toward the reused wave-1 activator wave71N and to open door73
         // when cleared.
-        WaveFuncs.ClearWaveNoTrigger(wave73,new[] { trigger7a }, new[] { aaa7 });
+        WaveFuncs.ClearWaveNoTrigger(wave73,new[] { wave73N }, new[] { wave71N });
         
         var swordsmachine73 = EnemyFuncs.AddEnemyNoTrigger(wave73, LevelAssets.Enemies["Swordsmachine"],
-            new Vector3(-203, -72.50f, 610f), GeneralFuncs.Quat_180, new[] { trigger7a }, new[] { aaa7 });
+            new Vector3(-203, -72.50f, 610f), GeneralFuncs.Quat_180, new[] { wave73N }, new[] { wave71N });
         EnemyFuncs.ApplyRadiance(swordsmachine73, false, true, true, false, null, null, null, 1f);
 
 
-        var streetcleaner2A = EnemyFuncs.AddEnemyNoTrigger(wave73, LevelAssets.Enemies["Watchtower"],
-            new Vector3(-175, -77.50f, 573f), GeneralFuncs.Quat_270, new[] { trigger7a }, new[] { aaa7 });
+        var watchtower73 = EnemyFuncs.AddEnemyNoTrigger(wave73, LevelAssets.Enemies["Watchtower"],
+            new Vector3(-175, -77.50f, 573f), GeneralFuncs.Quat_270, new[] { wave73N }, new[] { wave71N });
         
         var sander73 = EnemyFuncs.AddEnemyNoTrigger(wave73, LevelAssets.Enemies["Sander"],
-            new Vector3(-203, -73.5f, 615.5f), GeneralFuncs.Quat_180, new[] { trigger7a }, new[] { aaa7 });
+            new Vector3(-203, -73.5f, 615.5f), GeneralFuncs.Quat_180, new[] { wave73N }, new[] { wave71N });
         var sander73b = EnemyFuncs.AddEnemyNoTrigger(wave73, LevelAssets.Enemies["Sander"],
-            new Vector3(-203, -93f, 550f), GeneralFuncs.Quat_0, new[] { trigger7a }, new[] { aaa7 });
+            new Vector3(-203, -93f, 550f), GeneralFuncs.Quat_0, new[] { wave73N }, new[] { wave71N });
         
         
         var totem73 = EnemyFuncs.AddEnemyNoTrigger(wave73, LevelAssets.Enemies["BlackHoleLauncher"],
-            new Vector3(-203, -72.5f, 545.5f), GeneralFuncs.Quat_0, new[] { trigger7a }, new[] { aaa7 });
+            new Vector3(-203, -72.5f, 545.5f), GeneralFuncs.Quat_0, new[] { wave73N }, new[] { wave71N });
         EnemyFuncs.ApplyRadiance(totem73, false, false, false, true, null, null, null, 1f);
         EnemyFuncs.SetIdolTarget(totem73, new[]{ sander73, sander73b }, false);
 
         EnemyFuncs.AddEnemyNoTrigger(wave73, LevelAssets.Enemies["Stray"],
-            new Vector3(-172, -68, 545), GeneralFuncs.Quat_270, new[] { trigger7a }, new[] { aaa7 }, null,  true);
+            new Vector3(-172, -68, 545), GeneralFuncs.Quat_270, new[] { wave73N }, new[] { wave71N }, null,  true);
         EnemyFuncs.AddEnemyNoTrigger(wave73, LevelAssets.Enemies["Stray"],
-            new Vector3(-186, -62.40f, 613), GeneralFuncs.Quat_180, new[] { trigger7a }, new[] { aaa7 }, null,  true);
+            new Vector3(-186, -62.40f, 613), GeneralFuncs.Quat_180, new[] { wave73N }, new[] { wave71N }, null,  true);
         EnemyFuncs.AddEnemyNoTrigger(wave73, LevelAssets.Enemies["Stray"],
-            new Vector3(-233, -77.40f, 595), GeneralFuncs.Quat_90, new[] { trigger7a }, new[] { aaa7 }, null,  true);
+            new Vector3(-233, -77.40f, 595), GeneralFuncs.Quat_90, new[] { wave73N }, new[] { wave71N }, null,  true);
         EnemyFuncs.AddEnemyNoTrigger(wave73, LevelAssets.Enemies["Stray"],
-            new Vector3(-225, -67.40f, 542), GeneralFuncs.Quat_90, new[] { trigger7a }, new[] { aaa7 }, null,  true);
+            new Vector3(-225, -67.40f, 542), GeneralFuncs.Quat_90, new[] { wave73N }, new[] { wave71N }, null,  true);
 
         var fleshRenderers5BB = GeneralFuncs.FindInactive("7 - Bridge Arena/7 Stuff/Lights/EyeWithSocket").GetComponentsInChildren<Renderer>(true);
         foreach (var fleshRenderer5BB in fleshRenderers5BB)
@@ -774,8 +774,8 @@ public static class PatchLevel3_1
         RecolorSpotlight(sl71);
         
         //glow lights
-        var ff = GeneralFuncs.FindInactive("7 - Bridge Arena/7 Stuff/Lights");
-        foreach (var light in ff.GetComponentsInChildren<Light>(true))
+        var lights7 = GeneralFuncs.FindInactive("7 - Bridge Arena/7 Stuff/Lights");
+        foreach (var light in lights7.GetComponentsInChildren<Light>(true))
         {
             // The eye's spotlight is green already; a second swap would turn it red again.
             if (light.transform.IsChildOf(sl71)) continue;
@@ -845,17 +845,17 @@ public static class PatchLevel3_1
         EnemyFuncs.SetIdolTarget(eye9b, idol9d, true);
 
         
-        var tele9c = EnemyFuncs.AddEnemy(wave9, LevelAssets.Enemies["Idol"],
+        var idol9g = EnemyFuncs.AddEnemy(wave9, LevelAssets.Enemies["Idol"],
             new Vector3(-212, -58.5f, 702f), GeneralFuncs.Quat_180, new[]{ wave9N, wave92NX }, new[] { arena9 }, true);
-        var tele9e = EnemyFuncs.AddEnemy(wave9, LevelAssets.Enemies["EyeMalicious"],
+        var eye9e = EnemyFuncs.AddEnemy(wave9, LevelAssets.Enemies["EyeMalicious"],
             new Vector3(-205, -85f + 30, 701f), GeneralFuncs.Quat_180, new[] { wave9N, wave92NX }, new[] { arena9 }, true);
-        EnemyFuncs.SetIdolTarget(tele9e, tele9c, true);
+        EnemyFuncs.SetIdolTarget(eye9e, idol9g, true);
         
-        var tele9c2 = EnemyFuncs.AddEnemy(wave9, LevelAssets.Enemies["Idol"],
+        var idol9h = EnemyFuncs.AddEnemy(wave9, LevelAssets.Enemies["Idol"],
             new Vector3(-194f, -45.5f, 734), GeneralFuncs.Quat_180, new[]{ wave9N, wave92NX }, new[] { arena9 }, true);
-        var tele9e2 = EnemyFuncs.AddEnemy(wave9, LevelAssets.Enemies["Eye"],
+        var eye9f = EnemyFuncs.AddEnemy(wave9, LevelAssets.Enemies["Eye"],
             new Vector3(-185, -65f + 30, 718f), GeneralFuncs.Quat_180, new[] { wave9N, wave92NX }, new[] { arena9 }, true);
-        EnemyFuncs.SetIdolTarget(tele9e2, tele9c2, true);
+        EnemyFuncs.SetIdolTarget(eye9f, idol9h, true);
         
         
         // These idol and eye pairs appear only after 4 more deaths beyond the base count.
@@ -900,9 +900,9 @@ public static class PatchLevel3_1
             new Vector3(-215, -72.3f, 634), GeneralFuncs.Quat_0, new[] { wave9LN }, new[] { wave9N }, null,  true);
         #endregion
         
-        var LavaDamageZone = GeneralFuncs.FindInactive("9 - Uphill Battle/9 Nonstuff/Floor/Acid").GetComponent<HurtZone>();
-        LavaDamageZone.affected = AffectedSubjects.PlayerOnly;
-        LavaDamageZone.enemyDamageOverride = 0;
+        var acidDamageZone = GeneralFuncs.FindInactive("9 - Uphill Battle/9 Nonstuff/Floor/Acid").GetComponent<HurtZone>();
+        acidDamageZone.affected = AffectedSubjects.PlayerOnly;
+        acidDamageZone.enemyDamageOverride = 0;
         
         var ckp92 = CheckpointFuncs.FindCheckpoint("Checkpoint (3)");
         // Stops this checkpoint from being taken mid-fight.
@@ -929,15 +929,15 @@ public static class PatchLevel3_1
 
         // These existing door openers are reused as wave-clear rewards. Wave 1 opens the first
         // one, wave 2 the second, and wave 3 the last two together.
-        GameObject deathCatcherS10 = GeneralFuncs.FindInactive("10 - Structure/10 Stuff/AcidRaiser (1)/Door Opener Big").gameObject;
-        GameObject deathCatcherS102 = GeneralFuncs.FindInactive("10 - Structure/10 Stuff/AcidRaiser (1)/Door Opener Big 2").gameObject;
-        GameObject deathCatcherS103 = GeneralFuncs.FindInactive("10 - Structure/10 Stuff/AcidRaiser (1)/Door Opener (1)").gameObject;
-        GameObject deathCatcherS104 = GeneralFuncs.FindInactive("10 - Structure/10 Stuff/FinalRoom/FinalDoor/FinalDoorOpener").gameObject;
+        GameObject doorOpener101 = GeneralFuncs.FindInactive("10 - Structure/10 Stuff/AcidRaiser (1)/Door Opener Big").gameObject;
+        GameObject doorOpener102 = GeneralFuncs.FindInactive("10 - Structure/10 Stuff/AcidRaiser (1)/Door Opener Big 2").gameObject;
+        GameObject doorOpener103 = GeneralFuncs.FindInactive("10 - Structure/10 Stuff/AcidRaiser (1)/Door Opener (1)").gameObject;
+        GameObject doorOpener104 = GeneralFuncs.FindInactive("10 - Structure/10 Stuff/FinalRoom/FinalDoor/FinalDoorOpener").gameObject;
         var wave10 = GeneralFuncs.MakeEmpty(w10, "Nemesis Wave 1").transform;
         var wave10N = WaveFuncs.AddActivation(wave10, Array.Empty<Door>(), null, false, 0, null, false, false);
 
         var wave10NX = WaveFuncs.AddActivation(wave10, Array.Empty<Door>(), null, false, 0, null, false, true);
-        var skims10 = EnemyFuncs.AddEnemy(wave10, LevelAssets.Enemies["DeathcatcherCase"],
+        var deathcatcher10 = EnemyFuncs.AddEnemy(wave10, LevelAssets.Enemies["DeathcatcherCase"],
             new Vector3(-200.5f, -103 + 50, 817.5f), GeneralFuncs.Quat_180, new[] { wave10N }, new[] { trigger10 }, true);
         EnemyFuncs.AddEnemy(wave10, LevelAssets.Enemies["Mindflayer"],
             new Vector3(-183f, -103 + 55, 816.5f), GeneralFuncs.Quat_180, new[] { wave10N, wave10NX }, new[] { trigger10 }, true);
@@ -963,7 +963,7 @@ public static class PatchLevel3_1
             new Vector3(-201, -52.9f, 759), GeneralFuncs.Quat_0, new[] { wave10N, wave10NX }, new[] { trigger10 }, true);
         #endregion
 
-        wave10NX.toActivate = new GameObject[] { deathCatcherS10, EnemyFuncs.GetCaseOpener(skims10) };
+        wave10NX.toActivate = new GameObject[] { doorOpener101, EnemyFuncs.GetCaseOpener(deathcatcher10) };
         
         var wave10L = GeneralFuncs.MakeEmpty(w10, "Nemesis Wave 2").transform;
 
@@ -978,21 +978,21 @@ public static class PatchLevel3_1
         var puppeteer1 = EnemyFuncs.AddEnemyNoTrigger(wave10L, LevelAssets.Enemies["Puppeteer"],
             new Vector3(-203, -71f, 816f), GeneralFuncs.Quat_180, new[] { wave10LN }, new[] { wave10N });
         
-        var gib1 = EnemyFuncs.AddEnemyNoTrigger(wave10L, LevelAssets.Enemies["Cerberus"],
+        var cerberus1 = EnemyFuncs.AddEnemyNoTrigger(wave10L, LevelAssets.Enemies["Cerberus"],
             new Vector3(-221, -54.2f, 806.5f), GeneralFuncs.Quat_90, new[] { wave10LN }, new[] { wave10N });
         EnemyFuncs.SetPuppeteerValues(puppeteer1, killPuppetsOnDeath: false);
-        EnemyFuncs.SetIdolTarget(gib1, puppeteer1, true);
+        EnemyFuncs.SetIdolTarget(cerberus1, puppeteer1, true);
         
-        var gib2 = EnemyFuncs.AddEnemyNoTrigger(wave10L, LevelAssets.Enemies["Puppeteer"],
+        var puppeteer2 = EnemyFuncs.AddEnemyNoTrigger(wave10L, LevelAssets.Enemies["Puppeteer"],
             new Vector3(-203, -53.5f, 769), GeneralFuncs.Quat_0, new[] { wave10LN }, new[] { wave10N });
         
-        var gib3 = EnemyFuncs.AddEnemyNoTrigger(wave10L, LevelAssets.Enemies["Cerberus"],
+        var cerberus2 = EnemyFuncs.AddEnemyNoTrigger(wave10L, LevelAssets.Enemies["Cerberus"],
             new Vector3(-185, -54.3f, 806.5f), GeneralFuncs.Quat_270, new[] { wave10LN }, new[] { wave10N });
         // Killing puppets on death is turned off for both puppeteers, and each Cerberus is
         // shielded by its puppeteer.
-        EnemyFuncs.SetPuppeteerValues(gib2, killPuppetsOnDeath: false);
-        EnemyFuncs.SetIdolTarget(gib3, gib2, true);
-        wave10LN.toActivate = new[] { deathCatcherS102 };
+        EnemyFuncs.SetPuppeteerValues(puppeteer2, killPuppetsOnDeath: false);
+        EnemyFuncs.SetIdolTarget(cerberus2, puppeteer2, true);
+        wave10LN.toActivate = new[] { doorOpener102 };
 
         var wave10b = GeneralFuncs.MakeEmpty(w10, "Nemesis Wave 3").transform;
 
@@ -1010,6 +1010,6 @@ public static class PatchLevel3_1
         
         EnemyFuncs.AddEnemyNoTrigger(wave10b, LevelAssets.Enemies["Providence"],
             new Vector3(-203f, -103 + 40, 746.5f), GeneralFuncs.Quat_0, new[] { wave10bN }, new[] { wave10LN }, null,  true);
-        wave10bN.toActivate = new[] { deathCatcherS103, deathCatcherS104 };
+        wave10bN.toActivate = new[] { doorOpener103, doorOpener104 };
     }
 }
