@@ -348,7 +348,7 @@ public static class PatchLevel3_1
         EnemyFuncs.AddMover(lavaReturner, lava, 9999).MoveXYZ(false, true, false).TargetXYZ(0, 53, 0);
         ObjectActivatorFuncs.AddObjectActivator(lavaReturner, ObjectActivatorFuncs.MakeUltrakillEvent(null, new[] { lavaReturner }), 0.1f, false, true, true);
         
-        GameObject hookpointAlt = (GameObject)UnityEngine.Object.Instantiate(LevelAssets.Objects["HookpointYellow"], new Vector3(-23, -35, 424), GeneralFuncs.Quat_0);
+        GameObject hookpointAlt = UnityEngine.Object.Instantiate(LevelAssets.Objects["HookpointYellow"], new Vector3(-23, -35, 424), GeneralFuncs.Quat_0);
         hookpointAlt.transform.SetParent(w3);
         HookPoint fakeHook = ObjectFuncs.DeactivateHookpoint(hookpointAlt);
         // The hookpoint re-arms after 5 s, so the lava can be pushed back repeatedly.
@@ -808,7 +808,7 @@ public static class PatchLevel3_1
         var arena9 = ArenaFuncs.AddArena(trigger9, doors9);
 
         CheckpointFuncs.MakeCheckpoint("AcidIslands", new Vector3(-203f, -103 + 30f, 620f),
-            Quaternion.Euler(0, 0, 0), w9.root.gameObject, doors9, new[] { w9.gameObject });
+            GeneralFuncs.Quat_0, w9.root.gameObject, doors9, new[] { w9.gameObject });
 
         // The stock checkpoint no longer resets room 9, since the new AcidIslands checkpoint
         // covers it.
