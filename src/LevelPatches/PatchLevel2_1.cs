@@ -78,10 +78,10 @@ namespace BillionNemesis.LevelPatches
 			Transform wave3 = GeneralFuncs.MakeEmpty(enemiesGrandparentNem, "Wave 3").transform;
 			// The exit door is passed as the door to open, so wave 3 is the only wave that unlocks
 			// the room.
-			ActivateNextWave enemiesTrigger3 = WaveFuncs.AddActivation(wave3, lockedDoors, exitDoor, true);
-			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["PowerEffect"], new Vector3(10f, 28.5f, 426f), GeneralFuncs.Quat_180, new ActivateNextWave[] { enemiesTrigger3 }, new ActivateNextWave[] { enemiesUp });
-			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["FuchsiaUp"], new Vector3(40f, -1.5f, 431.5f), GeneralFuncs.Quat_225, new ActivateNextWave[] { enemiesTrigger3 }, new ActivateNextWave[] { enemiesUp });
-			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["FuchsiaDown"], new Vector3(42f, 50f, 400f), GeneralFuncs.Quat_315, new ActivateNextWave[] { enemiesTrigger3 }, new ActivateNextWave[] { enemiesUp });
+			ActivateNextWave wave3Activator = WaveFuncs.AddActivation(wave3, lockedDoors, exitDoor, true);
+			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["PowerEffect"], new Vector3(10f, 28.5f, 426f), GeneralFuncs.Quat_180, new ActivateNextWave[] { wave3Activator }, new ActivateNextWave[] { enemiesUp });
+			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["FuchsiaUp"], new Vector3(40f, -1.5f, 431.5f), GeneralFuncs.Quat_225, new ActivateNextWave[] { wave3Activator }, new ActivateNextWave[] { enemiesUp });
+			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["FuchsiaDown"], new Vector3(42f, 50f, 400f), GeneralFuncs.Quat_315, new ActivateNextWave[] { wave3Activator }, new ActivateNextWave[] { enemiesUp });
 
 			ObjectActivatorFuncs.AddHudMessage(activateArena.gameObject, "<color=#ff00af>FUCHSIA</color>: if it has a <color=#00ffff>crown</color>, when you get close to it, you will be pushed <color=#00ffff>down</color>", true, 5f);
 
@@ -250,14 +250,14 @@ namespace BillionNemesis.LevelPatches
 
 			GameObject cityUnlighter = GeneralFuncs.MakeEmpty(outsideGrandparent5.root, "CityUnlighter");
 			cityUnlighter.SetActive(false);
-			ActionOnEnable cityUnlighter2 = cityUnlighter.AddComponent<ActionOnEnable>();
-			cityUnlighter2.oneTime = false;
-			cityUnlighter2.enableEvent.AddListener(CityUnlight);
+			ActionOnEnable cityUnlighterAction = cityUnlighter.AddComponent<ActionOnEnable>();
+			cityUnlighterAction.oneTime = false;
+			cityUnlighterAction.enableEvent.AddListener(CityUnlight);
 			// Entering trigger1 turns tower 2 on and puts the city back in normal mode. It uses
 			// the same box as trigger2 but sits under the outdoor arena root.
-			UltrakillEvent unStair = ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { GeneralFuncs.FindInactive("5 - Tower 2").gameObject, cityUnlighter });
+			UltrakillEvent cityUnlighterEvent = ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { GeneralFuncs.FindInactive("5 - Tower 2").gameObject, cityUnlighter });
 
-			ObjectActivatorFuncs.AddObjectActivator(trigger1, unStair);
+			ObjectActivatorFuncs.AddObjectActivator(trigger1, cityUnlighterEvent);
 
 			Transform wave1 = GeneralFuncs.MakeEmpty(outsideGrandparent5, "Wave 1").transform;
 
@@ -267,14 +267,14 @@ namespace BillionNemesis.LevelPatches
 			ActivateArena letThrough2 = ArenaFuncs.AddArena(trigger2, onlyWave: true);
 			ObjectActivatorFuncs.AddHudMessage(trigger2, "jump at them", true, 4f);
 
-			NemesisEnemy enemy1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["FuchsiaUp"], new Vector3(45f, 55, 775f), Quaternion.Euler(5, 90, 0), Array.Empty<ActivateNextWave>(), new ActivateArena[] { letThrough2 }, true, true);
+			NemesisEnemy fuchsia1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["FuchsiaUp"], new Vector3(45f, 55, 775f), Quaternion.Euler(5, 90, 0), Array.Empty<ActivateNextWave>(), new ActivateArena[] { letThrough2 }, true, true);
 			// Both Fuchsias get the same override (null, 90, true) and are given names for the
 			// boss bar.
-			EnemyFuncs.SetFuchsiaValues(enemy1, null, 90, true);
-			EnemyFuncs.SetEnemyName(enemy1, $"FUCHSIA \"FUCH\"");
-			NemesisEnemy enemy2 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["FuchsiaUp"], new Vector3(60f, 72f, 805f), Quaternion.Euler(45, 0, 0), Array.Empty<ActivateNextWave>(), new ActivateArena[] { letThrough2 }, true, true);
-			EnemyFuncs.SetFuchsiaValues(enemy2, null, 90, true);
-			EnemyFuncs.SetEnemyName(enemy2, $"FUCHSIA \"SIA\"");
+			EnemyFuncs.SetFuchsiaValues(fuchsia1, null, 90, true);
+			EnemyFuncs.SetEnemyName(fuchsia1, $"FUCHSIA \"FUCH\"");
+			NemesisEnemy fuchsia2 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["FuchsiaUp"], new Vector3(60f, 72f, 805f), Quaternion.Euler(45, 0, 0), Array.Empty<ActivateNextWave>(), new ActivateArena[] { letThrough2 }, true, true);
+			EnemyFuncs.SetFuchsiaValues(fuchsia2, null, 90, true);
+			EnemyFuncs.SetEnemyName(fuchsia2, $"FUCHSIA \"SIA\"");
 
 			Transform tower2Structures = GeneralFuncs.FindInactive("5 - Tower 2/5 Stuff");
 			foreach (Glass glass in tower2Structures.GetComponentsInChildren<Glass>(true))
@@ -364,27 +364,27 @@ namespace BillionNemesis.LevelPatches
 			teleport.AddCondition(new Vector3(23f, 36.5f, 807.5f), isMoveVectorAbsolute: true, ignoreAbsoluteMoveVectorZeroAxes: false, continuousTimeRequired: 0).AddAxis(insurrectionist.transform, 'y', 0, greater: false, orEqual: true, onlyIfStuck: false, onlyIfTerminalVelocity: false, useLastTargetPositionIfNull: true, canChangeTargetToPuppet: true);
 			teleport.AddCondition(new Vector3(23f, 36.5f, 807.5f), isMoveVectorAbsolute: true, ignoreAbsoluteMoveVectorZeroAxes: false, continuousTimeRequired: 4).AddAxis(insurrectionist.transform, 'y', 0, greater: true, orEqual: true, onlyIfStuck: true, onlyIfTerminalVelocity: false, useLastTargetPositionIfNull: true, canChangeTargetToPuppet: true);
 
-			Transform wave3 = GeneralFuncs.MakeEmpty(outsideGrandparent, "Nemesis Wave 2").transform;
-			ActivateNextWave altarActivator = WaveFuncs.AddActivation(wave3);
+			Transform wave2 = GeneralFuncs.MakeEmpty(outsideGrandparent, "Nemesis Wave 2").transform;
+			ActivateNextWave altarActivator = WaveFuncs.AddActivation(wave2);
 
-			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["Mindflayer"], new Vector3(8, 109, 829.5f), GeneralFuncs.Quat_180, new ActivateNextWave[] { altarActivator }, new ActivateNextWave[] { wave2Activator });
-			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["Mindflayer"], new Vector3(38, 109, 829.5f), GeneralFuncs.Quat_180, new ActivateNextWave[] { altarActivator }, new ActivateNextWave[] { wave2Activator });
-			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["Providence"], new Vector3(23, 114, 825), GeneralFuncs.Quat_180, new ActivateNextWave[] { altarActivator }, new ActivateNextWave[] { wave2Activator });
+			EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Mindflayer"], new Vector3(8, 109, 829.5f), GeneralFuncs.Quat_180, new ActivateNextWave[] { altarActivator }, new ActivateNextWave[] { wave2Activator });
+			EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Mindflayer"], new Vector3(38, 109, 829.5f), GeneralFuncs.Quat_180, new ActivateNextWave[] { altarActivator }, new ActivateNextWave[] { wave2Activator });
+			EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Providence"], new Vector3(23, 114, 825), GeneralFuncs.Quat_180, new ActivateNextWave[] { altarActivator }, new ActivateNextWave[] { wave2Activator });
 
-			Transform wave4 = GeneralFuncs.MakeEmpty(outsideGrandparent, "Nemesis Wave 3").transform;
-			ActivateNextWave wave4Activator = WaveFuncs.AddActivation(wave4, forEnemies: true);
-			ActivateNextWave skipDoorActivator = WaveFuncs.AddActivation(wave4, new Door[] { skipDoor }, skipDoor, true);
+			Transform wave3 = GeneralFuncs.MakeEmpty(outsideGrandparent, "Nemesis Wave 3").transform;
+			ActivateNextWave wave3Activator = WaveFuncs.AddActivation(wave3, forEnemies: true);
+			ActivateNextWave skipDoorActivator = WaveFuncs.AddActivation(wave3, new Door[] { skipDoor }, skipDoor, true);
 			// The death marker links this wave to startedPit, so skipDoorActivator also depends on
 			// wave 1 being cleared.
-			WaveFuncs.AddDeathMarker(wave4, startedPit, new ActivateNextWave[] { skipDoorActivator });
+			WaveFuncs.AddDeathMarker(wave3, startedPit, new ActivateNextWave[] { skipDoorActivator });
 
-			EnemyFuncs.AddEnemyNoTrigger(wave4, LevelAssets.Enemies["Virtue"], new Vector3(23, 114, 792.5f), GeneralFuncs.Quat_0, new ActivateNextWave[] { wave4Activator, skipDoorActivator }, new ActivateNextWave[] { altarActivator });
-			EnemyFuncs.AddEnemyNoTrigger(wave4, LevelAssets.Enemies["Virtue"], new Vector3(23f, 155f, 792.5f), GeneralFuncs.Quat_0, new ActivateNextWave[] { wave4Activator, skipDoorActivator }, new ActivateNextWave[] { altarActivator });
-			EnemyFuncs.AddEnemyNoTrigger(wave4, LevelAssets.Enemies["Mortar"], new Vector3(23, 112, 802.5f), GeneralFuncs.Quat_0, new ActivateNextWave[] { wave4Activator, skipDoorActivator }, new ActivateNextWave[] { altarActivator });
-			EnemyFuncs.AddEnemyNoTrigger(wave4, LevelAssets.Enemies["Tower"], new Vector3(38, 104, 825), GeneralFuncs.Quat_180, new ActivateNextWave[] { wave4Activator, skipDoorActivator }, new ActivateNextWave[] { altarActivator });
-			EnemyFuncs.AddEnemyNoTrigger(wave4, LevelAssets.Enemies["Tower"], new Vector3(8, 104, 825), GeneralFuncs.Quat_180, new ActivateNextWave[] { wave4Activator, skipDoorActivator }, new ActivateNextWave[] { altarActivator });
+			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["Virtue"], new Vector3(23, 114, 792.5f), GeneralFuncs.Quat_0, new ActivateNextWave[] { wave3Activator, skipDoorActivator }, new ActivateNextWave[] { altarActivator });
+			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["Virtue"], new Vector3(23f, 155f, 792.5f), GeneralFuncs.Quat_0, new ActivateNextWave[] { wave3Activator, skipDoorActivator }, new ActivateNextWave[] { altarActivator });
+			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["Mortar"], new Vector3(23, 112, 802.5f), GeneralFuncs.Quat_0, new ActivateNextWave[] { wave3Activator, skipDoorActivator }, new ActivateNextWave[] { altarActivator });
+			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["Tower"], new Vector3(38, 104, 825), GeneralFuncs.Quat_180, new ActivateNextWave[] { wave3Activator, skipDoorActivator }, new ActivateNextWave[] { altarActivator });
+			EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["Tower"], new Vector3(8, 104, 825), GeneralFuncs.Quat_180, new ActivateNextWave[] { wave3Activator, skipDoorActivator }, new ActivateNextWave[] { altarActivator });
 
-			Util.ArrayAdd(ref wave4Activator.toActivate, EnemyFuncs.GetCaseOpener(idolCase));
+			Util.ArrayAdd(ref wave3Activator.toActivate, EnemyFuncs.GetCaseOpener(idolCase));
 			Transform altar = ObjectFuncs.PlaceAltar(ItemType.SkullBlue, insideGrandparent, true, position: new Vector3(23f, 35f, 797.5f), rotation: GeneralFuncs.Quat_270);
 			GameObject altarMover = GeneralFuncs.MakeEmpty(outsideGrandparent, "AltarMover");
 			altarMover.SetActive(false);
@@ -396,7 +396,7 @@ namespace BillionNemesis.LevelPatches
 			GameObject portalUnblocker = GeneralFuncs.MakeEmpty(outsideGrandparent, "Portal Unblocker");
 			portalUnblocker.SetActive(false);
 			ObjectActivatorFuncs.AddPortalBlocker(portalUnblocker, "Portal In - City", true);
-			Util.ArrayAdd(ref wave4Activator.toActivate, portalUnblocker);
+			Util.ArrayAdd(ref wave3Activator.toActivate, portalUnblocker);
 
 			DeathZone deathZone = insideGrandparent.Find("Fan").GetComponent<DeathZone>();
 			// Idols are exempt from the fan so the idol case is not killed by it. A player who
@@ -411,24 +411,24 @@ namespace BillionNemesis.LevelPatches
 
 			GameObject cityUnlighter = GeneralFuncs.MakeEmpty(outsideGrandparent.root, "CityUnlighter");
 			cityUnlighter.SetActive(false);
-			ActionOnEnable cityUnlighter2 = cityUnlighter.AddComponent<ActionOnEnable>();
-			cityUnlighter2.oneTime = false;
-			cityUnlighter2.enableEvent.AddListener(CityUnlight);
+			ActionOnEnable cityUnlighterAction = cityUnlighter.AddComponent<ActionOnEnable>();
+			cityUnlighterAction.oneTime = false;
+			cityUnlighterAction.enableEvent.AddListener(CityUnlight);
 			GameObject cityLighter = GeneralFuncs.MakeEmpty(outsideGrandparent.root, "CityLighter");
 			cityLighter.SetActive(false);
-			ActionOnEnable cityLighter2 = cityLighter.AddComponent<ActionOnEnable>();
-			cityLighter2.oneTime = false;
-			cityLighter2.enableEvent.AddListener(CityLight);
+			ActionOnEnable cityLighterAction = cityLighter.AddComponent<ActionOnEnable>();
+			cityLighterAction.oneTime = false;
+			cityLighterAction.enableEvent.AddListener(CityLight);
 
 			// These two 10-unit-tall bands stack in the tower shaft. Above y 162.5 the city is in
 			// normal mode, and between 137.5 and 147.5 it is lit. Each one disables the other's
 			// activator so either can fire again on a later pass.
 			GameObject cityUnlighterTrigger = ArenaFuncs.MakeTrigger(outsideGrandparent, "CityUnlighter Trigger", new Vector3(-2, 162.5f, 785), new Vector3(48, 172.5f, 834.5f));
-			UltrakillEvent unStair = ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { cityUnlighter }, toDisActivateObjects: new GameObject[] { cityLighter });
-			ObjectActivatorFuncs.AddObjectActivator(cityUnlighterTrigger, unStair);
+			UltrakillEvent cityUnlighterEvent = ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { cityUnlighter }, toDisActivateObjects: new GameObject[] { cityLighter });
+			ObjectActivatorFuncs.AddObjectActivator(cityUnlighterTrigger, cityUnlighterEvent);
 			GameObject cityLighterTrigger = ArenaFuncs.MakeTrigger(outsideGrandparent, "CityLighter Trigger", new Vector3(-2, 137.5f, 785), new Vector3(48, 147.5f, 834.5f));
-			UltrakillEvent cityStairs2 = ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { cityLighter }, toDisActivateObjects: new GameObject[] { cityUnlighter });
-			ObjectActivatorFuncs.AddObjectActivator(cityLighterTrigger, cityStairs2);
+			UltrakillEvent cityLighterEvent = ObjectActivatorFuncs.MakeUltrakillEvent(new GameObject[] { cityLighter }, toDisActivateObjects: new GameObject[] { cityUnlighter });
+			ObjectActivatorFuncs.AddObjectActivator(cityLighterTrigger, cityLighterEvent);
 		}
 
 		public static void CityPrepare()
@@ -542,9 +542,9 @@ namespace BillionNemesis.LevelPatches
 
 			GameObject returnPortalU = GeneralFuncs.MakeEmpty(cityGrandparent5.root, "ReturnPortalOnTravel");
 			returnPortalU.SetActive(false);
-			ActionOnEnable returnPortalU2 = returnPortalU.AddComponent<ActionOnEnable>();
-			returnPortalU2.oneTime = false;
-			returnPortalU2.enableEvent.AddListener(CityUnlight);
+			ActionOnEnable returnPortalUAction = returnPortalU.AddComponent<ActionOnEnable>();
+			returnPortalUAction.oneTime = false;
+			returnPortalUAction.enableEvent.AddListener(CityUnlight);
 			// When the player travels through the sweep, returnPortalU fires CityUnlight, which
 			// re-enables the out-of-bounds zone back in tower 2.
 			PortalSweep returnPS = PortalFuncs.AddPortalSweep(returnPortal, 1f, 30f, 30f, -30f);
@@ -561,9 +561,9 @@ namespace BillionNemesis.LevelPatches
 			ObjectActivatorFuncs.AddPortalBlocker(portalUnblocker, "Portal In - Return", true);
 			// Enabling portalUnblocker both unblocks the return portal and runs CityBeaten.
 			// oneTime is false so this happens again after a checkpoint restart turns it off.
-			ActionOnEnable returnPortalU3 = portalUnblocker.AddComponent<ActionOnEnable>();
-			returnPortalU3.oneTime = false;
-			returnPortalU3.enableEvent.AddListener(CityBeaten);
+			ActionOnEnable portalUnblockerAction = portalUnblocker.AddComponent<ActionOnEnable>();
+			portalUnblockerAction.oneTime = false;
+			portalUnblockerAction.enableEvent.AddListener(CityBeaten);
 			Util.ArrayAdd(ref citySpawner.toActivate, portalUnblocker);
 
 			checkpoint.onRestart.AddListener(CityCheckpointRestarted);
