@@ -29,8 +29,8 @@ namespace BillionNemesis.LevelPatches
 			Transform room = GeneralFuncs.FindInactive("2 - Sidehalls/2 Stuff");
 			GameObject nemesisStuff = GeneralFuncs.MakeEmpty(room, "Nemesis Enemies");
 			GameObject trigger = ArenaFuncs.MakeTrigger(room, "Enemies", new Vector3(15, 0, 490), new Vector3(35, 10, 510));
-			ActivateArena a1 = ArenaFuncs.AddArena(trigger);
-			EnemyFuncs.AddEnemy(nemesisStuff.transform, LevelAssets.Enemies["Mindflayer"], new Vector3(30, 5, 505), GeneralFuncs.Quat_225, arenaSources: [a1]);
+			ActivateArena arena = ArenaFuncs.AddArena(trigger);
+			EnemyFuncs.AddEnemy(nemesisStuff.transform, LevelAssets.Enemies["Mindflayer"], new Vector3(30, 5, 505), GeneralFuncs.Quat_225, arenaSources: [arena]);
 		}
 
 		public static void MinosArmFight()
@@ -38,15 +38,15 @@ namespace BillionNemesis.LevelPatches
 			Transform room = GeneralFuncs.FindInactive("3 - First Encounter/3 Stuff");
 			GameObject nemesisStuff = GeneralFuncs.MakeEmpty(room, "Nemesis Enemies");
 			GameObject trigger = room.Find("BossActivator").gameObject;
-			ActivateArena a1 = ArenaFuncs.AddArena(trigger);
+			ActivateArena arena = ArenaFuncs.AddArena(trigger);
 			// Reuses the boss activator as the arena trigger, so the extra enemies appear 10 after
 			// the arm fight starts.
-			ArenaFuncs.SetArenaDelay(a1, 10);
+			ArenaFuncs.SetArenaDelay(arena, 10);
 			NemesisEnemy arm = new NemesisEnemy(room.Find("MinosArm"));
 			// The arm is set immune so the added enemies cannot hurt it.
 			arm.eid.immuneToFriendlyFire = true;
-			EnemyFuncs.AddEnemy(nemesisStuff.transform, LevelAssets.Enemies["Guttertank"], new Vector3(142.25f, -12, 702.5f), GeneralFuncs.Quat_90, arenaSources: [a1]);
-			EnemyFuncs.AddEnemy(nemesisStuff.transform, LevelAssets.Enemies["Virtue"], new Vector3(152.5f, 25f, 702.5f), GeneralFuncs.Quat_90, arenaSources: [a1]);
+			EnemyFuncs.AddEnemy(nemesisStuff.transform, LevelAssets.Enemies["Guttertank"], new Vector3(142.25f, -12, 702.5f), GeneralFuncs.Quat_90, arenaSources: [arena]);
+			EnemyFuncs.AddEnemy(nemesisStuff.transform, LevelAssets.Enemies["Virtue"], new Vector3(152.5f, 25f, 702.5f), GeneralFuncs.Quat_90, arenaSources: [arena]);
 			// Each health trigger releases the wave parented under it, so the order of thresholds
 			// follows falling health: 48.75 then 26 for the arm, 130, 90, 50 for Minos.
 			ActivateNextWaveHP hp1 = WaveFuncs.AddActivationHP(room, 48.75f, arm);
@@ -56,9 +56,9 @@ namespace BillionNemesis.LevelPatches
 			EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["PowerEffect"], new Vector3(152.5f, 10, 702.5f), GeneralFuncs.Quat_90, anwhSources: [hp1]);
 			ActivateNextWaveHP hp2 = WaveFuncs.AddActivationHP(room, 26, arm);
 			Transform wave3 = GeneralFuncs.MakeEmpty(room, "Nemesis Wave 3").transform;
-			NemesisEnemy eye= EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["HideousMass"], new Vector3(147.5f, -12, 702.5f), GeneralFuncs.Quat_90, anwhSources: [hp2]);
+			NemesisEnemy hideousMass= EnemyFuncs.AddEnemyNoTrigger(wave3, LevelAssets.Enemies["HideousMass"], new Vector3(147.5f, -12, 702.5f), GeneralFuncs.Quat_90, anwhSources: [hp2]);
 			// Scaled to 60% of normal size, for example a scale of 1 becomes 0.6.
-			eye.transform.localScale *= 0.6f;
+			hideousMass.transform.localScale *= 0.6f;
 		}
 
 		public static void MinosFight()
@@ -66,11 +66,11 @@ namespace BillionNemesis.LevelPatches
 			Transform room = GeneralFuncs.FindInactive("4 - Second Encounter/4 Stuff");
 			GameObject wave1 = GeneralFuncs.MakeEmpty(room, "Nemesis Wave 1");
 			GameObject trigger = room.Find("BossIntro/Trigger").gameObject;
-			ActivateArena a1 = ArenaFuncs.AddArena(trigger);
-			ArenaFuncs.SetArenaDelay(a1, 2);
+			ActivateArena arena = ArenaFuncs.AddArena(trigger);
+			ArenaFuncs.SetArenaDelay(arena, 2);
 			NemesisEnemy minos = new NemesisEnemy(room.Find("MinosBoss"));
-			EnemyFuncs.AddEnemy(wave1.transform, LevelAssets.Enemies["Virtue"], new Vector3(465, 38, 552.5f), GeneralFuncs.Quat_90, arenaSources: [a1]);
-			EnemyFuncs.AddEnemy(wave1.transform, LevelAssets.Enemies["Virtue"], new Vector3(465, 38, 587.5f), GeneralFuncs.Quat_90, arenaSources: [a1]);
+			EnemyFuncs.AddEnemy(wave1.transform, LevelAssets.Enemies["Virtue"], new Vector3(465, 38, 552.5f), GeneralFuncs.Quat_90, arenaSources: [arena]);
+			EnemyFuncs.AddEnemy(wave1.transform, LevelAssets.Enemies["Virtue"], new Vector3(465, 38, 587.5f), GeneralFuncs.Quat_90, arenaSources: [arena]);
 			ActivateNextWaveHP hp1 = WaveFuncs.AddActivationHP(room, 130, minos);
 			Transform wave2 = GeneralFuncs.MakeEmpty(room, "Nemesis Wave 2").transform;
 			EnemyFuncs.AddEnemyNoTrigger(wave2, LevelAssets.Enemies["Mindflayer"], new Vector3(500, 7.5f, 535), GeneralFuncs.Quat_270, anwhSources: [hp1]);
