@@ -54,26 +54,26 @@ namespace BillionNemesis.LevelPatches
 
 
             // Cast all basic shots
-            NemesisEnemy enemy1 = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
+            NemesisEnemy mindflayerIdol = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
                 LevelAssets.Enemies["Idol"],
                 new Vector3(194.5f, -16.5f, 384.5f),
                 Quat_270,
                 anwSources: new[] { spawner }
             );
-            NemesisEnemy enemy2 = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
+            NemesisEnemy mindflayer = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
                 LevelAssets.Enemies["Mindflayer"],
                 new Vector3(194.5f, 1.0f, 382.0f),
                 Quat_270,
                 anwSources: new[] {spawner}
             );
 
-            NemesisEnemy enemy3 = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
+            NemesisEnemy providenceIdol = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
                 LevelAssets.Enemies["Idol"],
                 new Vector3(194.5f, -16.5f, 379.5f),
                 Quat_270,
                 anwSources: new[] {spawner}
             );
-            NemesisEnemy enemy4 = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
+            NemesisEnemy providence = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
                 LevelAssets.Enemies["Providence"],
                 new Vector3(194.5f, 30.0f, 382.0f),
                 Quat_270,
@@ -82,46 +82,46 @@ namespace BillionNemesis.LevelPatches
 
             // The Providence gets stoppers for dashing, walking and teleporting, and is then
             // tipped 90 degrees on X, so it faces down at the idol beneath it.
-            Func.EnemyFuncs.AddStopper(enemy4, stopDashing: true, stopWalking: true, stopTeleporting: true);
-            enemy4.transform.rotation = Quaternion.Euler(90, 270, 0);
-            Func.EnemyFuncs.SetIdolTarget(enemy2, enemy1);
-            Func.EnemyFuncs.SetIdolTarget(enemy4, enemy3);
+            Func.EnemyFuncs.AddStopper(providence, stopDashing: true, stopWalking: true, stopTeleporting: true);
+            providence.transform.rotation = Quaternion.Euler(90, 270, 0);
+            Func.EnemyFuncs.SetIdolTarget(mindflayer, mindflayerIdol);
+            Func.EnemyFuncs.SetIdolTarget(providence, providenceIdol);
             // Re-pins the Providence to its spawn point every frame at speed 9999, so it stays
             // hovering at y 30 directly above its idol instead of drifting.
-            AddMover(enemy4.gameObject, enemy4.transform, 9999f)
+            AddMover(providence.gameObject, providence.transform, 9999f)
                 .MoveXYZ(true, true, true).TargetXYZ(194.5f, 30.0f, 382.0f);
 
 
-            GameObject enemy2Idol = MakeEmpty(parent, "IdolMoverMindflayer");
-            enemy2Idol.SetActive(false);
+            GameObject mindflayerIdolMover = MakeEmpty(parent, "IdolMoverMindflayer");
+            mindflayerIdolMover.SetActive(false);
             // This mover stays inactive until the second statue's spawner enables it. It then
             // lowers the Mindflayer's idol on Y only, from -16.5 up to -6.5, at speed 20, so the
             // idol rises into place after the first wave.
-            AddMover(enemy2Idol, enemy1.transform, 20f)
+            AddMover(mindflayerIdolMover, mindflayerIdol.transform, 20f)
                 .MoveXYZ(false, true, false).TargetXYZ(0f, -6.5f, 0f);
 
-            GameObject enemy4Idol = MakeEmpty(parent, "IdolMoverProvidence");
-            enemy4Idol.SetActive(false);
-            AddMover(enemy4Idol, enemy3.transform, 20f)
+            GameObject providenceIdolMover = MakeEmpty(parent, "IdolMoverProvidence");
+            providenceIdolMover.SetActive(false);
+            AddMover(providenceIdolMover, providenceIdol.transform, 20f)
                 .MoveXYZ(false, true, false).TargetXYZ(0f, -6.5f, 0f);
 
-            NemesisEnemy enemy5 = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
+            NemesisEnemy eyeMaliciousIdol = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
                 LevelAssets.Enemies["Idol"],
                 new Vector3(194.5f, -16.5f, 382f),
                 Quat_270,
                 anwSources: new[] {spawner}
             );
-            NemesisEnemy enemy6 = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
+            NemesisEnemy eyeMalicious = Func.EnemyFuncs.AddEnemyNoTrigger(parent,
                 LevelAssets.Enemies["EyeMalicious"],
                 new Vector3(194.5f, 11.0f, 382.0f),
                 Quat_270,
                 anwSources: new[] { spawner }
             );
 
-            Func.EnemyFuncs.SetIdolTarget(enemy6, enemy5);
-            GameObject enemy6Idol = MakeEmpty(parent, "IdolMoverEyeMalicious");
-            enemy6Idol.SetActive(false);
-            AddMover(enemy6Idol, enemy5.transform, 20f)
+            Func.EnemyFuncs.SetIdolTarget(eyeMalicious, eyeMaliciousIdol);
+            GameObject eyeMaliciousIdolMover = MakeEmpty(parent, "IdolMoverEyeMalicious");
+            eyeMaliciousIdolMover.SetActive(false);
+            AddMover(eyeMaliciousIdolMover, eyeMaliciousIdol.transform, 20f)
                 .MoveXYZ(false, true, false).TargetXYZ(0f, -6.5f, 0f);
 
             // The second activation on the boss enemies has a threshold of 2 and enables only the
@@ -133,7 +133,7 @@ namespace BillionNemesis.LevelPatches
                 null,
                 false,
                 2,
-                new[] { enemy6Idol }
+                new[] { eyeMaliciousIdolMover }
             );
 
             // BILLIONS
@@ -143,10 +143,10 @@ namespace BillionNemesis.LevelPatches
             // that shields it. Each enemy is listed before its own idol.
             Func.ObjectActivatorFuncs.AddObjectActivator(spawner1, MakeUltrakillEvent(
                     new GameObject[] {
-                        enemy2.gameObject,
-                        enemy1.gameObject,
-                        enemy4.gameObject,
-                        enemy3.gameObject,
+                        mindflayer.gameObject,
+                        mindflayerIdol.gameObject,
+                        providence.gameObject,
+                        providenceIdol.gameObject,
                     }
                 ),
                 delay: 0f
@@ -158,10 +158,10 @@ namespace BillionNemesis.LevelPatches
             // idol, so every shielding idol rises with the second wave.
             Func.ObjectActivatorFuncs.AddObjectActivator(spawner2, MakeUltrakillEvent(
                     new GameObject[] {
-                        enemy2Idol,
-                        enemy4Idol,
-                        enemy6.gameObject,
-                        enemy5.gameObject
+                        mindflayerIdolMover,
+                        providenceIdolMover,
+                        eyeMalicious.gameObject,
+                        eyeMaliciousIdol.gameObject
                     }
                 ),
                 delay: 0f
