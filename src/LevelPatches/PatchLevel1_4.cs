@@ -36,18 +36,18 @@ namespace BillionNemesis.LevelPatches
             ActivateNextWave killWave = WaveFuncs.AddActivation(bossFightParent, new Door[] { }, null, true, 5, null, false, false);
 
             NemesisEnemy bossFightIdol1 = EnemyFuncs.AddEnemy(bossFightParent, LevelAssets.Enemies["Idol"], new Vector3(0, -32, 612), GeneralFuncs.Quat_180, new[] { ultraVirtueWave }, new ActivateArena[] { }, true, false);
-            NemesisEnemy bossFightVirtue1 = new NemesisEnemy(bossFightParent.Find("V2"));
-            bossFightVirtue1.gameObject.AddComponent<CommonBoss>().bossVersion = true;
-            EnemyFuncs.AddDontEnrage(bossFightVirtue1);
+            NemesisEnemy bossFightV2 = new NemesisEnemy(bossFightParent.Find("V2"));
+            bossFightV2.gameObject.AddComponent<CommonBoss>().bossVersion = true;
+            EnemyFuncs.AddDontEnrage(bossFightV2);
 
-            NemesisEnemy bossFightVirtue2 = EnemyFuncs.AddEnemy(bossFightParent, LevelAssets.Enemies["V2"], new Vector3(0, -19, 640), GeneralFuncs.Quat_180, new[] { idolWave, ultraVirtueWave }, new ActivateArena[] { }, true, true);
-            EnemyFuncs.SetEnemyName(bossFightVirtue2, "VITTU");
+            NemesisEnemy bossFightVittu = EnemyFuncs.AddEnemy(bossFightParent, LevelAssets.Enemies["V2"], new Vector3(0, -19, 640), GeneralFuncs.Quat_180, new[] { idolWave, ultraVirtueWave }, new ActivateArena[] { }, true, true);
+            EnemyFuncs.SetEnemyName(bossFightVittu, "VITTU");
 
             NemesisEnemy bossFightIdol2 = EnemyFuncs.AddEnemy(bossFightParent, LevelAssets.Enemies["Idol"], new Vector3(0, -32, 612), GeneralFuncs.Quat_180, new ActivateNextWave[] { }, new ActivateArena[] { }, true, false);
             NemesisEnemy bossFightVirtue3 = EnemyFuncs.AddEnemy(bossFightParent, LevelAssets.Enemies["Virtue"], new Vector3(0, 7, 642), GeneralFuncs.Quat_180, new ActivateNextWave[] { }, new ActivateArena[] { }, true, false);
             EnemyFuncs.AddDontEnrage(bossFightVirtue3);
 
-            EnemyFuncs.SetIdolTarget(bossFightVirtue1, bossFightIdol1, true);
+            EnemyFuncs.SetIdolTarget(bossFightV2, bossFightIdol1, true);
             EnemyFuncs.SetIdolTarget(bossFightVirtue3, bossFightIdol2, true);
 
             // The stopper keeps the third Virtue from acting until its conditions are met.
@@ -90,7 +90,7 @@ namespace BillionNemesis.LevelPatches
             // The extra V2, the second idol and its Virtue only appear after the 7 second delay,
             // and delayChanger is in the same list so the V2Delay objects start together with
             // them.
-            ObjectActivator bossTrigger = ObjectActivatorFuncs.AddObjectActivator(bossFightDoorTrigger.gameObject, ObjectActivatorFuncs.MakeUltrakillEvent(new[] { bossFightVirtue2.gameObject, bossFightIdol2.gameObject, bossFightVirtue3.gameObject, delayChanger }), 7f, true, false, false, null);
+            ObjectActivator bossTrigger = ObjectActivatorFuncs.AddObjectActivator(bossFightDoorTrigger.gameObject, ObjectActivatorFuncs.MakeUltrakillEvent(new[] { bossFightVittu.gameObject, bossFightIdol2.gameObject, bossFightVirtue3.gameObject, delayChanger }), 7f, true, false, false, null);
             // The trigger's extra wait is registered under "V2Delay", the same key that
             // DelayChanger passes to VariableDelay.ActivateAll.
             GeneralFuncs.AddVariableDelay(bossTrigger, "V2Delay", 1.25f);
@@ -100,13 +100,13 @@ namespace BillionNemesis.LevelPatches
         {
             // Only active DontEnrage components are found, so enemies whose objects are still
             // disabled when this runs keep their calm state.
-            var arr = UnityEngine.Object.FindObjectsByType<DontEnrage>(FindObjectsInactive.Exclude, FindObjectsSortMode.None);
-            foreach (var item in arr)
+            var dontEnrages = UnityEngine.Object.FindObjectsByType<DontEnrage>(FindObjectsInactive.Exclude, FindObjectsSortMode.None);
+            foreach (var dontEnrage in dontEnrages)
             {
                 // Disabling DontEnrage first keeps it from cancelling the enrage applied on the
                 // next line; enemies without a Drone are only released, not enraged.
-                item.enabled = false;
-                item.GetComponent<Drone>()?.Enrage();
+                dontEnrage.enabled = false;
+                dontEnrage.GetComponent<Drone>()?.Enrage();
             }
         }
 
