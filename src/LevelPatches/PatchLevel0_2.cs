@@ -298,7 +298,7 @@ public static class PatchLevel0_2
 
         // The first container is kept so it can be registered with the main checkpoint once the
         // second container replaces it in this variable.
-        Transform section14Enemies = container;
+        Transform firstContainer = container;
         container = GeneralFuncs.MakeEmpty(infightRoom, "NemesisStuff GoBack").transform;
         container.GetOrAddComponent<GoreZone>();
 
@@ -308,10 +308,10 @@ public static class PatchLevel0_2
         // plays when the player comes back with the skull.
         startArena4.SetActive(false);
 
-        GameObject deathcatcherTrigger = ArenaFuncs.MakeTrigger(container, "Skull", new Vector3(-98, -5, 180), new Vector3(-108, 5, 198));
-        ObjectActivator deathcatcherSweep = ObjectActivatorFuncs.AddObjectActivator(deathcatcherTrigger, ObjectActivatorFuncs.MakeUltrakillEvent([ startArena4 ]));
+        GameObject skullTrigger = ArenaFuncs.MakeTrigger(container, "Skull", new Vector3(-98, -5, 180), new Vector3(-108, 5, 198));
+        ObjectActivator skullActivator = ObjectActivatorFuncs.AddObjectActivator(skullTrigger, ObjectActivatorFuncs.MakeUltrakillEvent([ startArena4 ]));
         
-        CheckPoint deathcatcherCheckpoint = CheckpointFuncs.MakeCheckpoint("RedSkull", new Vector3(-103, -5, 185), GeneralFuncs.Quat_180, infightRoom.gameObject,
+        CheckPoint redSkullCheckpoint = CheckpointFuncs.MakeCheckpoint("RedSkull", new Vector3(-103, -5, 185), GeneralFuncs.Quat_180, infightRoom.gameObject,
          checkpoint.doorsToUnlock, [ container.gameObject ], []);
         ActivateArena arena4 = ArenaFuncs.AddArena(startArena4, door6s, false);
         ActivateNextWave wave5 = WaveFuncs.AddActivation(wave4, [], null, false, 0);
@@ -334,7 +334,7 @@ public static class PatchLevel0_2
         EnemyFuncs.AddEnemyNoTrigger(wave6, LevelAssets.Enemies["Mindflayer"], new Vector3(-51.5f, 0, 173), GeneralFuncs.Quat_270, [ wave7 ], [ wave5 ]).transform.localScale *= 0.85f;
         EnemyFuncs.AddEnemyNoTrigger(wave6, LevelAssets.Enemies["Mindflayer"], new Vector3(-87, 0, 173), GeneralFuncs.Quat_90, [ wave7 ], [ wave5 ]).transform.localScale *= 0.85f;
 
-        CheckpointFuncs.AddInheritedRoomToCheckpoint(section14Enemies, checkpoint);
+        CheckpointFuncs.AddInheritedRoomToCheckpoint(firstContainer, checkpoint);
     }
 
     public static void SidePathCorridor()
@@ -569,21 +569,21 @@ public static class PatchLevel0_2
 
         GameObject checkpointTurnOn = ObjectActivatorFuncs.AddCheckpointTurnOn(idolPhaseCheckpoint);
 
-        ObjectActivator soundAndVirtueActivator = ObjectActivatorFuncs.AddObjectActivator(lightManipulatorActivator,
+        ObjectActivator lightActivator = ObjectActivatorFuncs.AddObjectActivator(lightManipulatorActivator,
          ObjectActivatorFuncs.MakeUltrakillEvent(toActivateObjects: [ lightManipulator, checkpointTurnOn ]), 3.5f, true, true);
         
-        GameObject mindflayerActivator = GeneralFuncs.MakeEmpty(room, "VirtueActivator");
-        mindflayerActivator.SetActive(false);
+        GameObject virtueActivator = GeneralFuncs.MakeEmpty(room, "VirtueActivator");
+        virtueActivator.SetActive(false);
 
-        ObjectActivator idolPhaseActivator = ObjectActivatorFuncs.AddObjectActivator(mindflayerActivator,
+        ObjectActivator idolPhaseActivator = ObjectActivatorFuncs.AddObjectActivator(virtueActivator,
          ObjectActivatorFuncs.MakeUltrakillEvent(toActivateObjects: [ virtueZone ]), 5, true, true);
 
         Transform wave1 = GeneralFuncs.MakeEmpty(room, "Wave 1").transform;
         ActivateArena arena1 = ArenaFuncs.AddArena(powerZone, doorsToLock, false);
         // This activation only opens door9B and launches the three timed activators; the chase
         // itself runs through them.
-        ActivateNextWave scrollingTextActivation = WaveFuncs.AddActivation(wave1, [ door9B ], null, true, 0, [ soundActivator.gameObject, soundAndVirtueActivator.gameObject, idolPhaseActivator.gameObject ], false, true);
-        NemesisEnemy power = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["PowerEffect"], new Vector3(-45, 3, 236), GeneralFuncs.Quat_0, [ scrollingTextActivation ], [ arena1 ]);
+        ActivateNextWave powerActivation = WaveFuncs.AddActivation(wave1, [ door9B ], null, true, 0, [ soundActivator.gameObject, lightActivator.gameObject, idolPhaseActivator.gameObject ], false, true);
+        NemesisEnemy power = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["PowerEffect"], new Vector3(-45, 3, 236), GeneralFuncs.Quat_0, [ powerActivation ], [ arena1 ]);
 
         // The Power is kept within 18.5 units of its anchor so it stays inside the arena.
         EnemyFuncs.AddPowerStayClose(power, 18.5f);
@@ -609,10 +609,10 @@ public static class PatchLevel0_2
         GameObject room8B = GeneralFuncs.FindInactive("5B - Secret Arena").gameObject;
         // Every door now activates the secret arena and none deactivates it, so the room stays
         // loaded during the chase from any direction.
-        foreach (var item in Object.FindObjectsByType<Door>(FindObjectsInactive.Include, FindObjectsSortMode.None))
+        foreach (var door in Object.FindObjectsByType<Door>(FindObjectsInactive.Include, FindObjectsSortMode.None))
         {
-            item.activatedRooms = item.activatedRooms.Concat([ room8B ]).ToArray();
-            item.deactivatedRooms = item.deactivatedRooms.Where(obj => obj != room8B).ToArray();
+            door.activatedRooms = door.activatedRooms.Concat([ room8B ]).ToArray();
+            door.deactivatedRooms = door.deactivatedRooms.Where(obj => obj != room8B).ToArray();
         }
 
         CheckpointFuncs.UpdateRoomInCheckpoint(room, checkpoint);
