@@ -340,8 +340,8 @@ namespace BillionNemesis.LevelPatches
             var goodDoors = new [] {lustDoor1, lustDoor2};
             
             // Delete these
-            ((GameObject) op.Find("Trigger 2").gameObject).SetActive(false);
-            ((GameObject) op.Find("Wave 2").gameObject).SetActive(false);
+            op.Find("Trigger 2").gameObject.SetActive(false);
+            op.Find("Wave 2").gameObject.SetActive(false);
             
             // Replace random enemies on this trigger with new ones
             arenaActivate.enemies = Array.Empty<GameObject>();
@@ -351,7 +351,7 @@ namespace BillionNemesis.LevelPatches
             Util.ArrayAdd(ref arenaActivate.doors, goodDoors);
             // Waits 1.5 s and shows the Shockwave Shuffler hint for 4 s.
             ArenaFuncs.SetArenaDelay(arenaActivate, 1.5f);
-            ObjectActivatorFuncs.AddHudMessage((GameObject) arenaActivate.gameObject, 
+            ObjectActivatorFuncs.AddHudMessage(arenaActivate.gameObject, 
                 "<color=#aaaadd>SHOCKWAVE SHUFFLER</color>: creates magenta shockwaves every few seconds", true, 4f, false, false);
             
             // The two Shufflers are added with bossBar: true, while the Virtue takes the default.
