@@ -80,10 +80,10 @@ namespace BillionNemesis.LevelPatches
             
             // Each trigger waits 1.5 s and then shows the Enrager hint. Because all three are
             // linked, the hint can come from whichever one fires.
-            foreach (var aa in arenas)
+            foreach (var arena in arenas)
             {
-                ArenaFuncs.SetArenaDelay(aa, 1.5f);
-                ObjectActivatorFuncs.AddObjectActivator(aa.gameObject, ObjectActivatorFuncs.MakeUltrakillEvent(
+                ArenaFuncs.SetArenaDelay(arena, 1.5f);
+                ObjectActivatorFuncs.AddObjectActivator(arena.gameObject, ObjectActivatorFuncs.MakeUltrakillEvent(
                     new []{enragerMessage}));
             }
             
@@ -267,15 +267,15 @@ namespace BillionNemesis.LevelPatches
             WaveFuncs.AddDeathMarker(hsDeathTracker.transform, hideoussNextWave2c, new ActivateNextWave[] {hsNextWave});
             
             // This HUD message starts inactive and is turned on only by totalWave.
-            var totalgo1 = GeneralFuncs.MakeEmpty(op, "TotalMessage");
-            totalgo1.SetActive(false);
-            ObjectActivatorFuncs.AddHudMessage(totalgo1, "All targets in the area have been eliminated.");
+            var totalMessage = GeneralFuncs.MakeEmpty(op, "TotalMessage");
+            totalMessage.SetActive(false);
+            ObjectActivatorFuncs.AddHudMessage(totalMessage, "All targets in the area have been eliminated.");
             
             var totalGo = GeneralFuncs.MakeEmpty(op, "Total");
             
             // totalWave waits on the main wave and on the first tracker of each of the three
             // boxes: four markers in all.
-            var totalWave = WaveFuncs.AddActivation(totalGo.transform, lastWave: false, toActivate: new []{totalgo1}, forEnemies : true);
+            var totalWave = WaveFuncs.AddActivation(totalGo.transform, lastWave: false, toActivate: new []{totalMessage}, forEnemies : true);
             WaveFuncs.AddDeathMarker(totalGo.transform, nextWaveActivate, new ActivateNextWave[] {totalWave});
             WaveFuncs.AddDeathMarker(totalGo.transform, hideoussNextWave, new ActivateNextWave[] {totalWave});
             WaveFuncs.AddDeathMarker(totalGo.transform, hideoussNextWaveb, new ActivateNextWave[] {totalWave});
@@ -424,17 +424,17 @@ namespace BillionNemesis.LevelPatches
         public static void WalkwayAddDoors()
         {
             var lustDoorTemp = GeneralFuncs.FindDoor("DoorLust");
-            var lustDoor13 = UnityEngine.Object.Instantiate(lustDoorTemp.gameObject,
+            var lustDoor2 = UnityEngine.Object.Instantiate(lustDoorTemp.gameObject,
                 new Vector3(-227, 80.5f, 399),
                 GeneralFuncs.Quat_0);
-            lustDoor13.name = "DoorLust (N2)";
-            lustDoor13.transform.Find("Frame").gameObject.SetActive(false);
+            lustDoor2.name = "DoorLust (N2)";
+            lustDoor2.transform.Find("Frame").gameObject.SetActive(false);
             
-            var lustDoor14 = UnityEngine.Object.Instantiate(lustDoorTemp.gameObject,
+            var lustDoor3 = UnityEngine.Object.Instantiate(lustDoorTemp.gameObject,
                 new Vector3(-227, 80.5f, 441),
                 GeneralFuncs.Quat_180);
-            lustDoor14.name = "DoorLust (N3)"; 
-            lustDoor14.transform.Find("Frame").gameObject.SetActive(false);
+            lustDoor3.name = "DoorLust (N3)"; 
+            lustDoor3.transform.Find("Frame").gameObject.SetActive(false);
         }
         
         /// <summary>
@@ -443,45 +443,45 @@ namespace BillionNemesis.LevelPatches
         /// </summary>
         public static void Walkway()
         {
-            var firstDistrict = GeneralFuncs.FindInactive("3 - Laser Walkway/3 Stuff");
+            var walkway = GeneralFuncs.FindInactive("3 - Laser Walkway/3 Stuff");
             
             // delete the two regular ones
-            var nextWave = firstDistrict.Find("Wave 1");
-            var arenaActivate = ArenaFuncs.GetArena(firstDistrict, "Trigger 1");
+            var nextWave = walkway.Find("Wave 1");
+            var arenaActivate = ArenaFuncs.GetArena(walkway, "Trigger 1");
             // The original wave and trigger are switched off instead of cleared, so none of their
             // enemies can spawn.
             nextWave.gameObject.SetActive(false);
             arenaActivate.gameObject.SetActive(false);
             
-            var nextWave2 = firstDistrict.Find("Wave 2");
+            var nextWave2 = walkway.Find("Wave 2");
             nextWave2.gameObject.SetActive(false);
             
             // push it to next room's enemies
-            var epmptyGo = GeneralFuncs.MakeEmpty(firstDistrict, "Nemesis Wave 1");
+            var epmptyGo = GeneralFuncs.MakeEmpty(walkway, "Nemesis Wave 1");
             var enemyBaseParent = epmptyGo.transform;
             var enemyTrackerWave = WaveFuncs.AddActivation(enemyBaseParent, lastWave: false);
                 
             // add more 2 more arenas to trigger nemesis wave
-            var lustDoor13 = GeneralFuncs.FindDoor("DoorLust (N2)");
-            var lustDoor14 = GeneralFuncs.FindDoor("DoorLust (N3)");
-            var goodDoors = new[] {lustDoor13, lustDoor14};
+            var lustDoor2 = GeneralFuncs.FindDoor("DoorLust (N2)");
+            var lustDoor3 = GeneralFuncs.FindDoor("DoorLust (N3)");
+            var goodDoors = new[] {lustDoor2, lustDoor3};
             
-            var arenaActivate2 = ArenaFuncs.GetArena(firstDistrict, "Trigger 2");
-            var arenaActivate3 = ArenaFuncs.GetArena(firstDistrict, "Trigger 2 (1)");
+            var arenaActivate2 = ArenaFuncs.GetArena(walkway, "Trigger 2");
+            var arenaActivate3 = ArenaFuncs.GetArena(walkway, "Trigger 2 (1)");
             ActivateArena[] arenas = new ActivateArena[] {arenaActivate2, arenaActivate3};
             // The two triggers are linked, so whichever one the player enters starts the same
             // fight and locks both new doors.
-            ArenaFuncs.AddArenaLink(firstDistrict, arenas);
+            ArenaFuncs.AddArenaLink(walkway, arenas);
             
             // add the new wave
-            var rest3 = firstDistrict.Find("Wave 3");
-            var arenaActivate4 = ArenaFuncs.GetArena(firstDistrict, "Trigger 3");
+            var wave3 = walkway.Find("Wave 3");
+            var arenaActivate4 = ArenaFuncs.GetArena(walkway, "Trigger 3");
             // The original Wave 3 and Trigger 3 are switched off here as well.
-            rest3.gameObject.SetActive(false);
+            wave3.gameObject.SetActive(false);
             arenaActivate4.gameObject.SetActive(false);
             
             // Created inactive, so the Fuchsia hint appears only once an arena activates it.
-            var fuchsMessage = GeneralFuncs.MakeEmpty(firstDistrict, "Fuchsia Message");
+            var fuchsMessage = GeneralFuncs.MakeEmpty(walkway, "Fuchsia Message");
             fuchsMessage.SetActive(false);
             ObjectActivatorFuncs.AddHudMessage(fuchsMessage,
                 "<color=#ff00af>Fuchsias</color> without a crown or wings simply damage you");
@@ -529,9 +529,9 @@ namespace BillionNemesis.LevelPatches
                 .AddAxis(ferry2.transform, 'y', 70);
             
             // push this wave to wave 5, add the remainder of enemies to first 3 tracker
-            var epmptyGo2 = GeneralFuncs.MakeEmpty(firstDistrict, "Nemesis Wave 2");
+            var epmptyGo2 = GeneralFuncs.MakeEmpty(walkway, "Nemesis Wave 2");
             // The phase 2 tracker unlocks both new doors and targets the far door, N3.
-            var retaliation = WaveFuncs.AddActivation(epmptyGo2.transform, goodDoors, lustDoor14, true, noActivationDelay: false);
+            var retaliation = WaveFuncs.AddActivation(epmptyGo2.transform, goodDoors, lustDoor3, true, noActivationDelay: false);
             
             var power2 = EnemyFuncs.AddEnemyNoTrigger(epmptyGo2.transform, LevelAssets.Enemies["Power"],
                 new Vector3(-226.5f, 85, 435.5f), GeneralFuncs.Quat_180, new [] {retaliation}, new [] {enemyTrackerWave}, spawnEffect: true);
@@ -541,8 +541,8 @@ namespace BillionNemesis.LevelPatches
             
             
             // Add checkpoint
-            var checkpoint = CheckpointFuncs.MakeCheckpoint("Walkway", new Vector3(-227,80, 390), GeneralFuncs.Quat_0, firstDistrict.root.gameObject, goodDoors, new GameObject[]{},
-                new List<GameObject> {firstDistrict.gameObject});
+            var checkpoint = CheckpointFuncs.MakeCheckpoint("Walkway", new Vector3(-227,80, 390), GeneralFuncs.Quat_0, walkway.root.gameObject, goodDoors, new GameObject[]{},
+                new List<GameObject> {walkway.gameObject});
             
             // Moves the out-of-bounds setter to the middle of the walkway, at z 420, between the
             // two new doors.
@@ -565,7 +565,7 @@ namespace BillionNemesis.LevelPatches
         /// </summary>
         public static void WalkwayTerminal()
         {
-            var firstDistrict = GeneralFuncs.FindInactive("3 - Laser Walkway/3 Nonstuff");
+            var nonstuff = GeneralFuncs.FindInactive("3 - Laser Walkway/3 Nonstuff");
             
             var testament1 = 
                 @"<align=""center""><color=#ff00af>NEMESIS COMMENTARY 11:</color>
@@ -573,7 +573,7 @@ namespace BillionNemesis.LevelPatches
 
 The choice depends on the enemies and the environment around you";
 
-            var target =  ObjectFuncs.PlaceTerminalTestament(firstDistrict, testament1, 
+            var target =  ObjectFuncs.PlaceTerminalTestament(nonstuff, testament1, 
                 new Vector3(-227, 91, 466), Quaternion.Euler(0, 0, 180), 
                 secondsBetweenLetters: 0.025f);
             
@@ -586,19 +586,19 @@ The choice depends on the enemies and the environment around you";
         /// </summary>
         public static void SecondTown()
         {
-            var firstDistrict = GeneralFuncs.FindInactive("5 - Second District/5 Stuff");
-            var newRoot1 = firstDistrict.Find("Entry/Wave 1B");
-            var newArena = ArenaFuncs.GetArena(firstDistrict, "Entry/Trigger");
+            var secondDistrict = GeneralFuncs.FindInactive("5 - Second District/5 Stuff");
+            var newRoot1 = secondDistrict.Find("Entry/Wave 1B");
+            var newArena = ArenaFuncs.GetArena(secondDistrict, "Entry/Trigger");
             var newNextWave = newRoot1.GetComponent<ActivateNextWave>();
             
-            var lustDoor14 = GeneralFuncs.FindDoor("DoorLust (2)");
+            var lustDoor2 = GeneralFuncs.FindDoor("DoorLust (2)");
             
             // Replace random enemies on this trigger with new ones
             newArena.onlyWave = false;
             // Both the arena and the wave tracker get "DoorLust (2)", so it locks when the fight
             // starts and is handled again when the wave ends.
-            Util.ArrayAdd(ref newArena.doors, lustDoor14);
-            Util.ArrayAdd(ref newNextWave.doors, lustDoor14);
+            Util.ArrayAdd(ref newArena.doors, lustDoor2);
+            Util.ArrayAdd(ref newNextWave.doors, lustDoor2);
             
             // The second reusable checkpoint must stay usable during combat. Each box's second
             // tracker switches its reactivator back on.
@@ -642,7 +642,7 @@ The choice depends on the enemies and the environment around you";
             var hsEnemies = new List<GameObject>();
             
             // on door open1 - Trigger (2)
-            var hideoussTrackers = firstDistrict.Find("Entry/Wave 2B");
+            var hideoussTrackers = secondDistrict.Find("Entry/Wave 2B");
             var hideoussActivator = GeneralFuncs.FindInactive("5 - Second District/5 Stuff/House Electricity Box/ElectricityBox (2)/Door Opener/Cube")
                 .GetComponent<ActivateArena>();
             var hideoussNextWave = hideoussTrackers.GetComponent<ActivateNextWave>();
@@ -682,7 +682,7 @@ The choice depends on the enemies and the environment around you";
             
             // electricy thingy 2
             
-            var secondHideoussTracker = firstDistrict.Find("Other Electricity Box");
+            var secondHideoussTracker = secondDistrict.Find("Other Electricity Box");
             var secondHideoussActivator = GeneralFuncs.FindInactive("5 - Second District/5 Stuff/Other Electricity Box/ElectricityBox (3)/Door Opener/Cube")
                 .GetComponent<ActivateArena>();
             var secondHNextWave = secondHideoussTracker.GetComponent<ActivateNextWave>();
@@ -728,10 +728,10 @@ The choice depends on the enemies and the environment around you";
             
             // cleanup
             
-            firstDistrict.Find("House Roof").gameObject.SetActive(false);
+            secondDistrict.Find("House Roof").gameObject.SetActive(false);
             
             // Terminal 2
-            var elecEmpty = GeneralFuncs.MakeEmpty(firstDistrict, "Nemesis Wave Corner");
+            var elecEmpty = GeneralFuncs.MakeEmpty(secondDistrict, "Nemesis Wave Corner");
             var elecBase = elecEmpty.transform;
             var hideoussActivator1 = GeneralFuncs.FindInactive("5 - Second District/5 Stuff/Exit Roof Electricity Box/ElectricityBox/Door Opener/Cube (1)")
                 .GetComponent<ActivateArena>();
@@ -784,22 +784,22 @@ The choice depends on the enemies and the environment around you";
 
 
             // end second district
-            var hsDeathTracker = GeneralFuncs.MakeEmpty(firstDistrict, "Wave Finish");
+            var hsDeathTracker = GeneralFuncs.MakeEmpty(secondDistrict, "Wave Finish");
             var hsNextWave = WaveFuncs.AddActivation(hsDeathTracker.transform, Array.Empty<Door>(), null, true, noActivationDelay: false, toActivate: hsEnemies.ToArray());
             
             WaveFuncs.AddDeathMarker(hsDeathTracker.transform, hideoussNextWave2, new ActivateNextWave[] {hsNextWave});
             WaveFuncs.AddDeathMarker(hsDeathTracker.transform, secondHNextWave2, new ActivateNextWave[] {hsNextWave});
             WaveFuncs.AddDeathMarker(hsDeathTracker.transform, baseNextWaveB, new ActivateNextWave[] {hsNextWave});
             
-            var totalgo = GeneralFuncs.MakeEmpty(firstDistrict, "TotalMessage");
-            totalgo.SetActive(false);
-            ObjectActivatorFuncs.AddHudMessage(totalgo, "All targets in the area have been eliminated.");
+            var totalMessage = GeneralFuncs.MakeEmpty(secondDistrict, "TotalMessage");
+            totalMessage.SetActive(false);
+            ObjectActivatorFuncs.AddHudMessage(totalMessage, "All targets in the area have been eliminated.");
             
-            var totalGo = GeneralFuncs.MakeEmpty(firstDistrict, "Total");
+            var totalGo = GeneralFuncs.MakeEmpty(secondDistrict, "Total");
             
             // The area-cleared message waits on the entry wave and on the first tracker of each
             // box: four markers in all.
-            var totalWave = WaveFuncs.AddActivation(totalGo.transform, lastWave: false, toActivate: new []{totalgo}, forEnemies : true);
+            var totalWave = WaveFuncs.AddActivation(totalGo.transform, lastWave: false, toActivate: new []{totalMessage}, forEnemies : true);
             WaveFuncs.AddDeathMarker(totalGo.transform, newNextWave, new ActivateNextWave[] {totalWave});
             WaveFuncs.AddDeathMarker(totalGo.transform, hideoussNextWave, new ActivateNextWave[] {totalWave});
             WaveFuncs.AddDeathMarker(totalGo.transform, secondHNextWave, new ActivateNextWave[] {totalWave});
