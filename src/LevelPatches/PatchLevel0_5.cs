@@ -169,7 +169,7 @@ namespace BillionNemesis.LevelPatches
         }
 
         public static void LongPathTerminal() {
-            Transform avesc = FindInactive("2 - Lava Foundry/DangerPath");
+            Transform dangerPath = FindInactive("2 - Lava Foundry/DangerPath");
 
             // The interpolated verbatim string doubles its quotes to write literal rich-text
             // attribute quotes.
@@ -180,11 +180,11 @@ Even with some really good custom levels and the 2 encores currently released, I
 
             // The 180-degree Z roll flips the terminal upright at its spot on the ceiling-side
             // path.
-            PlaceTerminalTestament(avesc, message, new Vector3(84f, -5, 435.5f), Quaternion.Euler(0, 180, 180));
+            PlaceTerminalTestament(dangerPath, message, new Vector3(84f, -5, 435.5f), Quaternion.Euler(0, 180, 180));
         }
 
         public static void TheKilnTerminal() {
-            Transform avesc = FindInactive("2 - Lava Foundry");
+            Transform lavaFoundry = FindInactive("2 - Lava Foundry");
 
             string message = $@"The final boss of the <b>Prelude</b> in <i>ULTRAKILL</i> is:
 <size=200%>Gabriel (First appearance)</size>
@@ -194,7 +194,7 @@ Even with some really good custom levels and the 2 encores currently released, I
 • Level: <b>0-5 — The Kiln</b>
 • This is the end of the Prelude and your first ""major boss moment""";
 
-            PlaceTerminalPrime(avesc, message, new Vector3(132f, -6, 389.5f), Quaternion.Euler(0, 270, 180));
+            PlaceTerminalPrime(lavaFoundry, message, new Vector3(132f, -6, 389.5f), Quaternion.Euler(0, 270, 180));
         }
 
         /// <summary>
