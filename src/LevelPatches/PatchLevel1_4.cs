@@ -77,10 +77,10 @@ namespace BillionNemesis.LevelPatches
 
             Util.ArrayAdd(ref ultraVirtueWave.toActivate, bossFightVirtueMover);
 
-            var objectActivator = bossFightDoorTrigger.GetComponent<ObjectActivator>();
+            var doorTriggerActivator = bossFightDoorTrigger.GetComponent<ObjectActivator>();
             // The first idol is switched on by the existing door trigger, so its Virtue is
             // protected from the moment the fight begins.
-            Util.ArrayAdd(ref objectActivator.events.toActivateObjects, bossFightIdol1.gameObject);
+            Util.ArrayAdd(ref doorTriggerActivator.events.toActivateObjects, bossFightIdol1.gameObject);
 
             GameObject delayChanger = GeneralFuncs.MakeEmpty(bossFightParent.root, "DelayChanger");
             delayChanger.SetActive(false);
