@@ -53,16 +53,16 @@ namespace BillionNemesis.LevelPatches
         public static void AddTitle() {
             Transform title = GeneralFuncs.FindInactive("Canvas/HurtScreen/Title Sound/Image");
 
-            GameObject obj = new GameObject("NemesisSubtitle");
-            obj.transform.SetParent(title);
-            Image img = obj.AddComponent<Image>();
+            GameObject subtitleObj = new GameObject("NemesisSubtitle");
+            subtitleObj.transform.SetParent(title);
+            Image img = subtitleObj.AddComponent<Image>();
             // The rect has to lie within the "Logo" texture, because Sprite.Create rejects a rect
             // larger than the texture. The 2048 by 329 size therefore ties this to that asset's
             // dimensions.
             img.sprite = Sprite.Create(LevelAssets.Textures["Logo"], new Rect(0, 0, 2048, 329), new Vector2(0.5f, 0.5f));
             img.preserveAspect = true;
 
-            RectTransform t = obj.GetComponent<RectTransform>();
+            RectTransform t = subtitleObj.GetComponent<RectTransform>();
             t.offsetMin = Vector2.zero;
             t.offsetMax = Vector2.zero;
             t.anchorMin = Vector2.zero;
@@ -110,9 +110,9 @@ namespace BillionNemesis.LevelPatches
             // The path, including its double space, has to match the scene object name exactly, or
             // the lookup fails.
             Transform pitParent = GeneralFuncs.FindInactive("1Alt -  Short Starting Room/Pit (4)");
-            MeshRenderer[] PitRends = pitParent.GetComponentsInChildren<MeshRenderer>(true);
+            MeshRenderer[] pitRends = pitParent.GetComponentsInChildren<MeshRenderer>(true);
 
-            foreach (MeshRenderer rend in PitRends) {
+            foreach (MeshRenderer rend in pitRends) {
                 // The materials array is read, recoloured and then assigned back, because changing
                 // elements of the returned array alone would not update the renderer.
                 rend.materials = LevelPatching.RecolorRoomMaterials(rend.materials);
