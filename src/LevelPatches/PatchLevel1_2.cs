@@ -37,10 +37,10 @@ namespace BillionNemesis.LevelPatches
 
         public static void ChangePath()
         {
-            var og_obj = GeneralFuncs.FindInactive("5 - Double Hallway/5 Nonstuff/Altar");
-            og_obj.gameObject.SetActive(false);
-            var first_obj = GeneralFuncs.FindInactive("1 - First Room/1 Nonstuff/Altar (Red)");
-            first_obj.gameObject.SetActive(false);
+            var og_altar = GeneralFuncs.FindInactive("5 - Double Hallway/5 Nonstuff/Altar");
+            og_altar.gameObject.SetActive(false);
+            var first_altar = GeneralFuncs.FindInactive("1 - First Room/1 Nonstuff/Altar (Red)");
+            first_altar.gameObject.SetActive(false);
 
             // Unlock first door
             var first_door = GeneralFuncs.FindDoor("LargeDoor");
@@ -52,13 +52,13 @@ namespace BillionNemesis.LevelPatches
             GameObject first_blocker1 = Object.Instantiate(LevelAssets.Objects["PlankBlocker"], new Vector3(0f, -12f, 379.5f), Quaternion.Euler(0f, 0f, 345f));
             GameObject first_blocker2 = Object.Instantiate(LevelAssets.Objects["PlankBlocker"], new Vector3(0f, -7f, 379.5f), Quaternion.Euler(0f, 0f, 15f));
 
-            foreach (var obj in new[] {first_blocker1, first_blocker2})
+            foreach (var blocker in new[] {first_blocker1, first_blocker2})
             {
-                obj.transform.SetParent(first_nonstuff_obj);
-                obj.layer = LayerMask.NameToLayer("Outdoors");
+                blocker.transform.SetParent(first_nonstuff_obj);
+                blocker.layer = LayerMask.NameToLayer("Outdoors");
                 
-                Object.Destroy(obj.GetComponent<Breakable>());
-                Object.Destroy(obj.GetComponent<Flammable>());
+                Object.Destroy(blocker.GetComponent<Breakable>());
+                Object.Destroy(blocker.GetComponent<Flammable>());
             }
 
             // Enemies
@@ -133,14 +133,14 @@ namespace BillionNemesis.LevelPatches
             
 
             // Better display order to show the hallway early if we've just entered the secret room through the skull
-            var ch6 = GeneralFuncs.FindInactive("CV11 - Hallway").gameObject;
-            var ch8 = GeneralFuncs.FindInactive("7 - Castle Entrance").gameObject;
+            var cv11_hallway = GeneralFuncs.FindInactive("CV11 - Hallway").gameObject;
+            var castle_entrance = GeneralFuncs.FindInactive("7 - Castle Entrance").gameObject;
             var lava_room = GeneralFuncs.FindInactive("7B - Lava Room").gameObject;
 
             var cv11_door = GeneralFuncs.FindDoor("LargeDoor (6)");
             // Adding these rooms to the door's activation list makes the door show the hallway,
             // castle entrance and lava room as soon as it opens.
-            Util.ArrayAdd(ref cv11_door.activatedRooms, new[] {ch6, ch8, lava_room});
+            Util.ArrayAdd(ref cv11_door.activatedRooms, new[] {cv11_hallway, castle_entrance, lava_room});
 
             var skull_door = GeneralFuncs.FindDoor("LargeDoor (10)");
             Util.ArrayAdd(ref skull_door.activatedRooms, new[]
@@ -200,7 +200,7 @@ namespace BillionNemesis.LevelPatches
             var idol = EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["Idol"], new Vector3(0f, -24f, 339.5f), GeneralFuncs.Quat_180, new[] {wave1}, new[] {arena},
                 spawnEffect: true
             );
-            var idol2 = EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["BlackHoleLauncher"], new Vector3(0f, 21f, 340f), GeneralFuncs.Quat_90, new[] {wave1}, new[] {arena},
+            var blackHoleLauncher = EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["BlackHoleLauncher"], new Vector3(0f, 21f, 340f), GeneralFuncs.Quat_90, new[] {wave1}, new[] {arena},
                 spawnEffect: true, bossBar: true
             );
 
@@ -219,7 +219,7 @@ namespace BillionNemesis.LevelPatches
             EnemyFuncs.AddEnemy(nwave, LevelAssets.Enemies["Soldier"], new Vector3(-30f, -15f, 371.5f), GeneralFuncs.Quat_180, new[] {wave1, wave2}, new[] {arena}, spawnEffect: true);
             
             // Give BHL a target
-            EnemyFuncs.SetIdolTarget(idol2, idol);
+            EnemyFuncs.SetIdolTarget(blackHoleLauncher, idol);
             
             // Make idol lead away from the BHL and after it dies
             var mover = GeneralFuncs.MakeEmpty(nwave, "IdolMover");
@@ -517,12 +517,12 @@ namespace BillionNemesis.LevelPatches
         }
 
         public static void DoorTerminal() {
-            var tr = GeneralFuncs.FindInactive("6 - Entrance Entrance");
+            var room = GeneralFuncs.FindInactive("6 - Entrance Entrance");
 
             var comment = "<align=\"center\"><color=#ff00af>NEMESIS COMMENTARY 7.1:</color>\r\n" +
                 "<align=\"justified\">Custom enemies obviously allow for even more possibilities than the base game. My goal is for them to make the overall experience of playing the mod more unique, memorable and difficult\r\n\r\n" +
                 "These enemies having relatively simple mechanics means they can have a more clear function, and their usage won't be overly limited by outside factors";
-            ObjectFuncs.PlaceTerminalTestament(tr, comment, new Vector3(4.5f, -15f, 387f), Quaternion.Euler(0f, 270f, 180f));
+            ObjectFuncs.PlaceTerminalTestament(room, comment, new Vector3(4.5f, -15f, 387f), Quaternion.Euler(0f, 270f, 180f));
         }
         
         public static void BloodOrbCerberus()
@@ -674,15 +674,15 @@ namespace BillionNemesis.LevelPatches
             
             // Nemesis
             var idol1 = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Idol"], new Vector3(-25.5f, 2.5f, 332f), GeneralFuncs.Quat_90, new[] {wave1_activator}, new[] {wave2_activator});
-            var idol2 = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["HideousMass"], new Vector3(0f, -14.2f, 359f), GeneralFuncs.Quat_0, new[] {wave1_activator}, new[] {wave2_activator});
+            var hideousMass = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["HideousMass"], new Vector3(0f, -14.2f, 359f), GeneralFuncs.Quat_0, new[] {wave1_activator}, new[] {wave2_activator});
             // The Hideous Mass is scaled to 80% to fit the doorway.
-            idol2.transform.localScale *= 0.8f;
+            hideousMass.transform.localScale *= 0.8f;
             var idol3 = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Idol"], new Vector3(0f, -10.5f, 310f), GeneralFuncs.Quat_0, new[] {wave1_activator}, new[] {wave2_activator});
             var idol4 = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Idol"], new Vector3(-17.5f, 4.5f, 470.5f), GeneralFuncs.Quat_90, new[] {wave1_activator}, new[] {wave2_activator});
             var idol5 = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Idol"], new Vector3(17.5f, 4.5f, 495.5f), GeneralFuncs.Quat_270, new[] {wave1_activator}, new[] {wave2_activator});
             // The Hideous Mass is the target of all four idols, so it stays protected until every
             // idol dies.
-            EnemyFuncs.SetIdolTarget(idol2, new[] {idol1, idol3, idol4, idol5});
+            EnemyFuncs.SetIdolTarget(hideousMass, new[] {idol1, idol3, idol4, idol5});
 
             EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["BlackHoleLauncher"], new Vector3(0f, -14.5f, 326f), GeneralFuncs.Quat_90, new[] {wave1_activator}, new[] {wave3_activator});
             EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Providence"], new Vector3(7.5f, 6f, 482f), GeneralFuncs.Quat_0, new[] {wave1_activator}, new[] {wave4_activator});
