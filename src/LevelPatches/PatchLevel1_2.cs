@@ -699,7 +699,7 @@ namespace BillionNemesis.LevelPatches
             
             // The last argument scales the terminal to 0.3, small enough to fit the upside-down
             // spot.
-            ObjectFuncs.PlaceTerminalTestament(null, comment, new Vector3(0f, 117.2f, 248.5f), Quaternion.Euler(0f, 0f, 0f), false, 0.3f);
+            ObjectFuncs.PlaceTerminalTestament(null, comment, new Vector3(0f, 117.2f, 248.5f), GeneralFuncs.Quat_0, false, 0.3f);
         }
     }
 }
