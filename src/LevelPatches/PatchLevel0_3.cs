@@ -134,12 +134,12 @@ namespace BillionNemesis.LevelPatches
             /* Burn Enemies */
             Transform burn = GameObject.Instantiate(LevelAssets.Objects["TeslaCoils"], new Vector3(0, 10, 346), GeneralFuncs.Quat_0).transform;
             burn.SetParent(roomTransform);
-            ObjectActivator activator2 = burn.Find("Activated").GetComponent<ObjectActivator>();
+            ObjectActivator coilActivator = burn.Find("Activated").GetComponent<ObjectActivator>();
             // After a 1.5 delay, the coil's activation restores lights and music through
             // ResetEnvironment and enables the main arena.
-            activator2.delay = 1.5f;
-            activator2.events.onActivate.AddListener(ResetEnvironment);
-            Util.ArrayAdd(ref activator2.events.toActivateObjects, mainArena.gameObject);
+            coilActivator.delay = 1.5f;
+            coilActivator.events.onActivate.AddListener(ResetEnvironment);
+            Util.ArrayAdd(ref coilActivator.events.toActivateObjects, mainArena.gameObject);
         }
         public static void ResetEnvironment()
         {
