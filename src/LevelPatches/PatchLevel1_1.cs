@@ -52,7 +52,7 @@ namespace BillionNemesis.LevelPatches {
             EnemyFuncs.AddStopper(EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Schism"], new Vector3(56f, 2f, 435.5f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { activate }, new ActivateArena[1] { arena }, true));
             EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Schism"], new Vector3(61f, 12.5f, 407f), GeneralFuncs.Quat_270, new ActivateNextWave[1] { activate }, new ActivateArena[1] { arena }, true);
             EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Schism"], new Vector3(23.5f, 20.5f, 400.5f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { activate }, new ActivateArena[1] { arena }, true);
-            NemesisEnemy provi = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Swordsmachine"], new Vector3(46f, 0.6f, 400f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { activate }, new ActivateArena[1] { arena }, true);
+            NemesisEnemy swordsmachine = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Swordsmachine"], new Vector3(46f, 0.6f, 400f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { activate }, new ActivateArena[1] { arena }, true);
             EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Drone"], new Vector3(24.5f, 28f, 445.5f), GeneralFuncs.Quat_90, new ActivateNextWave[1] { activate }, new ActivateArena[1] { arena }, true);
             EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Drone"], new Vector3(68f, 26f, 450f), GeneralFuncs.Quat_180, new ActivateNextWave[1] { activate }, new ActivateArena[1] { arena }, true);
             EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Drone"], new Vector3(45.5f, 26.5f, 400f), GeneralFuncs.Quat_0, new ActivateNextWave[1] { activate }, new ActivateArena[1] { arena }, true);
@@ -60,7 +60,7 @@ namespace BillionNemesis.LevelPatches {
             // is keyed to the Swordsmachine at 10 health, so whichever condition is met first can
             // drive the message.
             ActivateNextWave activateHud = WaveFuncs.AddActivation(wave1, new Door[] { }, null, false, 3, null, false, true);
-            ActivateNextWaveHP activateHudHP = WaveFuncs.AddActivationHP(wave1, 10f, provi, new Door[] { }, null, false, null, true);
+            ActivateNextWaveHP activateHudHP = WaveFuncs.AddActivationHP(wave1, 10f, swordsmachine, new Door[] { }, null, false, null, true);
             // The second wave is cleared without an arena trigger because it is started through
             // `activate`, not by the player walking in.
             WaveFuncs.ClearWaveNoTrigger(wave2, new ActivateNextWave[] { activate2 }, new ActivateNextWave[] { activate });
@@ -140,15 +140,15 @@ namespace BillionNemesis.LevelPatches {
             ActivateNextWave act = WaveFuncs.AddActivation(wave1, allNextDoors, nextDoor2, true);
             // The Mortars are rotated 90° on z, so they sit sideways on the walls rather than
             // upright.
-            NemesisEnemy idol1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Mortar"], new Vector3(46f, 26f, 458f), Quaternion.Euler(0f, 90f, 90f), new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
-            NemesisEnemy idol2 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Mortar"], new Vector3(46f, 29f, 532f), Quaternion.Euler(0f, 270f, 90f), new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
-            NemesisEnemy terminal = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Ferryman"], new Vector3(46f, 1.6f, 510.5f), GeneralFuncs.Quat_180, new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
-            EnemyFuncs.ApplyRadiance(terminal, false, false, true);
-            EnemyFuncs.ApplyRadiance(idol1, buffSpeed: true, speedMult: 2f);
-            EnemyFuncs.ApplyRadiance(idol2, buffSpeed: true, speedMult: 2f);
+            NemesisEnemy mortar1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Mortar"], new Vector3(46f, 26f, 458f), Quaternion.Euler(0f, 90f, 90f), new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
+            NemesisEnemy mortar2 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Mortar"], new Vector3(46f, 29f, 532f), Quaternion.Euler(0f, 270f, 90f), new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
+            NemesisEnemy ferryman = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Ferryman"], new Vector3(46f, 1.6f, 510.5f), GeneralFuncs.Quat_180, new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
+            EnemyFuncs.ApplyRadiance(ferryman, false, false, true);
+            EnemyFuncs.ApplyRadiance(mortar1, buffSpeed: true, speedMult: 2f);
+            EnemyFuncs.ApplyRadiance(mortar2, buffSpeed: true, speedMult: 2f);
             // The Ferryman teleports on a condition relative to (0, 0, 5), with its z axis pinned
             // to 457.
-            EnemyFuncs.AddTeleportOnCondition(terminal, true, false, true, true).AddCondition(new Vector3(0f, 0f, 5f), false).AddAxis(terminal.transform, 'z', 457f);
+            EnemyFuncs.AddTeleportOnCondition(ferryman, true, false, true, true).AddCondition(new Vector3(0f, 0f, 5f), false).AddAxis(ferryman.transform, 'z', 457f);
             // The stock second-wave trigger is disabled because this room now uses a single custom
             // wave.
             roomArena.gameObject.SetActive(false);
@@ -156,10 +156,10 @@ namespace BillionNemesis.LevelPatches {
         public static void NailgunRoom() {
             Transform room = GeneralFuncs.FindInactive("9 - Castle Hall/9 Stuff/Enemies");
             // Both stock triggers are disabled, so this room spawns nothing.
-            Transform triggerZeroD = room.Find("EnemyTrigger");
-            triggerZeroD.gameObject.SetActive(false);
-            Transform triggerZeroDPuzzle = room.Find("EnemyTrigger2");
-            triggerZeroDPuzzle.gameObject.SetActive(false);
+            Transform enemyTrigger = room.Find("EnemyTrigger");
+            enemyTrigger.gameObject.SetActive(false);
+            Transform enemyTrigger2 = room.Find("EnemyTrigger2");
+            enemyTrigger2.gameObject.SetActive(false);
         }
         public static void LongCorridor() {
             Transform room = GeneralFuncs.FindInactive("10 - Long Corridor/10 Stuff/Enemies");
@@ -179,24 +179,24 @@ namespace BillionNemesis.LevelPatches {
             waveArena.doors = allNextDoors;
             ActivateNextWave act = WaveFuncs.AddActivation(wave2, allNextDoors, nextDoor2, true);
             WaveFuncs.ClearWave(wave2, new ActivateNextWave[] { }, new ActivateArena[] { waveArena });
-            NemesisEnemy tumor = EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Idol"], new Vector3(-8f, 21f, 578f), GeneralFuncs.Quat_180, new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
-            NemesisEnemy tumor2 = EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Idol"], new Vector3(-8f, 21f, 492.5f), GeneralFuncs.Quat_0, new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
-            NemesisEnemy guttertube = EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Gutterman"], new Vector3(-15f, 21.5f, 483.5f), GeneralFuncs.Quat_0, new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
-            NemesisEnemy station = EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Sentry"], new Vector3(-15f, 21.5f, 583f), GeneralFuncs.Quat_180, new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
+            NemesisEnemy idol1 = EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Idol"], new Vector3(-8f, 21f, 578f), GeneralFuncs.Quat_180, new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
+            NemesisEnemy idol2 = EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Idol"], new Vector3(-8f, 21f, 492.5f), GeneralFuncs.Quat_0, new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
+            NemesisEnemy gutterman = EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Gutterman"], new Vector3(-15f, 21.5f, 483.5f), GeneralFuncs.Quat_0, new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
+            NemesisEnemy sentry = EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Sentry"], new Vector3(-15f, 21.5f, 583f), GeneralFuncs.Quat_180, new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
             EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Mannequin"], new Vector3(-23f, 21.5f, 521.5f), GeneralFuncs.Quat_90, new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
             EnemyFuncs.AddEnemy(wave2, LevelAssets.Enemies["Mannequin"], new Vector3(-6.5f, 21.5f, 556f), GeneralFuncs.Quat_180, new ActivateNextWave[] { act }, new ActivateArena[] { waveArena }, true);
-            EnemyFuncs.AddStopper(guttertube);
-            EnemyFuncs.AddStopper(station);
+            EnemyFuncs.AddStopper(gutterman);
+            EnemyFuncs.AddStopper(sentry);
             // Each Idol is bound to one target. The first Idol protects the Gutterman and the
             // second protects the Sentry.
-            EnemyFuncs.SetIdolTarget(guttertube, tumor);
-            EnemyFuncs.SetIdolTarget(station, tumor2);
+            EnemyFuncs.SetIdolTarget(gutterman, idol1);
+            EnemyFuncs.SetIdolTarget(sentry, idol2);
         }
         public static void TwoDrones() {
             Transform room = GeneralFuncs.FindInactive("5 - Corner Hallway/5 Stuff/Enemies");
             // The stock trigger is disabled, so this hallway has no fight.
-            Transform triggerZeroD = room.Find("EnemyTrigger");
-            triggerZeroD.gameObject.SetActive(false);
+            Transform enemyTrigger = room.Find("EnemyTrigger");
+            enemyTrigger.gameObject.SetActive(false);
         }
         public static void LCorridorAddDoor() {
             // "LargeDoor (12)" is cloned as a template. The clone's name must stay "LargeDoor
@@ -283,13 +283,13 @@ namespace BillionNemesis.LevelPatches {
             NemesisEnemy goodIdol = EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["Idol"], new Vector3(89f, -4.5f, 310f), GeneralFuncs.Quat_270, new ActivateNextWave[] { act }, new ActivateArena[] { arena }, true);
             NemesisEnemy badIdol = EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["Idol"], new Vector3(41f, -4.5f, 322f), GeneralFuncs.Quat_0, new ActivateNextWave[] { act }, new ActivateArena[] { arena }, true);
             // The extra true flag is passed to this enemy alone.
-            NemesisEnemy eschaton = EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["VeryCancerousRodent"], new Vector3(81f, -5f, 330f), GeneralFuncs.Quat_225, new ActivateNextWave[] { act }, new ActivateArena[] { arena }, true, true);
-            NemesisEnemy turret = EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["Guttertank"], new Vector3(81f, -4.8f, 303.5f), GeneralFuncs.Quat_0, new ActivateNextWave[] { act }, new ActivateArena[] { arena }, true);
-            NemesisEnemy turrx = EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["Guttertank"], new Vector3(34.5f, -4.8f, 330f), GeneralFuncs.Quat_90, new ActivateNextWave[] { act }, new ActivateArena[] { arena }, true);
-            EnemyFuncs.AddStopper(turret);
-            EnemyFuncs.AddStopper(turrx);
+            NemesisEnemy rodent = EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["VeryCancerousRodent"], new Vector3(81f, -5f, 330f), GeneralFuncs.Quat_225, new ActivateNextWave[] { act }, new ActivateArena[] { arena }, true, true);
+            NemesisEnemy guttertank1 = EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["Guttertank"], new Vector3(81f, -4.8f, 303.5f), GeneralFuncs.Quat_0, new ActivateNextWave[] { act }, new ActivateArena[] { arena }, true);
+            NemesisEnemy guttertank2 = EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["Guttertank"], new Vector3(34.5f, -4.8f, 330f), GeneralFuncs.Quat_90, new ActivateNextWave[] { act }, new ActivateArena[] { arena }, true);
+            EnemyFuncs.AddStopper(guttertank1);
+            EnemyFuncs.AddStopper(guttertank2);
             // A single Idol target call takes both Idols, so both protect the same enemy.
-            EnemyFuncs.SetIdolTarget(eschaton, new NemesisEnemy[] { goodIdol, badIdol });
+            EnemyFuncs.SetIdolTarget(rodent, new NemesisEnemy[] { goodIdol, badIdol });
         }
         public static void PreFinalRoom() {
             Transform room = GeneralFuncs.FindInactive("12 - Hall/12 Stuff/Enemies");
@@ -329,12 +329,12 @@ namespace BillionNemesis.LevelPatches {
             // "LargeDoor (10)" still being reachable.
             Util.ArrayRemove(ref objectActivate.events.toDisActivateObjects, new GameObject[] { GeneralFuncs.FindInactive("12 - Hall").gameObject, GeneralFuncs.FindInactive("3 - Skull Field").gameObject });
             WaveFuncs.ClearWave(wave1, new ActivateNextWave[] { activate }, new ActivateArena[] { arena });
-            NemesisEnemy idol1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Power"], new Vector3(63f, -1f, 158.5f), GeneralFuncs.Quat_90, new ActivateNextWave[] { activate }, new ActivateArena[] { arena }, true);
-            NemesisEnemy idol2 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Power"], new Vector3(99f, -1f, 158.5f), GeneralFuncs.Quat_270, new ActivateNextWave[] { activate }, new ActivateArena[] { arena }, true);
+            NemesisEnemy power1 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Power"], new Vector3(63f, -1f, 158.5f), GeneralFuncs.Quat_90, new ActivateNextWave[] { activate }, new ActivateArena[] { arena }, true);
+            NemesisEnemy power2 = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Power"], new Vector3(99f, -1f, 158.5f), GeneralFuncs.Quat_270, new ActivateNextWave[] { activate }, new ActivateArena[] { arena }, true);
             // Each Power gets an HP activation at 15 health. The Mindflayer feeds both, so either
             // Power dropping to that health can advance its activation.
-            ActivateNextWaveHP subAct = WaveFuncs.AddActivationHP(wave1, 15f, idol1, new Door[] { }, null, false, null, true);
-            ActivateNextWaveHP subAct2 = WaveFuncs.AddActivationHP(wave1, 15f, idol2, new Door[] { }, null, false, null, true);
+            ActivateNextWaveHP subAct = WaveFuncs.AddActivationHP(wave1, 15f, power1, new Door[] { }, null, false, null, true);
+            ActivateNextWaveHP subAct2 = WaveFuncs.AddActivationHP(wave1, 15f, power2, new Door[] { }, null, false, null, true);
             WaveFuncs.ClearWaveNoTrigger(wave2, new ActivateNextWave[] { activate2 });
             // Wave 2 starts through a death marker once `activate` completes, because its enemies
             // are placed without a trigger.
