@@ -86,14 +86,14 @@ public static class PatchLevel4_1
 
     public static void TerminalOutsideElevator()
     {
-        Transform house2 = GeneralFuncs.FindInactive("Exterior Areas/Entrance");
+        Transform entrance = GeneralFuncs.FindInactive("Exterior Areas/Entrance");
 
         var terminalText = "<align=\"center\"><color=#ff00af>NEMESIS COMMENTARY 16:</color>\r\n" +
             "<align=\"justified\">\"Nerf-radiance\" is used to fine-tune encounters by reducing enemy health or speed (technically damage too but that wasn't used yet). When an enemy doesn't need to stay alive for very long or when they're too fast, this can help with arena balancing\r\n" +
             "\r\n" +
             "If an enemy has both normal radiance and nerf-radiance, the blue halo and the black and white tint will be added on a case by case basis if the nerfs noticeably outweigh the buffs";
 
-        var terminalTransform = ObjectFuncs.PlaceTerminalTestament(house2, terminalText, new(15, 10, 250.5f), Quaternion.Euler(0, 90, 180), letterCountIncrease: 1, secondsBetweenLetters: 0.02f);
+        var terminalTransform = ObjectFuncs.PlaceTerminalTestament(entrance, terminalText, new(15, 10, 250.5f), Quaternion.Euler(0, 90, 180), letterCountIncrease: 1, secondsBetweenLetters: 0.02f);
         ObjectManipulationFuncs.SwitchToOutdoors(terminalTransform);
     }
 
@@ -102,9 +102,9 @@ public static class PatchLevel4_1
         Transform startRoom = GeneralFuncs.FindInactive("1 - Bridge/1 Stuff");
 
         string[] initiallyRemove = { "Trigger 1", "Wave 1", "Trigger 2", "Wave 2" };
-        foreach (var obj in initiallyRemove)
+        foreach (var childName in initiallyRemove)
         {
-            startRoom.Find(obj).gameObject.SetActive(false);
+            startRoom.Find(childName).gameObject.SetActive(false);
         }
 
         var doorGreed = GeneralFuncs.FindDoor("DoorGreed");
@@ -122,11 +122,11 @@ public static class PatchLevel4_1
         var sander2 = EnemyFuncs.AddEnemy(wave1Trigger, LevelAssets.Enemies["Sander"], new(-84, -22.5f, 361.5f), GeneralFuncs.Quat_90, [wave2], [arena]);
         var sander3 = EnemyFuncs.AddEnemy(wave1Trigger, LevelAssets.Enemies["Sander"], new(-84, -22.5f, 396.5f), GeneralFuncs.Quat_90, [wave2], [arena]);
 
-        var idol = EnemyFuncs.AddEnemy(wave1Trigger, LevelAssets.Enemies["Insurrectionist"], new(-84, -18.9f, 401), GeneralFuncs.Quat_90, [wave2], [arena]);
-        EnemyFuncs.SetIdolTarget(idol, [sander1, sander2, sander3]);
-        // The idol teleports back to its spawn point when the condition's axis check is met. Here
+        var insurrectionist = EnemyFuncs.AddEnemy(wave1Trigger, LevelAssets.Enemies["Insurrectionist"], new(-84, -18.9f, 401), GeneralFuncs.Quat_90, [wave2], [arena]);
+        EnemyFuncs.SetIdolTarget(insurrectionist, [sander1, sander2, sander3]);
+        // The Insurrectionist teleports back to its spawn point when the condition's axis check is met. Here
         // the check is its y crossing -35, in the default (non-greaterThan) direction.
-        EnemyFuncs.AddTeleportOnCondition(idol, true).AddCondition(new(-84, -18.9f, 401)).AddAxis(idol.transform, 'y', -35);
+        EnemyFuncs.AddTeleportOnCondition(insurrectionist, true).AddCondition(new(-84, -18.9f, 401)).AddAxis(insurrectionist.transform, 'y', -35);
 
         var guttertank1 = EnemyFuncs.AddEnemy(wave1Trigger, LevelAssets.Enemies["Guttertank"], new(-99, -22, 364), GeneralFuncs.Quat_90, [wave2], [arena]);
         var guttertank2 = EnemyFuncs.AddEnemy(wave1Trigger, LevelAssets.Enemies["Guttertank"], new(-99, -22, 394), GeneralFuncs.Quat_90, [wave2], [arena]);
@@ -139,7 +139,7 @@ public static class PatchLevel4_1
         var wave3_2 = WaveFuncs.AddActivation(wave2Trigger, doorList, doorGreed, true, 0, null, false, false);
         WaveFuncs.AddDeathMarker(wave2Trigger, wave2, [wave3_2]);
 
-        var virtue = EnemyFuncs.AddEnemyNoTrigger(wave2Trigger, LevelAssets.Enemies["Mindflayer"], new(-114, -16, 379), GeneralFuncs.Quat_90, [wave3_2], [wave3]);
+        var mindflayer = EnemyFuncs.AddEnemyNoTrigger(wave2Trigger, LevelAssets.Enemies["Mindflayer"], new(-114, -16, 379), GeneralFuncs.Quat_90, [wave3_2], [wave3]);
         var geryon = EnemyFuncs.AddEnemyNoTrigger(wave2Trigger, LevelAssets.Enemies["FuchsiaUp"], new(-56.5f, -18, 379), GeneralFuncs.Quat_270, [wave3_2], [wave3]);
         EnemyFuncs.ApplyRadiance(geryon, false, false, true, false, null, 2, null, 1);
         EnemyFuncs.SetFuchsiaValues(geryon, null, 90, null, null);
@@ -516,7 +516,7 @@ public static class PatchLevel4_1
 
         var wave1 = roomTransform.Find("Wave 1");
         var tArena = ArenaFuncs.GetArena(roomTransform);
-        var scHuhler = wave1.GetComponent<ActivateNextWave>();
+        var scNextWave = wave1.GetComponent<ActivateNextWave>();
 
         var scDoor1 = GeneralFuncs.FindDoor("DoorGreed (4)");
         var scDoor2 = GeneralFuncs.FindDoor("DoorGreed (8)");
@@ -529,26 +529,26 @@ public static class PatchLevel4_1
         // The original wave object is kept and turned into the last wave. It is given all three
         // doors with DoorGreed (5) as the exit. Its enemy list and count are zeroed after
         // clearing, because the new enemies report to it through the lists below.
-        scHuhler.doors = scAllDoors;
-        scHuhler.doorForward = scDoor3;
-        scHuhler.lastWave = true;
+        scNextWave.doors = scAllDoors;
+        scNextWave.doorForward = scDoor3;
+        scNextWave.lastWave = true;
 
-        WaveFuncs.ClearWave(wave1, [scHuhler], [tArena]);
+        WaveFuncs.ClearWave(wave1, [scNextWave], [tArena]);
 
-        scHuhler.nextEnemies = Array.Empty<GameObject>();
-        scHuhler.enemyCount = 0;
+        scNextWave.nextEnemies = Array.Empty<GameObject>();
+        scNextWave.enemyCount = 0;
 
         // wave2 opens the Scorch case, and wave3 releases the Mindflayer and Watchtower. The
         // Gutterman counts toward both, as well as toward the final wave.
         var wave2 = WaveFuncs.AddActivation(wave1, [], null, false, 0, null, false, true);
         var wave3 = WaveFuncs.AddActivation(wave1, [], null, false, 0, null, false, true);
-        var scIdol = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["ScorchCase"], new(-287.5f, 0.5f, 534f), GeneralFuncs.Quat_180, [scHuhler], [tArena]);
+        var scIdol = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["ScorchCase"], new(-287.5f, 0.5f, 534f), GeneralFuncs.Quat_180, [scNextWave], [tArena]);
         EnemyFuncs.SetScorchValues(scIdol);
-        var scroller = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Gutterman"], new(-290, 10.6f, 563), GeneralFuncs.Quat_180, [scHuhler, wave3, wave2], [tArena]);
-        EnemyFuncs.AddStopper(scroller);
-        EnemyFuncs.SetIdolTarget(scroller, scIdol, false);
-        EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Mindflayer"], new(-290, 5.5f, 540.5f), GeneralFuncs.Quat_0, [scHuhler, wave2], [wave3]);
-        EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Watchtower"], new(-290, .5f, 523), GeneralFuncs.Quat_0, [scHuhler, wave2], [wave3]);
+        var gutterman = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["Gutterman"], new(-290, 10.6f, 563), GeneralFuncs.Quat_180, [scNextWave, wave3, wave2], [tArena]);
+        EnemyFuncs.AddStopper(gutterman);
+        EnemyFuncs.SetIdolTarget(gutterman, scIdol, false);
+        EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Mindflayer"], new(-290, 5.5f, 540.5f), GeneralFuncs.Quat_0, [scNextWave, wave2], [wave3]);
+        EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Watchtower"], new(-290, .5f, 523), GeneralFuncs.Quat_0, [scNextWave, wave2], [wave3]);
 
         wave2.toActivate = [EnemyFuncs.GetCaseOpener(scIdol)];
     }
@@ -611,10 +611,10 @@ public static class PatchLevel4_1
 
         // The Insurrectionist uses the same spawn point as the Hideous Mass, and it teleports back
         // there if its height check at -30 is met.
-        var idol2Jug = EnemyFuncs.AddEnemyNoTrigger(wave3Trigger, LevelAssets.Enemies["Insurrectionist"], new(-250, 5.5f, 695), GeneralFuncs.Quat_180, [hardmodeDoor], [wave2]);
-        EnemyFuncs.ApplyRadiance(idol2Jug, false, false, true, false, null, 1.5f, null, 1);
-        var idol2Teleport = EnemyFuncs.AddTeleportOnCondition(idol2Jug, true);
-        idol2Teleport.AddCondition(new(-250, 5.5f, 695)).AddAxis(idol2Jug.transform, 'y', -30);
+        var insurrectionist = EnemyFuncs.AddEnemyNoTrigger(wave3Trigger, LevelAssets.Enemies["Insurrectionist"], new(-250, 5.5f, 695), GeneralFuncs.Quat_180, [hardmodeDoor], [wave2]);
+        EnemyFuncs.ApplyRadiance(insurrectionist, false, false, true, false, null, 1.5f, null, 1);
+        var insurrectionistTp = EnemyFuncs.AddTeleportOnCondition(insurrectionist, true);
+        insurrectionistTp.AddCondition(new(-250, 5.5f, 695)).AddAxis(insurrectionist.transform, 'y', -30);
 
         var outsidebridges2hardmode = arena.GetOrAddComponent<ChallengeTrigger>();
         outsidebridges2hardmode.checkForNoEnemies = true;
@@ -648,21 +648,21 @@ public static class PatchLevel4_1
         cp.onRestart.AddListener(() => MonoSingleton<MusicManager>.Instance.volume = 0f);
         cp.onRestart.AddListener(ActivateDualWield);
 
-        var skyscraper = GeneralFuncs.FindInactive("7 - Platforms/7 Stuff");
+        var platforms = GeneralFuncs.FindInactive("7 - Platforms/7 Stuff");
         // The first trigger selects the alt arena and the second selects the normal one. Whichever
         // trigger the player crossed last decides which arena is used.
-        var betweenPlanetsSkyscraperArenaAlt = ArenaFuncs.MakeTrigger(skyscraper, "BigRoomAlt", new(-296, -9.5f, 585), new(-284, 5.5f, 595));
-        ObjectActivatorFuncs.AddObjectActivator(betweenPlanetsSkyscraperArenaAlt, ObjectActivatorFuncs.MakeUltrakillEvent([GeneralFuncs.FindInactive("BigRoomSetterAlt").gameObject]), 0, false, false, false, null);
-        var betweenPlanetsSkyscraperArenaNormal = ArenaFuncs.MakeTrigger(skyscraper, "BigRoomNormal", new(-296, -9.5f, 755), new(-284, 5.5f, 765));
-        ObjectActivatorFuncs.AddObjectActivator(betweenPlanetsSkyscraperArenaNormal, ObjectActivatorFuncs.MakeUltrakillEvent([GeneralFuncs.FindInactive("BigRoomSetterNormal").gameObject]), 0, false, false, false, null);
+        var bigRoomAltTrigger = ArenaFuncs.MakeTrigger(platforms, "BigRoomAlt", new(-296, -9.5f, 585), new(-284, 5.5f, 595));
+        ObjectActivatorFuncs.AddObjectActivator(bigRoomAltTrigger, ObjectActivatorFuncs.MakeUltrakillEvent([GeneralFuncs.FindInactive("BigRoomSetterAlt").gameObject]), 0, false, false, false, null);
+        var bigRoomNormalTrigger = ArenaFuncs.MakeTrigger(platforms, "BigRoomNormal", new(-296, -9.5f, 755), new(-284, 5.5f, 765));
+        ObjectActivatorFuncs.AddObjectActivator(bigRoomNormalTrigger, ObjectActivatorFuncs.MakeUltrakillEvent([GeneralFuncs.FindInactive("BigRoomSetterNormal").gameObject]), 0, false, false, false, null);
 
-        var frc2693 = GeneralFuncs.FindInactive("Building 3 Exterior");
-        var fuckSkyBridge = ArenaFuncs.MakeTrigger(frc2693, "BigRoomNormal", new(-280, 41.5f, 921), new(-300, 61.5f, 941));
+        var building3Exterior = GeneralFuncs.FindInactive("Building 3 Exterior");
+        var fuckSkyBridge = ArenaFuncs.MakeTrigger(building3Exterior, "BigRoomNormal", new(-280, 41.5f, 921), new(-300, 61.5f, 941));
         // This trigger also activates the final arena room itself, because the portal below lands
         // the player inside it.
         ObjectActivatorFuncs.AddObjectActivator(fuckSkyBridge, ObjectActivatorFuncs.MakeUltrakillEvent([GeneralFuncs.FindInactive("BigRoomSetterNormal").gameObject, GeneralFuncs.FindInactive("9 - Final Arena").gameObject]), 0, false, false, false, null);
 
-        var activationPortal = PortalFuncs.MakePortal("FuckYou", PortalFuncs.MakePortalSide(frc2693, new(-290, 25, 931), Quaternion.Euler(90, 0, 0)), PortalFuncs.MakePortalSide(frc2693, new(-290, 32, 874), Quaternion.Euler(270, 180, 0)), new(5, 5));
+        var activationPortal = PortalFuncs.MakePortal("FuckYou", PortalFuncs.MakePortalSide(building3Exterior, new(-290, 25, 931), Quaternion.Euler(90, 0, 0)), PortalFuncs.MakePortalSide(building3Exterior, new(-290, 32, 874), Quaternion.Euler(270, 180, 0)), new(5, 5));
         // Entry allows every passage type. The first two flags are off on the exit, so those kinds
         // cannot come back through.
         PortalFuncs.SetPortalEntry(activationPortal, true, true, true, true, true, true, true);
