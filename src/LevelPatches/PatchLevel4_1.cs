@@ -741,13 +741,13 @@ public static class PatchLevel4_1
         // forceOff ends the boss music.
         wave2.toActivate = [musicDeactivator];
 
-        var portal3 = PortalFuncs.MakePortal("Mirror", PortalFuncs.MakePortalSide(null, new(-251.5f, 5.5f, 874), Quaternion.Euler(0, 90, 0)), PortalFuncs.MakePortalSide(null, new(-305, -9.5f, 854), Quaternion.Euler(0, 270, 0)), new(10, 10));
+        var portal3 = PortalFuncs.MakePortal("Mirror", PortalFuncs.MakePortalSide(null, new(-251.5f, 5.5f, 874), GeneralFuncs.Quat_90), PortalFuncs.MakePortalSide(null, new(-305, -9.5f, 854), GeneralFuncs.Quat_270), new(10, 10));
         var portal3frame = PortalFuncs.MakePortalFrame(portal3, true, null, true, false, 1f);
         portal3frame.entryDown.SetActive(false);
         // The Mirror and Reaper portals use a recursion of 1. Their first exits are hidden by
         // entryDown.
         PortalFuncs.SetPortalVisibility(portal3, true, true, true, 1, false, false);
-        var portal4 = PortalFuncs.MakePortal("Reaper", PortalFuncs.MakePortalSide(null, new(-328.5f, 5.5f, 874), Quaternion.Euler(0, 270, 0)), PortalFuncs.MakePortalSide(null, new(-275, -9.5f, 894), Quaternion.Euler(0, 90, 0)), new(10, 10));
+        var portal4 = PortalFuncs.MakePortal("Reaper", PortalFuncs.MakePortalSide(null, new(-328.5f, 5.5f, 874), GeneralFuncs.Quat_270), PortalFuncs.MakePortalSide(null, new(-275, -9.5f, 894), GeneralFuncs.Quat_90), new(10, 10));
         var portal4frame = PortalFuncs.MakePortalFrame(portal4, true, null, true, false, 1f);
         portal4frame.entryDown.SetActive(false);
         PortalFuncs.SetPortalVisibility(portal4, true, true, true, 1, false, false);
