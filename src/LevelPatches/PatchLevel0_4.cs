@@ -93,14 +93,14 @@ namespace BillionNemesis.LevelPatches
             var await = WaveFuncs.AddActivation(w1, [], null, false, 3, null, false, true);
 
             var storeIdol = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(0f, 1.5f, 388.5f), Quat_180, [nw1A], [arena]);
-            var drone1 = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(27f, 0, 353.5f), Quat_270, [nw1A], [arena]);
-            var drone2 = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(0f, 10.5f, 338f), Quat_0, [nw1A], [arena]);
-            var drone3 = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(-22.5f, 4, 351.5f), Quat_90, [nw1A], [arena]);
+            var idol1 = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(27f, 0, 353.5f), Quat_270, [nw1A], [arena]);
+            var idol2 = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(0f, 10.5f, 338f), Quat_0, [nw1A], [arena]);
+            var idol3 = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Idol"], new Vector3(-22.5f, 4, 351.5f), Quat_90, [nw1A], [arena]);
             var p1 = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Providence"], new Vector3(-12.5f, 12, 378.5f), Quat_180, [nw1A], [arena]);
             var p2 = EnemyFuncs.AddEnemy(w1, LevelAssets.Enemies["Providence"], new Vector3(12.5f, 12, 378.5f), Quat_180, [nw1A], [arena]);
             // Each Providence is linked to two of the Wave 1 idols.
-            EnemyFuncs.SetIdolTarget(p1, [storeIdol, drone2]);
-            EnemyFuncs.SetIdolTarget(p2, [drone1, drone3]);
+            EnemyFuncs.SetIdolTarget(p1, [storeIdol, idol2]);
+            EnemyFuncs.SetIdolTarget(p2, [idol1, idol3]);
 
             EnemyFuncs.AddEnemyNoTrigger(w2, LevelAssets.Enemies["Tower"], new Vector3(22.5f, -5f, 353.5f), Quat_270, [nw2], [await]);
             EnemyFuncs.AddEnemyNoTrigger(w2, LevelAssets.Enemies["Streetcleaner"], new Vector3(0, -10, 338.5f), Quat_0, [nw2], [await]);
@@ -123,37 +123,37 @@ namespace BillionNemesis.LevelPatches
             AddDeathMarker(w3, await2, ([w3next]));
             AddDeathMarker(w3, nw1A, ([w3next]));
 
-            var idol1 = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["Idol"], new Vector3(22.5f, -2f, 378f), Quat_180, [w3next], [nw2]);
-            var idol2 = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["Idol"], new Vector3(-27.5f, 24.5f, 347f), Quat_90, [w3next], [nw2]);
-            var idol3 = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["Idol"], new Vector3(25f, 30.5f, 335.75f), Quaternion.Euler(0, 0, 180), [w3next], [nw2]);
+            var idol4 = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["Idol"], new Vector3(22.5f, -2f, 378f), Quat_180, [w3next], [nw2]);
+            var idol5 = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["Idol"], new Vector3(-27.5f, 24.5f, 347f), Quat_90, [w3next], [nw2]);
+            var idol6 = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["Idol"], new Vector3(25f, 30.5f, 335.75f), Quaternion.Euler(0, 0, 180), [w3next], [nw2]);
             var malicious = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["EyeMalicious"], new Vector3(0f, 22, 360f), Quat_0, [w3next], [nw2]);
             var drone4 = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["Drone"], new Vector3(0f, 23.5f, 339f), Quat_0, [w3next], [nw2]);
             var drone5 = EnemyFuncs.AddEnemyNoTrigger(w3, LevelAssets.Enemies["Drone"], new Vector3(-12f, 10, 373.5f), Quat_180, [w3next], [nw2]);
             // The Malicious Face is linked to the three Wave 3 idols.
-            EnemyFuncs.SetIdolTarget(malicious, [idol1, idol2, idol3]);
+            EnemyFuncs.SetIdolTarget(malicious, [idol4, idol5, idol6]);
 
         }
         public static void FirstRoomGoBack()
         {
             var contents = FindInactive("2 - Arena");
-            var contents2 = MakeEmpty(contents.Find("2 Stuff"), "NemesisStuff GoBack").transform;
-            var arenaDoors = FindDoor("Door (Large) With Controllers (4)/Door (Large)");
+            var goBackStuff = MakeEmpty(contents.Find("2 Stuff"), "NemesisStuff GoBack").transform;
+            var doorForw = FindDoor("Door (Large) With Controllers (4)/Door (Large)");
             var doorBack = FindDoor("Door (Large) With Controllers/Door (Large)");
-            var arenaDoor = new Door[] { doorBack, arenaDoors };
+            var arenaDoors = new Door[] { doorBack, doorForw };
             // The trigger starts disabled and is only switched on once the corridor's electricity
             // box breaks, through GoBack Obac.
-            var arenaTrigger = ArenaFuncs.MakeTrigger(contents2, "GoBack", new Vector3(30, -10, 385), new Vector3(-30, 27, 340));
+            var arenaTrigger = ArenaFuncs.MakeTrigger(goBackStuff, "GoBack", new Vector3(30, -10, 385), new Vector3(-30, 27, 340));
             arenaTrigger.SetActive(false);
-            var wave1 = MakeEmpty(contents2, "Wave 1").transform;
-            var arena = ArenaFuncs.AddArena(arenaTrigger, arenaDoor);
-            var open = WaveFuncs.AddActivation(wave1, arenaDoor, arenaDoors, true);
+            var wave1 = MakeEmpty(goBackStuff, "Wave 1").transform;
+            var arena = ArenaFuncs.AddArena(arenaTrigger, arenaDoors);
+            var open = WaveFuncs.AddActivation(wave1, arenaDoors, doorForw, true);
             // Gives a 1.75-second gap after the player enters before the return fight begins.
             ArenaFuncs.SetArenaDelay(arena, 1.75f);
 
 
 
 
-            var nwGoBack = MakeEmpty(contents2, "GoBack Enabler");
+            var nwGoBack = MakeEmpty(goBackStuff, "GoBack Enabler");
             var nwObac = ObjectActivatorFuncs.AddObjectActivator(nwGoBack, ObjectActivatorFuncs.MakeUltrakillEvent(([arenaTrigger])), 0f, true, true, false, null);
             var obacRoot = MakeEmpty(contents, "GoBack Obac").AddComponent<ObjectActivationCheck>();
             // The activator waits on this check; it fires only after HazardCorridor sets
@@ -163,10 +163,10 @@ namespace BillionNemesis.LevelPatches
             var mirror = EnemyFuncs.AddEnemy(wave1, LevelAssets.Enemies["MirrorReaper"], new Vector3(0f, -10f, 337f), Quat_0, [open], [arena]);
             // The HP activations release extra enemies when the Mirror Reaper falls to these
             // health values, first at 55 and then at 35.
-            var p1 = AddActivationHP(wave1, 55f, mirror);
+            var open1 = AddActivationHP(wave1, 55f, mirror);
 
-            var v1 = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Virtue"], new Vector3(0, 16, 338.5f), Quat_0, [open], null, [p1]);
-            var v2 = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["RocketLauncher"], new Vector3(27.4f, 0f, 353.5f), Quat_180, [open], null, [p1]);
+            var v1 = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Virtue"], new Vector3(0, 16, 338.5f), Quat_0, [open], null, [open1]);
+            var rocketLauncher = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["RocketLauncher"], new Vector3(27.4f, 0f, 353.5f), Quat_180, [open], null, [open1]);
             var open2 = AddActivationHP(wave1, 35f, mirror);
             var v31 = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Virtue"], new Vector3(-27f, 9.5f, 384f), Quat_90, [open], null, [open2]);
             var v32 = EnemyFuncs.AddEnemyNoTrigger(wave1, LevelAssets.Enemies["Virtue"], new Vector3(27f, 9.5f, 384f), Quat_270, [open], null, [open2]);
@@ -222,12 +222,12 @@ namespace BillionNemesis.LevelPatches
 
 
             var storeIdol = EnemyFuncs.AddEnemy(idolwave, LevelAssets.Enemies["Idol"], new Vector3(0f, 1.5f, 394.5f), Quat_0, [w3, w3b], [arena]);
-            var storeProv = EnemyFuncs.AddEnemy(idolwave, LevelAssets.Enemies["Virtue"], new Vector3(15, 27, 503), Quat_270, [open], [arena]);
-            EnemyFuncs.AddStopper(storeProv, true, true, true);
+            var storeVirtue = EnemyFuncs.AddEnemy(idolwave, LevelAssets.Enemies["Virtue"], new Vector3(15, 27, 503), Quat_270, [open], [arena]);
+            EnemyFuncs.AddStopper(storeVirtue, true, true, true);
             // The Virtue is protected by the idol placed far back at z 394.5.
-            EnemyFuncs.SetIdolTarget(storeProv, storeIdol);
+            EnemyFuncs.SetIdolTarget(storeVirtue, storeIdol);
             ObjectActivatorFuncs.AddEnemyBlockBreakables(storeIdol);
-            ObjectActivatorFuncs.AddEnemyBlockBreakables(storeProv);
+            ObjectActivatorFuncs.AddEnemyBlockBreakables(storeVirtue);
 
             ObjectActivatorFuncs.AddEnemyBlockBreakables(EnemyFuncs.AddEnemy(w, LevelAssets.Enemies["Stray"], new Vector3(7.5f, 12f, 510.5f), Quat_180, [open], [arena]));
             ObjectActivatorFuncs.AddEnemyBlockBreakables(EnemyFuncs.AddEnemy(w, LevelAssets.Enemies["Stray"], new Vector3(-7f, 12f, 510.5f), Quat_180, [open], [arena]));
