@@ -266,8 +266,7 @@ namespace BillionNemesis.LevelPatches
         }
         public static void SideRoom()
         {
-            var contents = FindInactive("5B - Bonus Arena/5B Content/Enemies");
-            var w = contents;
+            var w = FindInactive("5B - Bonus Arena/5B Content/Enemies");
             var arena = ArenaFuncs.GetArena(w, "Cube");
             var nw = w.GetComponent<ActivateNextWave>();
             var door = FindDoor("Door (Large) With Controllers (6)/Door (Large)");
