@@ -578,13 +578,13 @@ namespace BillionNemesis.LevelPatches
 
             PatchLevelP_2.RemoveSkyWindows();
 
-            Transform p = FindInactive("Intro/1 - Opening Street").transform;
-            Transform bw = MakeEmpty(p, "BeginningWalls").transform;
+            Transform openingStreet = FindInactive("Intro/1 - Opening Street");
+            Transform bw = MakeEmpty(openingStreet, "BeginningWalls").transform;
 
             ObjectFuncs.PlaceCube(bw, new Vector3(5.5f, 95f, 18f), BlockType.ArenaWall, new Vector3(-25f, 42.75f, 50f), Quat_0, 0.2f);
             ObjectFuncs.PlaceCube(bw , new Vector3(5.5f, 95f, 18f), BlockType.ArenaWall, new Vector3(19.5f, 42.75f, 50f), Quat_0, 0.2f);
 
-            ObjectOnOff bww = new ObjectOnOff(p, "BeginningWalls", bw.gameObject);
+            ObjectOnOff bww = new ObjectOnOff(openingStreet, "BeginningWalls", bw.gameObject);
 
             // The beginning walls are appended to the deactivator's activation list, so they come
             // up once the player enters the arena, closing off the way back.
