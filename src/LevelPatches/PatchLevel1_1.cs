@@ -300,8 +300,8 @@ namespace BillionNemesis.LevelPatches {
             Door[] allDoors = new Door[] { door1, door2 };
             arena.onlyWave = false;
             arena.doors = allDoors;
-            // Killing the angelSpawn enemies opens both doors.
-            ActivateNextWave angelSpawn = WaveFuncs.AddActivation(enemyParent, allDoors, door2, true);
+            // Killing the doorActivator enemies opens both doors.
+            ActivateNextWave doorActivator = WaveFuncs.AddActivation(enemyParent, allDoors, door2, true);
             // The HUD message here fires after the first kill among the two enemies that report to
             // it.
             ActivateNextWave activateHud = WaveFuncs.AddActivation(enemyParent, new Door[] { }, null, false, 1, null, false, true);
@@ -310,11 +310,11 @@ namespace BillionNemesis.LevelPatches {
             // hold back the door-opening wave.
             NemesisEnemy deathcatcher = EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["Deathcatcher"], new Vector3(81f, -6f, 184.5f), GeneralFuncs.Quat_0, new ActivateNextWave[] { }, new ActivateArena[] { arena }, true);
             EnemyFuncs.ApplyRadiance(deathcatcher, false, true);
-            EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["VeryCancerousRodent"], new Vector3(81f, -6f, 197f), GeneralFuncs.Quat_0, new ActivateNextWave[] { angelSpawn }, new ActivateArena[] { arena }, true);
-            EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["Cerberus"], new Vector3(64f, -3.4f, 219f), GeneralFuncs.Quat_90, new ActivateNextWave[] { angelSpawn }, new ActivateArena[] { arena }, true);
-            EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["Schism"], new Vector3(64f, -3.4f, 199f), GeneralFuncs.Quat_90, new ActivateNextWave[] { angelSpawn }, new ActivateArena[] { arena }, true);
-            EnemyFuncs.AddEnemyNoTrigger(enemyParent, LevelAssets.Enemies["Cerberus"], new Vector3(98f, -3.4f, 199f), GeneralFuncs.Quat_270, new ActivateNextWave[] { angelSpawn }, new ActivateNextWave[] { activateHud });
-            EnemyFuncs.AddEnemyNoTrigger(enemyParent, LevelAssets.Enemies["Schism"], new Vector3(98f, -3.4f, 219f), GeneralFuncs.Quat_270, new ActivateNextWave[] { angelSpawn }, new ActivateNextWave[] { activateHud });
+            EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["VeryCancerousRodent"], new Vector3(81f, -6f, 197f), GeneralFuncs.Quat_0, new ActivateNextWave[] { doorActivator }, new ActivateArena[] { arena }, true);
+            EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["Cerberus"], new Vector3(64f, -3.4f, 219f), GeneralFuncs.Quat_90, new ActivateNextWave[] { doorActivator }, new ActivateArena[] { arena }, true);
+            EnemyFuncs.AddEnemy(enemyParent, LevelAssets.Enemies["Schism"], new Vector3(64f, -3.4f, 199f), GeneralFuncs.Quat_90, new ActivateNextWave[] { doorActivator }, new ActivateArena[] { arena }, true);
+            EnemyFuncs.AddEnemyNoTrigger(enemyParent, LevelAssets.Enemies["Cerberus"], new Vector3(98f, -3.4f, 199f), GeneralFuncs.Quat_270, new ActivateNextWave[] { doorActivator }, new ActivateNextWave[] { activateHud });
+            EnemyFuncs.AddEnemyNoTrigger(enemyParent, LevelAssets.Enemies["Schism"], new Vector3(98f, -3.4f, 219f), GeneralFuncs.Quat_270, new ActivateNextWave[] { doorActivator }, new ActivateNextWave[] { activateHud });
         }
         public static void FinalRoom() {
             Transform room = GeneralFuncs.FindInactive("13 - End Room/13 Stuff/Enemies");
