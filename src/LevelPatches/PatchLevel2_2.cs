@@ -326,8 +326,8 @@ namespace BillionNemesis.LevelPatches
             
             // Phase 1 tracker. It has no doors and no target, so it only counts deaths to feed
             // phase 2.
-            var epmptyGo = GeneralFuncs.MakeEmpty(op, "Nemesis Wave 1");
-            var enemyBaseParent = epmptyGo.transform;
+            var wave1Go = GeneralFuncs.MakeEmpty(op, "Nemesis Wave 1");
+            var enemyBaseParent = wave1Go.transform;
             var enemyTrackerWave = WaveFuncs.AddActivation(enemyBaseParent, lastWave: false);
             var arenaActivate = ArenaFuncs.GetArena(op, "Trigger 3");
             
@@ -365,20 +365,20 @@ namespace BillionNemesis.LevelPatches
                 new Vector3(-156,40, 368), GeneralFuncs.Quat_90, 
                 new ActivateNextWave[]{enemyTrackerWave}, new ActivateArena[]{arenaActivate});
             
-            var empty1Go = GeneralFuncs.MakeEmpty(op, "Nemesis Wave 2");
+            var wave2Go = GeneralFuncs.MakeEmpty(op, "Nemesis Wave 2");
             // The phase 2 tracker unlocks goodDoors and targets lustDoor2. With enemyCount 0 it
             // starts with no kills counted in advance.
-            var lastEnemyTracker = WaveFuncs.AddActivation(empty1Go.transform, goodDoors, lustDoor2, true,
+            var lastEnemyTracker = WaveFuncs.AddActivation(wave2Go.transform, goodDoors, lustDoor2, true,
                 enemyCount: 0, noActivationDelay: false);
 
             // Every enemy in phase 2 is spawned from enemyTrackerWave (with spawnEffect: true), so
             // phase 2 follows the deaths in phase 1 instead of waiting for a trigger.
-            var fireManStay = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
+            var fireManStay = EnemyFuncs.AddEnemyNoTrigger(wave2Go.transform,
                 LevelAssets.Enemies["Enrager"],
                 position: new Vector3(-173.5f, 69.5f, 365f),
                 GeneralFuncs.Quat_90, new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
                 spawnEffect: true);
-            var fireManMoveIdol = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
+            var fireManMoveIdol = EnemyFuncs.AddEnemyNoTrigger(wave2Go.transform,
                 LevelAssets.Enemies["Power"],
                 position: new Vector3(-96f, 60f, 365f), 
                 GeneralFuncs.Quat_270, new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
@@ -388,7 +388,7 @@ namespace BillionNemesis.LevelPatches
             EnemyFuncs.SetIdolTarget(fireManMoveIdol, fireManStay);
             EnemyFuncs.AddTeleportToPlayer(fireManMoveIdol, new Vector3(0,5,0));
             
-            var machineMan = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
+            var machineMan = EnemyFuncs.AddEnemyNoTrigger(wave2Go.transform,
                 LevelAssets.Enemies["Swordsmachine"],
                 position: new Vector3(-164f, 70f, 365f),
                 GeneralFuncs.Quat_90, new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
@@ -396,23 +396,23 @@ namespace BillionNemesis.LevelPatches
             // Radiance is applied with only the third flag set.
             EnemyFuncs.ApplyRadiance(machineMan, false, false, true, false);
 
-            var soldierCenter = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
+            var soldierCenter = EnemyFuncs.AddEnemyNoTrigger(wave2Go.transform,
                 LevelAssets.Enemies["Soldier"],
                 position: new Vector3(-118.5f, 10f, 363),
                 rotation: GeneralFuncs.Quat_0,
                 anwsToAddEnemyCount:new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
                 spawnEffect: true);
-            var soldierCenter2 = EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform,
+            var soldierCenter2 = EnemyFuncs.AddEnemyNoTrigger(wave2Go.transform,
                 LevelAssets.Enemies["Soldier"],
                 position: new Vector3(-113.5f, 10f, 363),
                 rotation: GeneralFuncs.Quat_0,
                 anwsToAddEnemyCount:new ActivateNextWave[]{lastEnemyTracker}, new []{enemyTrackerWave},
                 spawnEffect: true);
             
-            EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform, LevelAssets.Enemies["ShockwaveShuffler"],
+            EnemyFuncs.AddEnemyNoTrigger(wave2Go.transform, LevelAssets.Enemies["ShockwaveShuffler"],
                 new Vector3(-189,74.5f, 365f), GeneralFuncs.Quat_90, new ActivateNextWave[]{lastEnemyTracker}, 
                 new []{enemyTrackerWave}, spawnEffect: true);
-            EnemyFuncs.AddEnemyNoTrigger(empty1Go.transform, LevelAssets.Enemies["ShockwaveShuffler"],
+            EnemyFuncs.AddEnemyNoTrigger(wave2Go.transform, LevelAssets.Enemies["ShockwaveShuffler"],
                 new Vector3(-65,16.5f, 365f), GeneralFuncs.Quat_270, new ActivateNextWave[]{lastEnemyTracker}, 
                 new []{enemyTrackerWave}, spawnEffect: true);
         }
@@ -457,8 +457,8 @@ namespace BillionNemesis.LevelPatches
             nextWave2.gameObject.SetActive(false);
             
             // push it to next room's enemies
-            var epmptyGo = GeneralFuncs.MakeEmpty(walkway, "Nemesis Wave 1");
-            var enemyBaseParent = epmptyGo.transform;
+            var wave1Go = GeneralFuncs.MakeEmpty(walkway, "Nemesis Wave 1");
+            var enemyBaseParent = wave1Go.transform;
             var enemyTrackerWave = WaveFuncs.AddActivation(enemyBaseParent, lastWave: false);
                 
             // add more 2 more arenas to trigger nemesis wave
@@ -529,11 +529,11 @@ namespace BillionNemesis.LevelPatches
                 .AddAxis(ferry2.transform, 'y', 70);
             
             // push this wave to wave 5, add the remainder of enemies to first 3 tracker
-            var epmptyGo2 = GeneralFuncs.MakeEmpty(walkway, "Nemesis Wave 2");
+            var wave2Go = GeneralFuncs.MakeEmpty(walkway, "Nemesis Wave 2");
             // The phase 2 tracker unlocks both new doors and targets the far door, N3.
-            var retaliation = WaveFuncs.AddActivation(epmptyGo2.transform, goodDoors, lustDoor3, true, noActivationDelay: false);
+            var retaliation = WaveFuncs.AddActivation(wave2Go.transform, goodDoors, lustDoor3, true, noActivationDelay: false);
             
-            var power2 = EnemyFuncs.AddEnemyNoTrigger(epmptyGo2.transform, LevelAssets.Enemies["Power"],
+            var power2 = EnemyFuncs.AddEnemyNoTrigger(wave2Go.transform, LevelAssets.Enemies["Power"],
                 new Vector3(-226.5f, 85, 435.5f), GeneralFuncs.Quat_180, new [] {retaliation}, new [] {enemyTrackerWave}, spawnEffect: true);
             // Same y-70 return rule as the ferrymen, back to the Power's own spawn point.
             EnemyFuncs.AddTeleportOnCondition(power2).AddCondition(new Vector3(-226.5f, 85, 435.5f))
